@@ -1,0 +1,12 @@
+namespace ZalroTro.Mobile.Shared.Enums
+{
+    /// <summary>
+    /// Value 2 is not defined. Completed is 3.
+    /// </summary>
+    public enum TaxNoticeStatus
+    {
+        Uploaded = 0,
+        InProcess = 1,
+        Completed = 3
+    }
+}

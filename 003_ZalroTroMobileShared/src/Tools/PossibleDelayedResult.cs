@@ -1,0 +1,8 @@
+using ZalroTro.Presentation.Mobile.Structures.DatabaseTables;
+using SQLite;
+
+namespace ZalroTro.Mobile.Shared.Tools
+{
+    // 0 indicates that it has not been set
+    public enum PossibleDelayedResult { Invalid = 0, EarlyEqual, LateEqual, SuccessfulChange };
+}

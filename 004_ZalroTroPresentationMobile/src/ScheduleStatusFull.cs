@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml.Serialization;
+using SQLite;
+
+namespace ZalroTro.Presentation.Mobile
+{
+    public class ScheduleStatusFull
+    {
+        /// <summary>
+        /// This root type needs its own serializer; the other schedule serializers cannot read this
+        /// XML.
+        /// </summary>
+        protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer(typeof(ScheduleStatusFull));
+
+        public ScheduleStatusFull() 
+        {
+            Details = new List<ScheduleStatusDetail>();
+        }
+
+        /// <summary>
+        /// Kept out of SQLite storage but included in the XML text.
+        /// </summary>
+        [Ignore]
+        public List<ScheduleStatusDetail> Details { get; set; }
+
+        public static ScheduleStatusFull GetInstance(string dayStatusString)
+        {
+            // Null or empty input returns an empty Details list, not null.
+            if (String.IsNullOrEmpty(dayStatusString))
+            {
+                return new ScheduleStatusFull();
+            }
+            else
+            {
+                StringReader rdr = null;
+                ScheduleStatusFull _tbdSchedule1;
+                rdr = new StringReader(dayStatusString);
+                _tbdSchedule1 = (ScheduleStatusFull)_bdbReportSerializer.Deserialize(rdr);
+                return _tbdSchedule1;
+            }
+        }
+
+        public string Serialize()
+        {
+            StringWriter writer = new StringWriter();
+            _bdbReportSerializer.Serialize(writer, this);
+            return writer.ToString();
+        }
+    }
+}
