@@ -333,11 +333,7 @@ namespace BriteLio.TimeAttendance.Shared
         /// </summary>
         public static DateTime ConvertTimeFromUtc(DateTime time,string timeZone)
         { 
-            TimeZoneInfo zone = TimeZoneInfo.FindSystemTimeZoneById("Eastern Standard Time");
-            if (!string.IsNullOrEmpty(timeZone))
-            {
-                 zone = TimeZoneInfo.FindSystemTimeZoneById("Eastern Standard Time");
-            }
+            TimeZoneInfo zone = TimeZoneInfo.FindSystemTimeZoneById(string.IsNullOrEmpty(timeZone) ? "Eastern Standard Time" : timeZone);
            return TimeZoneInfo.ConvertTimeFromUtc(time, zone);
         }
 

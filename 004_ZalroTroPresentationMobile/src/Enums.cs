@@ -132,7 +132,9 @@ namespace ZalroTro.Presentation.Mobile
             Break = 6,
             Misc = 7,
             Meal = 8,
-            CompTime = 9
+            CompTime = 9,
+            VirtualCheck = 10,
+            TotalNoCheckHours = 11
         }
         public enum LookupType
         {
