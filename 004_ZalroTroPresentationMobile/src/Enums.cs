@@ -55,7 +55,8 @@ namespace ZalroTro.Presentation.Mobile
             Earnings = 0,
             Taxes = 1,
             Deductions = 2,
-            DirectDeposits = 3
+            DirectDeposits = 3,
+            DirectDeposit = DirectDeposits
         }
 
 
@@ -82,7 +83,8 @@ namespace ZalroTro.Presentation.Mobile
             Pending = 0,
             Scheduled = 1,
             Approved = 2,
-            Decline = 3
+            Decline = 3,
+            Declined = Decline
         }
         /// <summary>
         /// Unlike the two request status enums, zero here is Approved, so an int left at its
@@ -92,7 +94,8 @@ namespace ZalroTro.Presentation.Mobile
         {
             Approved = 0,
             Requested = 1,
-            Declined = 2
+            Declined = 2,
+            Pending = Requested
         }
         public enum ExportType
         {
@@ -128,6 +131,7 @@ namespace ZalroTro.Presentation.Mobile
             Holiday = 2,
             Absence = 3,
             TotalHours = 4,
+            TotalPaidHours = TotalHours,
             Premium = 5,
             Break = 6,
             Misc = 7,
@@ -153,7 +157,9 @@ namespace ZalroTro.Presentation.Mobile
             Earnings = 12,
             Deductions = 13,
             ExpencePolicies = 14,
-            ContactRelationShips = 15
+            ContactRelationShips = 15,
+            LookupAbsencePolicy = AbsencePolicies,
+            LookupExpensesPolicy = ExpencePolicies
         }
         public enum PayMethod
         {

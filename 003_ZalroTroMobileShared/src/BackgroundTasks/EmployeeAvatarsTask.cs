@@ -5,6 +5,7 @@ using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
+using EmployeeDirectory = ZalroTro.Presentation.Mobile.EmployeeDirectory;
 using System.Threading.Tasks;
 
 namespace ZalroTro.Mobile.Shared.BackgroundTasks

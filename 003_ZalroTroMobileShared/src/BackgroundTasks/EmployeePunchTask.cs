@@ -32,7 +32,7 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
 		/// Returns true only when the proxy call completes without throwing; any exception is
 		/// logged and returns false.
 		/// </summary>
-		public static async Task<bool> SaveToJpeg(string image, Stream output)
+		public static async Task<bool> SaveToJpeg(string image, System.IO.Stream output)
 		{
 			try
 			{

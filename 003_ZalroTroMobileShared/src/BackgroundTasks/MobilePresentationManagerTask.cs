@@ -16,7 +16,7 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
                 // including a null one, takes the division branch.
                 if (!string.IsNullOrEmpty(userType) && userType.Equals(Constants.Employee))
                 {
-                    var results = await new ApiProxy().PresMgr_GetAsync().ConfigureAwait(false);
+                    var results = await new ApiProxy().PresMgr_GetAsync(null).ConfigureAwait(false);
                     return results;
                 }
                 else

@@ -131,7 +131,7 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
                 // If the deleted-list fetch failed it returns null, and ToArray throws here; the
                 // catch then turns the whole sync into false even though the refresh above may
                 // already have been applied.
-                DataContext.DeleteReportsRecords(results: deleteResults.ToArray());
+                DataContext.DeleteReportsRecords(ids: deleteResults.ToArray());
 
                 didSucceed?.Invoke();
 

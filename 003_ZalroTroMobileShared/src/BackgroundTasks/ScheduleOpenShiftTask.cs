@@ -20,7 +20,7 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
         /// Returns null when any page fails, so a partial list is never returned; callers must
         /// check for null.
         /// </summary>
-        public static async Task<ContinuerListOfTimeClockScheduleOpenShiftRequest> GetScheduleOpenShifts(int employeeId, string contID)
+        public static async Task<ContinuerListOfTimeClockScheduleOpenShiftRequest> GetScheduleOpenShifts(int employeeId, string contID = null)
         {
             ContinuerListOfTimeClockScheduleOpenShiftRequest? results = null;
             try

@@ -21,7 +21,7 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
         /// for null.
         /// </summary>
         public static async Task<ContinuerListOfTimeClockScheduleCoverRequest> FetchScheduleCoverRequests(
-            int employeeId, string contID)
+            int employeeId, string contID = null)
         {
             try
             {

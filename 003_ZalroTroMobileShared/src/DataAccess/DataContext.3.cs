@@ -3,11 +3,18 @@ using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Mobile.Shared.Resources;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using SQLite;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Check = ZalroTro.Presentation.Mobile.Check;
+using CheckDetail = ZalroTro.Presentation.Mobile.CheckDetail;
+using EmployeeAbsence = ZalroTro.Presentation.Mobile.EmployeeAbsence;
+using EmployeeDependent = ZalroTro.Presentation.Mobile.EmployeeDependent;
+using EmployeeDirectDeposit = ZalroTro.Presentation.Mobile.EmployeeDirectDeposit;
+using LookupEntity = ZalroTro.Presentation.Mobile.LookupEntity;
+using BenefitCoverageType = ZalroTro.Mobile.Shared.Enums.BenefitCoverageType;
 
 namespace ZalroTro.Mobile.Shared.DataAccess
 {

@@ -11,9 +11,17 @@ using ZalroTro.Mobile.Shared.Enums;
 using static ZalroTro.Mobile.Shared.Tools.LocalExceptionLog;
 using static ZalroTro.Mobile.Shared.Tools.LocalDebugLog;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Mobile.Shared.Models;
+using EmployeeAbsence = ZalroTro.Presentation.Mobile.EmployeeAbsence;
+using EmployeeDirectory = ZalroTro.Presentation.Mobile.EmployeeDirectory;
+using EmployeeRequest = ZalroTro.Presentation.Mobile.EmployeeRequest;
+using LookupEntity = ZalroTro.Presentation.Mobile.LookupEntity;
+using PayCalendar = ZalroTro.Presentation.Mobile.PayCalendar;
+using PayEntryDetail = ZalroTro.Presentation.Mobile.PayEntryDetail;
+using PayEntryHeader = ZalroTro.Presentation.Mobile.PayEntryHeader;
+using UserType = ZalroTro.Presentation.Mobile.Enums.UserType;
 
 namespace ZalroTro.Mobile.Shared.DataAccess
 {
@@ -264,7 +272,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                 // the date only, in the current culture, e.g. "Fri, Mar 6, 2015". A row with no
                 // check date gets a null label.
                 foreach (var record in payCalendarList)
-                    list.Add(new LookupEntity(record.PayrollID, record.CheckDate == null ? null : ((DateTime)record.CheckDate).Date.ToString("ddd, MMM d, yyyy"), record.RunNumber.ToString()));
+                    list.Add(new LookupEntity { Id = record.PayrollID, Code = record.CheckDate == null ? null : ((DateTime)record.CheckDate).Date.ToString("ddd, MMM d, yyyy"), Description = record.RunNumber.ToString() });
             }
             return list;
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZalroTro.Mobile.Shared.Exceptions;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Presentation.Mobile;
 using Newtonsoft.Json;

@@ -6,7 +6,6 @@ namespace ZalroTro.Mobile.Shared.DataAccess
     using System.Linq.Expressions;
     using System.Threading.Tasks;
     using SQLite;
-    using ZalroTro.Mobile.Shared.Common;
     using ZalroTro.Mobile.Shared.Models;
     using ZalroTro.Mobile.Shared.Tools;
     using Microsoft.AppCenter.Crashes;

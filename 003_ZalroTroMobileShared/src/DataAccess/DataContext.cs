@@ -485,7 +485,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                 DeleteHelper.DeleteTheseByKey(conn, ids, "EmployeeTaxID", "EmployeeTax");
             }
         }
-        public static void DeleteExpenseRecords(int[] ids)
+        public static void DeleteExpenseRecords(params int[] ids)
         {
             using (var conn = new DataContext().GetDataContextConnection())
             {
@@ -569,7 +569,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
         {
             using (var conn = new DataContext().GetDataContextConnection())
             {
-                DeleteHelper.DeleteTheseByKey(conn, screen, "Screen", "AppProgressRecord");
+                DeleteHelper.DeleteTheseByKey(conn, new[] { screen }, "Screen", "AppProgressRecord");
             }
         }
         public static void DeleteAppProgressRecord(AppProgressRecord apr)
@@ -583,7 +583,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                 DeleteHelper.DeleteTheseByKey(conn, ids, "ReportID", "Report");
             }
         }
-        public static void DeleteRequestRecords(int[] ids)
+        public static void DeleteRequestRecords(params int[] ids)
         {
             using (var conn = new DataContext().GetDataContextConnection())
             {

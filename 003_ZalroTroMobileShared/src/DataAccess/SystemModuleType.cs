@@ -23,5 +23,10 @@ namespace ZalroTro.Mobile.Shared.DataAccess
         InternalEmployee,
         EmployeeAdvancePay,
         EmployeeAdvancePayTransaction,
+        // Older names of the modules above, kept as aliases so both share one sync row.
+        AbsenceUpdate = Absence, EmployeeAbsence = Absence, EmployeeRequests = Request, GeneralQueries = Request,
+        IndividualPayStub = Checks, Payroll = PayCalendar, EmExpenses = EmployeeExpense, ExpenseReports = EmployeeExpense,
+        EmergencyContacts = EmployeeContact, EmployeeDirectDeposit = DirectDeposit, YearEndPayrollForms = YearEndForms,
+        DependantModule = EmployeeDependents, Dependents = EmployeeDependents,
     }
 }

@@ -7,6 +7,7 @@ namespace ZalroTro.Mobile.Shared.Enums
     {
         Uploaded = 0,
         InProcess = 1,
+        Progress = InProcess,
         Completed = 3
     }
 }

@@ -1,4 +1,3 @@
-using ZalroTro.Presentation.Mobile.Structures.DatabaseTables;
 using SQLite;
 
 namespace ZalroTro.Mobile.Shared.Tools

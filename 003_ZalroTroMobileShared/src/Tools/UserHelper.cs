@@ -18,7 +18,7 @@ namespace ZalroTro.Mobile.Shared.Tools
         public static Tuple<string, string> GetUserAndCompany(string username)
         {
             string companyName =
-                username.Split(Constants._At).Last();
+                username.Split(new[] { Constants._At }, StringSplitOptions.None).Last();
             string cleanUsername = username.Remove(username.LastIndexOf(Constants._At));
 
             return new Tuple<string, string>(cleanUsername, companyName);

@@ -4,6 +4,7 @@ using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
+using ScheduleFull = ZalroTro.Presentation.Mobile.ScheduleFull;
 using Newtonsoft.Json;
 
 namespace ZalroTro.Mobile.Shared.BackgroundTasks.Schedule

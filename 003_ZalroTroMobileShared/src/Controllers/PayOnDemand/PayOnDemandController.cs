@@ -18,6 +18,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using static ZalroTro.Mobile.Shared.DataAccess.DataContext;
+using LookupEntity = ZalroTro.Mobile.Shared.SwagProxy.LookupEntity;
 
 namespace ZalroTro.Mobile.Shared.Controllers.PayOnDemand
 {

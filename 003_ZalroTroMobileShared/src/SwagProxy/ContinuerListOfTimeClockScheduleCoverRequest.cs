@@ -1,0 +1,32 @@
+namespace ZalroTro.Mobile.Shared.SwagProxy
+{
+    #pragma warning disable 108 // Disable "CS0108 '{derivedDto}.ToJson()' hides inherited member '{dtoBase}.ToJson()'. Use the new keyword if hiding was intended." when a dto is derived from another dto.
+    #pragma warning restore 108
+
+
+
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+    public partial class ContinuerListOfTimeClockScheduleCoverRequest 
+    {
+        [Newtonsoft.Json.JsonProperty("contId", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public string ContId { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("items", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public System.Collections.Generic.List<TimeClockScheduleCoverRequest> Items { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("scheds", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public System.Collections.Generic.List<TimeClockSchedule> Scheds { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("otherScheds", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public System.Collections.Generic.List<TimeClockSchedule> OtherScheds { get; set; }
+
+
+        public string ToJson() {
+            return Newtonsoft.Json.JsonConvert.SerializeObject(this, new Newtonsoft.Json.JsonSerializerSettings());
+        }
+
+        public static ContinuerListOfTimeClockScheduleCoverRequest FromJson(string data) {
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<ContinuerListOfTimeClockScheduleCoverRequest>(data, new Newtonsoft.Json.JsonSerializerSettings());
+        }
+    }
+}

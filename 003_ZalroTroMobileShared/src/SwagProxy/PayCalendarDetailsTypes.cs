@@ -1,0 +1,13 @@
+namespace ZalroTro.Mobile.Shared.SwagProxy
+{
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+    public enum PayCalendarDetailsTypes
+    {
+        [System.Runtime.Serialization.EnumMember(Value = @"Earning")]
+        Earning = 0,
+
+        [System.Runtime.Serialization.EnumMember(Value = @"Deduction")]
+        Deduction = 1,
+
+    }
+}

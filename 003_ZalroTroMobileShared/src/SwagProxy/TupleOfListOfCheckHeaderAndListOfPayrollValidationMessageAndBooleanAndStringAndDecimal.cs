@@ -1,0 +1,35 @@
+namespace ZalroTro.Mobile.Shared.SwagProxy
+{
+    #pragma warning disable 108 // Disable "CS0108 '{derivedDto}.ToJson()' hides inherited member '{dtoBase}.ToJson()'. Use the new keyword if hiding was intended." when a dto is derived from another dto.
+    #pragma warning restore 108
+
+
+
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]
+    public partial class TupleOfListOfCheckHeaderAndListOfPayrollValidationMessageAndBooleanAndStringAndDecimal 
+    {
+        [Newtonsoft.Json.JsonProperty("item1", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public System.Collections.Generic.List<CheckHeader> Item1 { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("item2", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public System.Collections.Generic.List<DivisionPayrollValidationMessage> Item2 { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("item3", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public bool Item3 { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("item4", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public string Item4 { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("item5", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public decimal Item5 { get; set; }
+
+
+        public string ToJson() {
+            return Newtonsoft.Json.JsonConvert.SerializeObject(this, new Newtonsoft.Json.JsonSerializerSettings());
+        }
+
+        public static TupleOfListOfCheckHeaderAndListOfPayrollValidationMessageAndBooleanAndStringAndDecimal FromJson(string data) {
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<TupleOfListOfCheckHeaderAndListOfPayrollValidationMessageAndBooleanAndStringAndDecimal>(data, new Newtonsoft.Json.JsonSerializerSettings());
+        }
+    }
+}
