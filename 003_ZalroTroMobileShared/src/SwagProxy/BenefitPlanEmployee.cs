@@ -30,10 +30,10 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         public string Description { get; set; }
 
         [Newtonsoft.Json.JsonProperty("startDate", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime StartDate { get; set; }
+        public System.DateTimeOffset StartDate { get; set; }
 
         [Newtonsoft.Json.JsonProperty("endDate", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime EndDate { get; set; }
+        public System.DateTimeOffset EndDate { get; set; }
 
         [Newtonsoft.Json.JsonProperty("systemBenefitCarrierID", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public int SystemBenefitCarrierID { get; set; }
@@ -102,7 +102,7 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         public int? DependentPreimumMaxCount { get; set; }
 
         [Newtonsoft.Json.JsonProperty("employeeDateOfBirth", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime? EmployeeDateOfBirth { get; set; }
+        public System.DateTimeOffset? EmployeeDateOfBirth { get; set; }
 
         [Newtonsoft.Json.JsonProperty("currentlyActive", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool? CurrentlyActive { get; set; }

@@ -33,7 +33,7 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         public int ChangeType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("benefitTypes", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public string BenefitTypes { get; set; }
+        public System.Collections.Generic.List<int> BenefitTypes { get; set; }
 
         [Newtonsoft.Json.JsonProperty("comments", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public string Comments { get; set; }
@@ -42,7 +42,7 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         public int Status { get; set; }
 
         [Newtonsoft.Json.JsonProperty("files", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.List<QualifiedLifeEventFileResponse> Files { get; set; }
+        public System.Collections.Generic.List<BenefitQualifiedLifeEventFilePOCO> Files { get; set; }
 
 
         public string ToJson() {

@@ -29,8 +29,8 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         [Newtonsoft.Json.JsonProperty("year", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public int? Year { get; set; }
 
-        [Newtonsoft.Json.JsonProperty("recivedAt", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime? RecivedAt { get; set; }
+        [Newtonsoft.Json.JsonProperty("recivedAt", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public System.DateTimeOffset RecivedAt { get; set; }
 
         [Newtonsoft.Json.JsonProperty("refrenceNumber", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public string RefrenceNumber { get; set; }
@@ -45,7 +45,7 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         public int Status { get; set; }
 
         [Newtonsoft.Json.JsonProperty("fileID", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Guid? FileID { get; set; }
+        public string FileID { get; set; }
 
         [Newtonsoft.Json.JsonProperty("fileName", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public string FileName { get; set; }
@@ -54,7 +54,7 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         public string FileExtention { get; set; }
 
         [Newtonsoft.Json.JsonProperty("modifiedTime", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime? ModifiedTime { get; set; }
+        public System.DateTimeOffset? ModifiedTime { get; set; }
 
 
         public string ToJson() {

@@ -15,7 +15,7 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         public int EmployeeID { get; set; }
 
         [Newtonsoft.Json.JsonProperty("startDate", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime StartDate { get; set; }
+        public System.DateTimeOffset StartDate { get; set; }
 
         [Newtonsoft.Json.JsonProperty("employeeScheduleAvailabilityDetails", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public System.Collections.Generic.List<EmployeeScheduleAvailabilityDetail> EmployeeScheduleAvailabilityDetails { get; set; }

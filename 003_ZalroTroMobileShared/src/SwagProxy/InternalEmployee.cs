@@ -92,6 +92,21 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         [Newtonsoft.Json.JsonProperty("modifiedOn", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public System.DateTime ModifiedOn { get; set; }
 
+        [Newtonsoft.Json.JsonProperty("costCenter2", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public string CostCenter2 { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("costCenter3", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public string CostCenter3 { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("costCenter4", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public string CostCenter4 { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("costCenter5", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public string CostCenter5 { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("task", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public string Task { get; set; }
+
 
         public string ToJson() {
             return Newtonsoft.Json.JsonConvert.SerializeObject(this, new Newtonsoft.Json.JsonSerializerSettings());

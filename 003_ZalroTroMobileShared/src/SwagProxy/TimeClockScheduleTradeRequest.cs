@@ -24,7 +24,7 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         public int Status { get; set; }
 
         [Newtonsoft.Json.JsonProperty("modifiedOn", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime ModifiedOn { get; set; }
+        public System.DateTimeOffset ModifiedOn { get; set; }
 
         [Newtonsoft.Json.JsonProperty("approvedBySupervisorID", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public System.Guid? ApprovedBySupervisorID { get; set; }
@@ -33,13 +33,13 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         public string Notes { get; set; }
 
         [Newtonsoft.Json.JsonProperty("requestTimeStamp", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime RequestTimeStamp { get; set; }
+        public System.DateTimeOffset RequestTimeStamp { get; set; }
 
         [Newtonsoft.Json.JsonProperty("approvedTimeStamp", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime? ApprovedTimeStamp { get; set; }
+        public System.DateTimeOffset? ApprovedTimeStamp { get; set; }
 
         [Newtonsoft.Json.JsonProperty("pendingTimeStamp", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime? PendingTimeStamp { get; set; }
+        public System.DateTimeOffset? PendingTimeStamp { get; set; }
 
         [Newtonsoft.Json.JsonProperty("requesterEmployeeID", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public int RequesterEmployeeID { get; set; }

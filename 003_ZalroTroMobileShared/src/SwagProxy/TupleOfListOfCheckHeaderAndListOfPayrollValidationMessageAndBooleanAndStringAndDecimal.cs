@@ -12,7 +12,7 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         public System.Collections.Generic.List<CheckHeader> Item1 { get; set; }
 
         [Newtonsoft.Json.JsonProperty("item2", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.Collections.Generic.List<DivisionPayrollValidationMessage> Item2 { get; set; }
+        public System.Collections.Generic.List<PayrollValidationMessage> Item2 { get; set; }
 
         [Newtonsoft.Json.JsonProperty("item3", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool Item3 { get; set; }

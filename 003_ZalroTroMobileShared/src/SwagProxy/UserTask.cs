@@ -24,13 +24,13 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         public string Description { get; set; }
 
         [Newtonsoft.Json.JsonProperty("dueDate", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime? DueDate { get; set; }
+        public System.DateTimeOffset? DueDate { get; set; }
 
         [Newtonsoft.Json.JsonProperty("completed", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public bool Completed { get; set; }
 
         [Newtonsoft.Json.JsonProperty("completeDate", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime? CompleteDate { get; set; }
+        public System.DateTimeOffset? CompleteDate { get; set; }
 
 
         public string ToJson() {
