@@ -1,0 +1,170 @@
+// Stand-in for the Android platform (Mono.Android): the bridge through which the host program plays Android's part.
+//
+// AndroidHost is what the host (stubs/AndroidHost) uses; the app never calls it.
+//   Setup:    ResourceClass (the app's generated Resource type), ResourceFolder (the app's Resources/ folder:
+//             layout/*.xml, values/*.xml), AppFolder (files, databases, shared_prefs), PackageName.
+//   Start:    Start(appAssembly) creates the [Application] class and launches the MainLauncher activity;
+//             CreateApplication(type) and Launch(activityType, intent) do the two steps one by one.
+//   UI queue: Pump() runs every queued UI action (Handler.Post, RunOnUiThread from workers, AsyncTask results,
+//             activity starts and finishes, fragment commits, awaits resumed on the UI thread); WaitIdle(timeout)
+//             pumps until no UI action is due, no AsyncTask runs and no async void handler is pending, and draws
+//             a frame (Draw: GlobalLayout/PreDraw) when something changed. Call every input and Pump on ONE thread:
+//             the first thread that pumps becomes the UI thread.
+//   State:    Activities (the back stack, top last), CurrentActivity, Dialogs (open Dialog/AlertDialog: Title,
+//             Message, ButtonTexts), Popups (open PopupWindow), Toasts (every text shown), Services (started
+//             services), ExternalIntents (implicit intents: browser, dialer, share ...), Notifications (posted).
+//   Views:    VisibleRoots (popups, dialogs, activity: topmost first), FindView(idName) (a shown view by its
+//             Resource.Id name), View.IdName, View.IsShown, TextView.Text, CompoundButton.Checked,
+//             AdapterView.GetRowViews() (a list's rows rendered by its adapter; ExpandableListView: groups and
+//             the children of expanded groups), Activity.FragmentManager.Fragments.
+//   Input:    Back() presses the back key; View.Tap() (touch down/up, then click), View.PerformClick(),
+//             TextView.Text = / EditText.Type(text) (input filters apply), CompoundButton.Toggle(),
+//             AdapterView.PerformItemClick(position), AdapterView.SelectItem(position) (spinners),
+//             Dialog.PressButton(text), TextView.OnEditorAction(ImeAction), ScrollView.ScrollToPosition,
+//             AbsListView.ScrollToEnd(), AutoCompleteTextView.PerformCompletion(position).
+//   Errors:   UnhandledException is raised when a UI action throws (the action is dropped, the queue goes on).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Android.Content;
+using Android.OS;
+using Android.Widget;
+using Android.Service.Notification;
+
+namespace Android.App
+{
+    public static class AndroidHost
+    {
+        public static Type ResourceClass { get; set; }
+        public static string ResourceFolder { get; set; }
+        public static string AppFolder { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "android-app");
+        public static string PackageName { get; set; } = "zalrotro.mobile.android";
+
+        public static Application Application { get; internal set; }
+        public static readonly List<Activity> Activities = new List<Activity>();
+        public static Activity CurrentActivity { get { lock (Activities) return Activities.Count == 0 ? null : Activities[Activities.Count - 1]; } }
+        public static readonly List<Dialog> Dialogs = new List<Dialog>();
+        public static readonly List<PopupWindow> Popups = new List<PopupWindow>();
+        public static readonly List<string> Toasts = new List<string>();
+        public static readonly List<Service> Services = new List<Service>();
+        /// <summary>Intents that name no activity of the app (browser, dialer, camera, share ...): recorded, not run.</summary>
+        public static readonly List<Intent> ExternalIntents = new List<Intent>();
+        public static readonly List<StatusBarNotification> Notifications = new List<StatusBarNotification>();
+        public static event Action<Exception> UnhandledException;
+
+        /// <summary>The application context used before any activity exists.</summary>
+        public static Context Context => (Context)Application ?? (Context)CurrentActivity ?? (Application = new Application());
+
+        public static Application CreateApplication(Type type)
+        {
+            var app = (Application)New(type ?? typeof(Application));
+            Application = app;
+            app.OnCreate();
+            return app;
+        }
+
+        /// <summary>Starts an app as Android does: its [Application] class (if any), then its MainLauncher activity.</summary>
+        public static Activity Start(System.Reflection.Assembly app)
+        {
+            var types = app.GetTypes();
+            CreateApplication(types.FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && t.IsDefined(typeof(ApplicationAttribute), false)));
+            var launcher = types.FirstOrDefault(t => (t.GetCustomAttributes(typeof(ActivityAttribute), false).FirstOrDefault() as ActivityAttribute)?.MainLauncher == true)
+                ?? throw new InvalidOperationException("No [Activity(MainLauncher = true)] in " + app.GetName().Name);
+            return Launch(launcher);
+        }
+
+        /// <summary>Creates a platform object: its parameterless constructor, else its (IntPtr, JniHandleOwnership) one.</summary>
+        internal static object New(Type type)
+        {
+            if (type.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(type);
+            var jni = type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null,
+                new[] { typeof(IntPtr), typeof(Runtime.JniHandleOwnership) }, null);
+            if (jni == null) return Activator.CreateInstance(type);
+            return jni.Invoke(new object[] { IntPtr.Zero, Runtime.JniHandleOwnership.DoNotTransfer });
+        }
+
+        public static Activity Launch(Type activityType, Intent intent = null)
+        {
+            if (Application == null) Application = new Application();
+            intent = intent ?? new Intent();
+            intent.SetClass(Application, activityType);
+            return Activity.Launch(null, intent, -1, null);
+        }
+
+        public static void Back() => Post(() => CurrentActivity?.OnBackPressed());
+
+        public static void Post(Action action) => Looper.MainLooper.Enqueue(action, 0);
+
+        public static int Pump() => Looper.MainLooper.RunPending();
+
+        public static bool WaitIdle(int timeoutMs = 30000)
+        {
+            var end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+            int draws = 0;
+            bool changed = true;
+            while (DateTime.UtcNow < end)
+            {
+                int ran = Pump();
+                if (ran > 0) changed = true;
+                if (ran == 0 && Looper.MainLooper.IsIdle && Looper.Busy == 0)
+                {
+                    if (!changed || draws >= 3) return true;
+                    changed = false;
+                    draws++;
+                    Draw();
+                    continue;
+                }
+                if (ran == 0) Thread.Sleep(10);
+            }
+            return false;
+        }
+
+        /// <summary>The shown windows' root views, topmost first: popups, dialogs, then the current activity.</summary>
+        public static IList<Views.View> VisibleRoots
+        {
+            get
+            {
+                var roots = new List<Views.View>();
+                lock (Popups) roots.AddRange(Popups.Where(p => p.ContentView != null).Select(p => p.ContentView).Reverse());
+                lock (Dialogs) roots.AddRange(Dialogs.Select(d => d.Window.DecorView).Reverse());
+                if (CurrentActivity != null) roots.Add(CurrentActivity.Window.DecorView);
+                return roots;
+            }
+        }
+
+        /// <summary>The shown view whose Resource.Id name is <paramref name="idName"/> in the topmost window that has one (null if none).</summary>
+        public static Views.View FindView(string idName)
+        {
+            int id = Content.Res.ResourceTable.Id("id", idName);
+            if (id == 0) return null;
+            foreach (var root in VisibleRoots)
+            {
+                var v = root.FindViewById(id);
+                if (v != null && v.IsShown) return v;
+            }
+            return null;
+        }
+
+        /// <summary>A frame: the shown windows' tree observers raise GlobalLayout and PreDraw.</summary>
+        public static void Draw()
+        {
+            foreach (var root in VisibleRoots)
+            {
+                try { root.ViewTreeObserver.DispatchLayoutAndDraw(); }
+                catch (Exception e) { Report(e); }
+            }
+        }
+
+        /// <summary>An exception escaped a UI action: AndroidEnvironment.UnhandledExceptionRaiser, then the default
+        /// uncaught-exception handler, then the host's UnhandledException (or standard error).</summary>
+        internal static void Report(Exception e)
+        {
+            if (Runtime.AndroidEnvironment.Raise(e)) return;
+            try { Java.Lang.Thread.DefaultUncaughtExceptionHandler?.UncaughtException(Java.Lang.Thread.CurrentThread(), Java.Lang.Throwable.FromException(e)); }
+            catch (Exception inner) { Console.Error.WriteLine(inner); }
+            if (UnhandledException != null) UnhandledException(e);
+            else Console.Error.WriteLine(e);
+        }
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-in for Firebase (Firebase.Iid / Firebase.Messaging): no push service here, so no token and no messages.
+using Android.App;
+using Android.Content;
+using Android.OS;
+
+namespace Firebase.Iid
+{
+    public class FirebaseInstanceId : Java.Lang.Object
+    {
+        public static FirebaseInstanceId Instance { get; } = new FirebaseInstanceId();
+
+        public long CreationTime => 0;
+        public string Id => null;
+        /// <summary>No push service is reachable: there is never a token.</summary>
+        public string Token => null;
+    }
+
+    public class FirebaseInstanceIdService : Service
+    {
+        public virtual void OnTokenRefresh() { }
+
+        public override IBinder OnBind(Intent intent) => null;
+    }
+}
+
+namespace Firebase.Messaging
+{
+    public class RemoteMessage : Java.Lang.Object
+    {
+        public RemoteMessage(Bundle data) { Data = data; }
+        public Bundle Data { get; }
+    }
+
+    public class FirebaseMessagingService : Service
+    {
+        /// <summary>An incoming push intent: its extras become the message.</summary>
+        public virtual void HandleIntent(Intent intent)
+        {
+            if (intent?.Extras != null) OnMessageReceived(new RemoteMessage(intent.Extras));
+        }
+
+        public virtual void OnMessageReceived(RemoteMessage message) { }
+
+        public override IBinder OnBind(Intent intent) => null;
+    }
+}
