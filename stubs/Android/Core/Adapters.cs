@@ -231,6 +231,7 @@ namespace Android.Widget
         {
             var rows = GetRowViews();
             if (position < 0 || position >= rows.Count) return false;
+            if (!(this is ExpandableListView) && RawAdapter is IListAdapter list && position < list.Count && !list.IsEnabled(position)) return false;
             return PerformItemClick(rows[position], position, RawAdapter?.GetItemId(position) ?? position);
         }
 

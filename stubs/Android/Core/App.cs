@@ -295,11 +295,14 @@ namespace Android.App
                     if (clearTop && !singleTop) Destroy(existing, false);
                     else
                     {
+                        var top = AndroidHost.CurrentActivity;
+                        if (top != existing && top?.State == State.Resumed) top.PerformPause();
                         lock (AndroidHost.Activities) { AndroidHost.Activities.Remove(existing); AndroidHost.Activities.Add(existing); }
                         existing.Intent = activity.Intent;
                         if (existing.State == State.Resumed) existing.PerformPause();
                         existing.OnNewIntent(activity.Intent);
                         existing.BringToFront();
+                        if (top != existing && top?.State == State.Paused) top.PerformStop();
                         return;
                     }
                 }
@@ -415,7 +418,8 @@ namespace Android.App
         public FragmentManager ChildFragmentManager => childManager ?? (childManager = new FragmentManager(Activity));
         public Resources Resources => Resources.Instance;
         public LayoutInflater LayoutInflater => LayoutInflater.From(Activity);
-        public bool IsAdded => Activity != null && State != State.Destroyed && State != State.Initial;
+        public bool IsAdded => Activity != null && State != State.Destroyed && State != State.Initial && !OnBackStackOnly;
+        internal bool OnBackStackOnly;
         public bool IsDetached { get; internal set; }
         public bool IsRemoving { get; internal set; }
         public bool IsResumed => State == State.Resumed;
@@ -489,6 +493,8 @@ namespace Android.App
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
         public Fragment FindFragmentByTag(string tag) => Active.LastOrDefault(f => f.Tag == tag);
         public Fragment FindFragmentById(int id) => Active.LastOrDefault(f => f.Id == id);
+        public T FindFragmentById<T>(int id) where T : Fragment => FindFragmentById(id) as T;
+        public T FindFragmentByTag<T>(string tag) where T : Fragment => FindFragmentByTag(tag) as T;
         public bool ExecutePendingTransactions() { AndroidHost.Pump(); return true; }
         public IBackStackEntry GetBackStackEntryAt(int index) => backStack[index];
 
@@ -536,6 +542,7 @@ namespace Android.App
             f.Activity = activity;
             f.Container = container;
             f.IsRemoving = false;
+            f.OnBackStackOnly = false;
             if (!Active.Contains(f)) Active.Add(f);
             if (f.State == State.Initial || f.State == State.Destroyed)
             {
@@ -575,7 +582,7 @@ namespace Android.App
             if (f.State == State.Resumed) { f.OnPause(); f.State = State.Paused; }
             if (f.State == State.Paused || f.State == State.Started) { f.OnStop(); f.State = State.Stopped; }
             if (f.View != null) { f.OnDestroyView(); (f.View.Parent as ViewGroup)?.RemoveView(f.View); f.View = null; }
-            if (!destroy) return;
+            if (!destroy) { f.OnBackStackOnly = true; return; }
             f.IsRemoving = true;
             f.OnDestroy();
             f.OnDetach();
@@ -587,7 +594,7 @@ namespace Android.App
         {
             foreach (var f in Active.ToList())
             {
-                if (f.View == null && f.State == State.Stopped) continue;
+                if (f.OnBackStackOnly) continue;
                 switch (state)
                 {
                     case State.Started: if (f.State == State.Created || f.State == State.Stopped) { f.OnStart(); f.State = State.Started; } break;

@@ -17,8 +17,8 @@
 //             Resource.Id name), View.IdName, View.IsShown, TextView.Text, CompoundButton.Checked,
 //             AdapterView.GetRowViews() (a list's rows rendered by its adapter; ExpandableListView: groups and
 //             the children of expanded groups), Activity.FragmentManager.Fragments.
-//   Input:    Back() presses the back key; View.Tap() (touch down/up, then click), View.PerformClick(),
-//             TextView.Text = / EditText.Type(text) (input filters apply), CompoundButton.Toggle(),
+//   Input:    Back() presses the back key (top popup, dialog, else activity); View.Tap() (touch down/up, then click), View.PerformClick(),
+//             TextView.Text = text / TextView.Type(text) (appends, as typing; input filters apply), CompoundButton.Toggle(),
 //             AdapterView.PerformItemClick(position), AdapterView.SelectItem(position) (spinners),
 //             Dialog.PressButton(text), TextView.OnEditorAction(ImeAction), ScrollView.ScrollToPosition,
 //             AbsListView.ScrollToEnd(), AutoCompleteTextView.PerformCompletion(position).
@@ -92,7 +92,17 @@ namespace Android.App
             return Activity.Launch(null, intent, -1, null);
         }
 
-        public static void Back() => Post(() => CurrentActivity?.OnBackPressed());
+        /// <summary>The back key: it dismisses the top focusable popup, else goes to the top dialog, else to the current activity.</summary>
+        public static void Back() => Post(() =>
+        {
+            PopupWindow popup;
+            lock (Popups) popup = Popups.LastOrDefault(p => p.Focusable || p.OutsideTouchable);
+            if (popup != null) { popup.Dismiss(); return; }
+            Dialog dialog;
+            lock (Dialogs) dialog = Dialogs.LastOrDefault();
+            if (dialog != null) { dialog.OnBackPressed(); return; }
+            CurrentActivity?.OnKeyDown(Views.Keycode.Back, new Views.KeyEvent(Views.KeyEventActions.Down, Views.Keycode.Back));
+        });
 
         public static void Post(Action action) => Looper.MainLooper.Enqueue(action, 0);
 
