@@ -20,5 +20,6 @@ namespace ZalroTro.Mobile.Shared.Enums
         DeclinedBySupervisor = 4,
         [Description("Closed By Supervisor")]
         ClosedBySupervisor = 5,
+        Denied = DeclinedByEmployee,
     }
 }

@@ -8,6 +8,9 @@ namespace ZalroTro.Mobile.Shared.Enums
         Uploaded = 0,
         InProcess = 1,
         Progress = InProcess,
-        Completed = 3
+        Completed = 3,
+        Pending = Uploaded,
+        Fail = 2,
+        Pass = Completed
     }
 }

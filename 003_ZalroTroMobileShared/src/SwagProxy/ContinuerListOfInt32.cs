@@ -14,6 +14,9 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         [Newtonsoft.Json.JsonProperty("items", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public System.Collections.Generic.List<int> Items { get; set; }
 
+        [Newtonsoft.Json.JsonProperty("scheds", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public System.Collections.Generic.List<TimeClockSchedule> Scheds { get; set; }
+
 
         public string ToJson() {
             return Newtonsoft.Json.JsonConvert.SerializeObject(this, new Newtonsoft.Json.JsonSerializerSettings());

@@ -20,8 +20,8 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         [Newtonsoft.Json.JsonProperty("taxTypeID", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public int? TaxTypeID { get; set; }
 
-        [Newtonsoft.Json.JsonProperty("noticeType", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public int NoticeType { get; set; }
+        [Newtonsoft.Json.JsonProperty("noticeType", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public int? NoticeType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("quarter", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public int? Quarter { get; set; }

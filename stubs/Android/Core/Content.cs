@@ -298,6 +298,7 @@ namespace Android.Content
         internal static readonly ContentResolver Instance = new ContentResolver();
 
         public Database.ICursor Query(Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => new Database.EmptyCursor();
+        public Database.ICursor Query(Net.Uri uri, string[] projection, OS.Bundle queryArgs, OS.CancellationSignal cancellationSignal) => new Database.EmptyCursor();
         public Stream OpenInputStream(Net.Uri uri) => File.OpenRead(uri.Path);
         public Stream OpenOutputStream(Net.Uri uri) => File.Create(uri.Path);
         public int Delete(Net.Uri url, string where, string[] selectionArgs)
