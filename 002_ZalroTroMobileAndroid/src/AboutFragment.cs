@@ -10,7 +10,6 @@ using Android.Provider;
 using Android.Views;
 using Android.Widget;
 using ZalroTro.Mobile.Android.Classes;
-using ZalroTro.Mobile.Android.Helpers;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.BackgroundTasks;

@@ -147,7 +147,7 @@ namespace ZalroTro.Mobile.Android
 
                 // The checkbox is offered only when the role may approve and the request is still
                 // Requested.
-                if (!Helper.IsAuthorizedWithActionAndControl(Shared.Constants.EmployeeAbsenceRequestsAddress, "", "ApproveAbsenceRequest", GlobalContext.PresentationManager.RoleRights)||item.Status != para.enumeration.AbsenceStatus.Requested)
+                if (!Helper.IsAuthorizedWithActionAndControl(Shared.Constants.EmployeeAbsenceRequestsAddress, "", "ApproveAbsenceRequest", GlobalContext.PresentationManager.RoleRights)||item.Status != (int)Enums.AbsenceRequestStatus.Pending)
                 {
                     holder.ck1.Visibility = ViewStates.Gone;
                 }

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using TimeCardService = WebService.ZalroTroMobileTimeCardService.TimeCardService;
+using EmployeeAbsence = ZalroTro.Presentation.Mobile.EmployeeAbsence;
 
 namespace ZalroTro.Mobile.Android
 {
@@ -22,7 +23,7 @@ namespace ZalroTro.Mobile.Android
                 using (var timeCardService = new TimeCardService())
                 {
                     await Task.Run(() => timeCardService.DeleteAbsenceRequest(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, absenceRequestId)).ConfigureAwait(false);
-                    DataContext.DeleteAbsenceRecords(absenceRequestId);
+                    DataContext.DeleteAbsenceRecords(new[] { absenceRequestId });
                 }
 
                 didSucceed();
@@ -62,7 +63,7 @@ namespace ZalroTro.Mobile.Android
                     DataContext.DeleteAbsenceRecords(deletedRecords);
 
 
-                    DataContext.RefreshAbsenceTable(byDateActivity.DeSerializeGenericList<EmployeeAbsence>(), serverTime, true);
+                    DataContext.RefreshAbsenceTable(Helper.DeSerializeGenericList<EmployeeAbsence>(byDateActivity), serverTime, true);
 
                 }
                 didSucceed();

@@ -5,7 +5,6 @@ using Android.Widget;
 using ZalroTro.Mobile.Android.Classes;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
-using ZalroTro.Mobile.Android.UI.Views.MyTimeCard;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.Models;
@@ -127,11 +126,11 @@ namespace ZalroTro.Mobile.Android
                     , "Cancel"
                     , "Try Again"
                     , false
-                    , okClickAction: () =>
+                    , cancelEvent: () =>
                     {
                         _context.Finish();
                     }
-                    , cancelClickAction: () =>
+                    , okEvent: () =>
                     {
                         AccrualsSyncTask task = new AccrualsSyncTask(_context
                             , _refreshProgress

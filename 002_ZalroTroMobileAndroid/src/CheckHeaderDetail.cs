@@ -8,8 +8,7 @@ using System.Linq;
 using System;
 using System.Threading;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
-using ZalroTro.Mobile.Android.UI.Adapters;
+using static ZalroTro.Presentation.Mobile.Enums;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Mobile.Android.Tools;
 using Android.Content;
@@ -18,6 +17,11 @@ using Android.Content.PM;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Android.Classes;
+using Check = ZalroTro.Presentation.Mobile.Check;
+using CheckDetail = ZalroTro.Presentation.Mobile.CheckDetail;
+using PayCalendar = ZalroTro.Presentation.Mobile.PayCalendar;
+using PayEntryHeader = ZalroTro.Presentation.Mobile.PayEntryHeader;
+using PayrollPreview = ZalroTro.Presentation.Mobile.PayrollPreview;
 
 namespace ZalroTro.Mobile.Android
 {
@@ -366,14 +370,14 @@ namespace ZalroTro.Mobile.Android
                 }
 
                 messageBox = new CustomMessageBox(_context, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error,
-                    leftIsVisible: true, rightIsVisible: true, isSingleButtonView: false,
-                    leftText: "Cancel", rightText: "Try Again", shouldBindBackgroundClick: false,
-                    leftAction: new Action(() =>
+                    showCancelButton: true, showOkButton: true, showNeutralButton: false,
+                    cancelButtonText: "Cancel", okButtonText: "Try Again", allowClose: false,
+                    cancelEvent: new Action(() =>
                     {
                         // Cancel closes the whole calling activity, not just the message box.
                         _context.Finish();
 
-                    }), rightAction: new Action(() =>
+                    }), okEvent: new Action(() =>
                     {
 
                         UI.Tools.UITools.SafelyDismissDialog(_context, _progressDialog);
@@ -483,13 +487,13 @@ namespace ZalroTro.Mobile.Android
                 }
 
                 messageBox = new CustomMessageBox(_context, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error,
-                    leftIsVisible: true, rightIsVisible: true, isSingleButtonView: false,
-                    leftText: "Cancel", rightText: "Try Again", shouldBindBackgroundClick: false,
-                    leftAction: new Action(() =>
+                    showCancelButton: true, showOkButton: true, showNeutralButton: false,
+                    cancelButtonText: "Cancel", okButtonText: "Try Again", allowClose: false,
+                    cancelEvent: new Action(() =>
                     {
                         _context.Finish();
 
-                    }), rightAction: new Action(() =>
+                    }), okEvent: new Action(() =>
                     {
 
                         UI.Tools.UITools.SafelyDismissDialog(_context, _progressDialog);
@@ -584,13 +588,13 @@ namespace ZalroTro.Mobile.Android
                 }
 
                 messageBox = new CustomMessageBox(_context, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error,
-                    leftIsVisible: true, rightIsVisible: true, isSingleButtonView: false,
-                    leftText: "Cancel", rightText: "Try Again", shouldBindBackgroundClick: false,
-                    leftAction: new Action(() =>
+                    showCancelButton: true, showOkButton: true, showNeutralButton: false,
+                    cancelButtonText: "Cancel", okButtonText: "Try Again", allowClose: false,
+                    cancelEvent: new Action(() =>
                     {
                         _context.Finish();
 
-                    }), rightAction: new Action(() =>
+                    }), okEvent: new Action(() =>
                     {
 
                         UI.Tools.UITools.SafelyDismissDialog(_context, _progressDialog);
@@ -677,13 +681,13 @@ namespace ZalroTro.Mobile.Android
                 }
 
                 messageBox = new CustomMessageBox(_context, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error,
-                    leftIsVisible: true, rightIsVisible: true, isSingleButtonView: false,
-                    leftText: "Cancel", rightText: "Try Again", shouldBindBackgroundClick: false,
-                    leftAction: new Action(() =>
+                    showCancelButton: true, showOkButton: true, showNeutralButton: false,
+                    cancelButtonText: "Cancel", okButtonText: "Try Again", allowClose: false,
+                    cancelEvent: new Action(() =>
                     {
                         _context.Finish();
 
-                    }), rightAction: new Action(() =>
+                    }), okEvent: new Action(() =>
                     {
 
                         UI.Tools.UITools.SafelyDismissDialog(_context, _progressDialog);
@@ -781,13 +785,13 @@ namespace ZalroTro.Mobile.Android
                 }
 
                 messageBox = new CustomMessageBox(_context, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error,
-                    leftIsVisible: true, rightIsVisible: true, isSingleButtonView: false,
-                    leftText: "Cancel", rightText: "Try Again", shouldBindBackgroundClick: false,
-                    leftAction: new Action(() =>
+                    showCancelButton: true, showOkButton: true, showNeutralButton: false,
+                    cancelButtonText: "Cancel", okButtonText: "Try Again", allowClose: false,
+                    cancelEvent: new Action(() =>
                     {
                         _context.Finish();
 
-                    }), rightAction: new Action(() =>
+                    }), okEvent: new Action(() =>
                     {
 
                         UI.Tools.UITools.SafelyDismissDialog(_context, _progressDialog);

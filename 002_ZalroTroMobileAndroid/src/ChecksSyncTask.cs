@@ -2,7 +2,6 @@ using System;
 using AuditApp.Android;
 using Android.App;
 using Android.OS;
-using ZalroTro.Mobile.Android.ActivityMessage;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Shared;

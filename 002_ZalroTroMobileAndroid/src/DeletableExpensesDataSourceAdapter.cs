@@ -11,7 +11,6 @@ using System.Linq;
 using ZalroTro.Presentation.Mobile;
 using ZalroTro.Mobile.Shared.Logging;
 using Android.OS;
-using ZalroTro.Mobile.Android.interfaces;
 using LinearLayout = Android.Widget.LinearLayout;
 using ZalroTro.Mobile.Shared.DataAccess;
 

@@ -14,7 +14,7 @@ using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using Java.Lang;
 using Newtonsoft.Json;
 using System;

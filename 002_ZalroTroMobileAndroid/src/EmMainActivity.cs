@@ -16,15 +16,12 @@ using ZalroTro.Mobile.Android.Fragments;
 using ZalroTro.Mobile.Android.UI.Fragments;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Interfaces;
-using ZalroTro.Mobile.Presentation.EmployeeServices;
 using ZalroTro.Mobile.Shared.DataAccess;
 using static ZalroTro.Mobile.Shared.GlobalContext;
 using Android.Support.V4.Widget;
 using Android.Util;
-using ZalroTro.Mobile.Android.Utilities;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.Logging;
-using ZalroTro.Mobile.Shared.Misc;
 using Java.Lang;
 using Console = System.Console;
 using Exception = System.Exception;
@@ -218,8 +215,8 @@ namespace ZalroTro.Mobile.Android
                             "Cancel",
                             "Log Off",
                             true,
-                            okAction: () => { messageBox.Close(); },
-                            closeAction: Finish);
+                            cancelEvent: () => { messageBox.Close(); },
+                            okEvent: Finish);
                         messageBox.Show();
                         // Returning skips base.OnBackPressed, so the HOME fragment stays on the
                         // back stack while the dialog is open.
@@ -258,8 +255,8 @@ namespace ZalroTro.Mobile.Android
                                             "Cancel",
                                             "Log Off",
                                             true,
-                                            okAction: () => { messageBox.Close(); },
-                                            closeAction: () => { Finish(); });
+                                            cancelEvent: () => { messageBox.Close(); },
+                                            okEvent: () => { Finish(); });
                                         messageBox.Show();
                                         return;
                                     }
@@ -488,13 +485,13 @@ namespace ZalroTro.Mobile.Android
                         {
                             _overlay = new CustomMessageBox(this, "Push Notification", message,
                                 CustomMessageBox.MessageType.Question, true, true, false, "No",
-                                "Yes", false, okAction: () =>
+                                "Yes", false, cancelEvent: () =>
                                 {
                                     // okAction registers with notifications disabled and
                                     // closeAction with them enabled.
                                     _overlay.Close();
                                     RegisterPushNotification(false);
-                                }, closeAction: () =>
+                                }, okEvent: () =>
                                 {
                                     _overlay.Close();
                                     RegisterPushNotification(true);

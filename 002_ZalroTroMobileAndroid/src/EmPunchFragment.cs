@@ -28,7 +28,7 @@ using WebService.ZalroTroMobileTimeCardService;
 using CustomMessageBox = ZalroTro.Mobile.Android.Classes.CustomMessageBox;
 using Exception = System.Exception;
 using String = System.String;
-using TimeTools = ZalroTro.Mobile.Android.Tools.TimeTools;
+using TimeTools = ZalroTro.Mobile.Android.TimeTools;
 using Timer = System.Timers.Timer;
 
 namespace ZalroTro.Mobile.Android
@@ -105,7 +105,7 @@ namespace ZalroTro.Mobile.Android
                             // in background
                             ThreadPool.QueueUserWorkItem(async _ =>
                             {
-                                var punchStatus = await PunchStatusTask.IsCurrentlyPunchedIn(skipDatabase: false).ConfigureAwait(false);
+                                var punchStatus = await PunchStatusTask.IsCurrentlyPunchedIn(forceUpdateAttempt: false).ConfigureAwait(false);
                                 
                                 Helper.ActionWrapper(mActivity, () =>
                                 {
@@ -557,15 +557,17 @@ namespace ZalroTro.Mobile.Android
         }
 
         /// <summary>
-        /// Maps "In Punch" to 0, "Out Punch" to 1 and "Transfer Punch" to 4. Any other value,
-        /// including null, is sent as 0.
+        /// Maps "Punch In" or "In Punch" to 0, "Punch Out" or "Out Punch" to 1 and "Transfer Punch"
+        /// to 4. Any other value, including null, is sent as 0.
         /// </summary>
         private static int GetPunchType(string Type)
         {
             switch (Type)
             {
+                case "Punch In":
                 case "In Punch":
                     return 0;
+                case "Punch Out":
                 case "Out Punch":
                     return 1;
                 case "Transfer Punch":
@@ -666,7 +668,7 @@ namespace ZalroTro.Mobile.Android
                     overlay = new CustomMessageBox(mActivity,
                         confirmation.Item1 == PunchTaskResult.Success ? "Success" : "Error", confirmation.Item2,
                         confirmation.Item1 == PunchTaskResult.Success
-                            ? CustomMessageBox.MessageType.String
+                            ? CustomMessageBox.MessageType.Success
                             : CustomMessageBox.MessageType.Error, false, true, false, "", "OK", false, null,
                         () =>
                         {

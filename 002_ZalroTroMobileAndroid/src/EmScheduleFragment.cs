@@ -25,7 +25,6 @@ using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.Enums;
-using ZalroTro.Mobile.Shared.GenericModels;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
 using ZalroTro.Mobile.Shared.Logging;
 using ZalroTro.Mobile.Shared.Models;
@@ -33,6 +32,7 @@ using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
 using Newtonsoft.Json;
 using Exception = System.Exception;
+using ScheduleFull = ZalroTro.Presentation.Mobile.ScheduleFull;
 
 namespace ZalroTro.Mobile.Android
 {
@@ -351,7 +351,7 @@ namespace ZalroTro.Mobile.Android
                     _scheduleFull = ScheduleFull.GetInstance(_timeCardService.GetScheduleDetailsFull(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, start, estEndDate, GlobalContext.PresentationManager.SelectedEmployeeID));
 
                     var fieldType = ScheduleSearchFieldType.EmployeeID;
-                    var timeClockSchedules = await ScheduleSyncTask.GetSchedule(start, estEndDate, fieldType).ConfigureAwait(false);
+                    var timeClockSchedules = (await ScheduleSyncTask.GetSchedule(start, estEndDate, fieldType).ConfigureAwait(false))?.Item1;
                     _timeClockSchedules = timeClockSchedules;
                     
                     var totalRequestCount = await ScheduleHelperClassTask.GetScheduleRequestsCount(GlobalContext.PresentationManager.SelectedEmployeeID);
@@ -425,6 +425,37 @@ namespace ZalroTro.Mobile.Android
             _weekGallery.SetSelection(52);
             _weekGallery.ItemSelected -= WeekGallery_ItemSelected;
             _weekGallery.ItemSelected += WeekGallery_ItemSelected;
+        }
+
+        /// <summary>
+        /// A month picked in the month gallery loads the week of its first day; the galleries are
+        /// rebuilt around it.
+        /// </summary>
+        private void MonthGallery_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        {
+            if (e.Position == _previousMonthIndex)
+                return;
+            _previousMonthIndex = e.Position;
+            EventLocker(() =>
+            {
+                var month = _monthAdapter.originalDate.AddMonths(e.Position);
+                SelectedDate = _weekAdapter.SelectedDate = new DateTime(month.Year, month.Month, 1);
+                SearchSchedule(SelectedDate, SelectedDate.AddDays(6));
+            });
+        }
+
+        /// <summary>
+        /// Position 52 is the week shown; another week moves the selected day by as many weeks.
+        /// </summary>
+        private void WeekGallery_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        {
+            if (e.Position == 52)
+                return;
+            EventLocker(() =>
+            {
+                SelectedDate = _weekAdapter.SelectedDate = _weekAdapter.SelectedDate.AddDays(7 * (e.Position - 52));
+                SearchSchedule(SelectedDate, SelectedDate.AddDays(6));
+            });
         }
         
         /// <summary>
@@ -610,10 +641,10 @@ namespace ZalroTro.Mobile.Android
                 {
                     // The list passed here filters the open-shift query; the same call without it
                     // loads the employee's own schedule.
-                    _openShiftsSchedule = await ScheduleSyncTask.GetSchedule(startDate, endDate, fieldType, new List<int>()
+                    _openShiftsSchedule = (await ScheduleSyncTask.GetSchedule(startDate, endDate, fieldType, new List<int>()
                     {
                         1
-                    });
+                    }))?.Item1;
 
                     // Also refreshes the shared job coordinates list used for location tracking.
                     LocationTools.jobAndCoordsList =
@@ -819,8 +850,8 @@ namespace ZalroTro.Mobile.Android
                             _tvSelectedDay.SetTextColor(Color.ParseColor("#2CA14C"));
                             break;
                     }
-                    StartTime = schedule.StartTime.DateTime;
-                    EndTime = schedule.EndTime.DateTime;
+                    StartTime = schedule.StartTime;
+                    EndTime = schedule.EndTime;
                 }
                 if (hasAnyForCurrentDate)
                 {

@@ -66,7 +66,7 @@ namespace ZalroTro.Mobile.Android
             // Only a successful sign-in result for RC_SIGN_IN links the account, and only a
             // successful result for PhoneEdit reloads the number. Every other case, including a
             // cancelled phone edit, resets the Google switch to off.
-            if (resultCode == Result.Ok && requestCode == RC_SIGN_IN)
+            if (resultCode == global::Android.App.Result.Ok && requestCode == RC_SIGN_IN)
             {
                 global::Android.Gms.Auth.Api.SignIn.GoogleSignInResult result = global::Android.Gms.Auth.Api.Auth.GoogleSignInApi.GetSignInResultFromIntent(data);
                 string email = GlobalContext.PresentationManager.Email;
@@ -125,7 +125,7 @@ namespace ZalroTro.Mobile.Android
                  });
                 }
             }
-            else if (resultCode == Result.Ok && requestCode == PhoneEdit)
+            else if (resultCode == global::Android.App.Result.Ok && requestCode == PhoneEdit)
             {
                 LoadPhoneNumber();
             }

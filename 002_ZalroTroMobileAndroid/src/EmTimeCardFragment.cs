@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using ZalroTro.Mobile.Android.Classes;
 using ZalroTro.Mobile.Shared.Tools;
 using ZalroTro.Mobile.Android.Tools;
@@ -217,13 +217,13 @@ namespace ZalroTro.Mobile.Android
                         "Payroll Selection",
                         "This is the last payroll available!",
                         CustomMessageBox.MessageType.Error,
-                        cancelable: false,
-                        showCloseIcon: true,
-                        positiveButtonText: "Ok",
-                        positiveClick: () =>
+                        showCancelButton: false,
+                        showOkButton: true,
+                        okButtonText: "Ok",
+                        okEvent: () =>
                         {
                             messageBox.Close();
-                        }, autoHide: false);
+                        }, allowClose: false);
                     messageBox.Show();
                 }
                 else
@@ -254,13 +254,13 @@ namespace ZalroTro.Mobile.Android
                         "Payroll Selection",
                         "This is the 1st payroll available!",
                         CustomMessageBox.MessageType.Error,
-                        cancelable: false,
-                        showCloseIcon: true,
-                        positiveButtonText: "Ok",
-                        positiveClick: () =>
+                        showCancelButton: false,
+                        showOkButton: true,
+                        okButtonText: "Ok",
+                        okEvent: () =>
                         {
                             messageBox.Close();
-                        }, autoHide: false);
+                        }, allowClose: false);
                     messageBox.Show();
                 }
                 else
@@ -399,13 +399,13 @@ namespace ZalroTro.Mobile.Android
                     "Payroll Selection",
                     "No Payroll Selected",
                     CustomMessageBox.MessageType.Error,
-                    cancelable: false,
-                    showCloseIcon: true,
-                    positiveButtonText: "OK",
-                    positiveClick: () =>
+                    showCancelButton: false,
+                    showOkButton: true,
+                    okButtonText: "OK",
+                    okEvent: () =>
                     {
                         dialog.Close();
-                    }, autoHide: false);
+                    }, allowClose: false);
                 dialog.Show();
             }
             else if (GlobalContext.PresentationManager.TimeSheetEmployeeNeedSignature && string.IsNullOrEmpty(_signature))

@@ -23,7 +23,6 @@ using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Mobile.Shared.SwagProxy;
-using ZalroTro.Mobile.Shared.WebService;
 using Newtonsoft.Json;
 using SQLite;
 
@@ -120,7 +119,7 @@ namespace ZalroTro.Mobile.Android
                     Intent emergencyContactViewIntent = new Intent();
                     emergencyContactViewIntent.SetClass(this, typeof(EmergencyContactEditActivity));
 
-                    emergencyContactViewIntent.PutExtra("EmergencyContactViewType", (int)EmergencyContactViewType.Add);
+                    emergencyContactViewIntent.PutExtra("EmergencyContactViewType", (int)ViewHandler.Add);
                     emergencyContactViewIntent.PutExtra("EmployeeID", employeeId);
                     StartActivity(emergencyContactViewIntent);
                 });
@@ -170,7 +169,7 @@ namespace ZalroTro.Mobile.Android
         {
             using (SQLiteConnection dataContextConnection = new DataContext().GetDataContextConnection())
             {
-                TableQuery<EmployeeContactModel> query = dataContextConnection.Table<EmployeeContactModel>().Select(a => a);
+                TableQuery<EmployeeContactModel> query = dataContextConnection.Table<EmployeeContactModel>();
                 query = query.OrderBy(y => y.RelationshipID);
                 return query.ToList();
             }
@@ -214,7 +213,7 @@ namespace ZalroTro.Mobile.Android
                 EmployeeContactModel contact = ((EmergencyContactListAdapter)emergencyContactListView.GetAdapter()).GetItemByPosition(e.P0);
                 Intent emergencyContactViewIntent = new Intent();
                 emergencyContactViewIntent.SetClass(this, typeof(EmergencyContactDetailActivity));
-                emergencyContactViewIntent.PutExtra("EmergencyContactViewType", (int)EmergencyContactViewType.Read);
+                emergencyContactViewIntent.PutExtra("EmergencyContactViewType", (int)ViewHandler.View);
                 // The contact and the relationship list travel to the detail screen as JSON
                 // strings, since intent extras hold only simple types.
                 emergencyContactViewIntent.PutExtra("EmergencyContact", JsonConvert.SerializeObject(contact));

@@ -5,7 +5,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.OS;
 using Android.Views.InputMethods;
-using ZalroTro.Mobile.Android.Adapters.Recyclers;
 using ZalroTro.Mobile.Shared.DataAccess;
 
 namespace ZalroTro.Mobile.Android
@@ -17,7 +16,6 @@ namespace ZalroTro.Mobile.Android
     using AuditApp.Android.UI.Activities.PhotoViewer;
     using ZalroTro.Mobile.Android.BackgroundTasks;
     using ZalroTro.Mobile.Android.Classes;
-    using ZalroTro.Mobile.Android.CrudOperations.OperationsData;
     using ZalroTro.Mobile.Android.Tools;
     using ZalroTro.Mobile.Shared;
     using ZalroTro.Mobile.Android.UI.Activities;

@@ -86,7 +86,7 @@ namespace ZalroTro.Mobile.Android
             txtTopLable.Text = _employee.Name;
             // The keyboard was opened with a forced toggle in FocusAndOpenKeyboard, so it is
             // hidden here before finishing rather than left to the system.
-            btnBack.Click += (a, b) => Helpers.Helper.Debounce(() =>
+            btnBack.Click += (a, b) => Helper.Debounce(() =>
            {
                HideKeyboard();
                Finish();
@@ -103,7 +103,7 @@ namespace ZalroTro.Mobile.Android
             _employeeEmail2 = FindViewById<EditText>(Resource.Id.txtEmployeeDirectoryEMail2EditText); _employeeEmail2.Text = _employee.PersonalEmail;
 
             ImageButton save = FindViewById<ImageButton>(Resource.Id.SaveButton);
-            save.Click += (a, b) => Helpers.Helper.Debounce(() =>
+            save.Click += (a, b) => Helper.Debounce(() =>
             {
                 CustomProgressDialog loadingDialog = new CustomProgressDialog(this, "Update In Progress");
                 loadingDialog.Show();

@@ -262,7 +262,7 @@ namespace ZalroTro.Mobile.Android
                             // current culture.
                             if (TimeTools.GetHourFormat() == 0)
                             {
-                                holder.Hours.Text = "Hours: " + TimeTools.GetHoursAndMinutesFromDecimalHours((double)timeCardItem.Hours);
+                                holder.Hours.Text = "Hours: " + TimeTools.GetHoursAndMinutesFromDecimalHours((decimal)timeCardItem.Hours);
                             }
                             else
                             {

@@ -12,7 +12,6 @@ using static Android.Widget.AdapterView;
 using ZalroTro.Mobile.Shared.Tools;
 using Android.Graphics;
 using Android.Text;
-using ZalroTro.Mobile.Android.Helpers;
 using Android.Graphics.Drawables;
 using ZalroTro.Mobile.Shared.DataAccess;
 using Android.Views.Animations;
@@ -66,7 +65,7 @@ namespace ZalroTro.Mobile.Android
             txtSearch.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
             btnSearchBy.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
 
-            backButton.Click += (a, b) => Helpers.Helper.Debounce(this.Finish);
+            backButton.Click += (a, b) => Helper.Debounce(this.Finish);
             employeelistView.ItemClick += employeelistView_ItemClick;
             employeelistView.FindFocus();
             this.Window.SetSoftInputMode(SoftInput.StateHidden);
@@ -91,11 +90,11 @@ namespace ZalroTro.Mobile.Android
             };
             // The button bypasses both the throttle and the unchanged-text check, so it always
             // searches again.
-            btnSearch.Click += (a, b) => Helpers.Helper.Debounce(SearchEmployee);
+            btnSearch.Click += (a, b) => Helper.Debounce(SearchEmployee);
 
             btnSearchBy.Click += delegate (object a, EventArgs b)
            {
-               Helpers.Helper.Debounce(() =>
+               Helper.Debounce(() =>
                {
                    if (popup != null && popup.IsShowing)
                    {
@@ -122,7 +121,7 @@ namespace ZalroTro.Mobile.Android
 
                        searchByListView.ItemClick += (object sender, ItemClickEventArgs e) =>
                         {
-                            Helpers.Helper.Debounce(() =>
+                            Helper.Debounce(() =>
                             {
                                 var listView = popup.ContentView.FindViewById<ListView>(Resource.Id.listView1);
                                 string item = ((SearchByListAdapter)listView.Adapter).GetItemAtPosition(e.Position);
@@ -158,7 +157,7 @@ namespace ZalroTro.Mobile.Android
 
         void employeelistView_ItemClick(object sender, ItemClickEventArgs e)
         {
-            Helpers.Helper.Debounce(() =>
+            Helper.Debounce(() =>
             {
                 ListView employeeListView = FindViewById<ListView>(Resource.Id.employeelist);
                 var employee = ((EmployeeListAdapter)employeeListView.Adapter).GetItemAtPosition(e.Position);

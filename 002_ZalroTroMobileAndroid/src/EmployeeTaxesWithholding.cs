@@ -22,10 +22,11 @@ using ZalroTro.Mobile.Android.DataAdapters;
 using ZalroTro.Presentation.Mobile;
 using Helper = ZalroTro.Mobile.Android.Helper;
 using SwagProxy = ZalroTro.Mobile.Shared.SwagProxy;
+using EmployeeTaxTask = ZalroTro.Mobile.Android.BackgroundTasks.EmployeeTaxTask;
 
 namespace ZalroTro.Mobile.Android
 {
-    [Activity(Label = "EmployeeTaxesWithholding", Theme = "@android:style/Theme.NoTitleBar", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
+    [Activity(Label = "EmployeeTaxesWithholding", Theme = "@android:style/Theme.NoTitleBar", ScreenOrientation = global::Android.Content.PM.ScreenOrientation.Portrait)]
     public class EmployeeTaxesWithholding : Activity
     {
         private ImageView refreshProgress;
@@ -162,7 +163,7 @@ namespace ZalroTro.Mobile.Android
                 {
                     employeeSwag = dbContextConnection.Table<SwagProxy.InternalEmployee>().Select(a => a).Where(x => x.EmployeeID == SvSelectedEmployeeId).FirstOrDefault();
                 }
-                _employee = InternalEmployeeTask.SwagToMobile(employeeSwag);
+                _employee = DataContext.SwagToMobileInternalEmployee(employeeSwag);
                 return _employee;
             }
         }

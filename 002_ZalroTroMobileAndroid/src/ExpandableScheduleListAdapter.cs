@@ -26,6 +26,8 @@ using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Presentation.Mobile;
 using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Mobile.Shared.SwagProxy;
+using EmployeeDirectory = ZalroTro.Presentation.Mobile.EmployeeDirectory;
+using LookupEntity = ZalroTro.Presentation.Mobile.LookupEntity;
 
 namespace ZalroTro.Mobile.Android
 {
@@ -185,8 +187,8 @@ namespace ZalroTro.Mobile.Android
                     };
 
                     holder.Name.Text = internalEmp.Name;
-                    holder.InTimeTextView.Text = TimeTools.GetTimeFormat(holder.Schedule.StartTime.DateTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
-                    holder.OutTimeTextView.Text = TimeTools.GetTimeFormat(holder.Schedule.EndTime.DateTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
+                    holder.InTimeTextView.Text = TimeTools.GetTimeFormat(holder.Schedule.StartTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
+                    holder.OutTimeTextView.Text = TimeTools.GetTimeFormat(holder.Schedule.EndTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
                     // "#.##" drops trailing zeros. A 7.5 hour shift shows "7.5", an 8 hour shift
                     // shows "8", and a zero-length shift shows an empty string.
                     holder.HoursValueTV.Text = (holder.Schedule.EndTime - holder.Schedule.StartTime).TotalHours.ToString("#.##");
@@ -294,9 +296,9 @@ namespace ZalroTro.Mobile.Android
                         // and employee list describe the same shift.
                         deleteItem.OnlyDeleteThisID = holder.Schedule.TimeClockScheduleID;
                         CustomMessageBox messageBox = null;
-                        messageBox = new CustomMessageBox(context, "Delete Schedule", $" Would you like to delete the selected schedule?", CustomMessageBox.MessageType.Question, showButtonClose: true, showButtonX: true, cancelableOutsideTouch: false, buttonString1: "No", buttonString2: "Yes", cancelable: false,
-                            buttonAction1: () => { messageBox.Close(); },
-                            buttonAction2: () =>
+                        messageBox = new CustomMessageBox(context, "Delete Schedule", $" Would you like to delete the selected schedule?", CustomMessageBox.MessageType.Question, showCancelButton: true, showOkButton: true, showNeutralButton: false, cancelButtonText: "No", okButtonText: "Yes", allowClose: false,
+                            cancelEvent: () => { messageBox.Close(); },
+                            okEvent: () =>
                             {
                                 messageBox.Close();
 
@@ -309,7 +311,7 @@ namespace ZalroTro.Mobile.Android
                                     deleted = await ScheduleSyncTask.DeleteSchedule(deleteItem, () => Succeed("Schedule deleted successfully!", holder.Schedule), () => Failed("Unfortunately the schedule did not delete successfully. Would you like to try again?")).ConfigureAwait(false);
                                 });
                             }
-                            , destroyOnBackButton: false);
+                            , showInputField: false);
                         messageBox.Show();
                     });
                 }
@@ -450,11 +452,11 @@ namespace ZalroTro.Mobile.Android
                 UITools.SafelyDismissDialog(context, progressDialog);
                 CustomMessageBox messageBox = null;
                 messageBox = new CustomMessageBox(context, "Error", message, CustomMessageBox.MessageType.Error,
-                    showButtonClose: true, cancelableOutsideTouch: false, showButtonX: true, buttonString1: "Cancel", buttonString2: "OK",
-                    cancelable: false,
-                    buttonAction1: () => { messageBox.Close(); },
-                    buttonAction2: () => { messageBox.Close(); },
-                    destroyOnBackButton: false);
+                    showCancelButton: true, showNeutralButton: false, showOkButton: true, cancelButtonText: "Cancel", okButtonText: "OK",
+                    allowClose: false,
+                    cancelEvent: () => { messageBox.Close(); },
+                    okEvent: () => { messageBox.Close(); },
+                    showInputField: false);
 
                 messageBox.Show();
             });
@@ -526,8 +528,8 @@ namespace ZalroTro.Mobile.Android
                 ChangeColorViewWidth(addScheduleItem.Published, ColorAddSchedView);
             };
 
-            etInScheduleTime.Text = TimeTools.GetTimeFormat(addScheduleItem.StartTime.DateTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
-            etOutScheduleTime.Text = TimeTools.GetTimeFormat(addScheduleItem.EndTime.DateTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
+            etInScheduleTime.Text = TimeTools.GetTimeFormat(addScheduleItem.StartTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
+            etOutScheduleTime.Text = TimeTools.GetTimeFormat(addScheduleItem.EndTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
             conflictIV.Visibility = conflict ? ViewStates.Visible : ViewStates.Gone;
             // .Hours is only the hours component of the span. A 7h30 shift shows "7", and a 25
             // hour span shows "1". This differs from the main row, which uses TotalHours.
@@ -605,9 +607,9 @@ namespace ZalroTro.Mobile.Android
                     deleteItem.OverrideEndDate = addScheduleItem.EndTime;
                     deleteItem.OnlyDeleteThisID = addScheduleItem.TimeClockScheduleID;
                     CustomMessageBox messageBox = null;
-                    messageBox = new CustomMessageBox(context, "Delete Schedule", $" Would you like to delete the selected schedule?", CustomMessageBox.MessageType.Question, showButtonClose: true, showButtonX: true, cancelableOutsideTouch: false, buttonString1: "No", buttonString2: "Yes", cancelable: false,
-                        buttonAction1: () => { messageBox.Close(); },
-                        buttonAction2: () =>
+                    messageBox = new CustomMessageBox(context, "Delete Schedule", $" Would you like to delete the selected schedule?", CustomMessageBox.MessageType.Question, showCancelButton: true, showOkButton: true, showNeutralButton: false, cancelButtonText: "No", okButtonText: "Yes", allowClose: false,
+                        cancelEvent: () => { messageBox.Close(); },
+                        okEvent: () =>
                         {
                             messageBox.Close();
                             ThreadPool.QueueUserWorkItem(async o =>
@@ -618,7 +620,7 @@ namespace ZalroTro.Mobile.Android
                                 deleted = await ScheduleSyncTask.DeleteSchedule(deleteItem, () => Succeed("Schedule deleted successfully!", addScheduleItem), () =>  Failed("Unfortunately the schedule did not delete successfully. Would you like to try again?")).ConfigureAwait(false);
                             });
                         }
-                        , destroyOnBackButton: false);
+                        , showInputField: false);
                     messageBox.Show();
                 });
             };
@@ -699,8 +701,8 @@ namespace ZalroTro.Mobile.Android
             // schedule instead reuses the card's "#.##" text.
             var difference = (endTime - (addSched is null ? holder.Schedule.StartTime : addSched.StartTime)).Hours.ToString();
             workingHoursValueTV.Text = addSched is null ? holder.HoursValueTV.Text : difference;
-            var startDate = addSched is null ? holder.Schedule.StartTime.DateTime : addSched.StartTime.DateTime;
-            var endDate = addSched is null ? holder.Schedule.EndTime.DateTime : addSched.EndTime.DateTime;
+            var startDate = addSched is null ? holder.Schedule.StartTime : addSched.StartTime;
+            var endDate = addSched is null ? holder.Schedule.EndTime : addSched.EndTime;
             inScheduleTime.Text = TimeTools.GetTimeFormat(startDate, Helper.RetrieveSettings(Constants.SettingHourFormat));
             outScheduleTime.Text = TimeTools.GetTimeFormat(endDate, Helper.RetrieveSettings(Constants.SettingHourFormat));
 
@@ -814,9 +816,9 @@ namespace ZalroTro.Mobile.Android
                 UITools.SafelyDismissDialog(context, progressDialog);
                 CustomMessageBox messageBox = null;
                 messageBox = new CustomMessageBox(context, "Success", message,
-                    CustomMessageBox.MessageType.Success, buttonString2: "OK",
-                    destroyOnBackButton: false,
-                    buttonAction2: () =>
+                    CustomMessageBox.MessageType.Success, okButtonText: "OK",
+                    showInputField: false,
+                    okEvent: () =>
                     {
                         messageBox.Close();
                         if (deleted)

@@ -6,7 +6,7 @@ using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;

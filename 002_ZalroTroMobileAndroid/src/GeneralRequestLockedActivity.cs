@@ -10,13 +10,13 @@ using Android.Views;
 using Android.Widget;
 using ZalroTro.Mobile.Android.Classes;
 using ZalroTro.Mobile.Android.Fragments;
-using ZalroTro.Mobile.Android.Shared;
+using ZalroTro.Mobile.Android.Presenters;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 
 namespace ZalroTro.Mobile.Android
 {

@@ -11,7 +11,7 @@ using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;

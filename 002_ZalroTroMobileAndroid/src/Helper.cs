@@ -7,8 +7,6 @@ using Android.Views;
 using Android.Widget;
 using ZalroTro.Mobile.Android.Classes;
 using ZalroTro.Mobile.Android.Models;
-using ZalroTro.Mobile.Android.Services;
-using ZalroTro.Mobile.Android.Tools.AuditTools;
 using ZalroTro.Mobile.Android.UI;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
@@ -25,6 +23,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Color = Android.Graphics.Color;
+using EmployeeDirectory = ZalroTro.Presentation.Mobile.EmployeeDirectory;
+using RoleRight = ZalroTro.Presentation.Mobile.RoleRight;
 
 namespace ZalroTro.Mobile.Android
 {
@@ -192,7 +192,7 @@ namespace ZalroTro.Mobile.Android
             }
         }
 
-        public static void ActionWrapper(Activity activity, Action task, Action failure = null, object loginfo = null)
+        public static void ActionWrapper(this Activity activity, Action task, Action failure = null, object loginfo = null)
         {
             try
             {
@@ -230,13 +230,13 @@ namespace ZalroTro.Mobile.Android
             try
             {
                 _overlay?.Close();
-                _overlay = new CustomMessageBox(activity, Constants.SevereErrorTitle, Constants.SevereErrorMessage, CustomMessageBox.MessageType.Error, true, true, false, "No", "Yes", false, onCancelAction: () =>
+                _overlay = new CustomMessageBox(activity, Constants.SevereErrorTitle, Constants.SevereErrorMessage, CustomMessageBox.MessageType.Error, true, true, false, "No", "Yes", false, cancelEvent: () =>
                 {
                     // No closes the dialog and finishes the activity. Yes closes it and runs the
                     // retry action.
                     _overlay.Close();
                     activity.Finish();
-                }, onOkAction: () =>
+                }, okEvent: () =>
                 {
                     _overlay.Close();
                     act?.Invoke();
@@ -263,7 +263,7 @@ namespace ZalroTro.Mobile.Android
                 activity.RunOnUiThread(() =>
                 {
                     _overlay?.Close();
-                    _overlay = new CustomMessageBox(activity, title, message, CustomMessageBox.MessageType.Error, false, true, false, string.Empty, "OK", false, onOkAction: () =>
+                    _overlay = new CustomMessageBox(activity, title, message, CustomMessageBox.MessageType.Error, false, true, false, string.Empty, "OK", false, okEvent: () =>
                     {
                         _overlay.Close();
                         act?.Invoke();
@@ -325,7 +325,7 @@ namespace ZalroTro.Mobile.Android
             });
         }
 
-        public static void Success(Activity activity, string msg, CustomProgressDialog _progressDialog, Action customAction = null)
+        public static void Success(this Activity activity, string msg, CustomProgressDialog _progressDialog = null, Action customAction = null)
         {
             activity.RunOnUiThread(() =>
             {
@@ -333,10 +333,10 @@ namespace ZalroTro.Mobile.Android
 
                 CustomMessageBox overlay = null;
                 // This overlay is local, so it does not replace or close the shared error overlay.
-                overlay = new CustomMessageBox(activity, title: "Success", message: msg, type: CustomMessageBox.MessageType.Success, isHideCancel: false, isHideOk: true, isBlockingMessage: false, cancelButtonText: string.Empty, okButtonText: "OK", isHideTitleLabel: false, onCancelAction: () =>
+                overlay = new CustomMessageBox(activity, title: "Success", message: msg, messageType: CustomMessageBox.MessageType.Success, showCancelButton: false, showOkButton: true, showNeutralButton: false, cancelButtonText: string.Empty, okButtonText: "OK", allowClose: false, cancelEvent: () =>
                 {
                     overlay.Close();
-                }, onOkAction: () =>
+                }, okEvent: () =>
                 {
                     overlay.Close();
                     customAction?.Invoke();
@@ -346,17 +346,17 @@ namespace ZalroTro.Mobile.Android
             });
         }
 
-        public static void Failed(Activity activity, string msg, CustomProgressDialog _progressDialog, Action customAction = null)
+        public static void Failed(this Activity activity, string msg, CustomProgressDialog _progressDialog = null, Action customAction = null)
         {
             activity.RunOnUiThread(() =>
             {
                 UITools.SafelyDismissDialog(activity, _progressDialog);
 
                 CustomMessageBox overlay = null;
-                overlay = new CustomMessageBox(activity, title: "Error", message: msg, type: CustomMessageBox.MessageType.Error, isHideCancel: true, isHideOk: true, isBlockingMessage: false, cancelButtonText: "Cancel", okButtonText: "OK", isHideTitleLabel: false, onCancelAction: () =>
+                overlay = new CustomMessageBox(activity, title: "Error", message: msg, messageType: CustomMessageBox.MessageType.Error, showCancelButton: true, showOkButton: true, showNeutralButton: false, cancelButtonText: "Cancel", okButtonText: "OK", allowClose: false, cancelEvent: () =>
                 {
                     overlay.Close();
-                }, onOkAction: () =>
+                }, okEvent: () =>
                 {
                     overlay.Close();
                     customAction?.Invoke();
@@ -534,6 +534,11 @@ namespace ZalroTro.Mobile.Android
             var Dp = (int)(pixelValue / c.Resources.DisplayMetrics.Density);
             return Dp;
         }
+
+        /// <summary>
+        /// Reads the XML list the SOAP services return, through the presentation library's reader.
+        /// </summary>
+        public static List<T> DeSerializeGenericList<T>(string listString) => ZalroTro.Presentation.Mobile.Helper.DeSerializeGenericList<T>(listString);
 
         /// <summary>
         /// Both Debounce overloads share this timestamp, so a call through either one suppresses

@@ -5,7 +5,7 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using ZalroTro.Mobile.Android.Tools;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 
 namespace ZalroTro.Mobile.Android
 {

@@ -27,6 +27,13 @@ namespace ZalroTro.Mobile.Android
                 extras = intent.Extras?.Serializable()
             };
         }
+        /// <summary>
+        /// The extras as plain .NET data for the logs; null when there are none.
+        /// </summary>
+        public static Dictionary<string, object> ObjectExtras(this Intent intent) => intent.Extras?.Serializable();
+
+        public static Dictionary<string, object> ObjectExtras(this global::Android.OS.Bundle bundle) => bundle.Serializable();
+
         public static Dictionary<string, object> Serializable(this global::Android.OS.Bundle bundle)
         {
             // Each value is converted through bsc, so nested bundles become nested dictionaries.

@@ -624,16 +624,16 @@ namespace ZalroTro.Mobile.Android
                     "Logout",
                     "Are you sure you want to logout?",
                     CustomMessageBox.MessageType.Information,
-                    displayPasswordInput: true,
-                    displayCancelBtn: true,
-                    displayCancelBtnOnly: false,
+                    showCancelButton: true,
+                    showOkButton: true,
+                    showNeutralButton: false,
                     cancelButtonText: "Cancel",
                     okButtonText: "Yes",
-                    isModal: true,
-                    cancelButtonAction: () => { message.Close(); },
-                    okButtonAction: () => { m_Context.Finish(); },
-                    viewButtonAction: null,
-                    NativeModal: false);
+                    allowClose: true,
+                    cancelEvent: () => { message.Close(); },
+                    okEvent: () => { m_Context.Finish(); },
+                    neutralEvent: null,
+                    showInputField: false);
 
                 message.Show();
                 logoutClicked = true;
@@ -800,9 +800,9 @@ namespace ZalroTro.Mobile.Android
                         int? userType = GlobalContext.PresentationManager.OtherLoginUserType;
                         switch (userType)
                         {
-                            case (int)Constants.UserType.Admin: loginAs = "Administrator"; break;
-                            case (int)Constants.UserType.Supervisor: loginAs = "Supervisor"; break;
-                            case (int)Constants.UserType.Employee: loginAs = "Employee"; break;
+                            case (int)Enums.UserType.Administrator: loginAs = "Administrator"; break;
+                            case (int)Enums.UserType.Supervisor: loginAs = "Supervisor"; break;
+                            case (int)Enums.UserType.Employee: loginAs = "Employee"; break;
                         }
 
                         switchUserAccountLayout.Visibility = ViewStates.Visible;
@@ -927,20 +927,20 @@ namespace ZalroTro.Mobile.Android
                     "Switch Profile",
                     "Are you sure you want to switch profile?",
                     CustomMessageBox.MessageType.Information,
-                    displayPasswordInput: true,
-                    displayCancelBtn: true,
-                    displayCancelBtnOnly: false,
+                    showCancelButton: true,
+                    showOkButton: true,
+                    showNeutralButton: false,
                     cancelButtonText: "Cancel",
                     okButtonText: "Yes",
-                    isModal: true,
-                    cancelButtonAction: () => { message.Close(); },
-                    okButtonAction: () =>
+                    allowClose: true,
+                    cancelEvent: () => { message.Close(); },
+                    okEvent: () =>
                     {
                         SwitchUserAccountLayoutAsync();
                         message.Close();
                     },
-                    viewButtonAction: null,
-                    NativeModal: false);
+                    neutralEvent: null,
+                    showInputField: false);
 
                 message.Show();
             }, 350);

@@ -35,9 +35,6 @@ using Android.Gms.Auth.Api;
 using Android.Gms.Auth;
 using System.Linq;
 using AuditApp.Android;
-using ZalroTro.Presentation.Mobile.Shared;
-using ZalroTro.Mobile.Android.Tools.Fingerprint;
-using ZalroTro.Presentation.Mobile.Shared.Interfaces;
 using ZalroTro.Mobile.Android.UI.Tools.PushNotification;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
@@ -181,7 +178,7 @@ namespace ZalroTro.Mobile.Android
 
             if (!AppStatusTools.IsOnline())
             {
-                message = new CustomMessageBox(this, "Internet Connection", "Please check your internet connection!", CustomMessageBox.MessageType.Error, false, true, false, null, okButtonLabel: "Ok", onOk: () =>
+                message = new CustomMessageBox(this, "Internet Connection", "Please check your internet connection!", CustomMessageBox.MessageType.Error, false, true, false, null, okButtonText: "Ok", okEvent: () =>
                 {
                     message.Close();
                 });
@@ -443,7 +440,7 @@ namespace ZalroTro.Mobile.Android
             {
                 if (!AppStatusTools.IsOnline())
                 {
-                    message = new CustomMessageBox(this, "Internet Connection", "Please check your internet connection!", CustomMessageBox.MessageType.Error, false, true, false, null, okButtonLabel: "Ok", onOk: () =>
+                    message = new CustomMessageBox(this, "Internet Connection", "Please check your internet connection!", CustomMessageBox.MessageType.Error, false, true, false, null, okButtonText: "Ok", okEvent: () =>
                     {
                         message.Close();
                     });
@@ -459,7 +456,7 @@ namespace ZalroTro.Mobile.Android
                         {
                             RunOnUiThread(() =>
                             {
-                                message = new CustomMessageBox(this, "Login Error", "No username was entered. Please enter your username.", CustomMessageBox.MessageType.Error, false, true, false, null, okButtonLabel: "Ok", onOk: () =>
+                                message = new CustomMessageBox(this, "Login Error", "No username was entered. Please enter your username.", CustomMessageBox.MessageType.Error, false, true, false, null, okButtonText: "Ok", okEvent: () =>
                                 {
                                     message.Close();
                                 });
@@ -519,11 +516,11 @@ namespace ZalroTro.Mobile.Android
                                     else
                                     {
 
-                                        message = new CustomMessageBox(this, "Error", "User Name / Email not found.", CustomMessageBox.MessageType.Error, false, true, false, "", okButtonLabel: "Ok", onOk: () =>
+                                        message = new CustomMessageBox(this, "Error", "User Name / Email not found.", CustomMessageBox.MessageType.Error, false, true, false, "", okButtonText: "Ok", okEvent: () =>
                                         {
                                             message.Close();
                                         },
-                                        onCancel: () =>
+                                        cancelEvent: () =>
                                         {
                                             message.Close();
                                         });
@@ -543,7 +540,7 @@ namespace ZalroTro.Mobile.Android
                             _progressDialog?.Dismiss();
                             UITools.SafelyDismissDialog(this, _progressDialog);
 
-                            message = new CustomMessageBox(this, "Login Error", "Something went wrong, please try again.", CustomMessageBox.MessageType.Error, false, true, false, null, okButtonLabel: "Ok", onOk: () =>
+                            message = new CustomMessageBox(this, "Login Error", "Something went wrong, please try again.", CustomMessageBox.MessageType.Error, false, true, false, null, okButtonText: "Ok", okEvent: () =>
                             {
                                 message.Close();
                             });
@@ -810,7 +807,7 @@ namespace ZalroTro.Mobile.Android
                             msgType = CustomMessageBox.MessageType.Error;
                         }
 
-                        messageBox = new CustomMessageBox(this, "Reset Password", "<b>" + returnMessage + "</b>", msgType, false, true, false, "", okButtonLabel: "OK", onOk: () =>
+                        messageBox = new CustomMessageBox(this, "Reset Password", "<b>" + returnMessage + "</b>", msgType, false, true, false, "", okButtonText: "OK", okEvent: () =>
                         {
                             messageBox.Close();
                         });

@@ -1,7 +1,6 @@
 using Android.App;
 using Android.OS;
 using ZalroTro.Mobile.Android.Classes;
-using ZalroTro.Mobile.Android.FingerprintReaderLibrary;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Shared;

@@ -18,6 +18,7 @@ using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
 using ZalroTro.Mobile.Shared.DataAccess;
+using LookupEntity = ZalroTro.Presentation.Mobile.LookupEntity;
 
 #endregion
 

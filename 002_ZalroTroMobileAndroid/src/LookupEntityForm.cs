@@ -17,7 +17,6 @@ using Android.Text.Method;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using ZalroTro.Mobile.Android.Services;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Android.UI.Fragments;
 using ZalroTro.Mobile.Android.UI.Tools;
@@ -25,15 +24,11 @@ using ZalroTro.Mobile.Android.UI.Tools.Locations;
 using ZalroTro.Mobile.Android.UI.Views.DataAdapters;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
-using ZalroTro.Mobile.Shared.Dtos.AttendanceInfo;
-using ZalroTro.Mobile.Shared.GlobalContext;
-using ZalroTro.Mobile.Shared.Managers;
+using static ZalroTro.Mobile.Shared.GlobalContext;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Mobile.Shared.Tools;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Dtos;
-using ZalroTro.Presentation.Mobile.Enums;
-using ZalroTro.Presentation.Mobile.Managers;
+using static ZalroTro.Presentation.Mobile.Enums;
 
 using static Android.Views.View;
 
@@ -279,7 +274,7 @@ namespace ZalroTro.Mobile.Android
 
                                 //collapse the popup
                                 popup.Dismiss();
-                            }, delay: 350);
+                            }, delayInMilliseconds: 350);
                         };
 
                         // Shifts the popup up by the search button height plus 15 px, e.g. a 48 px
@@ -287,7 +282,7 @@ namespace ZalroTro.Mobile.Android
                         popup.ShowAsDropDown(btnSearchBy, 20, -(btnSearch.Height + 15));
 
                     }
-                }, delay: 350);
+                }, delayInMilliseconds: 350);
             };
 
             var listView = FindViewById<ListView>(Resource.Id.listdailyCCs);

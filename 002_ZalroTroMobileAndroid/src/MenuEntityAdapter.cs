@@ -6,9 +6,9 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using ZalroTro.Mobile.Android.Tools;
-using ZalroTro.Mobile.Shared.AppProperties;
 using ZalroTro.Mobile.Shared.Logging;
 using Java.Lang;
+using ZalroTro.Mobile.Android.UI.Activities;
 
 namespace ZalroTro.Mobile.Android
 {
@@ -36,7 +36,7 @@ namespace ZalroTro.Mobile.Android
 		private TextView lblMenuEntityTitle;
 		private TextView txtMenuEntityDescription;
 
-		public MenuEntityAdapter(Activity context, List<MenuEntity> items, string activityName, int type = 0)
+		public MenuEntityAdapter(Activity context, List<MenuEntity> items, string activityName = null, int type = 0)
 		{
 			activity = context;
 			itemsList = items;
@@ -76,7 +76,7 @@ namespace ZalroTro.Mobile.Android
 
 		public override View GetView(int position, View convertView, ViewGroup parent)
 		{
-			return logger.CatchAndLog<View>(nameof(MenuEntityAdapter), new {position, ActivityName = activity?.GetType().Name, ItemListCount =itemsList?.Count(), adapterType, className, employeeExpense}, () =>
+			return logger.CatchAndLog<View, object>(nameof(MenuEntityAdapter), new {position, ActivityName = activity?.GetType().Name, ItemListCount =itemsList?.Count(), adapterType, className, employeeExpense}, () =>
 			{
 				View view = convertView;
 

@@ -7,7 +7,7 @@ using Android.Views;
 using Android.Widget;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Shared.SwagProxy;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 
 namespace ZalroTro.Mobile.Android
 {

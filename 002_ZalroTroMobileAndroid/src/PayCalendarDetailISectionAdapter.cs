@@ -3,7 +3,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using System.Collections.Generic;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using ZalroTro.Mobile.Android.Tools;
 
 namespace ZalroTro.Mobile.Android

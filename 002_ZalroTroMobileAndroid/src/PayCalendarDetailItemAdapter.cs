@@ -8,7 +8,7 @@ using Android.Widget;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 
 namespace ZalroTro.Mobile.Android
 {

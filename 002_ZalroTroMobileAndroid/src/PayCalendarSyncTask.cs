@@ -72,9 +72,9 @@ namespace ZalroTro.Mobile.Android
 
                     // Deleted detail records are removed before their payrolls. All deletions run
                     // before the refresh, so records downloaded in this sync are not removed.
-                    DataContext.DeletePayrollDetailRecords( deletedDkIDs,DetailType.Deduction);
+                    DataContext.DeletePayrollDetailRecords( deletedDkIDs,(int)Enums.CheckDetailRecordType.Deductions);
 
-                                      DataContext.DeletePayrollDetailRecords(deletedEaIDs, DetailType.Earning);
+                                      DataContext.DeletePayrollDetailRecords(deletedEaIDs, (int)Enums.CheckDetailRecordType.Earnings);
 
                                     DataContext.DeletePayrollRecords(deletedPayrolIDs);
 

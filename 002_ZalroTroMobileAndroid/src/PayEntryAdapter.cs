@@ -14,6 +14,8 @@ using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
+using PayEntryHeader = ZalroTro.Presentation.Mobile.PayEntryHeader;
+using EmployeeDirectory = ZalroTro.Presentation.Mobile.EmployeeDirectory;
 
 namespace ZalroTro.Mobile.Android
 {

@@ -4,7 +4,7 @@ using Android.Views;
 using Android.Widget;
 using Android.App;
 using System.Linq;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using ZalroTro.Presentation.Mobile;
 using ZalroTro.Mobile.Shared.DataAccess;
 

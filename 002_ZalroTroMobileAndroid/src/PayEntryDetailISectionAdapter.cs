@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Android.Views;
 using Android.Widget;
 using Android.App;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using Android.Graphics;
 using ZalroTro.Mobile.Android.Tools;
 

@@ -6,7 +6,7 @@ using Android.Text;
 using Android.Content;
 using Android.Graphics;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using System.Collections.Generic;
 using ZalroTro.Mobile.Shared.DataAccess;
 using System.Linq;

@@ -14,7 +14,7 @@ using SQLite;
 using Android.Views;
 using Android.Views.InputMethods;
 using ZalroTro.Mobile.Android.Classes;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.SwagProxy;
@@ -23,6 +23,10 @@ using System.Threading;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using WebService.ZalroTroMobileTimeCardService;
+using EmployeeDirectory = ZalroTro.Presentation.Mobile.EmployeeDirectory;
+using PayCalendar = ZalroTro.Presentation.Mobile.PayCalendar;
+using PayEntryDetail = ZalroTro.Presentation.Mobile.PayEntryDetail;
+using PayEntryHeader = ZalroTro.Presentation.Mobile.PayEntryHeader;
 
 namespace ZalroTro.Mobile.Android
 {

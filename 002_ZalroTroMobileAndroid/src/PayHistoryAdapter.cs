@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Widget;
 using ZalroTro.Presentation.Mobile;
 using ZalroTro.Mobile.Shared;
-using ZalroTro.Mobile.Shared.Data;
 using Android.Graphics;
 
 namespace ZalroTro.Mobile.Android

@@ -9,8 +9,6 @@ using Android.Text;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using ZalroTro.Mobile.Android.Background;
-using ZalroTro.Mobile.Android.Controls;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Shared;
@@ -24,7 +22,7 @@ using Android.Content;
 using Android.Support.V4.Content;
 using ZalroTro.Mobile.Android.UI.Tools;
 using Android.Graphics.Drawables;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 
 namespace ZalroTro.Mobile.Android
 {

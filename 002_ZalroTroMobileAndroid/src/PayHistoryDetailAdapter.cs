@@ -3,7 +3,6 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using ZalroTro.Mobile.Shared;
-using ZalroTro.Mobile.Shared.Data;
 using ZalroTro.Mobile.Shared.Services;
 using ZalroTro.Presentation.Mobile;
 using Newtonsoft.Json;

@@ -6,10 +6,8 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using Java.Lang;
-using ZalroTro.Mobile.Shared.Localization;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Shared.DataAccess;
-using ZalroTro.Presentation.Web;
 using ZalroTro.Presentation.Mobile;
 
 namespace ZalroTro.Mobile.Android
@@ -111,7 +109,7 @@ namespace ZalroTro.Mobile.Android
             // Null, zero or negative hours hide the Hours column entirely.
             if (item.Hours != null && item.Hours > 0)
             {
-                if (TimeTools.GetHourFormat() == MCHourFormat.HoursAndMinutes)
+                if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes)
                     viewHolder.Hours.Text = TimeTools.GetHoursAndMinutesFromDecimalHours(item.Hours.Value);
                 else
                     viewHolder.Hours.Text = System.Math.Round(item.Hours.Value, 2).ToString();

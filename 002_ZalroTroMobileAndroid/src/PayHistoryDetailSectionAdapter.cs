@@ -3,7 +3,7 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using ZalroTro.Mobile.Android.Tools;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using System;
 using System.Collections.Generic;
 

@@ -17,11 +17,12 @@ using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
-using ZalroTro.Mobile.Shared.Managers;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
 using WebService.ZalroTroMobileTimeCardService;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
+using Check = ZalroTro.Presentation.Mobile.Check;
+using LookupEntity = ZalroTro.Presentation.Mobile.LookupEntity;
 
 namespace ZalroTro.Mobile.Android
 {

@@ -5,7 +5,7 @@ using Android.Views;
 using Android.Widget;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using Android.App;
 
 namespace ZalroTro.Mobile.Android

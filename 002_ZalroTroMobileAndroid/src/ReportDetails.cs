@@ -22,7 +22,7 @@ using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.Tools;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using Java.IO;
 using WebService;
 

@@ -7,7 +7,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using ZalroTro.Mobile.Shared.Data;
 using ZalroTro.Presentation.Mobile;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Android.Tools;

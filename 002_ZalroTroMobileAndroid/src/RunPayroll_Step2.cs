@@ -25,6 +25,8 @@ using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Mobile.Shared.Logging;
 using ZalroTro.Mobile.Shared.Tools;
 using WebService.ZalroTroMobileTimeCardService;
+using PayCalendar = ZalroTro.Presentation.Mobile.PayCalendar;
+using PayEntryHeader = ZalroTro.Presentation.Mobile.PayEntryHeader;
 
 namespace ZalroTro.Mobile.Android
 {

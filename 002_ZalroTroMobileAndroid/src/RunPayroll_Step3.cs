@@ -25,6 +25,9 @@ namespace ZalroTro.Mobile.Android
     using ZalroTro.Mobile.Shared.Tools;
     using ZalroTro.Presentation.Mobile;
     using WebService.ZalroTroMobileTimeCardService;
+    using Check = ZalroTro.Presentation.Mobile.Check;
+    using PayCalendar = ZalroTro.Presentation.Mobile.PayCalendar;
+    using PayrollPreview = ZalroTro.Presentation.Mobile.PayrollPreview;
     /// <summary>
     /// Portrait only. The class implements IPayrollPreviewAsyncResponse so that the processing task
     /// can report back to it.

@@ -7,6 +7,9 @@ namespace ZalroTro.Mobile.Android
     {
         Work,
         Absence,
-        NoSchedule
+        NoSchedule,
+        Normal = Work,
+        Extended = Absence,
+        Flexitime = NoSchedule
     }
 }

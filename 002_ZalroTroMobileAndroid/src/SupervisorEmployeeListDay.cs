@@ -12,12 +12,10 @@ using ZalroTro.Mobile.Shared;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 using Android.Preferences;
-using ZalroTro.Mobile.Shared.Controls;
 using Android.Support.V7.App;
-using ZalroTro.Mobile.Shared.Repositories;
-using ZalroTro.Mobile.Android.Planning.Loading;
 using ZalroTro.Presentation.Mobile;
 using WebService;
+using ZalroTroMobileTimeCardService = WebService.ZalroTroMobileTimeCardService;
 
 namespace ZalroTro.Mobile.Android
 {

@@ -69,7 +69,7 @@ namespace ZalroTro.Mobile.Android
                     // Declared as null first so the OK callback can refer to the box it belongs
                     // to.
                     CustomMessageBox messagebox = null;
-                    messagebox = new CustomMessageBox(this, "Punch Confirmation", message, CustomMessageBox.MessageType.Success, showCancelButton: false, okButtonCallback: () =>
+                    messagebox = new CustomMessageBox(this, "Punch Confirmation", message, CustomMessageBox.MessageType.Success, showCancelButton: false, okEvent: () =>
                     {
                         messagebox.Close();
                     }
@@ -203,7 +203,7 @@ namespace ZalroTro.Mobile.Android
                     if (!GetSelectedEmployees().Any())
                     {
                         CustomMessageBox messagebox = null;
-                        messagebox = new CustomMessageBox(this, "Employee Selection", "Please Select an Employee.", CustomMessageBox.MessageType.Error, showCancelButton: false, okButtonCallback: () =>
+                        messagebox = new CustomMessageBox(this, "Employee Selection", "Please Select an Employee.", CustomMessageBox.MessageType.Error, showCancelButton: false, okEvent: () =>
                         {
                             messagebox.Close();
                         }
@@ -228,7 +228,7 @@ namespace ZalroTro.Mobile.Android
                     if (!GetSelectedEmployees().Any())
                     {
                         CustomMessageBox messagebox = null;
-                        messagebox = new CustomMessageBox(this, "Employee Selection", "Please Select an Employee.", CustomMessageBox.MessageType.Error, showCancelButton: false, okButtonCallback: () =>
+                        messagebox = new CustomMessageBox(this, "Employee Selection", "Please Select an Employee.", CustomMessageBox.MessageType.Error, showCancelButton: false, okEvent: () =>
                         {
                             messagebox.Close();
                         }
@@ -252,7 +252,7 @@ namespace ZalroTro.Mobile.Android
                     if (!GetSelectedEmployees().Any())
                     {
                         CustomMessageBox messagebox = null;
-                        messagebox = new CustomMessageBox(this, "Employee Selection", "Please Select an Employee.", CustomMessageBox.MessageType.Error, showCancelButton: false, okButtonCallback: () =>
+                        messagebox = new CustomMessageBox(this, "Employee Selection", "Please Select an Employee.", CustomMessageBox.MessageType.Error, showCancelButton: false, okEvent: () =>
                         {
                             messagebox.Close();
                         }

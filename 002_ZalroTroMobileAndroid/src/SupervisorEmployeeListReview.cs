@@ -16,6 +16,7 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Support.V4.Content.Res;
 using WebService;
+using ZalroTroMobileTimeCardService = WebService.ZalroTroMobileTimeCardService;
 
 namespace ZalroTro.Mobile.Android
 {
@@ -54,7 +55,7 @@ namespace ZalroTro.Mobile.Android
 
             // AdjustPan keeps the layout from resizing when the keyboard opens, so the list and
             // buttons do not jump.
-            Window.SetSoftInputMode(SoftInput.AdjustPan);
+            Window.SetSoftInputMode(global::Android.Views.SoftInput.AdjustPan);
 
             txtSearch.ImeOptions = ImeAction.Search;
             txtSearch.SetRawInputType(global::Android.Text.InputTypes.ClassText);

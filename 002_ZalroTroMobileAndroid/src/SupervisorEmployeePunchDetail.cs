@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using WebService.ZalroTroMobileService;
 using Android.OS;
+using Android.Runtime;
 using AUI = ZalroTro.Mobile.Android.UI;
 using System.Linq;
 using Android.Views;

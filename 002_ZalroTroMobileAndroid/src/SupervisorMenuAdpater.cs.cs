@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Menu;
 using System;
 using System.Collections.Generic;
 
@@ -85,7 +84,7 @@ namespace ZalroTro.Mobile.Android
     /// </summary>
     public class SupervisorItemMenu
     {
-        public SupervisorItemMenu(int? imagePath, string title, Action handler, bool isSection)
+        public SupervisorItemMenu(int? imagePath, string title, Action handler, bool isSection = false)
         {
             this.ImagePath = imagePath;
             this.Title = title;

@@ -17,11 +17,9 @@ using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.Enums;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Mobile.Android;
-using ZalroTro.Mobile.Android.SupportFragments;
 using ZalroTro.Mobile.Android.UI;
 using ZalroTro.Mobile.Android.UI.Tools;
 
-using ZalroTro.Mobile.Android.Interface;
 
 using Android.Text;
 using Android.Text.Style;
@@ -31,13 +29,8 @@ using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Mobile.Shared.Models.Google;
-using ZalroTro.Mobile.Shared.Models.Google.Timezone;
 using Console = System.Console;
-using ZalroTro.Presentation.Mobile.Service;
-using ZalroTro.Mobile.Shared.Services.Presentation;
 using ZalroTro.Mobile.Android.BackgroundTasks;
-using ZalroTro.Mobile.Android.Activities;
 
 namespace ZalroTro.Mobile.Android
 {
@@ -548,16 +541,16 @@ namespace ZalroTro.Mobile.Android
             {
                 switch (PunchObject.GetCapturedPhotoVerificationLevelDisplayTypeForFace())
                 {
-                    case PhotoVerificationLevelDisplayType.NotVerified:
+                    case Enums.CapturedPhotoVerificationLevelDisplay.Error:
                         imagebtn.SetBackgroundResource(Resource.Drawable.photoverificationred);
                         break;
-                    case PhotoVerificationLevelDisplayType.PartiallyVerified:
+                    case Enums.CapturedPhotoVerificationLevelDisplay.Warning:
                         imagebtn.SetBackgroundResource(Resource.Drawable.photoverificationyellow);
                         break;
-                    case PhotoVerificationLevelDisplayType.Unknown:
+                    case Enums.CapturedPhotoVerificationLevelDisplay.Unkown:
                         imagebtn.SetBackgroundResource(Resource.Drawable.photoverificationgray);
                         break;
-                    case PhotoVerificationLevelDisplayType.Verified:
+                    case Enums.CapturedPhotoVerificationLevelDisplay.Verified:
                         imagebtn.SetBackgroundResource(Resource.Drawable.photoverificationgreen);
                         break;
                 }

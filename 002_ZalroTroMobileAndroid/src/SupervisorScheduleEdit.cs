@@ -8,7 +8,6 @@ using Android.Content;
 using Android.Widget;
 
 using ZalroTro.Mobile.Android.Tools;
-using ZalroTro.Mobile.Android.UI.Tools.List;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.Tools;
 using ZalroTro.Presentation.Mobile;
@@ -310,6 +309,40 @@ namespace ZalroTro.Mobile.Android
 
 			weekGallery.ItemSelected -= WeekGallery_ItemSelected;
 			weekGallery.ItemSelected += WeekGallery_ItemSelected;
+		}
+
+		/// <summary>
+		/// A month picked in the month gallery shows the week of its first day, as a calendar pick
+		/// does.
+		/// </summary>
+		void MonthGallery_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+		{
+			if (e.Position == previousMonthIndex)
+				return;
+			previousMonthIndex = e.Position;
+			EventLocker(() =>
+			{
+				var month = monthAdapter.originalDate.AddMonths(e.Position);
+				ShowWeekOf(new DateTime(month.Year, month.Month, 1));
+			});
+		}
+
+		/// <summary>
+		/// Position 52 is the week shown; another week moves the selected day by as many weeks.
+		/// </summary>
+		void WeekGallery_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+		{
+			if (e.Position == 52)
+				return;
+			EventLocker(() => ShowWeekOf(SelectedDate.AddDays(7 * (e.Position - 52))));
+		}
+
+		void ShowWeekOf(DateTime date)
+		{
+			SelectedDate = date;
+			weekTypeColor = weekAdapter.tempScheduleDayItem;
+			SetGalleryView();
+			SearchSchedule(StartingWeekDay, ShowTime.AddDays(6));
 		}
 
 		/// <summary>

@@ -14,7 +14,7 @@ using ZalroTro.Mobile.Android.Classes;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using WebService;
 
 namespace ZalroTro.Mobile.Android
@@ -49,7 +49,7 @@ namespace ZalroTro.Mobile.Android
             {
                 // In Hours_Minutes format the value is converted by TimeTools. Otherwise it is
                 // rounded to two decimals, so 7.4567 is shown as "7.46".
-                var item = new ListItem(Enum.GetName(typeof(HourType), hour.HourType), (TimeTools.GetHourFormat() == Hour.HourFormat.Hours_Minutes ? TimeTools.GetHoursAndMinutesFromDecimalHours(hour.Hours) : Math.Round(hour.Hours, 2).ToString()));
+                var item = new ListItem(Enum.GetName(typeof(HourType), hour.HourType), (TimeTools.GetHourFormat() == (int)HourFormat.Minutes ? TimeTools.GetHoursAndMinutesFromDecimalHours(hour.Hours) : Math.Round(hour.Hours, 2).ToString()));
                 list.Add(item);
             }
 

@@ -21,12 +21,14 @@ using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Mobile.Shared.Tools;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using WebService.ZalroTroMobileTimeCardService;
+using DayStatusDetail = ZalroTro.Presentation.Mobile.DayStatusDetail;
+using LookupEntity = ZalroTro.Presentation.Mobile.LookupEntity;
 
 namespace ZalroTro.Mobile.Android
 {
@@ -1851,7 +1853,7 @@ namespace ZalroTro.Mobile.Android
         /// </summary>
         private int PixelsToDp(int sizeInDp)
         {
-            float density = Resources.System.DisplayMetrics.Density;
+            float density = global::Android.Content.Res.Resources.System.DisplayMetrics.Density;
             return (int)(sizeInDp * density + 0.5f);
         }
 

@@ -20,7 +20,7 @@ using ZalroTro.Mobile.Android.UI.Activities;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Interfaces;
 using ZalroTro.Mobile.Android.UI.Tools.Locations;
-using ZalroTro.Mobile.Android.UI.Tools.Locations.BestLocation;
+using static ZalroTro.Mobile.Android.UI.Tools.Locations.BestLocation;
 using ZalroTro.Mobile.Android.UI.Tools.PushNotification;
 using ZalroTro.Mobile.Android.UI.Views.DataAdapters;
 using ZalroTro.Mobile.Shared;
@@ -53,11 +53,7 @@ using ZalroTro.Mobile.Android.Classes;
 using Timer = System.Timers.Timer;
 using System.Timers;
 using WebService;
-using ZalroTro.Mobile.Android.Activities;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Mobile.Android.UI.Activities.Punches;
-using ZalroTro.Mobile.Shared.RequestModels;
-using ZalroTro.Mobile.Shared.DataAccess.Dao.Employee;
 
 
 
@@ -1075,10 +1071,10 @@ namespace ZalroTro.Mobile.Android
                 {
                     messagebox = new CustomMessageBox(mActivity,
                             title: "Location Required",
-                            body: "Please enable location services to get weather data.",
-                            type: CustomMessageBox.MessageType.Information,
-                            bottomButton1Text: "Ok",
-                            bottomButton1Action: () =>
+                            message: "Please enable location services to get weather data.",
+                            messageType: CustomMessageBox.MessageType.Information,
+                            okButtonText: "Ok",
+                            okEvent: () =>
                             {
                                 messagebox.Close();
                             });

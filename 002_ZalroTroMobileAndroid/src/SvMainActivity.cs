@@ -15,18 +15,13 @@ using ZalroTro.Mobile.Android.Fragments;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Interfaces;
 using ZalroTro.Mobile.Shared.DataAccess;
-using ZalroTro.Mobile.Shared.DataAccess.BusinessEntities;
 using ZalroTro.Mobile.Android.UI.Fragments;
-using ZalroTro.Presentation.Mobile.Shared;
-using ZalroTro.Mobile.Android.UI.Tools.Enums;
 using Android.Text;
 using Android.Text.Style;
 using System.Threading;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Android.Classes;
 using ZalroTro.Mobile.Shared.Logging;
-using ZalroTro.Mobile.Android.UI.Shared;
-using ZalroTro.Presentation.Mobile.Helpers;
 
 #endregion
 
@@ -181,12 +176,12 @@ namespace ZalroTro.Mobile.Android
                 CustomMessageBox messagebox = null;
                 // The left button is labelled "Cancel" and only closes the dialog; the right
                 // button, "Log Off", finishes the activity.
-                messagebox = new CustomMessageBox(this, "Confirmation", "You are about to be logged off. Do you want to continue?", dialogType: CustomMessageBox.MessageType.Information, addWarningIcon: true, showCancel: true, yesButtonText: "Cancel", noButtonText: "Log Off",
-                                                  leftButtonAction: () =>
+                messagebox = new CustomMessageBox(this, "Confirmation", "You are about to be logged off. Do you want to continue?", messageType: CustomMessageBox.MessageType.Information, showCancelButton: true, showOkButton: true, cancelButtonText: "Cancel", okButtonText: "Log Off",
+                                                  cancelEvent: () =>
                                                   {
                                                       messagebox.Close();
                                                   },
-                                                  rightButtonAction: () =>
+                                                  okEvent: () =>
                                                   {
                                                       Finish();
                                                   });
@@ -341,14 +336,14 @@ namespace ZalroTro.Mobile.Android
                         // Button labels are crossed: the left button reads "No" and the right
                         // reads "Yes", so the right action enables notifications and the left
                         // disables them.
-                        _overlay = new CustomMessageBox(this, "Push Notification", message, dialogType: CustomMessageBox.MessageType.Question, addWarningIcon: true, showCancel: true,
-                                                  yesButtonText: "No", noButtonText: "Yes", noCancelButton: false,
-                                                  rightButtonAction: () =>
+                        _overlay = new CustomMessageBox(this, "Push Notification", message, messageType: CustomMessageBox.MessageType.Question, showCancelButton: true, showOkButton: true,
+                                                  cancelButtonText: "No", okButtonText: "Yes", allowClose: false,
+                                                  okEvent: () =>
                                                   {
                                                       _overlay.Close();
                                                       RegisterPushNotification(true);
                                                   },
-                                                  leftButtonAction: () =>
+                                                  cancelEvent: () =>
                                                   {
                                                       _overlay.Close();
                                                       RegisterPushNotification(false);
@@ -423,8 +418,8 @@ namespace ZalroTro.Mobile.Android
 
                 // On success the handler sets the adapter's static flag, marking the profile image
                 // as set.
-                var handler = new HomeFragmentResultHandler(this, v, imageSetAction: () => LeftMenuListAdapter.isImageSet = true,
-                     imageSetImageView: Resource.Id.employeePic);
+                var handler = new HomeFragmentResultHandler(this, v, setImageSetTrue: () => LeftMenuListAdapter.isImageSet = true, setUserImage: null,
+                     profileImageId: Resource.Id.employeePic);
 
                 handler.HandleActivityResult(requestCode, data, LeftMenuListAdapter.tempFileName);
                 // Any dialog the adapter left open for picking the picture is closed once the

@@ -15,6 +15,7 @@ using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.Tools;
 using WebService.ZalroTroMobileService;
+using static ZalroTro.Presentation.Mobile.Enums;
 
 namespace ZalroTro.Mobile.Android
 {

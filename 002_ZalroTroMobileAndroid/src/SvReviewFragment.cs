@@ -18,7 +18,6 @@ namespace ZalroTro.Mobile.Android
     using global::Android.Views.InputMethods;
     using global::Android.Widget;
 
-    using App;
     
     using Classes;
 
@@ -30,7 +29,6 @@ namespace ZalroTro.Mobile.Android
 
     using Presentation.Mobile;
 
-    using Receivers;
 
     using Tools;
 
@@ -200,11 +198,11 @@ namespace ZalroTro.Mobile.Android
             this.progressAnimationDrawable.Start();
 
             // Show and Hide Approve Button
-            if (!PresentationManager.TimeSheetSupervisorNeedApproval
+            if (!GlobalContext.PresentationManager.TimeSheetSupervisorNeedApproval
                 || !Helper.IsAuthorizedWithAction(
                     typeof(SupervisorTimeCardApprove).Name,
                     "",
-                    PresentationManager.RoleRights))
+                    GlobalContext.PresentationManager.RoleRights))
             {
                 // Approving requires both the supervisor-approval setting and the approve right.
                 // Without either, the button is removed from layout.
@@ -323,7 +321,7 @@ namespace ZalroTro.Mobile.Android
                     // if two entries share a code and returns null if none match.
                     var selectedPayperiod =
                         DroidGlobalContext.PayrollList.SingleOrDefault(
-                            a => a.Code == PresentationManager.CurrentPayrollID.ToString());
+                            a => a.Code == GlobalContext.PresentationManager.CurrentPayrollID.ToString());
 
                     // With no matching pay period, start and end are both the current moment.
                     DateTime startDate = DateTime.Now;
@@ -345,7 +343,7 @@ namespace ZalroTro.Mobile.Android
                             GlobalContext.UserType,
                             startDate,
                             endDate,
-                            PresentationManager.CurrentPayrollID);
+                            GlobalContext.PresentationManager.CurrentPayrollID);
 
                     // The list is replaced from the pool thread and read later on the UI thread
                     // inside the posted callback.
@@ -434,7 +432,7 @@ namespace ZalroTro.Mobile.Android
         {
             LookupEntity data =
                         DroidGlobalContext.PayrollList.SingleOrDefault(
-                            a => a.Code == PresentationManager.CurrentPayrollID.ToString());
+                            a => a.Code == GlobalContext.PresentationManager.CurrentPayrollID.ToString());
 
             // With no match, the label keeps whatever period it showed before.
             if (data != null)
@@ -452,11 +450,11 @@ namespace ZalroTro.Mobile.Android
                 // approve button.
                 this._adapter = new EmployeeListAdapter(
                     this.mActivity,
-                    PresentationManager.TimeSheetSupervisorNeedApproval
+                    GlobalContext.PresentationManager.TimeSheetSupervisorNeedApproval
                     && Helper.IsAuthorizedWithAction(
                         typeof(SupervisorTimeCardApprove).Name,
                         "",
-                        PresentationManager.RoleRights),
+                        GlobalContext.PresentationManager.RoleRights),
                     true,
                     this.txtSearch.Text,
                     Helper.RetrieveSettings(this.mActivity, Constants.EmployeeListSearchBy),
@@ -689,11 +687,11 @@ namespace ZalroTro.Mobile.Android
                             // arguments as a full search. Any selected cards are dropped.
                             this._adapter = new EmployeeListAdapter(
                                 this.mActivity,
-                                PresentationManager.TimeSheetSupervisorNeedApproval
+                                GlobalContext.PresentationManager.TimeSheetSupervisorNeedApproval
                                 && Helper.IsAuthorizedWithAction(
                                     typeof(SupervisorTimeCardApprove).Name,
                                     "",
-                                    PresentationManager.RoleRights),
+                                    GlobalContext.PresentationManager.RoleRights),
                                 true,
                                 this.txtSearch.Text,
                                 Helper.RetrieveSettings(this.mActivity, Constants.EmployeeListSearchBy),
@@ -711,7 +709,7 @@ namespace ZalroTro.Mobile.Android
         {
             // A return of 0 means there is no further payroll in this direction, and the current
             // ID is left as it is.
-            if (Helper.GetPreviusPayroll(PresentationManager.CurrentPayrollID) == 0)
+            if (Helper.GetPreviusPayroll(GlobalContext.PresentationManager.CurrentPayrollID) == 0)
             {
                 CustomMessageBox messagebox = null;
                 messagebox = new CustomMessageBox(
@@ -731,7 +729,7 @@ namespace ZalroTro.Mobile.Android
             }
             else
             {
-                PresentationManager.CurrentPayrollID = Helper.GetPreviusPayroll(PresentationManager.CurrentPayrollID);
+                GlobalContext.PresentationManager.CurrentPayrollID = Helper.GetPreviusPayroll(GlobalContext.PresentationManager.CurrentPayrollID);
 
                 this.ResetPeriodText();
                 this.ReloadTimeCardList();
@@ -741,7 +739,7 @@ namespace ZalroTro.Mobile.Android
         private void PreviousPayroll()
         {
             // As in NextPayroll, 0 means no further payroll, and the current ID is left as it is.
-            if (Helper.GetNextPayroll(PresentationManager.CurrentPayrollID) == 0)
+            if (Helper.GetNextPayroll(GlobalContext.PresentationManager.CurrentPayrollID) == 0)
             {
                 CustomMessageBox messagebox = null;
                 messagebox = new CustomMessageBox(
@@ -761,7 +759,7 @@ namespace ZalroTro.Mobile.Android
             }
             else
             {
-                PresentationManager.CurrentPayrollID = Helper.GetNextPayroll(PresentationManager.CurrentPayrollID);
+                GlobalContext.PresentationManager.CurrentPayrollID = Helper.GetNextPayroll(GlobalContext.PresentationManager.CurrentPayrollID);
 
                 this.ResetPeriodText();
                 this.ReloadTimeCardList();
@@ -806,7 +804,7 @@ namespace ZalroTro.Mobile.Android
                         GlobalContext.UserName,
                         GlobalContext.Password,
                         GlobalContext.UserType,
-                        PresentationManager.CurrentPayrollID,
+                        GlobalContext.PresentationManager.CurrentPayrollID,
                         true,
                         this._adapter.GetSelected());
                 }
@@ -822,7 +820,7 @@ namespace ZalroTro.Mobile.Android
                 Employee item = ((EmployeeListAdapter)this.employeelistView.Adapter).GetItemAtPosition(e.Position);
                 // The chosen employee is passed through PresentationManager, not through the
                 // intent. The result comes back to OnActivityResult, which refreshes only on Ok.
-                PresentationManager.SelectedEmployeeID = item.EmployeeID;
+                GlobalContext.PresentationManager.SelectedEmployeeID = item.EmployeeID;
                 Intent intent = new Intent();
                 intent.SetClass(this.mActivity, typeof(SupervisorTimeSheet));
 
@@ -851,7 +849,7 @@ namespace ZalroTro.Mobile.Android
                             // This sets the ID from item.Id, while ResetPeriodText and
                             // ReloadTimeCardList look it up by Code. So Id and Code must agree for
                             // the label and dates to follow the choice.
-                            PresentationManager.CurrentPayrollID = item.Id;
+                            GlobalContext.PresentationManager.CurrentPayrollID = item.Id;
 
                             this.ResetPeriodText();
                             this.ReloadTimeCardList();

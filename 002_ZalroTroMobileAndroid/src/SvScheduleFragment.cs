@@ -9,8 +9,6 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using Android.Support.V4.Content.Res;
 using ZalroTro.Mobile.Android.Classes;
-using ZalroTro.Mobile.Android.Listeners;
-using ZalroTro.Mobile.Android.UI.SubViewActivities;
 using ZalroTro.Mobile.Android.UI.SupervisorActivities;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Android.UI.Views.DataAdapters;
@@ -34,6 +32,7 @@ using Java.Util;
 using static Android.Views.ViewGroup;
 using static ZalroTro.Mobile.Android.Tools.ZalroTroFonts;
 using DataContext = ZalroTro.Mobile.Shared.DataAccess.DataContext;
+using LookupEntity = ZalroTro.Presentation.Mobile.LookupEntity;
 
 namespace ZalroTro.Mobile.Android
 {
@@ -286,8 +285,8 @@ namespace ZalroTro.Mobile.Android
                     {
                         _fieldType = ScheduleSearchFieldType.RemovePending;
 
-                        _schedule = await ScheduleSyncTask.GetSchedule(startDate, endDate, _fieldType)
-                            .ConfigureAwait(false);
+                        _schedule = (await ScheduleSyncTask.GetSchedule(startDate, endDate, _fieldType)
+                            .ConfigureAwait(false))?.Item1;
 
                         _schedule = _schedule?.OrderBy(x => x.EmployeeID)
                             .ToList();
@@ -392,9 +391,9 @@ namespace ZalroTro.Mobile.Android
 
                         // In the open-shifts tab a separate query is made, and _schedule is left
                         // as it was from the last all-shifts load.
-                        _openShiftsSchedule = await ScheduleSyncTask.GetSchedule(startDate, endDate,
+                        _openShiftsSchedule = (await ScheduleSyncTask.GetSchedule(startDate, endDate,
                             _fieldType, new List<int>() { 1 })
-                            .ConfigureAwait(false);
+                            .ConfigureAwait(false))?.Item1;
 
                         _mActivity.RunOnUiThread(() =>
                         {
@@ -1108,6 +1107,41 @@ namespace ZalroTro.Mobile.Android
             _weekGallery.SetSelection(52);
             _weekGallery.ItemSelected -= WeekGallery_ItemSelected;
             _weekGallery.ItemSelected += WeekGallery_ItemSelected;
+        }
+
+        /// <summary>
+        /// A month picked in the month gallery moves the week gallery to the week of its first day
+        /// and loads it.
+        /// </summary>
+        private void MonthGallery_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        {
+            if (e.Position == _previousMonthIndex)
+                return;
+            _previousMonthIndex = e.Position;
+            EventLocker(() =>
+            {
+                var month = _monthAdapter.originalDate.AddMonths(e.Position);
+                var firstDay = new DateTime(month.Year, month.Month, 1);
+                _weekAdapter.SelectedDate = firstDay;
+                _weekGallery.SetSelection((int)Math.Floor((firstDay - _weekAdapter.originalWeek).TotalDays / 7));
+                LoadSchedule();
+            });
+        }
+
+        /// <summary>
+        /// A week picked in the week gallery keeps the selected weekday and loads that week.
+        /// </summary>
+        private void WeekGallery_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
+        {
+            var weekStart = _weekAdapter.originalWeek.AddDays(7 * e.Position);
+            if (_weekAdapter.SelectedDate.Date >= weekStart.Date && _weekAdapter.SelectedDate.Date < weekStart.Date.AddDays(7))
+                return;
+            EventLocker(() =>
+            {
+                _weekAdapter.ShowTime = weekStart;
+                _weekAdapter.SelectedDate = weekStart.AddDays(((int)_weekAdapter.SelectedDate.DayOfWeek - (int)weekStart.DayOfWeek + 7) % 7);
+                LoadSchedule();
+            });
         }
 
         private void SetupActions()

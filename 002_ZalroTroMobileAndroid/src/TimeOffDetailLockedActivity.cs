@@ -13,15 +13,16 @@ using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.Logging;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using Android.Views;
 using ZalroTro.Mobile.Android.Classes;
-using ZalroTro.Mobile.Android.Shared;
+using ZalroTro.Mobile.Android.Presenters;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
-using ZalroTro.Mobile.Android.Utility;
 using Android.Support.V7.Widget;
 using ZalroTro.Mobile.Android.UI.Tools;
+using LookupEntity = ZalroTro.Presentation.Mobile.LookupEntity;
+using PresentationManager = ZalroTro.Presentation.Mobile.PresentationManager;
 
 namespace ZalroTro.Mobile.Android
 {
@@ -240,7 +241,7 @@ namespace ZalroTro.Mobile.Android
             {
                 // Only lookups of the absence-reason type are searched. An ID that exists under
                 // another lookup type still falls back to "Select Type".
-                var selectedAbsenceType = db.Table<LookupEntity>().Where(a => a.LookupType == (int)LookupTypes.AbsenceReasonCode && a.Id == polcyID).FirstOrDefault();
+                var selectedAbsenceType = db.Table<LookupEntity>().Where(a => a.LookupType == (int)Enums.LookupType.AbsencePolicies && a.Id == polcyID).FirstOrDefault();
                 if (selectedAbsenceType != null)
                 {
                     // The result has the form code, dash, description. For example, code "A1" with
@@ -373,22 +374,22 @@ namespace ZalroTro.Mobile.Android
                             "Delete Pending Request",
                             "Would you like to delete this pending request?",
                             CustomMessageBox.MessageType.Information,
-                            isAlert: true,
-                            btnLeftVisible: true,
-                            btnRightVisible: false,
-                            btnLeftLabel: "No",
-                            btnRightLabel: "Yes",
-                            btnCustomImageVisible: false,
-                            btnLeftAction: () =>
+                            showCancelButton: true,
+                            showOkButton: true,
+                            showNeutralButton: false,
+                            cancelButtonText: "No",
+                            okButtonText: "Yes",
+                            allowClose: false,
+                            cancelEvent: () =>
                             {
                                 _overlay.Close();
                             },
-                            btnRightAction: () =>
+                            okEvent: () =>
                             {
                                 _overlay.Close();
                                 DeleteRequest();
                             },
-                            btnCustomImageAction: null
+                            neutralEvent: null
                         );
                         _overlay.Show();
                     });
@@ -464,7 +465,7 @@ namespace ZalroTro.Mobile.Android
             {
                 if (value != null)
                 {
-                    if (TimeTools.GetHourFormat() == (int)Enums.TimeDisplayMode.DecimalTime)
+                    if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Decimal)
                     {
                         _txtHours.Text = TimeTools.GetHoursAndMinutesFromDecimalHours((decimal)value);
                     }

@@ -17,7 +17,6 @@ using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Presentation.Mobile;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
-using ZalroTro.Mobile.Android.UI.Configuration;
 
 namespace ZalroTro.Mobile.Android
 {

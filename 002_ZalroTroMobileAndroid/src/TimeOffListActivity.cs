@@ -24,6 +24,7 @@ using Com.Telerik.Widget.Chart.Visualization.Common;
 using Com.Telerik.Widget.Chart.Visualization.PieChart;
 using Android.Graphics;
 using ZalroTro.Mobile.Android.UI.Tools;
+using ZalroTro.Mobile.Android.UI.Charts;
 
 namespace ZalroTro.Mobile.Android {
     [Activity(Label = "Absence", Theme = "@android:style/Theme.NoTitleBar", ScreenOrientation = global::Android.Content.PM.ScreenOrientation.Portrait, WindowSoftInputMode = SoftInput.StateHidden)]

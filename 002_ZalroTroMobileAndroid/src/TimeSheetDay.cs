@@ -16,7 +16,7 @@ using ZalroTro.Mobile.Shared.Logging;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Mobile.Shared.Tools;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using Newtonsoft.Json;
 using WebService;
 using ThreadPool=System.Threading.ThreadPool;
@@ -594,9 +594,9 @@ namespace ZalroTro.Mobile.Android
                 // Any other punch type leaves the title empty.
                 switch (item.PunchType)
                 {
-                    case (PunchType.In): punch_str = "In Punch"; break;
-                    case (PunchType.Out): punch_str = "Out Punch"; break;
-                    case (PunchType.Transfer): punch_str = "Transfer Punch"; break;
+                    case (int)PunchType.In: punch_str = "In Punch"; break;
+                    case (int)PunchType.Out: punch_str = "Out Punch"; break;
+                    case (int)PunchType.Transfer: punch_str = "Transfer Punch"; break;
                 }
 
                 // A null TimePunch gives an empty ToString(), so the time text stays empty and the

@@ -20,9 +20,8 @@ using Com.Telerik.Widget.Chart.Engine;
 using Com.Telerik.Widget.Chart.Visualization.Common;
 using Java.Util;
 using ZalroTro.Mobile.Android.Classes;
-using ZalroTro.Mobile.Android.UI.Tools.Payroll;
-using ZalroTro.Mobile.Android.UI.Adapters;
 using Android.Support.V7.Widget;
+using ZalroTro.Mobile.Android.UI.Charts;
 
 namespace ZalroTro.Mobile.Android
 {
@@ -91,7 +90,7 @@ namespace ZalroTro.Mobile.Android
                 // An AsyncTask instance can run only once, so Try Again builds a new task with a
                 // new service and replays the saved parameters. Cancel closes the screen.
                 messageBox = new CustomMessageBox(_context, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error, true, true, false, "Cancel", "Try Again",
-                                                    false, cancelAction: (() => { _context.Finish(); }), okAction: (() => { UITools.SafelyDismissDialog(_context, _progressDialog); _timeCardService = new WebService.MyTimeCardService();(new SupervisorDayListTask(_context, _timeCardService,_statusFilterOn, _responseIF, _fetchFilteredEmps)).Execute(paramters); }));
+                                                    false, cancelEvent: (() => { _context.Finish(); }), okEvent: (() => { UITools.SafelyDismissDialog(_context, _progressDialog); _timeCardService = new WebService.MyTimeCardService();(new SupervisorDayListTask(_context, _timeCardService,_statusFilterOn, _responseIF, _fetchFilteredEmps)).Execute(paramters); }));
                 messageBox.Show();
             }
         }
@@ -163,7 +162,7 @@ namespace ZalroTro.Mobile.Android
 			else
 			{
                 messageBox = new CustomMessageBox(_context, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error, true, true, false, "Cancel", "Try Again",
-                                    false, cancelAction: (() => { _context.Finish(); }), okAction: (() => { UITools.SafelyDismissDialog(_context, _progressDialog); _timeCardService = new WebService.MyTimeCardService(); (new SupervisorDayDetailTask(_context, _timeCardService)).Execute(paramters); }));
+                                    false, cancelEvent: (() => { _context.Finish(); }), okEvent: (() => { UITools.SafelyDismissDialog(_context, _progressDialog); _timeCardService = new WebService.MyTimeCardService(); (new SupervisorDayDetailTask(_context, _timeCardService)).Execute(paramters); }));
                 messageBox.Show();
             }
         }
@@ -227,7 +226,7 @@ namespace ZalroTro.Mobile.Android
             else
             {
                 messageBox = new CustomMessageBox(_context, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error, true, true, false, "Cancel", "Try Again",
-                                                    false, cancelAction: (() => { _context.Finish(); }), okAction: (() => { UITools.SafelyDismissDialog(_context, _progressDialog); _timeCardService = new WebService.MyTimeCardService(); (new SupervisorDayDetailUpdateTask(_context, _timeCardService)).Execute(paramters); }));
+                                                    false, cancelEvent: (() => { _context.Finish(); }), okEvent: (() => { UITools.SafelyDismissDialog(_context, _progressDialog); _timeCardService = new WebService.MyTimeCardService(); (new SupervisorDayDetailUpdateTask(_context, _timeCardService)).Execute(paramters); }));
                 messageBox.Show();
             }
         }
@@ -283,7 +282,7 @@ namespace ZalroTro.Mobile.Android
             if(result == null)
             {
                 messageBox = new CustomMessageBox(_context, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error, true, true, false, "Cancel", "Try Again",
-                                    false, cancelAction: (() => { _context.Finish(); }), okAction: (() => { UITools.SafelyDismissDialog(_context, _progressDialog); _timeCardService = new WebService.MyTimeCardService(); (new SupervisorApproveTask(_context, _timeCardService, _message, false)).Execute(paramters); }));
+                                    false, cancelEvent: (() => { _context.Finish(); }), okEvent: (() => { UITools.SafelyDismissDialog(_context, _progressDialog); _timeCardService = new WebService.MyTimeCardService(); (new SupervisorApproveTask(_context, _timeCardService, _message, false)).Execute(paramters); }));
                 messageBox.Show();
             }
             base.OnPostExecute(result);

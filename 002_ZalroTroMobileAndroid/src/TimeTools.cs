@@ -7,9 +7,9 @@ namespace ZalroTro.Mobile.Android
     {
         public static int GetHourFormat()
         {
-            var minFormat = Helper.RetrieveSettings(Shared.Constants.SettingMinutesFormat);
+            var minFormat = Helper.RetrieveSettings(Constants.SettingMinutesFormat);
             if (string.IsNullOrEmpty(minFormat))
-                return (int)Enums.HoursFormat.HourMinute;
+                return (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes;
             else
                 return Convert.ToInt32(minFormat);
         }

@@ -2,12 +2,11 @@ using Android.App;
 using Android.Graphics;
 using Android.Views;
 using Android.Widget;
-using ZalroTro.Androids.Tools;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -90,7 +89,7 @@ namespace ZalroTro.Mobile.Android
                 holder = (ViewHolder)convertView.Tag;
             holder.Name.Text = GlobalContext.EmployeeList.Employees.FirstOrDefault(a => a.EmployeeID == item.EmployeeId).Name;
             holder.Hours.Visibility = ViewStates.Visible;
-            if (TimeTools.GetHourFormat() == EFFormatType.EFTotalHours)
+            if (TimeTools.GetHourFormat() == (int)HourFormat.Minutes)
             {
                 // The EFTotalHours format converts decimal hours to hours and minutes. Otherwise
                 // the value is rounded to two places, so 7.456 shows as "7.46 Hours".

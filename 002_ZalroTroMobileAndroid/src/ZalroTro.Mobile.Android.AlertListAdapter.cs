@@ -2,7 +2,6 @@ using Android.App;
 using Android.Views;
 using Android.Widget;
 using Com.Telerik.Widget.List;
-using ZalroTro.Androids.Tools;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.Models;

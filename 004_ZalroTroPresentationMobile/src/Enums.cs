@@ -15,7 +15,9 @@ namespace ZalroTro.Presentation.Mobile
             Pending = 0,
             Scheduled = 1,
             Used = 2,
-            Decline = 3
+            Decline = 3,
+            Approved = Scheduled,
+            Expired = Used
         }
 
         public enum AcountType
@@ -28,7 +30,10 @@ namespace ZalroTro.Presentation.Mobile
         {
             None = 0,
             Amount = 1,
-            Percent = 2
+            Percent = 2,
+            NoAdditionalWithholding = None,
+            FlatAmount = Amount,
+            Percentage = Percent
         }
 
         public enum CapturedPhotoVerificationLevelDisplay
@@ -56,7 +61,10 @@ namespace ZalroTro.Presentation.Mobile
             Taxes = 1,
             Deductions = 2,
             DirectDeposits = 3,
-            DirectDeposit = DirectDeposits
+            DirectDeposit = DirectDeposits,
+            Earning = Earnings,
+            EarningWithHours = Earnings,
+            Deduction = Deductions
         }
 
 
@@ -84,7 +92,8 @@ namespace ZalroTro.Presentation.Mobile
             Scheduled = 1,
             Approved = 2,
             Decline = 3,
-            Declined = Decline
+            Declined = Decline,
+            Expired = 4
         }
         /// <summary>
         /// Unlike the two request status enums, zero here is Approved, so an int left at its
@@ -95,7 +104,8 @@ namespace ZalroTro.Presentation.Mobile
             Approved = 0,
             Requested = 1,
             Declined = 2,
-            Pending = Requested
+            Pending = Requested,
+            Rejected = Declined
         }
         public enum ExportType
         {
@@ -103,7 +113,8 @@ namespace ZalroTro.Presentation.Mobile
             PDF = 0,
             XLS = 1,
             CSV = 2,
-            TXT = 3
+            TXT = 3,
+            Excel = XLS
         }
         public enum Gender
         {
@@ -138,7 +149,10 @@ namespace ZalroTro.Presentation.Mobile
             Meal = 8,
             CompTime = 9,
             VirtualCheck = 10,
-            TotalNoCheckHours = 11
+            TotalNoCheckHours = 11,
+            None = Worked,
+            Normal = Worked,
+            Total = TotalHours
         }
         public enum LookupType
         {
@@ -159,7 +173,19 @@ namespace ZalroTro.Presentation.Mobile
             ExpencePolicies = 14,
             ContactRelationShips = 15,
             LookupAbsencePolicy = AbsencePolicies,
-            LookupExpensesPolicy = ExpencePolicies
+            LookupExpensesPolicy = ExpencePolicies,
+            Policy = PTOPolicies,
+            AbsencePolicy = AbsencePolicies,
+            AjustmaentType = RequestTypes,
+            RequestType = RequestTypes,
+            EarningTypes = Earnings,
+            CodeEntry = Earnings,
+            DeductionTypes = Deductions,
+            Deduction = Deductions,
+            DeductionCode = Deductions,
+            ExpenseType = ExpencePolicies,
+            ExpenseTypes = ExpencePolicies,
+            Expenses = ExpencePolicies
         }
         public enum PayMethod
         {
@@ -186,13 +212,15 @@ namespace ZalroTro.Presentation.Mobile
             Deleted = 11,
             Void = 12,
             Completed = 13,
-            Hold = 14
+            Hold = 14,
+            Active = DataEntry
 
         }
         public enum PunchType
         {
             In = 0,
-            Out = 1
+            Out = 1,
+            Transfer = 2
 
         }
         public enum ReportCategory
@@ -229,7 +257,17 @@ namespace ZalroTro.Presentation.Mobile
             LastWeek = 10,
             CurrentBiWeeklyPayrollWeek1=11,
             CurrentBiWeeklyPayrollWeek2=12,
-            LastQuarter=13
+            LastQuarter=13,
+            CurrentPayroll = CurrentPayrollCycle,
+            PreviousPayroll = LastPayrollCycle,
+            CurrentYear = ThisYear,
+            PreviousYear = LastYear,
+            CurrentMonth = ThisMonth,
+            LastSunThruSat = CurrentBiWeeklyPayrollWeek1,
+            NextSunThruSat = CurrentBiWeeklyPayrollWeek2,
+            Last7Days = 14,
+            Last30Days = 15,
+            TodayYesterdayAndLast7Days = 16
         }
 
 
@@ -246,7 +284,11 @@ namespace ZalroTro.Presentation.Mobile
             Information = 1,
             Warning = 2,
             Error = 3,
-            FatalError = 4
+            FatalError = 4,
+            Success = none,
+            Info = Information,
+            Alert = 5,
+            Critical = FatalError
         }
 
         public enum UserType

@@ -515,6 +515,12 @@ namespace WebService.ZalroTroMobileTimeCardService
             return ((string)(results[0]));
         }
 
+        [SoapDocumentMethod("http://tempuri.org/SupervisorRecalculateTimeCard", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
+        public void SupervisorRecalculateTimeCard(string userName, string password, string userType, System.DateTime startDate, System.DateTime endDate, int employeeID)
+        {
+            this.Invoke("SupervisorRecalculateTimeCard", new object[] { userName, password, userType, startDate, endDate, employeeID });
+        }
+
         [SoapDocumentMethod("http://tempuri.org/SupervisorUpdateSchedule", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Wrapped)]
         public void SupervisorUpdateSchedule(string userName, string password, string userType, int employeeID, string scheduleDetailObject)
         {

@@ -146,6 +146,8 @@ namespace ZalroTro.Server
                 _s.UpdateDay(a.Co, a.Emp(3), Day.GetInstance(a.S(4)));
                 return None;
             });
+            // Hours are built from the punches whenever a day is read, so a recalculation only checks who asks.
+            Val("SupervisorRecalculateTimeCard", Cred + ",startDate,endDate,employeeID", a => { if (!a.C.IsSupervisor) throw new AuthException(); a.Emp(5); return None; });
             Str("GetDayStatus", Cred + ",date", a =>
             {
                 var st = DayStatusOf(a, a.D(3) ?? DateTime.Today);

@@ -197,7 +197,7 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
             {
 				var mobile = new Presentation.Mobile.EmployeeDependent();
 				mobile.Relationship = d.Relationship;
-				mobile.ModifiedOn = d.ModifiedOn.DateTime;
+				mobile.ModifiedOn = d.ModifiedOn;
 				mobile.IsDisabled = d.IsDisabled;
 				mobile.TabacaUser = d.TabacaUser;
 				mobile.SSN = d.Ssn;
@@ -218,7 +218,7 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 				// it.
 				if (d.DateOfBirth.HasValue)
 				{
-					mobile.DateOfBirth = d.DateOfBirth.Value.DateTime;
+					mobile.DateOfBirth = d.DateOfBirth.Value;
 				}
 				mobiles.Add(mobile);
 			}
@@ -262,7 +262,7 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 			mobile.Relationship = item.Relationship;
 			mobile.IsDisabled = item.IsDisabled;
 			mobile.TabacaUser = item.TabacaUser;
-			mobile.ModifiedOn = item.ModifiedOn.DateTime;
+			mobile.ModifiedOn = item.ModifiedOn;
 			mobile.SSN = item.Ssn;
 				mobile.Phone = item.Phone;
 				mobile.Zip = item.Zip;
@@ -279,7 +279,7 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 				mobile.Gender = item.Gender;
 				if (item.DateOfBirth.HasValue)
 				{
-					mobile.DateOfBirth = item.DateOfBirth.Value.DateTime;
+					mobile.DateOfBirth = item.DateOfBirth.Value;
 			}
 			return mobile;
         }

@@ -110,7 +110,7 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 				IsEmergency = model.IsEmergency,
 				LastName = model.LastName,
 				MobilePhone = model.MobilePhone,
-				ModifiedOn = model.ModifiedOn.DateTime,
+				ModifiedOn = model.ModifiedOn,
 				Notes = model.Notes,
 				RelationshipID = model.RelationShipID,
 				State = model.State,

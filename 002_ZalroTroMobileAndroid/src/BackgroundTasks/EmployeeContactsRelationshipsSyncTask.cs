@@ -12,11 +12,9 @@ using WebService;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Mobile.Android.Classes;
-using ZalroTro.Mobile.Android.Views;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Presentation.Mobile;
 using Newtonsoft.Json;
-using ZalroTro.Mobile.Geofence;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Android.Fragments;
@@ -82,17 +80,17 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
             if (result.ToString().StartsWith("Error"))
             {
                 messageBox = new CustomMessageBox(activity, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error,
-                    okEnabled: true, iconVisibility: true, noEnabled: false, okText: "Cancel", noText: "Try Again", progressVisiblity: false, okAction: () =>
+                    showCancelButton: true, showOkButton: true, showNeutralButton: false, cancelButtonText: "Cancel", okButtonText: "Try Again", allowClose: false, cancelEvent: () =>
                     {
                         activity.Finish();
-                    }, noAction: () =>
+                    }, okEvent: () =>
                     {
                         UITools.SafelyDismissDialog(activity, progressDialog);
                         // A new task is needed because an AsyncTask instance cannot be executed
                         // twice.
                         EmployeeContactsRelationshipsSyncTask task = new EmployeeContactsRelationshipsSyncTask(activity, action);
                         task.Execute(parameters);
-                    }, yesAction: null);
+                    }, neutralEvent: null);
                 messageBox.Show();
             }
             else

@@ -6,14 +6,12 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using ZalroTro.Mobile.Android.Views;
 using WebService;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Presentation.Mobile;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Mobile.Android.Classes;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
-using ZalroTro.Mobile.Geofence;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Shared;
 
@@ -66,10 +64,10 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
             if (result.ToString().StartsWith("Error"))
             {
                 messageBox = new CustomMessageBox(activity, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error,
-                    okEnabled: true, iconVisibility: true, noEnabled: false, okText: "Cancel", noText: "Try Again", progressVisiblity: false, okAction: () =>
+                    showCancelButton: true, showOkButton: true, showNeutralButton: false, cancelButtonText: "Cancel", okButtonText: "Try Again", allowClose: false, cancelEvent: () =>
                     {
                         activity.Finish();
-                    }, noAction: () =>
+                    }, okEvent: () =>
                     {
                         // Nothing is shown again in this path. Clearing the field means the
                         // retried task starts clean, and the new instance has its own dialog
@@ -80,7 +78,7 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
                         }
                         EmployeeContactsSyncTask task = new EmployeeContactsSyncTask(activity, action);
                         task.Execute(parameters);
-                    }, yesAction: null);
+                    }, neutralEvent: null);
                 messageBox.Show();
             }
             else

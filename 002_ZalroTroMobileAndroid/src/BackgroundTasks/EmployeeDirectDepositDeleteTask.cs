@@ -11,7 +11,6 @@ using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Mobile.Android.Classes;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
-using ZalroTro.Mobile.Geofence;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Shared;
 
@@ -66,16 +65,16 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
             if (result.ToString().StartsWith("Error"))
             {
                 messageBox = new CustomMessageBox(activity, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error,
-                    okEnabled: true, iconVisibility: true, noEnabled: false, okText: "Cancel", noText: "Try Again", progressVisiblity: false, okAction: () =>
+                    showCancelButton: true, showOkButton: true, showNeutralButton: false, cancelButtonText: "Cancel", okButtonText: "Try Again", allowClose: false, cancelEvent: () =>
                     {
                         activity.Finish();
-                    }, noAction: () =>
+                    }, okEvent: () =>
                     {
                         UITools.SafelyDismissDialog(activity, progressDialog);
                         // A fresh instance is required because an AsyncTask runs only once.
                         EmployeeDirectDepositDeleteTask task = new EmployeeDirectDepositDeleteTask(activity, action);
                         task.Execute(parameters);
-                    }, yesAction: null);
+                    }, neutralEvent: null);
                 messageBox.Show();
             }
             else

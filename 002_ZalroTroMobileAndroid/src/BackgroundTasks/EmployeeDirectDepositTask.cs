@@ -99,7 +99,7 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 					CalculationType = item.CalculationType,
 					Amount = item.Amount,
 					Sequence = item.Sequence,
-					ModifiedOn = item.ModifiedOn.DateTime
+					ModifiedOn = item.ModifiedOn
 				};
 				directDepositMobile.Add(directDeposit);
 			}

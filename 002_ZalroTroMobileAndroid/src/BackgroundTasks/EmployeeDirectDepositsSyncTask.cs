@@ -6,14 +6,12 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using ZalroTro.Mobile.Android.Views;
 using WebService;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Presentation.Mobile;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Mobile.Android.Classes;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
-using ZalroTro.Mobile.Geofence;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Shared;
 
@@ -85,15 +83,15 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
             if (result.ToString().StartsWith("Error"))
             {
                 messageBox = new CustomMessageBox(activity, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error,
-                    okEnabled: true, iconVisibility: true, noEnabled: false, okText: "Cancel", noText: "Try Again", progressVisiblity: false, okAction: () =>
+                    showCancelButton: true, showOkButton: true, showNeutralButton: false, cancelButtonText: "Cancel", okButtonText: "Try Again", allowClose: false, cancelEvent: () =>
                     {
                         activity.Finish();
-                    }, noAction: () =>
+                    }, okEvent: () =>
                     {
                         UITools.SafelyDismissDialog(activity, progressDialog);
                         EmployeeDirectDepositsSyncTask task = new EmployeeDirectDepositsSyncTask(activity, action);
                         task.Execute(parameters);
-                    }, yesAction: null);
+                    }, neutralEvent: null);
                 messageBox.Show();
             }
             else

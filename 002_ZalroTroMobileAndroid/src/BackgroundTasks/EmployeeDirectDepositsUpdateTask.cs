@@ -11,7 +11,6 @@ using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Mobile.Android.Classes;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
-using ZalroTro.Mobile.Geofence;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Shared;
 
@@ -72,17 +71,17 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
             if (result.ToString().StartsWith("Error"))
             {
                 messageBox = new CustomMessageBox(activity, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error,
-                    okEnabled: true, iconVisibility: true, noEnabled: false, okText: "Cancel", noText: "Try Again", progressVisiblity: false, okAction: () =>
+                    showCancelButton: true, showOkButton: true, showNeutralButton: false, cancelButtonText: "Cancel", okButtonText: "Try Again", allowClose: false, cancelEvent: () =>
                     {
                         activity.Finish();
-                    }, noAction: () =>
+                    }, okEvent: () =>
                     {
                         UITools.SafelyDismissDialog(activity, progressDialog);
                         // A new task is built because AsyncTask cannot re-execute, and taskType is
                         // kept so the wording stays the same.
                         EmployeeDirectDepositsUpdateTask task = new EmployeeDirectDepositsUpdateTask(activity, taskType, action);
                         task.Execute(parameters);
-                    }, yesAction: null);
+                    }, neutralEvent: null);
                 messageBox.Show();
 
             }

@@ -93,7 +93,7 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
             {
                 employeeTax = new EmployeeTax();
 
-                employeeTax.ModifiedOn = like.ModifiedOn.DateTime;
+                employeeTax.ModifiedOn = like.ModifiedOn;
                 employeeTax.AdditionalAmount = like.AdditionalAmount;
                 employeeTax.AdditionalWitholdingType = like.AdditionalWitholdingType;
                 employeeTax.StateTaxTableLable = like.StateTaxTableLable;
@@ -159,7 +159,7 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
             EmployeeTaxPutModel operationModel = new EmployeeTaxPutModel();
             operationModel.EmployeeTax = new ZalroTro.Mobile.Shared.SwagProxy.EmployeeTax();
 
-            operationModel.EmployeeTax.ModifiedOn = (DateTimeOffset)employeeTax.ModifiedOn;
+            operationModel.EmployeeTax.ModifiedOn = ((DateTimeOffset)employeeTax.ModifiedOn).DateTime;
             operationModel.EmployeeTax.AdditionalAmount = employeeTax.AdditionalAmount;
             operationModel.EmployeeTax.AdditionalWitholdingType = employeeTax.AdditionalWitholdingType;
             operationModel.EmployeeTax.StateTaxTableLable = employeeTax.StateTaxTableLable;

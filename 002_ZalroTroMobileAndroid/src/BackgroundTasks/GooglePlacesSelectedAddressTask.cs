@@ -8,7 +8,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using ZalroTro.Mobile.Android.UI.TimeCards;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Android.UI;
 using ZalroTro.Presentation.Mobile;
@@ -16,12 +15,9 @@ using Android.Locations;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Net;
-using ZalroTro.Mobile.Android.SyncTasks;
 using Android.Support.V7.Widget;
-using ZalroTro.Mobile.Android.UI.Tools.Lists;
 
 using ZalroTro.Mobile.Android.Classes;
-using ZalroTro.Mobile.Android.Adapters.Managers;
 using ZalroTro.Mobile.Shared.DataAccess;
 
 namespace ZalroTro.Mobile.Android.BackgroundTasks

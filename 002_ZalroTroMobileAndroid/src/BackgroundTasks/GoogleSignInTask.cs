@@ -1,7 +1,6 @@
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
 using ZalroTro.Mobile.Shared.SwagProxy;
-using ZalroTro.Mobile.Tools;
 using System;
 using System.Threading.Tasks;
 

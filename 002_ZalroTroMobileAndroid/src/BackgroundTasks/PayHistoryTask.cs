@@ -12,7 +12,6 @@ using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
 using WebService;
 using ZalroTro.Mobile.Shared;
-using ZalroTro.Mobile.Android.Views;
 using ZalroTro.Presentation.Mobile;
 using ZalroTro.Mobile.Shared.DataAccess;
 using Check = ZalroTro.Presentation.Mobile.Check;
@@ -65,18 +64,18 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 				check1.TotalDeductions = check.TotalDeductions;
 				// PeriodEnd and PeriodBegin are nullable, and .Value throws if either is missing.
 				// That aborts the whole mapping, so nothing gets saved.
-				check1.PeriodEnd = check.PeriodEnd.Value.DateTime;
-				check1.PeriodBegin = check.PeriodBegin.Value.DateTime;
+				check1.PeriodEnd = check.PeriodEnd.Value;
+				check1.PeriodBegin = check.PeriodBegin.Value;
 				check1.NetPay = check.NetPay;
 				check1.NetCheck = check.NetCheck;
 				// .DateTime drops the offset and keeps the clock time. For example, 09:00+02:00
 				// becomes 09:00 with no zone.
-				check1.LastModifiedDate = check.LastModifiedDate.DateTime;
+				check1.LastModifiedDate = check.LastModifiedDate;
 				check1.GrossPay = check.GrossPay;
 				check1.EmployeeID = check.EmployeeID;
 				check1.CheckHeaderID = check.CheckHeaderID;
 				check1.CheckDetails = SwagToMobileCheckDetails(check.CheckDetails);
-				check1.CheckDate = check.CheckDate.DateTime;
+				check1.CheckDate = check.CheckDate;
 				check1.TotalEmployerTaxes = check.TotalEmployerTaxes;
 				check1.TotalHours = check.TotalHours;
 				checkList.Add(check1);
@@ -96,7 +95,7 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 				detailTo.RecordID = detail.RecordID;
 				detailTo.Description = detail.Description;
 				detailTo.CheckDetailRecordType = detail.CheckDetailRecordType;
-				detailTo.CheckDate = detail.CheckDate.DateTime;
+				detailTo.CheckDate = detail.CheckDate;
 				detailTo.Hours = detail.Hours;
 				detailTo.Amount = detail.Amount;
 				detailTo.IsMemo = detail.IsMemo;

@@ -139,10 +139,10 @@ namespace ZalroTro.Mobile.Android.Classes
                                        "Earning Statement",
                                         "There are no earning statements available at the moment.",
                                         CustomMessageBox.MessageType.Error,
-                                                       showIcon: false,
-                                                       showCancel: true,
-                                                       confirmText: "Ok",
-                                                       cancelCallback: () => { messageBox.Close(); });
+                                                       showCancelButton: false,
+                                                       showOkButton: true,
+                                                       okButtonText: "Ok",
+                                                       okEvent: () => { messageBox.Close(); });
                             messageBox.Show();
                             progressAnimationDrawable.Stop();
                         }
@@ -154,10 +154,10 @@ namespace ZalroTro.Mobile.Android.Classes
                                    "Permissions",
                                    "You need to enable app permissions in order to download earning statements.",
                                    CustomMessageBox.MessageType.Error,
-                                                  showIcon: false,
-                                                  showCancel: true,
-                                                  confirmText: "Ok",
-                                                  cancelCallback: () => { messageBox.Close(); });
+                                                  showCancelButton: false,
+                                                  showOkButton: true,
+                                                  okButtonText: "Ok",
+                                                  okEvent: () => { messageBox.Close(); });
                         messageBox.Show();
                         progressAnimationDrawable.Stop();
                     }                   

@@ -8,11 +8,8 @@ using Android.Views;
 using Android.Content.Res;
 using ZalroTro.Mobile.Shared;
 using Android.Views.InputMethods;
-using ZalroTro.Mobile.Android.ActionFlows;
 using AuditApp.Android.Tools;
-using ZalroTro.Mobile.Android.AsyncLoaderCallbacks;
 using ZalroTro.Mobile.Android.UI.Tools;
-using ZalroTro.Mobile.Core;
 using ZalroTro.Mobile.Shared.Tools;
 
 namespace ZalroTro.Mobile.Android.Classes
@@ -327,16 +324,16 @@ namespace ZalroTro.Mobile.Android.Classes
         /// <param name="okEvent">The ok event.</param>
         public CustomMessageBox(Activity context,
             string title, string message,
-            MessageType? messageType,
-            bool showCancelButton,
-            bool showOkButton,
-            bool showNeutralButton,
-            string cancelButtonText,
-            string okButtonText,
-            bool allowClose,
-            Action cancelEvent,
-            Action okEvent,
-            Action neutralEvent,
+            MessageType? messageType = null,
+            bool showCancelButton = false,
+            bool showOkButton = true,
+            bool showNeutralButton = false,
+            string cancelButtonText = null,
+            string okButtonText = "OK",
+            bool allowClose = false,
+            Action cancelEvent = null,
+            Action okEvent = null,
+            Action neutralEvent = null,
             bool showInputField = false)
         {
             // One throttle instance is shared by the close, cancel, neutral and ok handlers.

@@ -11,10 +11,11 @@ using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Shared.Tools;
 using Com.Telerik.Widget.List;
 using Android.Support.V7.Widget;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using Android.Text;
 using Newtonsoft.Json;
 using ZalroTro.Presentation.Mobile;
+using ZalroTro.Mobile.Android.UI.Activities;
 using AndroidOS = global::Android.OS;
 
 #endregion

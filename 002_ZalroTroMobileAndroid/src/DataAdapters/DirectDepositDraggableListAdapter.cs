@@ -236,7 +236,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
             // Percentage amounts get two decimals and a trailing "%" (12.5 gives "12.50%"). Any
             // other type gets a leading "$" ("$1,250.00"). N2 uses the current culture's
             // separators.
-            if (directDeposit.CalculationType == (int)CalculationType.Percentage)
+            if (directDeposit.CalculationType == (int)Enums.DDCalculationType.Percent)
             {
                 holder.Percentage.Text = directDeposit.Amount.ToString("N2") + "%";
             }
@@ -273,7 +273,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
                         // to read it back as an EmployeeDirectDeposit.
                         intent.PutExtra("EmployeeDirectDeposit", JsonConvert.SerializeObject(directDeposit));
                         activity.StartActivity(intent);
-                    }, milliseconds: 350);
+                    }, delayInMilliseconds: 350);
                 };
             }
             else
@@ -309,7 +309,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
                         // Passes the position captured when this row was bound.
                         DirectDepositListView_BackViewClicked.Invoke(position);
                     }
-                    , milliseconds: 350);
+                    , delayInMilliseconds: 350);
             };
 
             layoutCommand.RemoveAllViews();

@@ -170,7 +170,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
                         // has to read it back as an EmployeeContactModel.
                         intent.PutExtra("EmergencyContact", JsonConvert.SerializeObject(contactList[position]));
                         activity.StartActivity(intent);
-                    }, milliseconds: 350);
+                    }, delayInMilliseconds: 350);
                 }
             };
         }
@@ -201,7 +201,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
                     EmergencyContactListView_BackViewClicked.Invoke(position);
                     NotifyDataSetChanged();
                 }
-                , milliseconds: 350);
+                , delayInMilliseconds: 350);
             };
 
             layoutCommand.RemoveAllViews();

@@ -15,8 +15,9 @@ using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using Newtonsoft.Json;
+using EmployeeTax = ZalroTro.Presentation.Mobile.EmployeeTax;
 
 namespace ZalroTro.Mobile.Android.DataAdapters
 {
@@ -612,7 +613,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
         /// </summary>
         private int PixelsToDp(int sizeInDp)
         {
-            float density = Android.Content.Res.Resources.System.DisplayMetrics.Density;
+            float density = global::Android.Content.Res.Resources.System.DisplayMetrics.Density;
             int pixels = (int)(sizeInDp * density + 0.5f);
             return pixels;
         }

@@ -15,7 +15,6 @@ using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.Tools;
 using AndroidOS = global::Android.OS;
 using SQLite;
-using ZalroTro.Mobile.Android.UI.Widgets;
 using ZalroTro.Presentation.Mobile;
 using ZalroTro.Mobile.Shared.DataAccess;
 using WebService;

@@ -4,7 +4,7 @@ using System.Linq;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Presentation.Mobile;
-namespace ZalroTro.Mobile.Android.Shared
+namespace ZalroTro.Mobile.Android.Presenters
 {
     /// <summary>
     /// Moves one EmployeeAbsence between the local table and the view.
@@ -169,7 +169,7 @@ namespace ZalroTro.Mobile.Android.Shared
         {
             using (var repository = new DataContext().GetDataContextConnection())
             {
-                var policy = repository.Table<LookupEntity>().Where(a => a.LookupType == (int)Enums.LookupCode.AbsencePolicy && a.Id == polcyID).FirstOrDefault();
+                var policy = repository.Table<LookupEntity>().Where(a => a.LookupType == (int)Enums.LookupType.AbsencePolicies && a.Id == polcyID).FirstOrDefault();
                 if (policy != null)
                 {
                     return policy.Code + " - " + policy.Description;
@@ -187,7 +187,7 @@ namespace ZalroTro.Mobile.Android.Shared
             var code = display.Split('-')[0].Trim();
             using (var repository = new DataContext().GetDataContextConnection())
             {
-                var policy = repository.Table<LookupEntity>().Where(a => a.LookupType == (int)Enums.LookupCode.AbsencePolicy && a.Code == code).FirstOrDefault();
+                var policy = repository.Table<LookupEntity>().Where(a => a.LookupType == (int)Enums.LookupType.AbsencePolicies && a.Code == code).FirstOrDefault();
                 if (policy != null)
                 {
                     return policy.Id;

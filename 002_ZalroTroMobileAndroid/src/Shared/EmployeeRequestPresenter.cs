@@ -4,7 +4,7 @@ using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Presentation.Mobile;
 
-namespace ZalroTro.Mobile.Android.Shared
+namespace ZalroTro.Mobile.Android.Presenters
 {
     /// <summary>
     /// Moves one EmployeeRequest between the local table and the view.
@@ -130,7 +130,7 @@ namespace ZalroTro.Mobile.Android.Shared
         {
             using (var repository = new DataContext().GetDataContextConnection())
             {
-                var policy = repository.Table<LookupEntity>().Where(a => a.LookupType == (int)Enums.LookupCode.EmployeeRequestType && a.Id == polcyID).FirstOrDefault();
+                var policy = repository.Table<LookupEntity>().Where(a => a.LookupType == (int)Enums.LookupType.RequestTypes && a.Id == polcyID).FirstOrDefault();
                 if (policy != null)
                 {
                     return policy.Code + " - " + policy.Description;
@@ -149,7 +149,7 @@ namespace ZalroTro.Mobile.Android.Shared
 
             using (var repository = new DataContext().GetDataContextConnection())
             {
-                var policy = repository.Table<LookupEntity>().Where(a => a.LookupType == (int)Enums.LookupCode.EmployeeRequestType && a.Code == code).FirstOrDefault();
+                var policy = repository.Table<LookupEntity>().Where(a => a.LookupType == (int)Enums.LookupType.RequestTypes && a.Code == code).FirstOrDefault();
                 if (policy != null)
                 {
                     return policy.Id;

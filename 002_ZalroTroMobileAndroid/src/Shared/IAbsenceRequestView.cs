@@ -1,7 +1,7 @@
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using System;
 
-namespace ZalroTro.Mobile.Android.Shared
+namespace ZalroTro.Mobile.Android.Presenters
 {
     /// <summary>
     /// Absence request form; the ID is read-only while the other fields are editable before

@@ -1,7 +1,7 @@
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using System;
 
-namespace ZalroTro.Mobile.Android.Shared
+namespace ZalroTro.Mobile.Android.Presenters
 {
     /// <summary>
     /// Employee request form; fields are edited before SubmitView.

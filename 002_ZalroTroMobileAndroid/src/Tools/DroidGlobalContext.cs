@@ -3,7 +3,8 @@ using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
 using Newtonsoft.Json;
 using ZalroTro.Mobile.Android.Tools;
-using static WebService.ZalroTroMobileTimeCardService;
+using static ZalroTro.Presentation.Mobile.Enums;
+using LookupEntity = ZalroTro.Presentation.Mobile.LookupEntity;
 
 namespace ZalroTro.Mobile.Android.Tools
 {

@@ -53,20 +53,20 @@ namespace ZalroTro.Mobile.Android.Tools
                     "Fingerprint Sign-in",
                     message,
                     MessageType.Fingerprint,
-                    isCancelable: true,
-                    submitButton: false,
-                    cancelButton: false,
-                    negativeButtonText: "Cancel",
+                    showCancelButton: true,
+                    showOkButton: false,
+                    showNeutralButton: false,
                     cancelButtonText: "Cancel",
-                    imageLoop: false,
-                    negativeButtonAction: () => {
+                    okButtonText: "Cancel",
+                    allowClose: false,
+                    cancelEvent: () => {
                         // Set before _cancel, so a canceled error that follows does not run
                         // _cancel a second time.
                         cancelInvoked = true;
                         _overlay.Close();
                         _cancel();
                     },
-                    cancelButtonAction: () => {
+                    okEvent: () => {
                         // This button only closes the overlay and does not run _cancel.
                         _overlay.Close();
                     });

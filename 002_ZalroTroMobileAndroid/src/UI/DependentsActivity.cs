@@ -16,6 +16,7 @@ namespace ZalroTro.Mobile.Android.UI
     using ZalroTro.Mobile.Android.Classes;
     using ZalroTro.Mobile.Android.DataAdapters;
     using ZalroTro.Mobile.Android.Tools;
+    using ZalroTro.Mobile.Android.UI.Activities;
     using ZalroTro.Mobile.Android.UI.Tools;
     using ZalroTro.Mobile.Android.UI.Tools.Overlays;
     using ZalroTro.Mobile.Shared;
@@ -29,6 +30,7 @@ namespace ZalroTro.Mobile.Android.UI
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading;
+    using ZalroTro.Mobile.Android.UI.Activities;
     using static ZalroTro.Mobile.Android.Classes.CustomMessageBox;
 
     /// <summary>

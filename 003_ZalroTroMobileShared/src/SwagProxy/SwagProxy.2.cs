@@ -96,6 +96,15 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         [System.Runtime.Serialization.EnumMember(Value = @"None")]
         None = 10,
 
+        [System.Runtime.Serialization.EnumMember(Value = @"Time")]
+        Time = 11,
+
+        [System.Runtime.Serialization.EnumMember(Value = @"RemovePending")]
+        RemovePending = 12,
+
+        [System.Runtime.Serialization.EnumMember(Value = @"OpenShifts")]
+        OpenShifts = 13,
+
     }
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("NJsonSchema", "14.2.0.0 (NJsonSchema v11.1.0.0 (Newtonsoft.Json v13.0.0.0))")]

@@ -225,6 +225,7 @@ namespace Android.OS
         public static string Brand => "generic";
         public static string Device => "host";
         public static string Hardware => "host";
+        public static string Id => "HOST";
         public static string Manufacturer => "Host";
         public static string Model => "Android Host";
         public static string Product => "host";

@@ -173,13 +173,13 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 // The hour format setting is read for each time shown. The result is uppercased so
                 // the start and end times match in case.
                 _ssStartTimeText.Text = TimeTools
-                    .GetTimeFormat(_schedule.StartTime.DateTime, Helper.RetrieveSettings(this, Constants.SettingHourFormat))
+                    .GetTimeFormat(_schedule.StartTime, Helper.RetrieveSettings(this, Constants.SettingHourFormat))
                     .ToUpper();
                 _ssEndTimeText.Text = TimeTools
-                    .GetTimeFormat(_schedule.EndTime.DateTime, Helper.RetrieveSettings(this, Constants.SettingHourFormat))
+                    .GetTimeFormat(_schedule.EndTime, Helper.RetrieveSettings(this, Constants.SettingHourFormat))
                     .ToUpper();
-                var time1 = _schedule.StartTime.DateTime;
-                var time2 = _schedule.EndTime.DateTime;
+                var time1 = _schedule.StartTime;
+                var time2 = _schedule.EndTime;
                 TimeSpan diffResult = time2.Subtract(time1);
                 // The "#.##" format keeps at most two decimals and drops trailing zeros. 9:00 to
                 // 17:30 gives 8.5 and shows "8.5", 8h20m gives 8.3333 and shows "8.33", and a
@@ -263,10 +263,10 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             MyShiftGradientDrawable.SetColor(Color.ParseColor(MyShiftColorCode));
 
             MyShiftDateTV.Text = _yourSchedule.StartTime.Date.ToString("ddd, MMMM dd, yyyy");
-            MyShiftStartTimeTV.Text = TimeTools.GetTimeFormat(_yourSchedule.StartTime.DateTime, Helper.RetrieveSettings(this, Constants.SettingHourFormat)).ToUpper();
-            MyShiftEndTimeTV.Text = TimeTools.GetTimeFormat(_yourSchedule.EndTime.DateTime, Helper.RetrieveSettings(this, Constants.SettingHourFormat)).ToUpper();
-            var myShiftTime1 = _yourSchedule.StartTime.DateTime;
-            var myShiftTime2 = _yourSchedule.EndTime.DateTime;
+            MyShiftStartTimeTV.Text = TimeTools.GetTimeFormat(_yourSchedule.StartTime, Helper.RetrieveSettings(this, Constants.SettingHourFormat)).ToUpper();
+            MyShiftEndTimeTV.Text = TimeTools.GetTimeFormat(_yourSchedule.EndTime, Helper.RetrieveSettings(this, Constants.SettingHourFormat)).ToUpper();
+            var myShiftTime1 = _yourSchedule.StartTime;
+            var myShiftTime2 = _yourSchedule.EndTime;
             TimeSpan myShiftDiffResult = myShiftTime2.Subtract(myShiftTime1);
             MyShiftHoursValueTV.Text = myShiftDiffResult.TotalHours.ToString("#.##");
             // Click handlers are attached each time this method runs, which is once per OnCreate.
@@ -288,10 +288,10 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             TheirShiftGradientDrawable.SetColor(Color.ParseColor(TheirShiftColorCode));
 
             TheirShiftDateTV.Text = _theirSchedule.StartTime.Date.ToString("ddd, MMMM dd, yyyy");
-            TheirsShiftStartTimeTV.Text = TimeTools.GetTimeFormat(_theirSchedule.StartTime.DateTime, Helper.RetrieveSettings(this, Constants.SettingHourFormat)).ToUpper();
-            TheirShiftEndTimeTV.Text = TimeTools.GetTimeFormat(_theirSchedule.EndTime.DateTime, Helper.RetrieveSettings(this, Constants.SettingHourFormat)).ToUpper();
-            var TheirShiftTime1 = _theirSchedule.StartTime.DateTime;
-            var TheirShiftTime2 = _theirSchedule.EndTime.DateTime;
+            TheirsShiftStartTimeTV.Text = TimeTools.GetTimeFormat(_theirSchedule.StartTime, Helper.RetrieveSettings(this, Constants.SettingHourFormat)).ToUpper();
+            TheirShiftEndTimeTV.Text = TimeTools.GetTimeFormat(_theirSchedule.EndTime, Helper.RetrieveSettings(this, Constants.SettingHourFormat)).ToUpper();
+            var TheirShiftTime1 = _theirSchedule.StartTime;
+            var TheirShiftTime2 = _theirSchedule.EndTime;
             TimeSpan TheirShiftDiffResult = TheirShiftTime2.Subtract(TheirShiftTime1);
             TheirShiftHoursValueTV.Text = TheirShiftDiffResult.TotalHours.ToString("#.##");
             TheirShiftInfo.Click += (a, b) =>
@@ -394,9 +394,9 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             _denyBottomButton.Click += (a, b) =>
             {
                 if (_headertext.Text.ToLower().Contains("cover"))
-                    UpdateCoverRequestStatus(ScheduleRequestStatus.Denied, false);
+                    UpdateCoverRequestStatus(ScheduleRequestStatus.DeclinedByEmployee, false);
                 else
-                    UpdateTradeRequestStatus(ScheduleRequestStatus.Denied, false);
+                    UpdateTradeRequestStatus(ScheduleRequestStatus.DeclinedByEmployee, false);
             };
         }
 

@@ -14,7 +14,6 @@ using Android.Support.V4.Content;
 using Android.Views;
 using Com.Telerik.Widget.List;
 using ZalroTro.Mobile.Android.Tools;
-using ZalroTro.Mobile.Android.UI.Activities.Base;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Views.DataAdapters;
 using ZalroTro.Mobile.Shared;

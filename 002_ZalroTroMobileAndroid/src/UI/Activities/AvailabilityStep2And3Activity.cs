@@ -14,8 +14,6 @@ using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Android.UI.Tools.Places;
 using ZalroTro.Mobile.Android.UI.Views.DataAdapters;
-using ZalroTro.Shared.Models.SwagProxy;
-using ZalroTro.Shared.Models.Tools;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -7,13 +7,12 @@ using Android.OS;
 using Android.Widget;
 using ZalroTro.Mobile.Android.BackgroundTasks;
 using ZalroTro.Mobile.Android.Classes;
-using ZalroTro.Mobile.Android.Converters;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using Newtonsoft.Json;
 
 namespace ZalroTro.Mobile.Android.UI.Activities

@@ -30,7 +30,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
     using static ZalroTro.Mobile.Android.BackgroundTasks.EmployeeContactsUpdateTask;
     using static ZalroTro.Mobile.Shared.DataAccess.DataContext;
     using static ZalroTro.Mobile.Shared.GlobalContext;
-    using Helper = UI.Tools.Helper;
+    using Helper = ZalroTro.Mobile.Android.Helper;
     using Model = Presentation.Mobile.EmployeeContact;
 
     /// <summary>
@@ -630,29 +630,29 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                         $"Would you like to delete <b>{existingEmergencyContact.FirstName} {existingEmergencyContact.LastName}</b> as an emergency contact?",
                         CustomMessageBox.MessageType.Question,
 
-                        showCancel: true, showAction: true, showDelete: false,
+                        showCancelButton: true, showOkButton: true, showNeutralButton: false,
 
                         cancelButtonText: "No",
-                        actionButtonText: "Yes",
-                        cancelAction: () => { messageBox.Close(); }, actionButtonAction: () =>
+                        okButtonText: "Yes",
+                        cancelEvent: () => { messageBox.Close(); }, okEvent: () =>
                         {
                             messageBox.Close();
                             var dt = new BackgroundTasks.EmployeeContactsDeleteTask(this, () =>
                             {
                                 // Runs after the server delete completes. The local records for
                                 // this contact id are removed before the success prompt appears.
-                                DeleteEmployeeContactRecords(existingEmergencyContact.EmployeeContactID);
+                                DeleteEmployeeContactRecords(new[] { existingEmergencyContact.EmployeeContactID });
                                 PostDeleteContact();
                             });
 
                             dt.Execute(
                                     UserName,
                                     Password,
-                                    UserType,
+                                    GlobalContext.UserType,
                                     existingEmergencyContact.EmployeeContactID
                                     );
                         },
-                        progressCompletion: null, requireYesNo: false);
+                        neutralEvent: null, showInputField: false);
                     messageBox.Show();
                 }
             });
@@ -664,11 +664,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 this,
                 "Success",
                 "Emergency Contact successfully deleted.",
-                showCancel: false, showAction: true, showDelete: false,
+                showCancelButton: false, showOkButton: true, showNeutralButton: false,
 
                 cancelButtonText: "",
-                actionButtonText: "OK",
-                cancelAction: () => { messageBox.Close(); }, actionButtonAction: () =>
+                okButtonText: "OK",
+                cancelEvent: () => { messageBox.Close(); }, okEvent: () =>
                 {
                     messageBox.Close();
                     // The screen closes only after the user taps OK.
@@ -773,7 +773,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             task.Execute(
                    UserName,
                    Password,
-                   UserType
+                   GlobalContext.UserType
                     );
         }
 
@@ -802,11 +802,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                        "Contact Relationship Error",
                        $"Looks like there are no relationship roles entered for your company, please inform administration to create relationship roles.",
                        CustomMessageBox.MessageType.Error,
-                       showCancel: false, showAction: true, showDelete: false,
+                       showCancelButton: false, showOkButton: true, showNeutralButton: false,
                        cancelButtonText: "",
-                       actionButtonText: "OK",
+                       okButtonText: "OK",
 
-                       cancelAction: () => { messageBox.Close(); }, actionButtonAction: () =>
+                       cancelEvent: () => { messageBox.Close(); }, okEvent: () =>
                        {
                            messageBox.Close();
                        });
@@ -922,7 +922,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     contact.EmployeeContactID = 0;
                     // A supervisor saves for the employee passed in the intent. Everyone else
                     // saves for PresentationManager.SelectedEmployeeID.
-                    contact.EmployeeID = IsSupervisor ? svSelectedEmployeeId : PresentationManager.SelectedEmployeeID;
+                    contact.EmployeeID = IsSupervisor ? svSelectedEmployeeId : GlobalContext.PresentationManager.SelectedEmployeeID;
                     contact.IsEmergency = true;
 
                     SaveProcess(contact);
@@ -965,14 +965,14 @@ namespace ZalroTro.Mobile.Android.UI.Activities
         {
             // Updates and deletes share one task type. Only Add is distinguished.
             TaskType taskType = (emergencyContactViewType == EmergencyContactViewType.Add
-                ? TaskType.Add : TaskType.UpdateOrDelete);
+                ? TaskType.Add : TaskType.Update);
 
             CustomProgressDialog progressDialog = null;
 
             if (!IsSupervisor)
             {
                 var message = new EmployeeContactsUpdateTask(this, taskType, PostSave);
-                message.Execute(UserName, Password, UserType, contact.Serialize());
+                message.Execute(UserName, Password, GlobalContext.UserType, contact.Serialize());
             }
             else
             {
@@ -984,7 +984,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 {
                     try
                     {
-                        string progressMessage = taskType == TaskType.UpdateOrDelete
+                        string progressMessage = taskType == TaskType.Update
                             ? "Updating. Please wait..." : "Adding Contact In Progress...";
 
                         RunOnUiThread(() =>
@@ -1017,11 +1017,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                                 "Error",
                                 "Server Communication Error!",
                                 CustomMessageBox.MessageType.Error,
-                                showCancel: true, showAction: true, showDelete: false,
+                                showCancelButton: true, showOkButton: true, showNeutralButton: false,
 
                                 cancelButtonText: "Cancel",
-                                actionButtonText: "Try Again",
-                                cancelAction: Finish, actionButtonAction: () =>
+                                okButtonText: "Try Again",
+                                cancelEvent: Finish, okEvent: () =>
                                 {
                                     errorMessageBox.Close();
                                     // A retry resends the same contact object and opens a fresh
@@ -1056,11 +1056,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     "Contact Error",
                     $"No first name entered for contact. Full name required for contact.",
                     CustomMessageBox.MessageType.Error,
-                    showCancel: false, showAction: true, showDelete: false,
+                    showCancelButton: false, showOkButton: true, showNeutralButton: false,
 
                     cancelButtonText: "",
-                    actionButtonText: "OK",
-                    cancelAction: () => { messageBox.Close(); }, actionButtonAction: () =>
+                    okButtonText: "OK",
+                    cancelEvent: () => { messageBox.Close(); }, okEvent: () =>
                     {
                         messageBox.Close();
                     });
@@ -1075,11 +1075,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     "Contact Error",
                     $"No last name entered for contact. Full name required for contact.",
                     CustomMessageBox.MessageType.Error,
-                    showCancel: false, showAction: true, showDelete: false,
+                    showCancelButton: false, showOkButton: true, showNeutralButton: false,
 
                     cancelButtonText: "",
-                    actionButtonText: "OK",
-                    cancelAction: () => { messageBox.Close(); }, actionButtonAction: () =>
+                    okButtonText: "OK",
+                    cancelEvent: () => { messageBox.Close(); }, okEvent: () =>
                     {
                         messageBox.Close();
                     });
@@ -1098,11 +1098,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     "Contact Error",
                     $"Invalid phone number entered for mobile phone, please review, make appropriate changes, and try again.",
                     CustomMessageBox.MessageType.Error,
-                    showCancel: false, showAction: true, showDelete: false,
+                    showCancelButton: false, showOkButton: true, showNeutralButton: false,
 
                     cancelButtonText: "",
-                    actionButtonText: "OK",
-                    cancelAction: () => { messageBox.Close(); }, actionButtonAction: () =>
+                    okButtonText: "OK",
+                    cancelEvent: () => { messageBox.Close(); }, okEvent: () =>
                     {
                         messageBox.Close();
                     });
@@ -1118,11 +1118,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     "Contact Error",
                     $"Invalid phone number entered for home phone, please review, make appropriate changes, and try again.",
                     CustomMessageBox.MessageType.Error,
-                    showCancel: false, showAction: true, showDelete: false,
+                    showCancelButton: false, showOkButton: true, showNeutralButton: false,
 
                     cancelButtonText: "",
-                    actionButtonText: "OK",
-                    cancelAction: () => { messageBox.Close(); }, actionButtonAction: () =>
+                    okButtonText: "OK",
+                    cancelEvent: () => { messageBox.Close(); }, okEvent: () =>
                     {
                         messageBox.Close();
                     });
@@ -1138,11 +1138,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     "Contact Error",
                     $"Invalid phone number entered for work phone number, please review, make appropriate changes, and try again.",
                     CustomMessageBox.MessageType.Error,
-                    showCancel: false, showAction: true, showDelete: false,
+                    showCancelButton: false, showOkButton: true, showNeutralButton: false,
 
                     cancelButtonText: "",
-                    actionButtonText: "OK",
-                    cancelAction: () => { messageBox.Close(); }, actionButtonAction: () =>
+                    okButtonText: "OK",
+                    cancelEvent: () => { messageBox.Close(); }, okEvent: () =>
                     {
                         messageBox.Close();
                     });
@@ -1160,11 +1160,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                          "Contact Error",
                          $"Invalid email adress entered. Please review, make appropriate changes, and try again.",
                          CustomMessageBox.MessageType.Error,
-                         showCancel: false, showAction: true, showDelete: false,
+                         showCancelButton: false, showOkButton: true, showNeutralButton: false,
 
                          cancelButtonText: "",
-                         actionButtonText: "OK",
-                         cancelAction: () => { messageBox.Close(); }, actionButtonAction: () =>
+                         okButtonText: "OK",
+                         cancelEvent: () => { messageBox.Close(); }, okEvent: () =>
                          {
                              messageBox.Close();
                          });

@@ -20,15 +20,14 @@ using ZalroTro.Presentation.Mobile;
 using Newtonsoft.Json;
 using SQLite;
 using ZalroTro.Mobile.Android.BackgroundTasks;
-using ZalroTro.Mobile.Android.Enums;
-using ZalroTro.Mobile.Android.UI.BaseActivities;
 using ZalroTro.Mobile.Shared;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
 using Android.Support.V7.Widget;
 using Android.Support.V4.Content;
 using Android.Text;
 using Android.Widget;
 using AlertDialog = Android.App.AlertDialog;
+using EmployeeTax = ZalroTro.Presentation.Mobile.EmployeeTax;
 
 namespace ZalroTro.Mobile.Android.UI.Activities
 {
@@ -344,7 +343,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     _additionalWithholdingAmount.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(6) });
                     _additionalWithholdingAmount.SetSelectAllOnFocus(true);
                     break;
-                case AdditionalTaxType.Percentage:
+                case AdditionalTaxType.Percent:
                     FindViewById<TextView>(Resource.Id.additionalWithholdingTypeDolarTV).Visibility = ViewStates.Invisible;
                     FindViewById<TextView>(Resource.Id.additionalWithholdingTypePercentageTV).Visibility = ViewStates.Visible;
                     _additionalWithholdingAmount.Enabled = true;

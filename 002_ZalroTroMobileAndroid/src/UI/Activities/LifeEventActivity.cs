@@ -21,7 +21,6 @@ using Android.Views;
 using Android.Widget;
 using ZalroTro.Mobile.Android.Classes;
 using ZalroTro.Mobile.Android.Tools;
-using ZalroTro.Mobile.Android.UI.Activities.Common;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Shared.BackgroundTasks.Benefits;
@@ -579,7 +578,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
 
         private byte[] AndroidUriToByteArray(Uri uri)
         {
-            Stream inputStream = ContentResolver.OpenInputStream(uri);
+            System.IO.Stream inputStream = ContentResolver.OpenInputStream(uri);
             var outputStream = new Java.IO.ByteArrayOutputStream();
             byte[] buffer = new byte[1024];
             int bytesRead;
@@ -594,7 +593,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
         private void ChangesToMake_Event(object sender, View.TouchEventArgs e)
         {
             // The label text doubles as the title of the selection screen.
-            Helper.Debounce(() => { EnumWithDescriptionLookup(_lifeEvents._lifeEventsObject.ChangesToMakeType, _changesToMakeTV.Text); });
+            Helper.Debounce(() => { EnumWithDescriptionLookup(_lifeEvents.LifeEventsObject.ChangesToMakeType, _changesToMakeTV.Text); });
         }
 
         private void DatePicker_Event(object sender, View.TouchEventArgs e)
@@ -604,7 +603,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
 
         private void TypeOfQLE_Event(object sender, View.TouchEventArgs e)
         {
-            Helper.Debounce(() => { EnumWithDescriptionLookup(_lifeEvents._lifeEventsObject.QLETypes, _typeOfQLETV.Text); });
+            Helper.Debounce(() => { EnumWithDescriptionLookup(_lifeEvents.LifeEventsObject.QLETypes, _typeOfQLETV.Text); });
         }
 
         /// <summary>
@@ -748,14 +747,14 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             request.QualifiedLifeEvent = new BenefitQualifiedLifeEventPOCO();
             // Uses the first employee in the loaded data. With none, the name becomes " " and the
             // ID and number are null.
-            var emp = _lifeEvents._lifeEventsObject.Employees.FirstOrDefault();
+            var emp = _lifeEvents.LifeEventsObject.Employees.FirstOrDefault();
 
             // Assigns the same list instances as _benefitRequest rather than copies, so later
             // toggles and deletes also show up in this request.
             request.QualifiedLifeEvent.BenefitTypes = _benefitRequest.QualifiedLifeEvent.BenefitTypes;
             request.QualifiedLifeEvent.Comments = _noteValueET.Text;
             request.QualifiedLifeEvent.EmployeeFirstLast = emp?.FirstName + " " + emp?.LastName;
-            request.QualifiedLifeEvent.EmployeeID = emp?.EmployeeID.ToString();
+            request.QualifiedLifeEvent.EmployeeID = emp?.EmployeeID ?? 0;
             request.QualifiedLifeEvent.EmployeeNumber = emp?.EmployeeNumber;
             request.QualifiedLifeEvent.Files = _benefitRequest.QualifiedLifeEvent.Files;
             request.QualifiedLifeEvent.Id = _isEdit ? _benefitRequest.QualifiedLifeEvent.Id : null;
@@ -766,9 +765,9 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             // Maps the displayed text back to an option by exact Description match. "Select", or
             // any text with no match, becomes -1, which PreCheckValues rejects. If descriptions
             // repeat, the first option wins.
-            var ChangesToMakeEnum = _lifeEvents._lifeEventsObject.ChangesToMakeType.FirstOrDefault(x =>
+            var ChangesToMakeEnum = _lifeEvents.LifeEventsObject.ChangesToMakeType.FirstOrDefault(x =>
                 x.Description == _changesToMakeValueET.Text);
-            var TypeOfQLEouEnum = _lifeEvents._lifeEventsObject.QLETypes.FirstOrDefault(x =>
+            var TypeOfQLEouEnum = _lifeEvents.LifeEventsObject.QLETypes.FirstOrDefault(x =>
                 x.Description == _typeOfQLEValueET.Text);
             request.QualifiedLifeEvent.ChangeType = ChangesToMakeEnum?.Id ?? -1;
             request.QualifiedLifeEvent.QleType = TypeOfQLEouEnum?.Id ?? -1;
@@ -883,10 +882,10 @@ namespace ZalroTro.Mobile.Android.UI.Activities
 
             // The stored ChangeType and QleType must appear in the loaded option lists. First
             // throws otherwise.
-            _changesToMakeValueET.Text = _lifeEvents._lifeEventsObject.ChangesToMakeType.Where(x => x.Id == QLEModel.ChangeType).First().Description;
+            _changesToMakeValueET.Text = _lifeEvents.LifeEventsObject.ChangesToMakeType.Where(x => x.Id == QLEModel.ChangeType).First().Description;
             _noteValueET.Text = QLEModel.Comments;
-            _dueDateValueET.Text = QLEModel.QleDate.ToString("ddd MMM dd, yyyy");
-            _typeOfQLEValueET.Text = _lifeEvents._lifeEventsObject.QLETypes.Where(x => x.Id == QLEModel.QleType).First().Description;
+            _dueDateValueET.Text = QLEModel.QleDate?.ToString("ddd MMM dd, yyyy");
+            _typeOfQLEValueET.Text = _lifeEvents.LifeEventsObject.QLETypes.Where(x => x.Id == QLEModel.QleType).First().Description;
             _qleUploadTypeTV.Text = _lifeEvents.DocDescription(QLEModel.QleType);
             // The new-event message box is hidden when editing.
             _newLifeEventMsgBoxLL.Visibility = ViewStates.Gone;

@@ -165,7 +165,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
 
             _dividerView = FindViewById<View>(Resource.Id.DividerView);
 
-            _itemDecor = new ItemDecorationRecyclerView(drawTopDivider: true, drawBottomDivider: true, drawMiddleDividers: true);
+            _itemDecor = new ItemDecorationRecyclerView(true, true, true);
 
             LinearLayoutManager manager = new LinearLayoutManager(this);
             _employeeRV.SetLayoutManager(manager);

@@ -11,7 +11,6 @@ using Com.Airbnb.Lottie;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.BackgroundTasks.Payroll;
-using ZalroTro.Mobile.Shared.Localize.Resource;
 using ZalroTro.Mobile.Shared.Logging;
 using ZalroTro.Mobile.Shared.SwagProxy;
 #pragma warning disable 618

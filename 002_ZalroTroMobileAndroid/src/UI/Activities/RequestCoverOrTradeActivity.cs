@@ -164,7 +164,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
       ThreadPool.QueueUserWorkItem(async (o) =>
       {
         var results =
-          await ScheduleHelperClassTask.GetAvailableEmpsForCoverOrTrade(TimeClockScheduleRequestType.Cover, _scheduleID)
+          await ScheduleHelperClassTask.GetAvailableEmpsForCoverOrTrade(TimeClockScheduleRequestType.Cover, _scheduleID, null)
             .ConfigureAwait(false);
         var empDirectoryList = await EmployeeAvatarsTask.GetEmployeeAvatarList(results.Items).ConfigureAwait(false);
 
@@ -218,7 +218,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
       _schedulesOfEmps = new List<TimeClockSchedule>();
       ThreadPool.QueueUserWorkItem(async (o) =>
       {
-        var results = await ScheduleHelperClassTask.GetAvailableEmpsForCoverOrTrade(TimeClockScheduleRequestType.Trade, _scheduleID).ConfigureAwait(false);
+        var results = await ScheduleHelperClassTask.GetAvailableEmpsForCoverOrTrade(TimeClockScheduleRequestType.Trade, _scheduleID, null).ConfigureAwait(false);
         List<TimeClockSchedule> sched = new List<TimeClockSchedule>();
         // Removes the signed-in employee so their own shifts are never offered for trade.
         _empList = await EmployeeAvatarsTask.GetEmployeeAvatarList(results.Items).ConfigureAwait(false);
@@ -531,7 +531,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
         var item = new TimeClockScheduleTradeRequest();
         item.TimeClockScheduleTradeRequestID = 0;
         item.TimeClockScheduleID = _scheduleID;
-        item.Status = TimeClockScheduleTradeRequestStatus.Pending;
+        item.Status = (int)TimeClockScheduleTradeRequestStatus.Pending;
         item.ModifiedOn = DateTimeOffset.Now;
         item.ApprovedBySupervisorID = null;
         item.TradeWithTimeClockScheduleID = sched.TimeClockScheduleID;
@@ -558,13 +558,13 @@ namespace ZalroTro.Mobile.Android.UI.Activities
         var cover = new TimeClockScheduleCoverRequest();
         cover.TimeClockScheduleCoverRequestID = 0;
         cover.TimeClockScheduleID = _scheduleID;
-        cover.Status = TimeClockScheduleCoverRequestStatus.Pending;
-        cover.ModifiedOn = DateTimeOffset.Now;
+        cover.Status = (int)TimeClockScheduleCoverRequestStatus.Pending;
+        cover.ModifiedOn = DateTimeOffset.Now.DateTime;
         cover.ApprovedBySupervisorID = null;
         cover.EmployeeID = item.Key;
         cover.Notes = _noteValueET.Text;
-        cover.RequestTimeStamp = DateTimeOffset.Now;
-        cover.PendingTimeStamp = DateTimeOffset.Now;
+        cover.RequestTimeStamp = DateTimeOffset.Now.DateTime;
+        cover.PendingTimeStamp = DateTimeOffset.Now.DateTime;
         cover.RequesterEmployeeID = GlobalContext.PresentationManager.SelectedEmployeeID;
         listCover.Add(cover);
       }

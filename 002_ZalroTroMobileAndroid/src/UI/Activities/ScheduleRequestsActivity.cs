@@ -16,10 +16,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
     using ZalroTro.Mobile.Android.Tools;
     using ZalroTro.Mobile.Android.UI.Views.DataAdapters;
     using ZalroTro.Mobile.Shared.BackgroundTasks;
-    using ZalroTro.Mobile.Shared.GlobalContext;
+    using static ZalroTro.Mobile.Shared.GlobalContext;
     using ZalroTro.Mobile.Shared.Logging;
     using ZalroTro.Mobile.Shared.SwagProxy;
     using Newtonsoft.Json;
+    using GlobalContext = ZalroTro.Mobile.Shared.GlobalContext;
 
     [Activity(Label = "ScheduleRequestsActivity", Theme = "@android:style/Theme.NoTitleBar", ScreenOrientation = ScreenOrientation.Portrait)]
     public class ScheduleRequestsActivity : Activity
@@ -383,7 +384,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
         {
             ThreadPool.QueueUserWorkItem(async _ => {
                 var tuple = await ScheduleHelperClassTask
-                    .GetScheduleRequestsCount(PresentationManager.SelectedEmployeeID)
+                    .GetScheduleRequestsCount(GlobalContext.PresentationManager.SelectedEmployeeID)
                     .ConfigureAwait(false);
 
                 _requestsByEmpId = tuple.Item1;
@@ -412,7 +413,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 // touched only inside RunOnUiThread.
                 ThreadPool.QueueUserWorkItem(async _ => {
                     var tuple = await ScheduleRequestCoverTask
-                        .FetchScheduleCoverRequests(PresentationManager.SelectedEmployeeID);
+                        .FetchScheduleCoverRequests(GlobalContext.PresentationManager.SelectedEmployeeID);
 
                     _coverRequestsList = new List<TimeClockScheduleCoverRequest>();
                     _coverRequestsList = tuple.Items;
@@ -423,9 +424,9 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                         // An adapter is built even for an empty result, so the next visit reuses
                         // it instead of fetching again.
                         _coversAdapter = new CoverRequestsAdapter(
-                            context: this,
-                            requestList: _coverRequestsList,
-                            shiftsAssignedToEmployee: shiftsAssignedToEmployee
+                            this,
+                            _coverRequestsList,
+                            shiftsAssignedToEmployee
                         );
 
                         this._coverLV.Adapter = this._coversAdapter;
@@ -474,7 +475,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 ThreadPool.QueueUserWorkItem(async o =>
                 {
                     _openShifts = await ScheduleOpenShiftTask
-                        .GetScheduleOpenShifts(PresentationManager.SelectedEmployeeID)
+                        .GetScheduleOpenShifts(GlobalContext.PresentationManager.SelectedEmployeeID)
                         .ConfigureAwait(false);
 
                     _openShiftsList = new List<TimeClockScheduleOpenShiftRequest>();
@@ -482,7 +483,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     // whole for the adapter and for the item click lookup.
                     _openShiftsList = _openShifts
                         .Items
-                        .Where(x => x.EmployeeID == PresentationManager.SelectedEmployeeID)
+                        .Where(x => x.EmployeeID == GlobalContext.PresentationManager.SelectedEmployeeID)
                         .ToList();
 
                     RunOnUiThread(() =>
@@ -492,9 +493,9 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                         if (_openShiftsList.Any())
                         {
                             _myOpenShiftsAdapter = new MyOpenShiftsRequestsAdapter(
-                                context: this,
-                                requestList: _openShiftsList,
-                                listOfSchedules: _openShifts.Scheds
+                                this,
+                                _openShiftsList,
+                                _openShifts.Scheds
                             );
 
                             this._myOpenShiftsLV.Adapter = this._myOpenShiftsAdapter;
@@ -539,7 +540,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             {
                 ThreadPool.QueueUserWorkItem(async _ => {
                     var res = await ScheduleRequestTradeTask
-                    .FetchScheduleTradeRequests(PresentationManager.SelectedEmployeeID);
+                    .FetchScheduleTradeRequests(GlobalContext.PresentationManager.SelectedEmployeeID, null);
 
                     _tradeRequestsList = new List<TimeClockScheduleTradeRequest>();
                     _tradeRequestsList = res.Items;
@@ -549,9 +550,9 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     RunOnUiThread(() =>
                     {
                         _tradesAdapter = new TradeRequestsAdapter(
-                            context: this,
-                            requestList: _tradeRequestsList,
-                            shiftsAssignedToEmployee: _tradeShiftsAssignedToEmployee
+                            this,
+                            _tradeRequestsList,
+                            _tradeShiftsAssignedToEmployee
                         );
 
                         this._tradesLV.Adapter = this._tradesAdapter;
@@ -591,7 +592,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             {
                 ThreadPool.QueueUserWorkItem(async _ => {
                     var tuple = await ScheduleTeamRequestsTask
-                        .GetTeamRequestTrades(PresentationManager.SelectedEmployeeID);
+                        .GetTeamRequestTrades(GlobalContext.PresentationManager.SelectedEmployeeID, null);
 
                     _teamTradeRequestsList = new List<TimeClockScheduleTradeRequest>();
                     _teamTradeRequestsList = tuple.Items;
@@ -621,11 +622,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                         if (_teamTradeRequestsList.Any())
                         {
                             _teamRequestTradesAdapter = new TeamRequestTradesAdapter(
-                                context: this,
-                                requestList: _teamTradeRequestsList,
-                                listOfSchedules: _tradeSchedulesForEmpId,
-                                _otherSchedules: tuple.OtherScheds,
-                                _employees: employees);
+                                this,
+                                _teamTradeRequestsList,
+                                _tradeSchedulesForEmpId,
+                                tuple.OtherScheds,
+                                employees);
 
                             this._teamTradesLV.Adapter = _teamRequestTradesAdapter;
                         }
@@ -667,7 +668,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             {
                 ThreadPool.QueueUserWorkItem(async _ => {
                     var tuple = await ScheduleTeamRequestsTask
-                         .GetTeamRequestCovers(PresentationManager.SelectedEmployeeID);
+                         .GetTeamRequestCovers(GlobalContext.PresentationManager.SelectedEmployeeID, null);
 
                     _teamCoverRequestsList = new List<TimeClockScheduleCoverRequest>();
                     _teamCoverRequestsList = tuple.Items;
@@ -771,8 +772,8 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             intent.PutExtra("date", item.StartTime.ToString("dddd, MMMM dd, yyyy"));
             intent.PutExtra(key, json);
 
-            var start = item.StartTime.DateTime;
-            var end = item.EndTime.DateTime;
+            var start = item.StartTime;
+            var end = item.EndTime;
             // The offsets are dropped and the clock times subtracted. "#.##" keeps at most two
             // decimals and no trailing zeros: 9:00 to 17:30 gives "8.5", 9:00 to 17:00 gives "8",
             // and a zero-length shift gives an empty string.

@@ -91,7 +91,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     _benefits = new EmBenefitsController(
                         (IPresenterView)this,
                         GlobalContext.IsSupervisor,
-                        Intent.GetIntExtra("EmployeeID", -1), BenefitPlansViewType.Benefits);
+                        Intent.GetIntExtra("EmployeeID", -1), BenefitPlansViewType.Current);
                 });
             });
         }

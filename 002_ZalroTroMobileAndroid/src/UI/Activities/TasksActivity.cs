@@ -14,19 +14,17 @@ using Android.Support.V4.Content;
 using Android.Support.V4.Widget;
 using Com.Telerik.Widget.List;
 using Com.Telerik.Android.Common;
-using ZalroTro.Mobile.Android.UI.Extensions;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Android.UI.Views.DataAdapters;
 using ZalroTro.Mobile.Shared;
-using ZalroTro.Mobile.Shared.Auth;
 using ZalroTro.Mobile.Shared.Logging;
-using ZalroTro.Mobile.Shared.Requests;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Android.BackgroundTasks;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Mobile.Shared.Tools;
 using System.Threading;
+using SystemTask = ZalroTro.Mobile.Android.UI.Tools.SystemTask;
 
 namespace ZalroTro.Mobile.Android.UI.Activities
 {

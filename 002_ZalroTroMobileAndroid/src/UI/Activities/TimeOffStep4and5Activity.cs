@@ -15,15 +15,12 @@ using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Android.UI.Views.DataAdapters;
-using ZalroTro.Mobile.Android.UI.Views.ViewHelpers;
 
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.Logging;
 using ZalroTro.Mobile.Shared.SwagProxy;
-using ZalroTro.Mobile.Shared.WebServices;
 
-using ZalroTro.Presentation.Mobile.Scheduler;
 
 namespace ZalroTro.Mobile.Android.UI.Activities
 {
@@ -282,7 +279,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 {
                     absenceRequest.StartTime = null;
                     absenceRequest.EndTime = null;
-                    if (TimeTools.GetHourFormat() == TimeTools.HourFormat.HourMinute)
+                    if (TimeTools.GetHourFormat() == (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes)
                     {
                         // Expects "h:m". A one-digit minute is padded, which leaves its numeric
                         // value unchanged, e.g. "7:5" gives 7 * 60 + 5 = 425 minutes = 7.0833
@@ -373,14 +370,14 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     "Unfortunately there was a server communication " +
                     "error while adding your requests, would you like to try again?",
                     messageType: CustomMessageBox.MessageType.Error,
-                    hideHeader: true,
-                    isTwoButton: true,
-                    largeMessage: false,
-                    okText: "No",
-                    cancelText: "Yes",
-                    shouldCloseOnTouchOutside: false,
-                    action: () => overlay.Close(),         //action for negative button which is "No"
-                    cancelAction: () => { overlay.Close(); Submit(); }     //action for positive button which is "Yes"
+                    showCancelButton: true,
+                    showOkButton: true,
+                    showNeutralButton: false,
+                    cancelButtonText: "No",
+                    okButtonText: "Yes",
+                    allowClose: false,
+                    cancelEvent: () => overlay.Close(),         //action for negative button which is "No"
+                    okEvent: () => { overlay.Close(); Submit(); }     //action for positive button which is "Yes"
                 );
                 overlay.Show();
             });
@@ -397,14 +394,14 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     "Success",
                     "Successfully added your requests.",
                     messageType: CustomMessageBox.MessageType.Success,
-                    hideHeader: false,
-                    isTwoButton: true,
-                    largeMessage: false,
-                    okText: "",
-                    cancelText: "OK",
-                    shouldCloseOnTouchOutside: false,
-                    action: () => overlay.Close(),               //action for cancel button because it is positive button
-                    cancelAction: () => { overlay.Close(); SetResult(Result.Ok); Finish(); },  //action for positive button
+                    showCancelButton: false,
+                    showOkButton: true,
+                    showNeutralButton: false,
+                    cancelButtonText: "",
+                    okButtonText: "OK",
+                    allowClose: false,
+                    cancelEvent: () => overlay.Close(),               //action for cancel button because it is positive button
+                    okEvent: () => { overlay.Close(); SetResult(Result.Ok); Finish(); },  //action for positive button
                     null,
                     false
                 );
@@ -462,7 +459,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     else
                     {
                         string balanceAfterRequest;
-                        if (TimeTools.GetHourFormat() == TimeTools.HourFormat.HourMinute)
+                        if (TimeTools.GetHourFormat() == (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes)
                         {
                             // convert requested hours to minutes
                             var requestedSplitTime = _totalHoursRequested.Split(":");

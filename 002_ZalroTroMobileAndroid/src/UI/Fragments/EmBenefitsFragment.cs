@@ -24,7 +24,6 @@ using ZalroTro.Mobile.Shared.Controllers.Benefits;
 using ZalroTro.Mobile.Shared.Interfaces;
 using ZalroTro.Mobile.Shared.Logging;
 using ZalroTro.Mobile.Shared.Models;
-using ZalroTro.Mobile.Shared.Tools.Extensions;
 using System.Runtime.CompilerServices;
 using static Android.Widget.AdapterView;
 using static Android.Views.ViewTreeObserver;
@@ -136,7 +135,7 @@ namespace ZalroTro.Mobile.Android.UI.Fragments
 
                     // -1 stands in when the intent has no EmployeeID extra. The first load always
                     // uses the Active filter.
-                    _benefits = new EmBenefitsController(this, GlobalContext.IsSupervisor, _activity.Intent.GetIntExtra("EmployeeID", -1), BenefitPlansViewType.Active);
+                    _benefits = new EmBenefitsController(this, GlobalContext.IsSupervisor, _activity.Intent.GetIntExtra("EmployeeID", -1), BenefitPlansViewType.Current);
                 });
             });
 

@@ -17,7 +17,6 @@ using ZalroTro.Mobile.Shared.SwagProxy;
 using Newtonsoft.Json;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Android.UI.SupervisorActivities;
-using ZalroTro.Mobile.Android.UI.Views.Adapters;
 using ZalroTro.Mobile.Android.UI.Views.DataAdapters;
 using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Mobile.Shared.Logging;

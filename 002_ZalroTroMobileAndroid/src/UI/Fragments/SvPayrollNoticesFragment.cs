@@ -10,7 +10,6 @@ using Android.Widget;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Android.UI.SupervisorActivities;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
-using ZalroTro.Mobile.Android.UI.Views.Adapters;
 using ZalroTro.Mobile.Android.UI.Views.DataAdapters;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.BackgroundTasks;

@@ -22,7 +22,6 @@ using ZalroTro.Mobile.Android.Classes;
 using ZalroTro.Mobile.Android.Fragments;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Android.UI.Tools;
-using ZalroTro.Mobile.Android.UI.Tools.ListItems;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Android.UI.Views.DataAdapters;
 using ZalroTro.Mobile.Shared;
@@ -238,8 +237,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
         /// </summary>
         private void CheckValues()
         {
-            _schedule.StartTime = DateTimeOffset.Parse(_startDateValueET.Text);
-            _schedule.EndTime = DateTimeOffset.Parse(_endDateET.Text);
+            _schedule.StartTime = DateTimeOffset.Parse(_startDateValueET.Text).DateTime;
+            _schedule.EndTime = DateTimeOffset.Parse(_endDateET.Text).DateTime;
             // "Select" is the untouched placeholder and leaves the profile as it was. Otherwise
             // the profile is found by its displayed "Code - Description" text: duplicate texts
             // resolve to the first match, and text that matches no profile throws in First.
@@ -403,8 +402,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                             // _schedule.
                             Helper.Success(this, "Schedule saved successfully!", _progressDialog, () =>
                             {
-                                var startTime = TimeTools.GetTimeFormat(_schedule.StartTime.DateTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
-                                var endTime = TimeTools.GetTimeFormat(_schedule.EndTime.DateTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
+                                var startTime = TimeTools.GetTimeFormat(_schedule.StartTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
+                                var endTime = TimeTools.GetTimeFormat(_schedule.EndTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
                                 var intent = new Intent();
                                 intent.PutExtra("StartTime", startTime);
                                 intent.PutExtra("EndTime", endTime);
@@ -461,7 +460,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                         else
                         {
                             var internalEmployee = internalEmployeList.Where(x => x.EmployeeID == Convert.ToInt32(item.Key)).First();
-                            filteredList.Add(InternalEmployeeTask.SwagToMobile(internalEmployee));
+                            filteredList.Add(DataContext.SwagToMobileInternalEmployee(internalEmployee));
                         }
                     }
                 }
@@ -928,7 +927,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
             var lookups = new List<PresentationLookupEntity>();
             foreach (var item in GlobalContext.PresentationManager.OtherLookups)
             {
-                if (item.LookupType == LookupEntityType.WorkRule)
+                if (item.LookupType == (int)ZalroTro.Presentation.Mobile.Enums.LookupType.SchedulePolicies)
                 {
                     lookups.Add(item);
                 }

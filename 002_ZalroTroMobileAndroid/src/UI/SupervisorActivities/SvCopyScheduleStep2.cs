@@ -205,7 +205,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities {
             Helper.ActionWrapper(this, () => {
                 ThreadPool.QueueUserWorkItem(async delegate
                 {
-                    schedules = await ScheduleSyncTask.GetSchedule(copyToStartDate.Date, copyToEndDate.Date);
+                    schedules = (await ScheduleSyncTask.GetSchedule(copyToStartDate.Date, copyToEndDate.Date, null))?.Item1;
                     // Every group from GroupBy holds at least one schedule, so this is every
                     // employee with a schedule in the source range.
                     var totalEmpsWithScheds = schedules.GroupBy(x => new { x.EmployeeID }).Where(x => x.Distinct().Any());
@@ -632,8 +632,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities {
             // A time-only text such as "9:00 AM" parses onto the current date, so only the time of
             // day in StartTime and EndTime comes from the user. Text that does not parse throws
             // here.
-            scheduleOverride.ScheduleOverrides.StartTime = DateTimeOffset.Parse(startDateValueET.Text);
-            scheduleOverride.ScheduleOverrides.EndTime = DateTimeOffset.Parse(endDateET.Text);
+            scheduleOverride.ScheduleOverrides.StartTime = DateTimeOffset.Parse(startDateValueET.Text).DateTime;
+            scheduleOverride.ScheduleOverrides.EndTime = DateTimeOffset.Parse(endDateET.Text).DateTime;
             // The switches map to the fields as follows: strict in to early, strict out to late,
             // strict in-and-out to StrictInOnClock. The values are read from Checked, not from the
             // Selected flag the click handlers flip.

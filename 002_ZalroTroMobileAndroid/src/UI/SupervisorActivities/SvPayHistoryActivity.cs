@@ -10,9 +10,7 @@ using Android.Content;
 using Android.Support.V4.Content;
 using ZalroTro.Mobile.Android.UI;
 using ZalroTro.Mobile.Android.Tools;
-using ZalroTro.Mobile.WebService.Models.DataTransferObject;
 using System;
-using ZalroTro.Mobile.Android.Utilities;
 using WebService.ZalroTroMobileTimeCardService;
 using TimeCardService = WebService.ZalroTroMobileTimeCardService.TimeCardService;
 using ZalroTro.Mobile.Shared.DataAccess;
@@ -39,7 +37,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
         CustomProgressDialog _progressDialog;
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            ZalroTro.Mobile.Android.UI.Tools.Helper.ActionWrapper(this, () =>
+            ZalroTro.Mobile.Android.Helper.ActionWrapper(this, () =>
             {
                 base.OnCreate(savedInstanceState);
                 SetContentView(Resource.Layout.supervisor_pay_history);
@@ -68,7 +66,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                 // Taps are debounced by 350 ms so a quick double tap starts one refresh, not two.
                 btnRefresh.Click += delegate
                 {
-                    ZalroTro.Mobile.Android.UI.Tools.Helper.Debounce(() =>
+                    ZalroTro.Mobile.Android.Helper.Debounce(() =>
                     {
                         RefreshPayHistory();
                     }, 350);
@@ -77,7 +75,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                 // Go back to previous activity
                 btnBack.Click += delegate
                 {
-                    ZalroTro.Mobile.Android.UI.Tools.Helper.Debounce(() =>
+                    ZalroTro.Mobile.Android.Helper.Debounce(() =>
                     {
                         Finish();
                     }, 350);
@@ -104,7 +102,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 
         void saccruallistView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
-            ZalroTro.Mobile.Android.UI.Tools.Helper.Debounce(() =>
+            ZalroTro.Mobile.Android.Helper.Debounce(() =>
             {
 
                 var listView = FindViewById<ListView>(Resource.Id.saccruallistView);
@@ -122,11 +120,11 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 
         private void LoadView(List<Check> employeeChecks)
         {
-            ZalroTro.Mobile.Android.UI.Tools.Helper.ActionWrapper(this, () =>
+            ZalroTro.Mobile.Android.Helper.ActionWrapper(this, () =>
             {
                 this.RunOnUiThread(() =>
                 {
-                    ZalroTro.Mobile.Android.UI.Tools.Helper.ActionWrapper(this, () =>
+                    ZalroTro.Mobile.Android.Helper.ActionWrapper(this, () =>
                     {
                         var listView = FindViewById<ListView>(Resource.Id.saccruallistView);
 

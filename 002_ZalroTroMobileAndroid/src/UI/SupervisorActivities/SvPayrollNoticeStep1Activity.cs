@@ -283,7 +283,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 		private byte[] AndroidUriToByteArray(global::Android.Net.Uri uri)
 		{
 
-			Stream stream = ContentResolver.OpenInputStream(uri);
+			System.IO.Stream stream = ContentResolver.OpenInputStream(uri);
 			MemoryStream memoryStream = new MemoryStream();
 
 			byte[] buffer = new byte[1024];

@@ -266,12 +266,12 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 
 				CustomMessageBox overlay = null;
 				overlay = new CustomMessageBox(this, "Error", "Unfortunately there was a server communication error while deleting your request, would you like to try again?", CustomMessageBox.MessageType.Error, true,
-									leftButtonText: "No", rightButtonText: "Yes",
-									onLeftButtonClicked: () =>
+									cancelButtonText: "No", okButtonText: "Yes",
+									cancelEvent: () =>
 									{
 										overlay.Close();
 									},
-									onRightButtonClicked: () =>
+									okEvent: () =>
 									{
 										overlay.Close();
 										// A retry reruns the whole submission: it reads the fields
@@ -291,12 +291,12 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 
 				CustomMessageBox overlay = null;
 				overlay = new CustomMessageBox(this, "Notice Submitted", "Your notice has been submitted.A team designated for this notice type will review it, and will get back to you within a timely manner.", CustomMessageBox.MessageType.Success, false,
-									leftButtonText: "", rightButtonText: "OK",
-									onLeftButtonClicked: () =>
+									cancelButtonText: "", okButtonText: "OK",
+									cancelEvent: () =>
 									{
 										overlay.Close();
 									},
-									onRightButtonClicked: () =>
+									okEvent: () =>
 									{
 										overlay.Close();
 

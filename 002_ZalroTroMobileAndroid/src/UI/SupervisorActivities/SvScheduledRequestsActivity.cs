@@ -946,7 +946,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                 {
                     // The active list is fetched first and the archive second; the archive is
                     // selected by passing true.
-                    _openShiftRequests = await SvScheduleRequestsTask.FetchDivisionOpenShiftRequests().ConfigureAwait(false);
+                    _openShiftRequests = await SvScheduleRequestsTask.FetchDivisionOpenShiftRequests(false).ConfigureAwait(false);
                     Shared.SwagProxy.ContinuerListOfTimeClockScheduleOpenShiftRequest openShiftRequestsArchive = await SvScheduleRequestsTask.FetchDivisionOpenShiftRequests(true).ConfigureAwait(false);
 
                     RunOnUiThread(() =>
@@ -1033,7 +1033,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
             {
                 ThreadPool.QueueUserWorkItem(async _ =>
                 {
-                    Shared.SwagProxy.ContinuerListOfTimeClockScheduleTradeRequest tradeRequests = await SvScheduleRequestsTask.FetchDivisionTradeRequests().ConfigureAwait(false);
+                    Shared.SwagProxy.ContinuerListOfTimeClockScheduleTradeRequest tradeRequests = await SvScheduleRequestsTask.FetchDivisionTradeRequests(false).ConfigureAwait(false);
                     Shared.SwagProxy.ContinuerListOfTimeClockScheduleTradeRequest tradeRequestsArchive = await SvScheduleRequestsTask.FetchDivisionTradeRequests(true).ConfigureAwait(false);
 
                     RunOnUiThread(() =>
@@ -1111,7 +1111,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
             {
                 ThreadPool.QueueUserWorkItem(async _ =>
                 {
-                    Shared.SwagProxy.ContinuerListOfTimeClockScheduleCoverRequest coverRequests = await SvScheduleRequestsTask.FetchDivisionCoverRequests().ConfigureAwait(false);
+                    Shared.SwagProxy.ContinuerListOfTimeClockScheduleCoverRequest coverRequests = await SvScheduleRequestsTask.FetchDivisionCoverRequests(false).ConfigureAwait(false);
                     Shared.SwagProxy.ContinuerListOfTimeClockScheduleCoverRequest coverRequestsArchive = await SvScheduleRequestsTask.FetchDivisionCoverRequests(true).ConfigureAwait(false);
 
                     RunOnUiThread(() =>

@@ -1,16 +1,11 @@
 using System;
 using Android.Runtime;
-using Com.Telerik.Widget.List.CollapsibleGroupsBehavior;
+using static Com.Telerik.Widget.List.CollapsibleGroupsBehavior;
 using ZalroTro.Mobile.Shared.SwagProxy;
-using ZalroTro.Mobile.Android.UI.Views.Adapters;
-using ZalroTro.Mobile.Android.UI.Controls;
 using Android.Widget;
 using Android.Graphics.Drawables;
-using FenriRo.Android.UI.TypeFaces;
 using Android.Graphics;
 using Com.Telerik.Widget.List;
-using Net.Android.Lanretra.Android;
-using Net.LanreTra.Android.Prefs;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Views.DataAdapters;
 

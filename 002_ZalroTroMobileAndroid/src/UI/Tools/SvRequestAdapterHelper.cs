@@ -84,8 +84,8 @@ namespace ZalroTro.Mobile.Android.UI.Tools
             var swaggerTCS = new SwaggersAlias.TimeClockSchedule();
             swaggerTCS.TimeClockScheduleID = javaTCS.TimeClockScheduleID;
             swaggerTCS.EmployeeID = javaTCS.EmployeeID;
-            swaggerTCS.StartTime = javaTCS.StartTime;
-            swaggerTCS.EndTime = javaTCS.EndTime;
+            swaggerTCS.StartTime = javaTCS.StartTime.DateTime;
+            swaggerTCS.EndTime = javaTCS.EndTime.DateTime;
             swaggerTCS.ScheduleType = javaTCS.ScheduleType;
             swaggerTCS.JobID = javaTCS.JobID;
             swaggerTCS.TaskID = javaTCS.TaskID;
@@ -103,14 +103,14 @@ namespace ZalroTro.Mobile.Android.UI.Tools
             swaggerTCS.IsStrictScheduleEarly = javaTCS.IsStrictScheduleEarly;
             swaggerTCS.IsStrictScheduleLate = javaTCS.IsStrictScheduleLate;
             swaggerTCS.StrictInOnClock = javaTCS.StrictInOnClock;
-            swaggerTCS.ModifiedOn = javaTCS.ModifiedOn;
+            swaggerTCS.ModifiedOn = javaTCS.ModifiedOn.DateTime;
             swaggerTCS.Published = javaTCS.Published;
             swaggerTCS.ColorCode = javaTCS.ColorCode;
             swaggerTCS.DivisionID = javaTCS.DivisionID;
-            swaggerTCS.StartTimeNotification = javaTCS.StartTimeNotification;
-            swaggerTCS.EndTimeNotification = javaTCS.EndTimeNotification;
-            swaggerTCS.ClockNotificationTime = javaTCS.ClockNotificationTime;
-            swaggerTCS.PublishNotificationTime = javaTCS.PublishNotificationTime;
+            swaggerTCS.StartTimeNotification = javaTCS.StartTimeNotification?.DateTime;
+            swaggerTCS.EndTimeNotification = javaTCS.EndTimeNotification?.DateTime;
+            swaggerTCS.ClockNotificationTime = javaTCS.ClockNotificationTime?.DateTime;
+            swaggerTCS.PublishNotificationTime = javaTCS.PublishNotificationTime?.DateTime;
             swaggerTCS.AllowTrade = javaTCS.AllowTrade;
             swaggerTCS.AllowCover = javaTCS.AllowCover;
             // A null nested list is passed on as null rather than as an empty list, so the service
@@ -225,13 +225,13 @@ namespace ZalroTro.Mobile.Android.UI.Tools
                 swagReq.TimeClockScheduleOpenShiftRequestID = javaOSR.TimeClockScheduleOpenShiftRequestID;
                 swagReq.TimeClockScheduleID = javaOSR.TimeClockScheduleID;
                 swagReq.Status = javaOSR.Status;
-                swagReq.ModifiedOn = javaOSR.ModifiedOn;
+                swagReq.ModifiedOn = javaOSR.ModifiedOn.DateTime;
                 swagReq.ApprovedBySupervisorID = javaOSR.ApprovedBySupervisorID;
                 swagReq.EmployeeID = javaOSR.EmployeeID;
                 swagReq.Notes = javaOSR.Notes;
-                swagReq.RequestTimeStamp = javaOSR.RequestTimeStamp;
-                swagReq.ApprovedTimeStamp = javaOSR.ApprovedTimeStamp;
-                swagReq.PendingTimeStamp = javaOSR.PendingTimeStamp;
+                swagReq.RequestTimeStamp = javaOSR.RequestTimeStamp.DateTime;
+                swagReq.ApprovedTimeStamp = javaOSR.ApprovedTimeStamp?.DateTime;
+                swagReq.PendingTimeStamp = javaOSR.PendingTimeStamp?.DateTime;
 
                 swagOSR.Add(swagReq);
             }
@@ -319,13 +319,13 @@ namespace ZalroTro.Mobile.Android.UI.Tools
                 swagReq.TimeClockScheduleCoverRequestID = javaOSR.TimeClockScheduleCoverRequestID;
                 swagReq.TimeClockScheduleID = javaOSR.TimeClockScheduleID;
                 swagReq.Status = javaOSR.Status;
-                swagReq.ModifiedOn = javaOSR.ModifiedOn;
+                swagReq.ModifiedOn = javaOSR.ModifiedOn.DateTime;
                 swagReq.ApprovedBySupervisorID = javaOSR.ApprovedBySupervisorID;
                 swagReq.EmployeeID = javaOSR.EmployeeID;
                 swagReq.Notes = javaOSR.Notes;
-                swagReq.RequestTimeStamp = javaOSR.RequestTimeStamp;
-                swagReq.ApprovedTimeStamp = javaOSR.ApprovedTimeStamp;
-                swagReq.PendingTimeStamp = javaOSR.PendingTimeStamp;
+                swagReq.RequestTimeStamp = javaOSR.RequestTimeStamp.DateTime;
+                swagReq.ApprovedTimeStamp = javaOSR.ApprovedTimeStamp?.DateTime;
+                swagReq.PendingTimeStamp = javaOSR.PendingTimeStamp?.DateTime;
                 swagReq.RequesterEmployeeID = javaOSR.RequesterEmployeeID;
 
                 swagCover.Add(swagReq);

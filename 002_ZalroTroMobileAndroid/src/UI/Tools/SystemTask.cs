@@ -81,14 +81,14 @@ namespace ZalroTro.Mobile.Android.UI.Tools
             swagTask.DivisionID = javaTask.DivisionID;
             swagTask.UserID = javaTask.UserID;
             swagTask.TaskType = javaTask.TaskType;
-            swagTask.DueDate = javaTask.DueDate;
+            swagTask.DueDate = javaTask.DueDate?.DateTime;
             swagTask.Title = javaTask.Title;
             swagTask.ActionURL = javaTask.ActionURL;
             swagTask.ActionText = javaTask.ActionText;
             swagTask.IsUserTask = javaTask.IsUserTask;
             swagTask.UserTaskID = javaTask.UserTaskID;
             swagTask.Completed = javaTask.Completed;
-            swagTask.CompleteDate = javaTask.CompleteDate;
+            swagTask.CompleteDate = javaTask.CompleteDate?.DateTime;
 
             return swagTask;
         }

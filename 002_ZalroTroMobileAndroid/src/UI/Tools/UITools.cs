@@ -15,7 +15,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools
         /// Dismisses on the UI thread and writes any exception to the console. With a null activity
         /// nothing runs.
         /// </summary>
-        public static void SafelyDismissDialog(Activity activity, Dialog dialog)
+        public static void SafelyDismissDialog(this Activity activity, Dialog dialog)
         {
             activity?.RunOnUiThread(() =>
             {
@@ -31,7 +31,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools
             });
         }
 
-        public static void SafelyDismissDialog(Activity activity, CustomProgressDialog dialog)
+        public static void SafelyDismissDialog(this Activity activity, CustomProgressDialog dialog)
         {
             activity?.RunOnUiThread(() =>
             {

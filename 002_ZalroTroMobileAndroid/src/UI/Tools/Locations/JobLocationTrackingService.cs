@@ -169,11 +169,11 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
         {
             // This value is returned whenever the status call does not assign one.
             var result = PunchStatusEnum.punched_out;
-            await Catcher.CatchAndLog(nameof(GetEmployeeClockStatusAsync), () => new { jobLocationTrackingModel, result }, async () =>
+            await Catcher.CatchAndLog(nameof(GetEmployeeClockStatusAsync), new { jobLocationTrackingModel, result }, async () =>
             {
                 string pw = SimpleAES.DecryptString(jobLocationTrackingModel.Password);
                 result = await PunchStatusTask.IsCurrentlyPunchedIn(jobLocationTrackingModel.UserName, pw,
-                    jobLocationTrackingModel.UserType, jobLocationTrackingModel.EmployeeID).ConfigureAwait(false);
+                    jobLocationTrackingModel.UserType, jobLocationTrackingModel.EmployeeID, false).ConfigureAwait(false);
             }).ConfigureAwait(false);
 
             return result;

@@ -5,7 +5,6 @@ using Android.OS;
 using ZalroTro.Mobile.Android.UI.Tools.Interfaces;
 using ZalroTro.Mobile.Shared.Logging;
 using ZalroTro.Mobile.Shared.Tools;
-using Mobile.Droid;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -67,6 +66,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
         /// </summary>
         private Boolean? _inForeground;
         private Boolean _dontLocate = false;
+        private Boolean LocationsDisabled => _dontLocate;
         private Int32 _interval = IntervalForBackground;
         private CancellationTokenSource _token = null;
 
@@ -459,7 +459,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
                                     {
                                         tcs.TrySetException(task.Exception);
                                     }
-                                    else if (task.IsCompletedSuccessfully)
+                                    else if (task.Status == TaskStatus.RanToCompletion)
                                     {
                                         tcs.TrySetResult(true);
                                     }

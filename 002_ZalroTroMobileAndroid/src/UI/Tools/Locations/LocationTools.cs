@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Android.Content;
 using Android.Content.PM;
 using Android.Widget;
-using BestLocation;
+using static ZalroTro.Mobile.Android.UI.Tools.Locations.BestLocation;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Mobile.Shared.DataAccess;
@@ -13,6 +13,7 @@ using ZalroTro.Mobile.Shared.InternalApiProxy;
 using ZalroTro.Mobile.Shared.Logging;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
+using LookupEntity = ZalroTro.Presentation.Mobile.LookupEntity;
 namespace ZalroTro.Mobile.Android.UI.Tools.Locations
 {
     /// <summary>
@@ -140,7 +141,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
                         // Straight-line distance in raw degrees, used only to rank jobs, not
                         // miles. Offsets of 0.03 and 0.04 give 0.05. Because the comparison below
                         // is strict, ties keep the earlier job.
-                        var distanceBetweenLocations = Math.Sqrt(Math.Pow(userLocation.Latitude - job.Latitude, 2) + Math.Pow(userLocation.Longitude - job.Longitude, 2));
+                        var distanceBetweenLocations = Math.Sqrt(Math.Pow(userLocation.Latitude - job.Latitude.Value, 2) + Math.Pow(userLocation.Longitude - job.Longitude.Value, 2));
                         if (closestJob == null)
                         {
                             closestJob = job;

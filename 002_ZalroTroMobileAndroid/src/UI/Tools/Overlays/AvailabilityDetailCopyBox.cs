@@ -10,6 +10,8 @@ using ZalroTro.Mobile.Shared.SwagProxy;
 
 namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
 {
+    using EmployeeScheduleAvailabilityDetail = ZalroTro.Mobile.Shared.SwagProxy.EmployeeScheduleAvailabilityDetail;
+    using WorkStatus = ZalroTro.Mobile.Shared.Enums.SchedulePreferredAvailabilityStatus;
     /// <summary>
     /// Dialog to copy one availability slot to other weekdays. Each chosen day becomes a new,
     /// unsaved record added to the shared list.
@@ -89,7 +91,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
             clockIconIV.Visibility = ViewStates.Gone;
             // The label is shown only for "can work if necessary". The layout's default visibility
             // applies otherwise.
-            if (_availabilityDetail.WorkStatus == (int)WorkStatus.CanWorkIfNecessary)
+            if (_availabilityDetail.WorkStatus == (int)WorkStatus.Available)
             {
                 lblWorkStatus.Visibility = ViewStates.Visible;
             }

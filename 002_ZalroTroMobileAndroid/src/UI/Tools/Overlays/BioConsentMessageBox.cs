@@ -109,7 +109,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
                         // ConfigureAwait(false) resumes on a pool thread. That is why Close is
                         // marshalled back with RunOnUiThread, since the dialog must be dismissed
                         // on the UI thread.
-                        await BioConsentTask.UpdateBioConsent(acceptedAgreement: true).ConfigureAwait(continueOnCapturedContext: false);
+                        await BioConsentTask.UpdateBioConsent(update: true).ConfigureAwait(continueOnCapturedContext: false);
                          context.RunOnUiThread(() =>{
                             Close();
                          });

@@ -37,10 +37,10 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
         private bool fromSchedule = false;
 
         public CustomDialog(Activity context, Action cancelEvent, String[] arrayMenuOptions, EditText editText,
-            TextView DetailAdditionalWithholdingAmountDollar,
-            TextView DetailAdditionalWithholdingAmountPercentage,
-            ZalroTro.Presentation.Mobile.EmployeeTax employeeTax,
-            String title, EditText AdditionalWithholdingAmount, bool fromSchedule = false)
+            TextView DetailAdditionalWithholdingAmountDollar = null,
+            TextView DetailAdditionalWithholdingAmountPercentage = null,
+            ZalroTro.Presentation.Mobile.EmployeeTax employeeTax = null,
+            String title = null, EditText AdditionalWithholdingAmount = null, bool fromSchedule = false)
         {
             // Everything below runs inside the wrapper, so a failure part way leaves dlgAlert null
             // and Show would then throw.
@@ -115,7 +115,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
                         // 3-character percent field.
                         this.AdditionalWithholdingAmount.Text = "";
                         this.AdditionalWithholdingAmount.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(3) });
-                        employeeTax.AdditionalWitholdingType = ZalroTro.Presentation.Mobile.AdditionalWitholdingType.Percentage;
+                        employeeTax.AdditionalWitholdingType = (int)ZalroTro.Presentation.Mobile.Enums.AdditionalTaxType.Percent;
                         // The padding check keeps left padding from being applied twice when the
                         // same mode is picked again.
                         if (this.AdditionalWithholdingAmount.PaddingLeft == 0)
@@ -128,7 +128,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
                     if (employeeTax != null)
                     {
                         this.AdditionalWithholdingAmount.Text = "";
-                        employeeTax.AdditionalWitholdingType = ZalroTro.Presentation.Mobile.AdditionalWitholdingType.None;
+                        employeeTax.AdditionalWitholdingType = (int)ZalroTro.Presentation.Mobile.Enums.AdditionalTaxType.None;
                         if (this.AdditionalWithholdingAmount.PaddingLeft != 0)
                             this.AdditionalWithholdingAmount.SetPadding(PixelsToDp(0), 0, 0, 0);
                     }
@@ -144,7 +144,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
                         // Six characters allows amounts up to 999999 with no decimal point, or
                         // fewer digits with one.
                         this.AdditionalWithholdingAmount.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(6) });
-                        employeeTax.AdditionalWitholdingType = ZalroTro.Presentation.Mobile.AdditionalWitholdingType.Amount;
+                        employeeTax.AdditionalWitholdingType = (int)ZalroTro.Presentation.Mobile.Enums.AdditionalTaxType.Amount;
                         if (this.AdditionalWithholdingAmount.PaddingLeft == 0)
                             this.AdditionalWithholdingAmount.SetPadding(PixelsToDp(20), 0, 0, 0);
                     }

@@ -32,7 +32,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
 
         public FlagCustomDialog(Activity context, Action cancelEvent, ZalroTro.Mobile.Shared.CountryCodes sharedCountryCodes, ImageView flagIV, TextView countryCodeTV)
         {
-            Android.Tools.Helper.ActionWrapper(context, () =>
+            Android.Helper.ActionWrapper(context, () =>
             {
                 _context = context;
                 _flagIV = flagIV;
@@ -78,7 +78,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
 
         void listView_ItemClick(AdapterView.ItemClickEventArgs e)
         {
-            Android.Tools.Helper.ActionWrapper(_context, () =>
+            Android.Helper.ActionWrapper(_context, () =>
             {
                 // Position indexes AllCountries directly. This assumes the adapter lists the
                 // countries in the same order and without filtering.

@@ -86,7 +86,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
             context.RunOnUiThread(() =>
             {
                 map = googleMap;
-                LatLng myPlace = new LatLng(coordinates.Latitude, coordinates.Longitude);
+                LatLng myPlace = new LatLng(coordinates.Latitude.Value, coordinates.Longitude.Value);
 
                 if (myPlace != null)
                 {

@@ -128,7 +128,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.PushNotification
         private static void CreateNotificationPre26(string title, string desc)
         {
             // Deprecated in API 26
-            Notification notification = new Notification(Resource.Drawable.ic_fc_app_logo, title);
+            Notification notification = new Notification(Resource.Drawable.ic_fc_app_logo, title, Java.Lang.JavaSystem.CurrentTimeMillis());
             RemoteViews contentView = new RemoteViews(Application.Context.PackageName, Resource.Layout.PushNotification);
             CreateNotificationUI(title, desc, notification, contentView);
         }

@@ -96,7 +96,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             vh.AnnoucementTitleTV.Text = announcementRow.Code;                
             // In a .NET custom format, "/" becomes the current culture's date separator; month and
             // day are zero-padded.
-            vh.AnnouncementDateTV.Text = (announcementRow.StartDate).ToString("MM/dd/yyyy");
+            vh.AnnouncementDateTV.Text = (announcementRow.StartDate)?.ToString("MM/dd/yyyy");
 
             // Visibility is set in both branches because recycled rows may still be hidden from an
             // earlier empty description.

@@ -245,7 +245,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     });                   
                 };
 
-                await ScheduleAvailabilityTask.DeleteScheduleAvailability(employeeId, availabilityToRemove, didSucceed: Success, didFail: Failed).ConfigureAwait(false);
+                await ScheduleAvailabilityTask.DeleteScheduleAvailability(employeeId, availabilityToRemove, success: Success, failed: Failed).ConfigureAwait(false);
             });
         }
 

@@ -20,6 +20,7 @@ using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
 using static Android.Support.V4.Graphics.Drawable.RoundedBitmapDrawableFactory;
+using EmployeeDirectory = ZalroTro.Presentation.Mobile.EmployeeDirectory;
 
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 {
@@ -163,11 +164,11 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
             // The date is formatted with the device culture, e.g. "Monday, March 04, 2024".
             _holder.ScheduleDateTV.Text = item.StartTime.Date.ToString("dddd, MMMM dd, yyyy");
-            _holder.StartTimeTV.Text = TimeTools.GetTimeFormat(item.StartTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
-            _holder.EndTimeTV.Text = TimeTools.GetTimeFormat(item.EndTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            _holder.StartTimeTV.Text = TimeTools.GetTimeFormat(item.StartTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            _holder.EndTimeTV.Text = TimeTools.GetTimeFormat(item.EndTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
 
-            var startDate = item.StartTime.DateTime;
-            var endDate = item.EndTime.DateTime;
+            var startDate = item.StartTime;
+            var endDate = item.EndTime;
             // "#.##" drops trailing zeros and the leading zero: 7h30m gives "7.5", 8h gives "8",
             // and a 30-minute shift gives ".5". A zero-length shift gives an empty string.
             var hoursValue = endDate.Subtract(startDate);
@@ -233,8 +234,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             var quickViewHoursVal = addSched == null ? holder.Schedule.EndTime.Subtract(holder.Schedule.StartTime).Hours.ToString() : addSched.EndTime.Subtract(addSched.StartTime).Hours.ToString();
             quickViewScheduleHoursTextView.Text = addSched == null ? holder.HoursValuePopupTV.Text : addSched.EndTime.Subtract(addSched.StartTime).Hours.ToString();
 
-            DateTime start = addSched == null ? holder.Schedule.StartTime.DateTime : addSched.StartTime.DateTime;
-            DateTime end = addSched == null ? holder.Schedule.EndTime.DateTime : addSched.EndTime.DateTime;
+            DateTime start = addSched == null ? holder.Schedule.StartTime : addSched.StartTime;
+            DateTime end = addSched == null ? holder.Schedule.EndTime : addSched.EndTime;
             quickViewScheduleStartTimeTextView.Text = TimeTools.GetTimeFormat(start, Helper.RetrieveSettings(Constants.SettingHourFormat));
             quickViewScheduleEndTimeTextView.Text = TimeTools.GetTimeFormat(end, Helper.RetrieveSettings(Constants.SettingHourFormat));
 
@@ -268,8 +269,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             closeBtn.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
 
             var flowLayoutManager = new GridLayoutManager(_context, 2);
-            quickViewJobCodeRecyclerView.AddItemDecoration(new ItemDecorationRecyclerView(hasPadding: true, isList: false, hasBottomPadding: false));
-            quickViewJobCodeRecyclerView.AddItemDecoration(new ItemDecorationRecyclerView(hasPadding: true, isList: false, hasBottomPadding: false));
+            quickViewJobCodeRecyclerView.AddItemDecoration(new ItemDecorationRecyclerView(true, false, false));
+            quickViewJobCodeRecyclerView.AddItemDecoration(new ItemDecorationRecyclerView(true, false, false));
             quickViewJobCodeRecyclerView.SetLayoutManager(flowLayoutManager);
 
             var parentOrAddSchedule = addSched == null ? holder.Schedule : addSched;

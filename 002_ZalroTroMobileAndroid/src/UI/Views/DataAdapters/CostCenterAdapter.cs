@@ -14,7 +14,6 @@ using ZalroTro.Mobile.Android.Tools;
 using Android.Content;
 using AuditApp.Android;
 using Android.Support.V4.Widget;
-using ZalroTro.Mobile.Android.UI.Fragments.Dialogs;
 
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 {

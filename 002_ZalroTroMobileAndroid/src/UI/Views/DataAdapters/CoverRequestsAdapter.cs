@@ -113,13 +113,13 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             // "ddd" gives the short day name, e.g. "Mon, March 04, 2024", unlike the full day name
             // in the trade list.
             holder.DateTV.Text = $"{schedule.StartTime.Date:ddd, MMMM dd, yyyy}";
-            holder.StartTimeTV.Text = TimeTools.GetTimeFormat(schedule.StartTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
-            holder.EndTimeTV.Text = TimeTools.GetTimeFormat(schedule.EndTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            holder.StartTimeTV.Text = TimeTools.GetTimeFormat(schedule.StartTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            holder.EndTimeTV.Text = TimeTools.GetTimeFormat(schedule.EndTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
             holder.StatusTV = view.FindViewById<TextView>(Resource.Id.statusTextView);
             holder.Schedule = schedule;
             holder.StatusTV.Text = isOpenShift.Contains(true) ? $"Waiting for manager approval" : $"Requested cover from {scheduleRequests.Count()} people";
-            var startDate = schedule.StartTime.DateTime;
-            var endDate = schedule.EndTime.DateTime;
+            var startDate = schedule.StartTime;
+            var endDate = schedule.EndTime;
             var hoursValue = endDate.Subtract(startDate);
             // Same "#.##" rule as the trade list: 7.5 hours shows "7.5", 0.5 hours shows ".5".
             holder.HoursValueTV.Text = hoursValue.TotalHours.ToString(format: "#.##");

@@ -9,7 +9,6 @@ using static Android.Views.View;
 using Android.Provider;
 using Android.Support.V7.App;
 using ZalroTro.Mobile.Shared.DataAccess;
-using ZalroTro.Mobile.Android.UI.Fragments.Dialogs;
 using ZalroTro.Mobile.Android.Tools;
 using static Android.Widget.AdapterView;
 using ZalroTro.Mobile.Shared.SwagProxy;

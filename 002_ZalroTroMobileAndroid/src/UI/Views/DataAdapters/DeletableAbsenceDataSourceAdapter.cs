@@ -84,7 +84,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 {
                     // In Hours_and_Minutes format the text comes from TimeTools. Otherwise the
                     // decimal is printed as is, e.g. 1.5 gives "1.5 Hours".
-                    if (TimeTools.GetHourFormat() == TIME_FORMAT.Hours_and_Minutes)
+                    if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes)
                     {
                         string hoursAndMinutesFromDecimalHours = TimeTools.GetHoursAndMinutesFromDecimalHours(entityObj.Hours);
                         holder.AbsenceHours.Text = hoursAndMinutesFromDecimalHours + " Hours";

@@ -19,6 +19,7 @@ using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
 using Newtonsoft.Json;
+using EmployeeDirectory = ZalroTro.Presentation.Mobile.EmployeeDirectory;
 
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 {

@@ -19,6 +19,7 @@ using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
 using Newtonsoft.Json;
+using EmployeeDirectory = ZalroTro.Presentation.Mobile.EmployeeDirectory;
 
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 {
@@ -127,8 +128,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                 drawableColorSched.SetColor(Color.ParseColor(colorCodeSchedule));
 
-                var startTime = myScheduleThatWasTradeWith.StartTime.DateTime;
-                var endTime = myScheduleThatWasTradeWith.EndTime.DateTime;
+                var startTime = myScheduleThatWasTradeWith.StartTime;
+                var endTime = myScheduleThatWasTradeWith.EndTime;
 
                 var StartTimeFormat = startTime.ToString("h:mm tt").ToUpper();
                 // Hours come from end minus start; a 9:00 to 17:30 shift gives 8.5. The "#.##"
@@ -136,8 +137,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 var totalHours = endTime.Subtract(startTime);
 
                 // Start and end times follow the user's stored hour-format setting.
-                holder.StartTimeTV.Text = TimeTools.GetTimeFormat(myScheduleThatWasTradeWith.StartTime.DateTime, Helper.RetrieveSettings(_activity, Constants.SettingHourFormat)).ToUpper();
-                holder.EndTimeTV.Text = TimeTools.GetTimeFormat(myScheduleThatWasTradeWith.EndTime.DateTime, Helper.RetrieveSettings(_activity, Constants.SettingHourFormat)).ToUpper();
+                holder.StartTimeTV.Text = TimeTools.GetTimeFormat(myScheduleThatWasTradeWith.StartTime, Helper.RetrieveSettings(_activity, Constants.SettingHourFormat)).ToUpper();
+                holder.EndTimeTV.Text = TimeTools.GetTimeFormat(myScheduleThatWasTradeWith.EndTime, Helper.RetrieveSettings(_activity, Constants.SettingHourFormat)).ToUpper();
                 holder.SheduleDateTV.Text = myScheduleThatWasTradeWith.StartTime.Date.ToString("dddd, MMMM dd, yyyy");
                 holder.NoteTV.Text = myScheduleThatWasTradeWith.Notes;
                 holder.HoursValueTV.Text = totalHours.TotalHours.ToString("#.##");

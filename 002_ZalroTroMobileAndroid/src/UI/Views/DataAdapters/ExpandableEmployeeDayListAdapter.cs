@@ -10,9 +10,7 @@ using Android.Views;
 using Android.Widget;
 using Com.Telerik.Widget.List;
 using ZalroTro.Mobile.Android.Tools;
-using ZalroTro.Mobile.Android.UI.Dialogs;
 using ZalroTro.Mobile.Shared;
-using ZalroTro.Mobile.Shared.ClockEvent;
 using ZalroTro.Mobile.Shared.Extensions;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Mobile.Shared.SwagProxy;
@@ -23,6 +21,8 @@ using Android.Graphics.Drawables;
 using Com.Airbnb.Lottie;
 using Environment = Android.OS.Environment;
 using Java.IO;
+using EmployeeDirectory = ZalroTro.Presentation.Mobile.EmployeeDirectory;
+using LookupEntity = ZalroTro.Presentation.Mobile.LookupEntity;
 
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 {

@@ -1,6 +1,5 @@
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 {
-    using ZalroTro.Mobile.Android.Utils;
     using System;
     using System.Collections.Generic;
 

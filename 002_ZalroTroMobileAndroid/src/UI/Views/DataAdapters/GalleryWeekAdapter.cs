@@ -1,7 +1,6 @@
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 {
     using com.custom.schedule;
-    using ZalroTro.Mobile.Android.Utils;
     using ZalroTro.Presentation.Mobile;
     using System;
     using System.Collections.Generic;
@@ -14,6 +13,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
     using global::Android.Views;
     using global::Android.OS;
     using global::Android.Content;
+    using Helper = ZalroTro.Mobile.Android.Helper;
 
     /// <summary>
     /// Adapter for a 156-week strip. Each item is a row of seven ScheduleDayItemView children,

@@ -4,10 +4,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using com.custom.schedule;
-using ZalroTro.BLL.Mobile;
-using ZalroTro.Mobile.Android.UI.Resources;
 using ZalroTro.Presentation.Mobile;
-using ZalroTro.Shared.BLL;
 using System;
 using Android.App;
 using System.Collections.Generic;
@@ -15,7 +12,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using static Android.Views.View;
-using static ZalroTro.Mobile.Android.UI.Resources.Helper;
+using static ZalroTro.Mobile.Android.Helper;
 
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 {
@@ -154,7 +151,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
             View view = null;
-            ActionWrapper(activity, () =>
+            activity.ActionWrapper(() =>
             {
                 view = activity.LayoutInflater.Inflate(Resource.Layout.item_schedule_schema_week, parent, false);
                 LinearLayout weekLayout = view.FindViewById<LinearLayout>(Resource.Id.weekLayout);
@@ -238,7 +235,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     // surfaces through that wrapper rather than on the pool thread.
                     ex = ex1;
                 }
-                ActionWrapper(activity, () =>
+                activity.ActionWrapper(() =>
                 {
                     if (ex != null)
                     {
@@ -308,7 +305,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
         void SetWeekdaysForScheduleEdit(DateTime date, int passedDays, LinearLayout WeekLayout, List<ScheduleDayItemView> day, ScheduleFull sf)
         {
-            ActionWrapper(activity, () =>
+            activity.ActionWrapper(() =>
             {
                 activity.RunOnUiThread(new System.Action(() =>
                 {
@@ -331,7 +328,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                         tempScheduleDayItem[currentDate.Day].TimeOut = currentDate.Date + new TimeSpan(18, 00, 00);
                         tempScheduleDayItemChanges.Add(false);
 
-                        for (int j = 0; j < sf.ScheduleDetials.Length; ++j)
+                        for (int j = 0; j < sf.ScheduleDetials.Count; ++j)
                         {
                             // This is exact DateTime equality, so a detail matches only when its
                             // time part equals currentDate's.

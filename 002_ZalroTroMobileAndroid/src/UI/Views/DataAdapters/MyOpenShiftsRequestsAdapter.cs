@@ -110,12 +110,12 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             holder2.DateTV.Text = scheduleDetail.StartTime.Date.ToString("ddd, MMMM dd, yyyy");
             // The hour-format setting is read from stored settings on every bind, so start and end
             // times follow the current setting.
-            holder2.StartTimeTV.Text = TimeTools.GetTimeFormat(scheduleDetail.StartTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
-            holder2.EndTimeTV.Text = TimeTools.GetTimeFormat(scheduleDetail.EndTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            holder2.StartTimeTV.Text = TimeTools.GetTimeFormat(scheduleDetail.StartTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            holder2.EndTimeTV.Text = TimeTools.GetTimeFormat(scheduleDetail.EndTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
             holder2.Schedule = scheduleDetail;
 
-            var start = scheduleDetail.StartTime.DateTime;
-            var finish = scheduleDetail.EndTime.DateTime;
+            var start = scheduleDetail.StartTime;
+            var finish = scheduleDetail.EndTime;
             var totalTime = finish.Subtract(start);
             // "#.##" keeps at most two decimals and drops trailing zeros: 9:00 to 17:30 gives
             // "8.5", 20 minutes gives ".33", and a zero-length shift gives an empty string.

@@ -26,6 +26,7 @@ using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Android.UI.Tools.Locations;
 using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Presentation.Mobile;
+using LookupEntity = ZalroTro.Presentation.Mobile.LookupEntity;
 
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 {
@@ -120,8 +121,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 holder.TakeShiftTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
                 holder.PublishedTV.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
 
-                holder.InTimeTextView.Text = TimeTools.GetTimeFormat(openShiftItem.StartTime.DateTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
-                holder.OutTimeTextView.Text = TimeTools.GetTimeFormat(openShiftItem.EndTime.DateTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
+                holder.InTimeTextView.Text = TimeTools.GetTimeFormat(openShiftItem.StartTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
+                holder.OutTimeTextView.Text = TimeTools.GetTimeFormat(openShiftItem.EndTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
                 // TimeSpan.Hours is only the hour component. A 8h30 shift shows 8, and a 26h span
                 // shows 2.
                 holder.HoursValueTV.Text = openShiftItem.EndTime.Subtract(openShiftItem.StartTime).Hours.ToString();
@@ -245,7 +246,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                                         await ScheduleSyncTask.DeleteSchedule(deleteItem,
                                                                               () =>
                                                                               {
-                                                                                  Helper.Success(_context, "Schedule deleted successfully!", syncAction: _syncAction);
+                                                                                  Helper.Success(_context, "Schedule deleted successfully!", customAction: _syncAction);
                                                                               },
                                                                               () =>
                                                                               {
@@ -427,8 +428,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             // rounding.
             hourTotalTV.Text = (addSched == null) ? holder.HoursValueTV.Text : addSched.EndTime.Subtract(addSched.StartTime).Hours.ToString();
 
-            var startTime = (addSched == null) ? holder.Schedule.StartTime.DateTime : addSched.StartTime.DateTime;
-            var endTime = (addSched == null) ? holder.Schedule.EndTime.DateTime : addSched.EndTime.DateTime;
+            var startTime = (addSched == null) ? holder.Schedule.StartTime : addSched.StartTime;
+            var endTime = (addSched == null) ? holder.Schedule.EndTime : addSched.EndTime;
 
             inTimeTV.Text = TimeTools.GetTimeFormat(startTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
             outTimeTV.Text = TimeTools.GetTimeFormat(endTime, Helper.RetrieveSettings(Constants.SettingHourFormat));
@@ -524,10 +525,10 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
             request.ApprovedBySupervisorID = null; //alwayss null because its the first time creating it
             request.EmployeeID = GlobalContext.PresentationManager.SelectedEmployeeID;
-            request.ModifiedOn = DateTimeOffset.Now;
+            request.ModifiedOn = DateTimeOffset.Now.DateTime;
             request.Notes = tcOpenShiftSched.Notes;
-            request.PendingTimeStamp = DateTimeOffset.Now;
-            request.RequestTimeStamp = DateTimeOffset.Now;
+            request.PendingTimeStamp = DateTimeOffset.Now.DateTime;
+            request.RequestTimeStamp = DateTimeOffset.Now.DateTime;
             // The request is created with status 1, and the supervisor's review takes it from
             // there.
             request.Status = 1;
@@ -548,7 +549,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             _progressDialog = new CustomProgressDialog(_context, "Requesting open shift...");
             _progressDialog.Show();
 
-            Action onSuccess = () => { Helper.Success(_context, "Your request to take the open shift has been sent and will be reviewed by a supervisor.", _progressDialog, syncAction: _syncAction); };
+            Action onSuccess = () => { Helper.Success(_context, "Your request to take the open shift has been sent and will be reviewed by a supervisor.", _progressDialog, customAction: _syncAction); };
             Action onFailed = () => { Helper.Failed(_context, "Your request to take the open shift could not be completed. Do you want to try again?", _progressDialog, () => { AddOpenShiftRequest(openShiftRequest); }); };
             //Offload to background thread, since its very heavy
             ThreadPool.QueueUserWorkItem(async o =>

@@ -9,6 +9,7 @@ using Android.Widget;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.SwagProxy;
+using Enums = ZalroTro.Mobile.Shared.Enums;
 
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 {

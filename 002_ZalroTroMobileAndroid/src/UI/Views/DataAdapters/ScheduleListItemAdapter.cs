@@ -14,7 +14,6 @@ using ZalroTro.Mobile.Android.BackgroundTasks;
 using ZalroTro.Mobile.Android.UI.Activities;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
-using ZalroTro.Mobile.Android.Utilities;
 using Newtonsoft.Json;
 using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Shared;
@@ -128,8 +127,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 var item = _scheduleDetails[position];
                 var vh = holder as ScheduleViewHolder;
 
-                var startTime = item.StartTime.DateTime;
-                var endTime = item.EndTime.DateTime;
+                var startTime = item.StartTime;
+                var endTime = item.EndTime;
                 // Both values come from the DateTime part of the offsets, so the length is
                 // wall-clock time with no offset adjustment. 9:00 to 17:30 gives 8:30, shown as
                 // "8.5".

@@ -13,7 +13,6 @@ using ZalroTro.Mobile.Android.UI.JavaModels;
 using ZalroTro.Mobile.Android.UI.SupervisorActivities;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Android.UI.Tools.Overlays;
-using ZalroTro.Mobile.Android.UI.ViewModels.Converters;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Presentation.Mobile;
 using System;
@@ -203,7 +202,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     // state. This handler only reconciles the other boxes and the selection state.
                     checkBoxOne.Click += (e, a) =>
                     {
-                        ZalroTro.Mobile.Android.UI.Tools.Helper.ActionWrapper((Activity)_context, () => {
+                        ZalroTro.Mobile.Android.Helper.ActionWrapper((Activity)_context, () => {
                             CheckBox clickedBox = (CheckBox)e;
                             int scheduleTag = (int)clickedBox.GetTag(Resource.Id.scheduleTag);
                             var ocBoxes = _checkBoxItems[scheduleTag];

@@ -15,21 +15,18 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
     using ZalroTro.Mobile.Android.UI.JavaModels;
     using ZalroTro.Mobile.Android.UI.Tools;
     using ZalroTro.Mobile.Android.UI.Tools.Overlays;
-    using ZalroTro.Mobile.Android.Views;
-    using ZalroTro.Mobile.Shared.BackgroundTasks.HttpTasks;
-    using ZalroTro.Mobile.Shared.JavaModels;
     using ZalroTro.Mobile.Shared.SwagProxy;
     using Java.Util;
     using System;
     using System.Collections.Generic;
     using JavaRandom = Java.Util.Random;
     using JavaType = Java.Lang.Object;
-    using GesturesDemo;
     using Com.Telerik.Widget.List;
     using Object = Java.Lang.Object;
     using String = Java.Lang.String;
     using global::Android.Views.Animations;
     using global::Android.Support.V4.Content;
+    using TimeClockSchedule = ZalroTro.Mobile.Android.UI.JavaModels.TimeClockSchedule;
 
     /// <summary>
     /// Holds the views of one shift-trade request row in a Telerik list. The views are looked up

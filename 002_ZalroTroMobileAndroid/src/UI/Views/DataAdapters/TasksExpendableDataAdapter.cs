@@ -13,19 +13,16 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
     using ZalroTro.Mobile.Android.UI.Activities;
     using ZalroTro.Mobile.Android.UI.JavaModels;
     using ZalroTro.Mobile.Android.UI.Tools;
-    using ZalroTro.Mobile.Android.UI.Tools.Adapters;
     using ZalroTro.Mobile.Android.UI.Tools.Overlays;
-    using ZalroTro.Mobile.Android.Views;
-    using ZalroTro.Mobile.Shared.BackgroundTasks.HttpTasks;
     using ZalroTro.Mobile.Shared.SwagProxy;
     using Java.Lang;
-    using Java.Utils;
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.Web;
     using static global::Android.Views.View;
     using Object = Java.Lang.Object;
+    using SystemTask = ZalroTro.Mobile.Android.UI.Tools.SystemTask;
 
     /// <summary>
     /// Feeds SystemTask items to a Telerik list grouped by key 0 (open) and 1 (completed). The list

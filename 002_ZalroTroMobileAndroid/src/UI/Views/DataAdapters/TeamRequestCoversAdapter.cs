@@ -16,7 +16,8 @@ using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
-using Helper = ZalroTro.Mobile.Android.Tools.Helper;
+using Helper = ZalroTro.Mobile.Android.Helper;
+using EmployeeDirectory = ZalroTro.Presentation.Mobile.EmployeeDirectory;
 
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 {
@@ -150,8 +151,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             holder.DateTV.Text = requestedSchedule.StartTime.Date.ToString("ddd, MMMM dd, yyyy");
             // The hour format setting is read on every bind, so a change in the setting shows the
             // next time the row binds.
-            holder.StartTimeTV.Text = TimeTools.GetTimeFormat(requestedSchedule.StartTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
-            holder.EndTimeTV.Text = TimeTools.GetTimeFormat(requestedSchedule.EndTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            holder.StartTimeTV.Text = TimeTools.GetTimeFormat(requestedSchedule.StartTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            holder.EndTimeTV.Text = TimeTools.GetTimeFormat(requestedSchedule.EndTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
              // Kept on the holder so the quick-view popup can reach the schedule this row shows.
              holder.Schedule = requestedSchedule;
 
@@ -192,8 +193,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             }
 
             // start and end time duration
-            var startTime = requestedSchedule.StartTime.DateTime;
-            var endTime = requestedSchedule.EndTime.DateTime;
+            var startTime = requestedSchedule.StartTime;
+            var endTime = requestedSchedule.EndTime;
             TimeSpan difference = endTime.Subtract(startTime);
             // "#.##" keeps at most two decimals and drops trailing zeros. For example, 8.5 hours
             // shows "8.5", 7.75 shows "7.75" and 8 shows "8". A zero-length shift shows an empty

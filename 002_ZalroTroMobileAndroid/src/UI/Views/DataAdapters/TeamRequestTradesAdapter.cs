@@ -15,7 +15,7 @@ using ZalroTro.Mobile.Android.UI.Tools.Overlays;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
-using Helper = ZalroTro.Mobile.Android.Tools.Helper;
+using Helper = ZalroTro.Mobile.Android.Helper;
 
 
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
@@ -149,8 +149,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             yourSchedColor.SetColor(Color.ParseColor(yourColor));
             holder.YoursDateTV.Text = requestedSchedule.StartTime.Date.ToString("ddd, MMMM dd, yyyy");
             // The hour format setting is read again on each bind.
-            holder.YoursStartTimeTV.Text = TimeTools.GetTimeFormat(requestedSchedule.StartTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
-            holder.YoursEndTimeTV.Text = TimeTools.GetTimeFormat(requestedSchedule.EndTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            holder.YoursStartTimeTV.Text = TimeTools.GetTimeFormat(requestedSchedule.StartTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            holder.YoursEndTimeTV.Text = TimeTools.GetTimeFormat(requestedSchedule.EndTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
             // Stored so the Yours quick-view popup opens with this schedule.
             holder.YoursSchedule = requestedSchedule;
 
@@ -175,8 +175,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
 
             // start and end time duration
-            var yoursStartTime = requestedSchedule.StartTime.DateTime;
-            var yoursEndTime = requestedSchedule.EndTime.DateTime;
+            var yoursStartTime = requestedSchedule.StartTime;
+            var yoursEndTime = requestedSchedule.EndTime;
             var yoursDifference = yoursEndTime.Subtract(yoursStartTime);
             // At most two decimals and no trailing zeros. For example, a shift from 9:00 to 17:30
             // shows "8.5".
@@ -200,14 +200,14 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             var theirsColor = !string.IsNullOrEmpty(selectedTheirSchedule.ColorCode) ? "#" + selectedTheirSchedule.ColorCode : "#0288D2";
             theirsSchedColor.SetColor(Color.ParseColor(theirsColor));
             holder.TheirsDateTV.Text = selectedTheirSchedule.StartTime.Date.ToString("ddd, MMMM dd, yyyy");
-            holder.TheirsStartTimeTV.Text = TimeTools.GetTimeFormat(selectedTheirSchedule.StartTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
-            holder.TheirsEndTimeTV.Text = TimeTools.GetTimeFormat(selectedTheirSchedule.EndTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            holder.TheirsStartTimeTV.Text = TimeTools.GetTimeFormat(selectedTheirSchedule.StartTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            holder.TheirsEndTimeTV.Text = TimeTools.GetTimeFormat(selectedTheirSchedule.EndTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
             // Stored so the Theirs quick-view popup opens with this schedule.
             holder.TheirsSchedule = selectedTheirSchedule;
 
             // start and end time duration
-            var startTime = selectedTheirSchedule.StartTime.DateTime;
-            var endTime = selectedTheirSchedule.EndTime.DateTime;
+            var startTime = selectedTheirSchedule.StartTime;
+            var endTime = selectedTheirSchedule.EndTime;
             var difference = endTime.Subtract(startTime);
             // Formatted the same way as Yours, so the two hour values can be compared side by
             // side.

@@ -122,8 +122,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             holder.DateTV.Text = item.StartTime.Date.ToString("ddd, MMMM dd, yyyy");
             // The hour format setting is read on every bind, so a changed setting shows on the
             // next bind.
-            holder.StartTimeTV.Text = TimeTools.GetTimeFormat(item.StartTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
-            holder.EndTimeTV.Text = TimeTools.GetTimeFormat(item.EndTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            holder.StartTimeTV.Text = TimeTools.GetTimeFormat(item.StartTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
+            holder.EndTimeTV.Text = TimeTools.GetTimeFormat(item.EndTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat)).ToUpper();
 
             holder.StatusTV = view.FindViewById<TextView>(Resource.Id.status_textview);
 
@@ -131,8 +131,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             holder.Schedule = item;
             holder.StatusTV.Text = (_requestListIndicator.Contains(true)) ? "Waiting for manager approval" : $"Requested cover from {_tradeRequestList1.Count().ToString()} people";
 
-            DateTime scheduleOut = item.StartTime.DateTime;
-            DateTime scheduleIn = item.EndTime.DateTime;
+            DateTime scheduleOut = item.StartTime;
+            DateTime scheduleIn = item.EndTime;
 
             // Hours are end minus start. For example, 09:00 to 17:30 shows "8.5" and 8 hours shows
             // "8". "#.##" drops trailing zeros, so a zero span shows an empty string.

@@ -11,7 +11,8 @@ using ZalroTro.Mobile.Android.Tools;
 using ZalroTro.Mobile.Android.UI.Tools;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.Resources.Values;
-using ZalroTro.Presentation.Mobile.Enums;
+using static ZalroTro.Presentation.Mobile.Enums;
+using TimeClockEmployeeDependent = ZalroTro.Mobile.Shared.SwagProxy.TimeClockEmployeeDependent;
 
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters.BenefitsAdapters
 {

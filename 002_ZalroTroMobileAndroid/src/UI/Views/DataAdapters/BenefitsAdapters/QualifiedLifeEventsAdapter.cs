@@ -18,7 +18,6 @@ using ZalroTro.Mobile.Android.UI.Activities;
 using ZalroTro.Mobile.Shared.Resources.Values;
 using ZalroTro.Mobile.Shared.BackgroundTasks.Benefits;
 using System.Threading;
-using ZalroTro.Mobile.Shared.PubSubMessages;
 using ZalroTro.Mobile.Shared.SwagProxy;
 
 namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters.BenefitsAdapters
@@ -110,7 +109,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters.BenefitsAdapters
 				_holder.RequestedTV.Text = qleRequest.Name;
 
 
-				_holder.DateTV.Text = qle.RequestDate.ToString ("M/d/yyyy");
+				_holder.DateTV.Text = qle.RequestDate?.ToString ("M/d/yyyy");
 
 				// The matched entry is used only for its Id, which equals qle.ChangeType; the
 				// lookup just enforces that the id exists.
@@ -197,21 +196,21 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters.BenefitsAdapters
 						CommonStrings.Warning,
 						BenefitsStrings.BenefitsQLE_DeletePopupMessage,
 
-						type: CustomMessageBox.MessageType.Warning,
-						show_positive: true,
-						show_negative: true,
-						show_message: false,
+						messageType: CustomMessageBox.MessageType.Warning,
+						showCancelButton: true,
+						showOkButton: true,
+						showNeutralButton: false,
 
-						btn_label_negative: CommonStrings.Cancel,
-						btn_label_positive: CommonStrings.Yes,
+						cancelButtonText: CommonStrings.Cancel,
+						okButtonText: CommonStrings.Yes,
 
-						isListType: false,
+						allowClose: false,
 
-						negative_fn: () => 
+						cancelEvent: () => 
 						{
 							messageBox.Close();
 						},
-						positive_fn: () =>
+						okEvent: () =>
 						{
 							messageBox.Close();
 							// The dialog closes before deletion starts so it is not left open
@@ -252,7 +251,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters.BenefitsAdapters
 			_progressDialog.Show ();
 
 			Helper.Debounce(() => ThreadPool.QueueUserWorkItem (async o =>
-				await BenefitsLifeEventsTask.DeleteQualifiedLifeEvent(holder.QualifiedLifeEvent.Id, succActions: () =>
+				await BenefitsLifeEventsTask.DeleteQualifiedLifeEvent(holder.QualifiedLifeEvent.Id, success: () =>
 					{
 						Helper.Success (_context, BenefitsStrings.BenefitsQLE_DeleteSuccessMessage, _progressDialog, () =>
 						{
@@ -260,7 +259,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters.BenefitsAdapters
 							_reloadList?.Invoke();
 						});
 					},
-					failActions: () =>
+					failed: () =>
 					{
 						Helper.Failed (_context, BenefitsStrings.BenefitsQLE_DeleteErrorMessage, _progressDialog, () =>
 						{

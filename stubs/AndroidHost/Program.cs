@@ -1,0 +1,396 @@
+// Plays Android's part in starting and driving the app: creates 002's [Application] and MainLauncher activity, runs the UI queue, and takes typed commands.
+//
+// Usage: mono AndroidHost.exe [--server http://127.0.0.1:PORT/] [--data <folder>] [--resources <002 Resources folder>]
+// Commands (one per line on standard input; every answer ends with a line "ok" or "error: ..."):
+//   screen                       current activity, fragments, open dialogs/popups, toasts, then every visible view
+//   type <id> <text>             replaces the text of an edit field as typing does
+//   tap <id>                     taps a view           check <id>    toggles a check box / switch / radio button
+//   item <list id> <row|text>    clicks a list row (1-based number or text in the row); a spinner selects it
+//   dialog <button text>         presses a button of the open dialog or popup
+//   back                         the back key          wait          until background work and the UI queue are idle
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Android.App;
+using Android.Runtime;
+using Android.Text;
+using Android.Views;
+using Android.Support.V4.Widget;
+using Android.Widget;
+using Bridge = Android.App.AndroidHost;
+
+namespace ZalroTro.Host
+{
+    public static class Program
+    {
+        static TextWriter output;
+        static Type idClass;
+        static int toastsShown;
+
+        public static int Main(string[] args)
+        {
+            string server = null, data = Path.Combine(Environment.CurrentDirectory, "zalrotro-data"), resources = null;
+            for (int i = 0; i < args.Length; i++)
+            {
+                string value = i + 1 < args.Length ? args[i + 1] : null;
+                switch (args[i])
+                {
+                    case "--server": server = value; i++; break;
+                    case "--data": data = value; i++; break;
+                    case "--resources": resources = value; i++; break;
+                    default: value = null; break;
+                }
+                if (value == null)
+                {
+                    Console.Error.WriteLine("usage: mono AndroidHost.exe [--server <url>] [--data <folder>] [--resources <folder>]");
+                    return 2;
+                }
+            }
+            if (server != null) Environment.SetEnvironmentVariable("ZALROTRO_SERVER", server.EndsWith("/") ? server : server + "/");
+            resources = resources ?? FindResources();
+            if (resources == null || !Directory.Exists(resources))
+            {
+                Console.Error.WriteLine("error: the app's Resources folder was not found; give it with --resources");
+                return 2;
+            }
+            Directory.CreateDirectory(data);
+
+            // The app's own console output goes to standard error; standard output carries the answers.
+            output = Console.Out;
+            Console.SetOut(Console.Error);
+            Bridge.UnhandledException += e => Console.Error.WriteLine("app exception: " + e);
+            AppDomain.CurrentDomain.UnhandledException += (s, e) => Console.Error.WriteLine("app crashed: " + e.ExceptionObject);
+
+            var app = Assembly.Load("ZalroTro.Mobile.Android");
+            var types = TypesOf(app);
+            Bridge.AppFolder = data;
+            Bridge.ResourceFolder = resources;
+            Bridge.ResourceClass = types.FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Id") != null);
+            idClass = Bridge.ResourceClass?.GetNestedType("Id");
+            var applicationType = types.FirstOrDefault(t => t.IsDefined(typeof(ApplicationAttribute), false));
+            var launcher = types.FirstOrDefault(t => t.GetCustomAttributes(typeof(ActivityAttribute), false).Cast<ActivityAttribute>().Any(a => a.MainLauncher));
+            if (launcher == null)
+            {
+                Console.Error.WriteLine("error: no [Activity(MainLauncher = true)] in " + app.GetName().Name);
+                return 2;
+            }
+
+            // This thread is the UI thread from here on: it creates the application, starts the launcher and runs the queue.
+            Bridge.Pump();
+            CreateApplication(applicationType);
+            Bridge.Launch(launcher);
+            Settle(60000);
+
+            var lines = new BlockingCollection<string>();
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null) lines.Add(line);
+                lines.CompleteAdding();
+            }) { IsBackground = true }.Start();
+            while (!lines.IsCompleted)
+            {
+                Bridge.Pump();
+                if (!lines.TryTake(out var line, 20)) continue;
+                if (line.Trim().Length == 0) continue;
+                string answer;
+                try { answer = Run(line.Trim()); }
+                catch (Exception e) { answer = "error: " + e.GetType().Name + ": " + e.Message; Console.Error.WriteLine(e); }
+                Bridge.Pump();
+                output.WriteLine(answer ?? "ok");
+                output.Flush();
+            }
+            Environment.Exit(0);
+            return 0;
+        }
+
+        static Type[] TypesOf(Assembly assembly)
+        {
+            try { return assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
+        }
+
+        static string FindResources()
+        {
+            for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                var path = Path.Combine(dir.FullName, "002_ZalroTroMobileAndroid", "Resources");
+                if (Directory.Exists(path)) return path;
+            }
+            return null;
+        }
+
+        /// <summary>Android creates the application through its (IntPtr, JniHandleOwnership) constructor when it has no other.</summary>
+        static void CreateApplication(Type type)
+        {
+            if (type == null || type.GetConstructor(Type.EmptyTypes) != null) { Bridge.CreateApplication(type); return; }
+            var app = (Application)Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
+                new object[] { IntPtr.Zero, JniHandleOwnership.DoNotTransfer }, null);
+            app.OnCreate();
+        }
+
+        /// <summary>
+        /// Waits until the UI queue, the platform's background work and the thread pool (the app's own
+        /// ThreadPool/async work) have all been quiet for a second.
+        /// </summary>
+        static bool Settle(int timeoutMs)
+        {
+            var end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+            var quietSince = DateTime.UtcNow;
+            while (DateTime.UtcNow < end)
+            {
+                ThreadPool.GetMaxThreads(out var workers, out _);
+                ThreadPool.GetAvailableThreads(out var freeWorkers, out _);
+                if (!Bridge.WaitIdle(1) || freeWorkers < workers) quietSince = DateTime.UtcNow;
+                else if ((DateTime.UtcNow - quietSince).TotalMilliseconds >= 1000) return true;
+                Thread.Sleep(10);
+            }
+            return false;
+        }
+
+        // ---- commands ----
+
+        static string Run(string line)
+        {
+            int space = line.IndexOf(' ');
+            string command = space < 0 ? line : line.Substring(0, space);
+            string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+            string first = rest.Split(' ')[0];
+            string after = rest.Length > first.Length ? rest.Substring(first.Length + 1) : "";
+            switch (command)
+            {
+                case "screen": Screen(); return null;
+                case "wait": return Settle(60000) ? null : "error: the app is still busy after 60 s";
+                case "back": return Back();
+                case "type": return WithView(first, v => TypeText(v, after));
+                case "tap": return WithView(first, Tap);
+                case "check": return WithView(first, Check);
+                case "item": return WithView(first, v => Item(v, after));
+                case "dialog": return PressDialogButton(rest);
+                default: return "error: unknown command '" + command + "' (screen, type, tap, item, check, dialog, back, wait)";
+            }
+        }
+
+        static string WithView(string idName, Func<View, string> action)
+        {
+            int id = IdOf(idName);
+            if (id == 0) return "error: no id '" + idName + "' in Resource.Id";
+            foreach (var window in Windows())
+            {
+                var view = Descendants(window.root).FirstOrDefault(v => v.Id == id && Shown(v));
+                if (view != null) return action(view);
+            }
+            return "error: no visible view '" + idName + "' on screen";
+        }
+
+        static string TypeText(View view, string text)
+        {
+            if (!(view is EditText field)) return "error: " + NameOf(view.Id) + " is a " + view.GetType().Name + ", not an edit field";
+            if (!field.Enabled) return "error: " + NameOf(view.Id) + " is disabled";
+            field.RequestFocus();
+            if (field.Text.Length > 0) field.Text = "";
+            field.Type(text);
+            return null;
+        }
+
+        static string Tap(View view)
+        {
+            if (!view.Enabled) return "error: " + NameOf(view.Id) + " is disabled";
+            if (view is SignaturePad.SignaturePadView pad) { pad.AddStroke(); return null; }
+            view.Tap();
+            return null;
+        }
+
+        static string Check(View view)
+        {
+            if (!view.Enabled) return "error: " + NameOf(view.Id) + " is disabled";
+            if (view is CompoundButton) view.Tap();
+            else if (view is CheckedTextView c) { c.Toggle(); c.PerformClick(); }
+            else return "error: " + NameOf(view.Id) + " is a " + view.GetType().Name + ", not a check box";
+            return null;
+        }
+
+        static string Item(View list, string row)
+        {
+            var rows = Rows(list);
+            if (rows == null) return "error: " + NameOf(list.Id) + " is a " + list.GetType().Name + ", not a list";
+            int index = int.TryParse(row, out var n) ? n - 1 : rows.FindIndex(r => RowText(r).IndexOf(row, StringComparison.OrdinalIgnoreCase) >= 0);
+            if (index < 0 || index >= rows.Count) return "error: " + NameOf(list.Id) + " has no row '" + row + "' (" + rows.Count + " rows)";
+            if (list is AbsSpinner spinner) { spinner.SelectItem(index); return null; }
+            if (list is AdapterView adapterView) return adapterView.PerformItemClick(rows[index], index, adapterView.GetItemIdAtPosition(index)) ? null : "ok (nothing listens to " + NameOf(list.Id) + ")";
+            var click = list.GetType().GetMethod("PerformItemClick", new[] { typeof(int) });
+            if (click != null) { click.Invoke(list, new object[] { index }); return null; }
+            var target = Descendants(rows[index]).FirstOrDefault(v => v.HasOnClickListeners && v.IsShown) ?? rows[index];
+            target.Tap();
+            return null;
+        }
+
+        static string PressDialogButton(string text)
+        {
+            var dialog = OpenDialogs().LastOrDefault();
+            if (dialog != null)
+                return dialog.PressButton(text) ? null : "error: the dialog has no button '" + text + "' (" + string.Join(", ", dialog.ButtonTexts) + ")";
+            var popup = OpenPopups().LastOrDefault();
+            if (popup?.ContentView == null) return "error: no dialog or popup is open";
+            var button = Descendants(popup.ContentView).OfType<TextView>()
+                .FirstOrDefault(t => t.IsShown && t.HasOnClickListeners && string.Equals(t.Text?.Trim(), text, StringComparison.OrdinalIgnoreCase));
+            if (button == null) return "error: the popup has no button '" + text + "'";
+            button.Tap();
+            return null;
+        }
+
+        static string Back()
+        {
+            var dialog = OpenDialogs().LastOrDefault();
+            var popup = OpenPopups().LastOrDefault();
+            if (dialog != null) dialog.OnBackPressed();
+            else if (popup != null) popup.Dismiss();
+            else if (Bridge.CurrentActivity == null) return "error: no activity is running";
+            else Bridge.Back();
+            return null;
+        }
+
+        // ---- screen ----
+
+        static void Screen()
+        {
+            List<Activity> stack;
+            lock (Bridge.Activities) stack = Bridge.Activities.ToList();
+            var current = stack.LastOrDefault();
+            output.WriteLine(current == null ? "activity: none (the app has ended)" : "activity " + current.GetType().Name + "   (stack: " + string.Join(" > ", stack.Select(a => a.GetType().Name)) + ")");
+            if (current != null)
+                foreach (var f in current.FragmentManager.Fragments.Where(f => f.IsAdded && !f.IsHidden))
+                    output.WriteLine("fragment " + f.GetType().Name + (f.Tag != null ? " \"" + f.Tag + "\"" : "") + (f.Id > 0 ? " in " + NameOf(f.Id) : ""));
+            List<string> toasts;
+            lock (Bridge.Toasts) { toasts = Bridge.Toasts.Skip(toastsShown).ToList(); toastsShown = Bridge.Toasts.Count; }
+            foreach (var t in toasts) output.WriteLine("toast \"" + t + "\"");
+            foreach (var window in Windows())
+            {
+                output.WriteLine(window.title);
+                foreach (var v in Visible(window.root)) Describe(v);
+            }
+        }
+
+        static IEnumerable<(string title, View root)> Windows()
+        {
+            foreach (var d in OpenDialogs().AsEnumerable().Reverse())
+            {
+                var alert = d as AlertDialog;
+                var title = "dialog " + d.GetType().Name + (d.Title != null ? " \"" + d.Title + "\"" : "") + (alert?.Message != null ? ": " + alert.Message : "");
+                var buttons = d.ButtonTexts.Where(b => !string.IsNullOrEmpty(b)).ToList();
+                if (buttons.Count > 0) title += "   buttons: " + string.Join(" | ", buttons);
+                yield return (title, d.Window.DecorView);
+            }
+            foreach (var p in OpenPopups().AsEnumerable().Reverse())
+                if (p.ContentView != null) yield return ("popup" + (NameOf(p.Anchor?.Id ?? 0) is string at ? " at " + at : ""), p.ContentView);
+            var activity = Bridge.CurrentActivity;
+            if (activity != null) yield return ("views of " + activity.GetType().Name + ":", activity.Window.DecorView);
+        }
+
+        static List<Dialog> OpenDialogs() { lock (Bridge.Dialogs) return Bridge.Dialogs.Where(d => d.IsShowing).ToList(); }
+        static List<PopupWindow> OpenPopups() { lock (Bridge.Popups) return Bridge.Popups.Where(p => p.IsShowing).ToList(); }
+
+        /// <summary>The shown views worth a line: those with an id, with text, or checkable; a list's rows are not walked into.</summary>
+        static IEnumerable<View> Visible(View view)
+        {
+            if (!Shown(view)) yield break;
+            if (view.Id > 0 && NameOf(view.Id) != null || view is TextView t && !string.IsNullOrEmpty(t.Text)) yield return view;
+            if (IsList(view) || !(view is ViewGroup g)) yield break;
+            for (int i = 0; i < g.ChildCount; i++)
+                foreach (var v in Visible(g.GetChildAt(i))) yield return v;
+        }
+
+        /// <summary>Shown, and not in a closed side drawer (a DrawerLayout's children after the first are its drawers).</summary>
+        static bool Shown(View view)
+        {
+            if (!view.IsShown) return false;
+            for (var v = view; v.Parent is View parent; v = parent)
+                if (parent is DrawerLayout drawers && drawers.IndexOfChild(v) > 0 && !drawers.IsDrawerOpen(v)) return false;
+            return true;
+        }
+
+        static void Describe(View view)
+        {
+            var line = "  " + (NameOf(view.Id) ?? "-") + " " + view.GetType().Name + State(view);
+            var rows = Rows(view);
+            if (rows != null) line += "  " + rows.Count + " rows";
+            output.WriteLine(line);
+            if (rows != null)
+                for (int i = 0; i < rows.Count; i++) output.WriteLine("    [" + (i + 1) + "] " + RowText(rows[i]));
+        }
+
+        static string State(View view)
+        {
+            var s = "";
+            if (view is TextView t)
+            {
+                var text = t.Text ?? "";
+                var variation = (int)t.InputType & 0xff0;
+                if (view is EditText && (variation == (int)InputTypes.TextVariationPassword || variation == 0xe0 || variation == (int)InputTypes.NumberVariationPassword))
+                    text = new string('*', text.Length);
+                s += " \"" + text.Replace("\n", "\\n") + "\"";
+                if (view is EditText && text.Length == 0 && !string.IsNullOrEmpty(t.Hint)) s += " hint \"" + t.Hint + "\"";
+                if (!string.IsNullOrEmpty(t.Error)) s += " error \"" + t.Error + "\"";
+            }
+            if (view is ICheckable c) s += c.Checked ? " [on]" : " [off]";
+            if (view is AbsSpinner sp && sp.SelectedItem != null) s += " selected \"" + sp.SelectedItem + "\"";
+            if (!view.Enabled) s += " (disabled)";
+            return s;
+        }
+
+        static bool IsList(View view) => view is AdapterView || view.GetType().GetMethod("GetRowViews", Type.EmptyTypes) != null;
+
+        static List<View> Rows(View view)
+        {
+            if (view is AdapterView a) return a.GetRowViews().ToList();
+            var rows = view.GetType().GetMethod("GetRowViews", Type.EmptyTypes);
+            return rows == null ? null : ((IEnumerable<View>)rows.Invoke(view, null)).ToList();
+        }
+
+        static string RowText(View row)
+        {
+            var parts = new List<string>();
+            foreach (var v in Descendants(row).Where(v => v.IsShown))
+            {
+                if (v is TextView t && !string.IsNullOrWhiteSpace(t.Text)) parts.Add(t.Text.Trim().Replace("\n", " "));
+                if (v is ICheckable c) parts.Add(c.Checked ? "[on]" : "[off]");
+            }
+            return string.Join(" | ", parts);
+        }
+
+        static IEnumerable<View> Descendants(View view)
+        {
+            yield return view;
+            if (view is ViewGroup g)
+                for (int i = 0; i < g.ChildCount; i++)
+                    foreach (var v in Descendants(g.GetChildAt(i))) yield return v;
+        }
+
+        // ---- ids ----
+
+        static Dictionary<string, int> ids;
+        static Dictionary<int, string> names;
+
+        static void LoadIds()
+        {
+            if (ids != null) return;
+            var fields = idClass == null ? new FieldInfo[0] : idClass.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)).ToArray();
+            ids = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+            names = new Dictionary<int, string>();
+            foreach (var f in fields)
+            {
+                int id = (int)f.GetValue(null);
+                if (!ids.ContainsKey(f.Name)) ids[f.Name] = id;
+                if (!names.ContainsKey(id)) names[id] = f.Name;
+            }
+        }
+
+        static string NameOf(int id) { LoadIds(); return names.TryGetValue(id, out var name) ? name : null; }
+
+        static int IdOf(string name) { LoadIds(); return ids.TryGetValue(name, out var id) ? id : 0; }
+    }
+}
