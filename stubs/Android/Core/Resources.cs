@@ -171,7 +171,15 @@ namespace Android.Content.Res
         public int[] GetIntArray(int id) => (ResourceTable.Value(id) as string[])?.Select(int.Parse).ToArray() ?? throw Missing(id);
         public TypedArray ObtainTypedArray(int id) => new TypedArray(ResourceTable.Value(id) as string[] ?? new string[0]);
 
-        public Drawable GetDrawable(int id) => new ResourceDrawable(id);
+        public Drawable GetDrawable(int id) => IsAnimationList(id) ? new AnimationDrawable() : new ResourceDrawable(id);
+
+        // An <animation-list> drawable file gives an AnimationDrawable, as on a device.
+        static bool IsAnimationList(int id)
+        {
+            var n = ResourceTable.Name(id);
+            var file = n.kind == "drawable" && AndroidHost.ResourceFolder != null ? Path.Combine(AndroidHost.ResourceFolder, "drawable", n.name + ".xml") : null;
+            return file != null && File.Exists(file) && File.ReadAllText(file).Contains("<animation-list");
+        }
         public Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
 
         public float GetDimension(int id) => float.TryParse(new string((ResourceTable.Value(id) as string ?? "0").TakeWhile(c => char.IsDigit(c) || c == '.').ToArray()), global::System.Globalization.NumberStyles.Float, global::System.Globalization.CultureInfo.InvariantCulture, out var f) ? f * DisplayMetrics.Density : 0;
