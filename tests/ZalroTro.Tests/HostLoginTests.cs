@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Xunit;
+
+namespace ZalroTro.Tests
+{
+    /// <summary>
+    /// Logs in the way a user does: the app runs in stubs/AndroidHost against the server stand-in, and the
+    /// test types and taps through the host's commands.
+    /// </summary>
+    [Collection("Server")]
+    public class HostLoginTests
+    {
+        private readonly string _server;
+
+        public HostLoginTests(ServerFixture server)
+        {
+            _server = Environment.GetEnvironmentVariable("ZALROTRO_SERVER");
+        }
+
+        [Fact]
+        public void EmployeeLoginShowsTheEmployeeHome()
+        {
+            using (var host = new AppHost(_server))
+            {
+                Login(host, "emma", "Emma#2026", "login_button");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("activity EmMainActivity", screen);
+                Assert.Contains("\"HOME\"", screen);
+                Assert.Contains("Emma", screen);
+            }
+        }
+
+        [Fact]
+        public void SupervisorLoginShowsTheSupervisorShell()
+        {
+            using (var host = new AppHost(_server))
+            {
+                Login(host, "sam", "Super#2026", "btnSupervisor");
+
+                Assert.Contains("activity SvMainActivity", host.Ask("screen"));
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordShowsTheLoginError()
+        {
+            using (var host = new AppHost(_server))
+            {
+                Login(host, "emma", "wrong-password", "login_button");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("activity Login", screen);
+                Assert.Contains("Credentials are not valid!", screen);
+            }
+        }
+
+        private static void Login(AppHost host, string user, string password, string button)
+        {
+            Ok(host.Ask("wait"));
+            Assert.Contains("activity Login", host.Ask("screen"));
+            Ok(host.Ask("type editUserName " + user));
+            Ok(host.Ask("tap buttonNext"));
+            Ok(host.Ask("wait"));
+            Ok(host.Ask("type editUserPassword " + password));
+            Ok(host.Ask("tap " + button));
+            Ok(host.Ask("wait"));
+        }
+
+        private static void Ok(string answer) => Assert.True(answer.EndsWith("\nok") || answer == "ok", answer);
+
+        /// <summary>mono stubs/AndroidHost/.../AndroidHost.exe with its own data folder, driven line by line.</summary>
+        private sealed class AppHost : IDisposable
+        {
+            private readonly Process _process;
+            private readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
+            private readonly StringBuilder _errors = new StringBuilder();
+            private readonly string _data = Path.Combine(Path.GetTempPath(), "zalrotro-host-" + Guid.NewGuid().ToString("N"));
+
+            public AppHost(string server)
+            {
+                var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+                string exe = null;
+                for (; dir != null && !File.Exists(exe = Path.Combine(dir.FullName, "stubs", "AndroidHost", "bin", "Debug", "net48", "AndroidHost.exe")); dir = dir.Parent) { }
+                Assert.True(dir != null, "stubs/AndroidHost is not built (stubs/AndroidHost/bin/Debug/net48/AndroidHost.exe)");
+
+                _process = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" --server {server} --data \"{_data}\"")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardInput = true,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                });
+                _process.OutputDataReceived += (s, e) => { if (e.Data != null) _lines.Add(e.Data); else _lines.CompleteAdding(); };
+                _process.ErrorDataReceived += (s, e) => { lock (_errors) _errors.AppendLine(e.Data); };
+                _process.BeginOutputReadLine();
+                _process.BeginErrorReadLine();
+            }
+
+            /// <summary>Sends one command; returns its answer, whose last line is "ok" or "error: ...".</summary>
+            public string Ask(string command)
+            {
+                _process.StandardInput.WriteLine(command);
+                _process.StandardInput.Flush();
+                var answer = new StringBuilder();
+                while (true)
+                {
+                    if (!_lines.TryTake(out var line, TimeSpan.FromSeconds(120)))
+                    {
+                        string[] errors;
+                        lock (_errors) errors = _errors.ToString().Split('\n');
+                        throw new InvalidOperationException($"no answer to '{command}':\n{answer}\nhost errors:\n{string.Join("\n", errors.Skip(Math.Max(0, errors.Length - 40)))}");
+                    }
+                    answer.Append(line);
+                    if (line == "ok" || line.StartsWith("error:")) return answer.ToString();
+                    answer.Append('\n');
+                }
+            }
+
+            public void Dispose()
+            {
+                try { _process.StandardInput.Close(); } catch (IOException) { }
+                if (!_process.WaitForExit(5000)) _process.Kill();
+                _process.Dispose();
+                try { Directory.Delete(_data, true); } catch (Exception) { }
+            }
+        }
+    }
+}
