@@ -60,7 +60,7 @@ namespace ZalroTro.Tests
             }
         }
 
-        private static void Login(AppHost host, string user, string password, string button)
+        internal static void Login(AppHost host, string user, string password, string button)
         {
             Ok(host.Ask("wait"));
             Assert.Contains("activity Login", host.Ask("screen"));
@@ -72,10 +72,10 @@ namespace ZalroTro.Tests
             Ok(host.Ask("wait"));
         }
 
-        private static void Ok(string answer) => Assert.True(answer.EndsWith("\nok") || answer == "ok", answer);
+        internal static void Ok(string answer) => Assert.True(answer.EndsWith("\nok") || answer == "ok", answer);
 
         /// <summary>mono stubs/AndroidHost/.../AndroidHost.exe with its own data folder, driven line by line.</summary>
-        private sealed class AppHost : IDisposable
+        internal sealed class AppHost : IDisposable
         {
             private readonly Process _process;
             private readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
