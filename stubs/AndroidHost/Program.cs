@@ -291,8 +291,10 @@ namespace ZalroTro.Host
             if (activity != null) yield return ("views of " + activity.GetType().Name + ":", activity.Window.DecorView);
         }
 
-        static List<Dialog> OpenDialogs() { lock (Bridge.Dialogs) return Bridge.Dialogs.Where(d => d.IsShowing).ToList(); }
-        static List<PopupWindow> OpenPopups() { lock (Bridge.Popups) return Bridge.Popups.Where(p => p.IsShowing).ToList(); }
+        // A dialog or popup shows in its activity's window: only those of the activity in front are on screen.
+        static List<Dialog> OpenDialogs() { lock (Bridge.Dialogs) return Bridge.Dialogs.Where(d => d.IsShowing && InFront(d.Context)).ToList(); }
+        static List<PopupWindow> OpenPopups() { lock (Bridge.Popups) return Bridge.Popups.Where(p => p.IsShowing && InFront((p.Anchor ?? p.ContentView)?.Context)).ToList(); }
+        static bool InFront(Android.Content.Context context) => !(context is Activity a) || a == Bridge.CurrentActivity;
 
         /// <summary>The shown views worth a line: those with an id, with text, or checkable; a list's rows are not walked into.</summary>
         static IEnumerable<View> Visible(View view)
@@ -391,6 +393,6 @@ namespace ZalroTro.Host
 
         static string NameOf(int id) { LoadIds(); return names.TryGetValue(id, out var name) ? name : null; }
 
-        static int IdOf(string name) { LoadIds(); return ids.TryGetValue(name, out var id) ? id : 0; }
+        static int IdOf(string name) { LoadIds(); return idClass?.GetField(name) is FieldInfo f && f.FieldType == typeof(int) ? (int)f.GetValue(null) : ids.TryGetValue(name, out var id) ? id : 0; }
     }
 }
