@@ -149,7 +149,7 @@ namespace ZalroTro.Presentation.Mobile
             Meal = 8,
             CompTime = 9,
             VirtualCheck = 10,
-            TotalNoCheckHours = 11,
+            TotalNoCheckHours = TotalHours,
             None = Worked,
             Normal = Worked,
             Total = TotalHours

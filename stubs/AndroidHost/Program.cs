@@ -5,7 +5,7 @@
 //   screen                       current activity, fragments, open dialogs/popups, toasts, then every visible view
 //   type <id> <text>             replaces the text of an edit field as typing does
 //   tap <id>                     taps a view           check <id>    toggles a check box / switch / radio button
-//   item <list id> <row|text>    clicks a list row (1-based number or text in the row); a spinner selects it
+//   item <list id> <row|text>    clicks a list row (1-based number or text in the row); a spinner selects it; a calendar taps the day (yyyy-MM-dd)
 //   dialog <button text>         presses a button of the open dialog or popup
 //   back                         the back key          wait          until background work and the UI queue are idle
 using System;
@@ -58,6 +58,15 @@ namespace ZalroTro.Host
                 return 2;
             }
             Directory.CreateDirectory(data);
+            // On a device the app's personal folder (where it keeps its database) is its own files folder.
+            // Mono reads that folder from HOME when it starts, so the host runs itself again with HOME set.
+            if (Environment.GetEnvironmentVariable("HOME") != Path.GetFullPath(data))
+            {
+                var self = new System.Diagnostics.ProcessStartInfo(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName,
+                    "\"" + Assembly.GetEntryAssembly().Location + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\""))) { UseShellExecute = false };
+                self.EnvironmentVariables["HOME"] = Path.GetFullPath(data);
+                using (var child = System.Diagnostics.Process.Start(self)) { child.WaitForExit(); return child.ExitCode; }
+            }
 
             // The app's own console output goes to standard error; standard output carries the answers.
             output = Console.Out;
@@ -184,6 +193,11 @@ namespace ZalroTro.Host
                 var view = Descendants(window.root).FirstOrDefault(v => v.Id == id && Shown(v));
                 if (view != null) return action(view);
             }
+            // A view inside a shown list's row (a button in a row, the side menu's header) is tapped in the row as rendered.
+            foreach (var window in Windows())
+                foreach (var list in Descendants(window.root).Where(v => IsList(v) && Shown(v)).ToList())
+                    foreach (var row in Rows(list))
+                        if (Descendants(row).FirstOrDefault(v => v.Id == id && v.IsShown) is View inRow) return action(inRow);
             return "error: no visible view '" + idName + "' on screen";
         }
 
@@ -216,6 +230,8 @@ namespace ZalroTro.Host
 
         static string Item(View list, string row)
         {
+            // A calendar's "row" is a day: item <calendar id> <date> taps that day.
+            if (list is Com.Telerik.Widget.Calendar.RadCalendarView calendar && DateTime.TryParse(row, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var day)) { calendar.ShowMonth(day); calendar.TapDate(day); return null; }
             var rows = Rows(list);
             if (rows == null) return "error: " + NameOf(list.Id) + " is a " + list.GetType().Name + ", not a list";
             int index = int.TryParse(row, out var n) ? n - 1 : rows.FindIndex(r => RowText(r).IndexOf(row, StringComparison.OrdinalIgnoreCase) >= 0);

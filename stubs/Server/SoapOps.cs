@@ -29,7 +29,7 @@ namespace ZalroTro.Server
             {
                 var co = _s.Companies.FirstOrDefault(c => string.Equals(c.Code, a.S(1), StringComparison.OrdinalIgnoreCase));
                 var user = co?.Users.FirstOrDefault(u => string.Equals(u.Login, a.S(0), StringComparison.OrdinalIgnoreCase));
-                return user == null ? "User not found." : "This server sends no e-mail: ask your administrator to reset the password.";
+                return user == null ? "User not found." : "Reset Password request received. This server sends no e-mail: ask your administrator for the new password.";
             });
             Str("GetMobilePresentationManager", Cred, a => X(BuildPresentationManager(_s, a.C)));
             Str("GetActiveEmployees", Cred, a => X(new EmployeeCollection { Employees = a.C.Team.Select(e => new Employee { EmployeeID = e.Id, Name = e.Name, EmployeeNumer = e.Number, CostCenter1 = a.Co.LookupName(e.CostCenter1), Job = a.Co.LookupName(e.Job) }).ToList() }));
@@ -84,7 +84,7 @@ namespace ZalroTro.Server
             var time = a.D(5) ?? DateTime.Now;
             var p = _s.AddPunch(a.Co, emp, time, type, new[] { a.S(7), a.S(8), a.S(9), a.S(10), a.S(11) }, a.S(12), a.S(13), a.S(16), a.S(17), coordinates, photo, a.I(15));
             var name = type == 0 ? "In" : type == 1 ? "Out" : "Transfer";
-            return $"{a.Co.Emp(emp).Name}: {name} punch recorded at {p.Time.ToString("g", CultureInfo.InvariantCulture)}.";
+            return $"Successful punch. {a.Co.Emp(emp).Name}: {name} punch recorded at {p.Time.ToString("g", CultureInfo.InvariantCulture)}.";
         }
 
         // ---------- TimeCardService ----------
@@ -445,7 +445,7 @@ namespace ZalroTro.Server
         EmployeeDirectory Directory(Company co, SeedEmployee e) => new EmployeeDirectory
         {
             EmployeeID = e.Id, Name = e.Name, FirstName = e.FirstName, LastName = e.LastName, EmployeeNumber = e.Number, ClokNumber = e.ClockNumber, Address1 = e.Address, Address2 = e.Address2, City = e.City, State = e.State, Zip = e.Zip,
-            Phone = e.Phone, MobilePhone = e.MobilePhone, WorkEmail = e.Email, PersonalEmail = e.Email, Gender = e.Gender, Job = co.LookupName(e.Job), JobTitle = e.JobTitle, CostCenter1 = co.LookupName(e.CostCenter1),
+            Phone = e.Phone, MobilePhone = e.MobilePhone, WorkEmail = e.Email, PersonalEmail = e.Email, Gender = e.Gender, Job = co.LookupName(e.Job), JobTitle = e.JobTitle, CostCenter1 = co.Lookups.FirstOrDefault(l => l.Id == e.CostCenter1)?.Code,
             PayType = e.PayType, PayMethod = co.Deposits.Any(d => d.EmployeeID == e.Id) ? "DirectDeposit" : "Check", EETaxType = "W2", TaxLocation = e.State, UseNewW4 = true,
             ClockStatus = _s.LiveStatus(co, e.Id)
         };
