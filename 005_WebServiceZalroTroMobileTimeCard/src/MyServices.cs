@@ -15,7 +15,7 @@ namespace WebService
             get
             {
                 var server = Environment.GetEnvironmentVariable("ZALROTRO_SERVER");
-                return string.IsNullOrEmpty(server) ? DefaultServerUrl : server;
+                return string.IsNullOrWhiteSpace(server) ? DefaultServerUrl : server.Trim();
             }
         }
     }

@@ -355,6 +355,7 @@ namespace ZalroTro.Host
                 if (!string.IsNullOrEmpty(t.Error)) s += " error \"" + t.Error + "\"";
             }
             if (view is ICheckable c) s += c.Checked ? " [on]" : " [off]";
+            if (view is Android.Webkit.WebView web && web.Url != null) s += " url \"" + web.Url + "\"";
             if (view is AbsSpinner sp && sp.SelectedItem != null) s += " selected \"" + sp.SelectedItem + "\"";
             if (!view.Enabled) s += " (disabled)";
             return s;

@@ -18,6 +18,8 @@ namespace ZalroTro.Server
         public Company Co => C.Company;
         public string Q(string name) => Query[name];
         public int? QI(string name) => int.TryParse(Query[name], out var v) ? v : (int?)null;
+        /// <summary>The division a supervisor call is about: the given divisionID, or the caller's own when it is absent or 0 (none picked).</summary>
+        public int Div => QI("divisionID") is int d && d != 0 ? d : C.DivisionId;
         public DateTime? QD(string name) => DateTime.TryParse(Query[name], CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var v) ? v : (DateTime?)null;
         /// <summary>The employee a call is about: the given id when the caller may act for it, else the caller's own.</summary>
         public int Emp(int? id) => id != null && id != 0 ? (C.MayActFor(id.Value) ? id.Value : throw new AuthException()) : C.Employee?.Id ?? throw new AuthException();
@@ -155,7 +157,12 @@ namespace ZalroTro.Server
             // Announcements are published from the web portal, which this server does not have: none exist.
             On("GET", "DashboardAnnouncement", c => new object[0]);
             On("GET", "AnnouncementCount", c => 0);
-            On("GET", "SystemTask", c => SystemTasks(c));
+            // The to-do list holds the system's tasks and the user's own ones (isUserTask, opened by userTaskID).
+            On("GET", "SystemTask", c => SystemTasks(c).Concat(c.Co.UserTasks.Where(t => (string)t["owner"] == c.C.User.Login).Select(t => (object)new
+            {
+                divisionID = (int)t["divisionID"], userID = t["userID"], taskType = 0, dueDate = t["dueDate"], title = (string)t["title"], description = (string)t["description"],
+                isUserTask = true, userTaskID = (int)t["userTaskID"], completed = (bool)t["completed"], completeDate = t["completeDate"],
+            })).ToList());
             On("GET", "UserTasks", c => c.Co.UserTasks.FirstOrDefault(t => (int)t["userTaskID"] == c.QI("userTaskID") && (string)t["owner"] == c.C.User.Login) ?? (object)new Status(404));
             On("PUT", "UserTasks", c =>
             {
@@ -206,7 +213,7 @@ namespace ZalroTro.Server
                 var last = _s.LastPunch(c.Co, e.Id);
                 var ll = ParseCoordinates(last?.Coordinates);
                 return new { firstName = e.FirstName, lastName = e.LastName, liveStatus = _s.LiveStatus(c.Co, e.Id), lastPunched = last?.Time, latitude = ll?.Item1, longitude = ll?.Item2 };
-            }).ToList());
+            }).Where(x => x.latitude != null).ToList());
             On("GET", "GetLiveStatusForEmloyeeDirectory", c => _s.LiveStatus(c.Co, c.Emp(c.QI("employeeID"))));
             On("GET", "JobCoordinates", c => c.Co.Of(5).Select(j => { var ll = ParseCoordinates(j.Other); return new { divisionJobID = j.Id, jobCode = j.Code, latitude = ll?.Item1, longitude = ll?.Item2 }; }).ToList());
             On("GET", "JobLocationTracking", c =>
@@ -317,7 +324,7 @@ namespace ZalroTro.Server
         {
             On("GET", "EmployeeEmergencyContact", c => { var emp = c.Emp(c.QI("employeeID")); return new { emergencyContacts = c.Co.Contacts.Where(x => x.EmployeeID == emp).ToList(), relationships = Relationships(c) }; });
             On("GET", "GetEmergencyContactRelationships", c => Relationships(c));
-            On("PUT", "EmployeeEmergencyContact", c => Put(c, c.Co.Contacts, Read<EmployeeContact>(c.Body), x => x.EmployeeID, (x, v) => x.EmployeeID = v, x => x.EmployeeContactID, (x, v) => x.EmployeeContactID = v, x => x.ModifiedOn = DateTime.Now));
+            On("PUT", "EmployeeEmergencyContact", c => Put(c, c.Co.Contacts, Read<EmployeeContact>(c.Body), x => x.EmployeeID, (x, v) => x.EmployeeID = v, x => x.EmployeeContactID, (x, v) => x.EmployeeContactID = v, x => { x.ModifiedOn = DateTime.Now; x.AvalibleRelationShips = string.Join(",", c.Co.Of(15).Select(l => l.Id + "|" + l.Description)); }));
             On("DELETE", "EmployeeEmergencyContact", c => Delete(c, c.Co.Contacts, "contact", c.QI("emergencyContactID"), x => x.EmployeeContactID, x => x.EmployeeID));
             On("GET", "EmployeeDependent", c => { var emp = c.Emp(c.QI("employeeID")); return new { dependents = c.Co.Dependents.Where(x => x.EmployeeID == emp).ToList(), deletedDependentIDs = c.Co.DeletedSince("dependent", c.QD("lastUpdated")) }; });
             On("GET", "GetEmployeeDependentsList", c => c.Co.Dependents.Where(x => x.EmployeeID == c.C.Employee?.Id).ToList());

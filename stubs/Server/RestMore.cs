@@ -16,7 +16,7 @@ namespace ZalroTro.Server
         /// <summary>The shifts a caller sees: his own and his division's open shifts, or (team view, supervisors) the division's.</summary>
         IEnumerable<ScheduleDetail> VisibleShifts(Call c, bool team)
         {
-            var division = c.QI("divisionID") ?? c.C.DivisionId;
+            var division = c.Div;
             if (c.C.IsSupervisor && !c.C.User.Divisions.Contains(division) && c.C.Type != "Administrator") throw new AuthException();
             return c.Co.Shifts.Where(s => c.C.IsSupervisor || team ? DivisionOf(c.Co, s) == division : s.EmployeeID == c.C.Employee?.Id || (s.EmployeeID == 0 && DivisionOf(c.Co, s) == division));
         }
@@ -60,7 +60,7 @@ namespace ZalroTro.Server
                 s.JobID = (int?)b["jobID"]; s.TaskID = (int?)b["taskID"]; s.CostCenter1ID = (int?)b["costCenter1ID"]; s.CostCenter2ID = (int?)b["costCenter2ID"]; s.CostCenter3ID = (int?)b["costCenter3ID"]; s.CostCenter4ID = (int?)b["costCenter4ID"]; s.CostCenter5ID = (int?)b["costCenter5ID"];
                 s.Note = (string)b["notes"]; s.TimeClockProfileID = (int?)b["timeClockProfileID"]; s.TimeClockSchedulePolicyID = (int?)b["timeClockSchedulePolicyID"]; s.TimeClockAbsenceID = (int?)b["timeClockAbsencePolicyID"];
                 s.IsStrictIn = (bool?)b["isStrictScheduleEarly"] ?? false; s.IsStrictOut = (bool?)b["isStrictScheduleLate"] ?? false;
-                c.Co.ShiftDivisions[s.TimeClockScheduleID] = c.QI("divisionID") ?? c.C.DivisionId;
+                c.Co.ShiftDivisions[s.TimeClockScheduleID] = c.Div;
                 return s.TimeClockScheduleID;
             });
             On("DELETE", "DeleteSchedules", c =>
@@ -305,7 +305,7 @@ namespace ZalroTro.Server
                 o["taxCodeID"] = l.Id; o["taxCode1"] = l.Code; o["description"] = l.Description; o["shortDescription"] = l.Code; o["taxTypeID"] = l.Group;
                 return o;
             }).ToList());
-            On("GET", "TaxNotices", c => { if (!c.C.IsSupervisor) throw new AuthException(); var d = c.QI("divisionID") ?? c.C.DivisionId; return c.Co.RecordsOf("TaxNotice").Where(n => (int)n["divisionID"] == d).ToList(); });
+            On("GET", "TaxNotices", c => { if (!c.C.IsSupervisor) throw new AuthException(); var d = c.Div; return c.Co.RecordsOf("TaxNotice").Where(n => (int)n["divisionID"] == d).ToList(); });
             On("POST", "TaxNotices", c =>
             {
                 if (!c.C.IsSupervisor) throw new AuthException();
@@ -313,7 +313,7 @@ namespace ZalroTro.Server
                 var id = (int?)n["divisionTaxNoticeID"] ?? 0;
                 c.Co.RecordsOf("TaxNotice").RemoveAll(x => (int)x["divisionTaxNoticeID"] == id && id != 0);
                 if (id == 0) n["divisionTaxNoticeID"] = c.Co.NextId++;
-                n["divisionID"] = c.QI("divisionID") ?? c.C.DivisionId; n["modifiedTime"] = DateTime.Now;
+                n["divisionID"] = c.Div; n["modifiedTime"] = DateTime.Now;
                 c.Co.RecordsOf("TaxNotice").Add(n);
                 return n;
             });

@@ -126,7 +126,7 @@ namespace ZalroTro.Server
 
             // contacts, dependents, direct deposits
             Str("GetEmployeeContactList", Since, a => X(a.Co.Contacts.Where(x => x.EmployeeID == a.C.Employee?.Id).ToList()));
-            Str("UpdateEmployeeContact", Cred + ",employeeContact", a => X(Upsert(a, a.Co.Contacts, a.Xml<EmployeeContact>(3), x => x.EmployeeID, (x, v) => x.EmployeeID = v, x => x.EmployeeContactID, (x, v) => x.EmployeeContactID = v, x => x.ModifiedOn = DateTime.Now)));
+            Str("UpdateEmployeeContact", Cred + ",employeeContact", a => X(Upsert(a, a.Co.Contacts, a.Xml<EmployeeContact>(3), x => x.EmployeeID, (x, v) => x.EmployeeID = v, x => x.EmployeeContactID, (x, v) => x.EmployeeContactID = v, x => { x.ModifiedOn = DateTime.Now; x.AvalibleRelationShips = string.Join(",", a.Co.Of(15).Select(l => l.Id + "|" + l.Description)); })));
             Str("DeleteEmployeeContact", Cred + ",employeeContactID", a => Delete(a, a.Co.Contacts, "contact", a.I(3), x => x.EmployeeContactID, x => x.EmployeeID));
             Str("GetEmergencyContactRelationShips", Cred, a => { var _ = a.C; return X(a.Co.Of(15).Select(l => new LookupEntity(l.Id, l.Code, l.Description, l.Type)).ToList()); });
             Str("GetEmployeeDependentsList", Since, a => X(a.Co.Dependents.Where(x => x.EmployeeID == a.C.Employee?.Id).ToList()));

@@ -99,7 +99,8 @@ namespace Android.App
             lock (Popups) popup = Popups.LastOrDefault(p => p.Focusable || p.OutsideTouchable);
             if (popup != null) { popup.Dismiss(); return; }
             Dialog dialog;
-            lock (Dialogs) dialog = Dialogs.LastOrDefault();
+            // Only the front activity's window has the key focus: a dialog left open under it does not take the key.
+            lock (Dialogs) dialog = Dialogs.LastOrDefault(d => !(d.Context is Activity a) || a == CurrentActivity);
             if (dialog != null) { dialog.OnBackPressed(); return; }
             CurrentActivity?.OnKeyDown(Views.Keycode.Back, new Views.KeyEvent(Views.KeyEventActions.Down, Views.Keycode.Back));
         });

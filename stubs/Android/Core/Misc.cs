@@ -437,8 +437,8 @@ namespace Android.Webkit
         {
             Url = url;
             var c = client;
+            // ShouldOverrideUrlLoading is asked only for the page's own navigations, never for the app's LoadUrl.
             if (c == null) return;
-            if (c.ShouldOverrideUrlLoading(this, new WebResourceRequest(Net.Uri.Parse(url)))) return;
             c.OnPageStarted(this, url, null);
             Post(() => c.OnPageFinished(this, url));
         }

@@ -171,14 +171,14 @@ namespace Android.Content.Res
         public int[] GetIntArray(int id) => (ResourceTable.Value(id) as string[])?.Select(int.Parse).ToArray() ?? throw Missing(id);
         public TypedArray ObtainTypedArray(int id) => new TypedArray(ResourceTable.Value(id) as string[] ?? new string[0]);
 
-        public Drawable GetDrawable(int id) => IsAnimationList(id) ? new AnimationDrawable() : new ResourceDrawable(id);
+        public Drawable GetDrawable(int id) => DrawableFileHas(id, "<animation-list") ? new AnimationDrawable() : DrawableFileHas(id, "<shape") ? new GradientDrawable() : new ResourceDrawable(id);
 
-        // An <animation-list> drawable file gives an AnimationDrawable, as on a device.
-        static bool IsAnimationList(int id)
+        // An <animation-list> drawable file gives an AnimationDrawable, a <shape> one a GradientDrawable, as on a device.
+        static bool DrawableFileHas(int id, string tag)
         {
             var n = ResourceTable.Name(id);
             var file = n.kind == "drawable" && AndroidHost.ResourceFolder != null ? Path.Combine(AndroidHost.ResourceFolder, "drawable", n.name + ".xml") : null;
-            return file != null && File.Exists(file) && File.ReadAllText(file).Contains("<animation-list");
+            return file != null && File.Exists(file) && File.ReadAllText(file).Contains(tag);
         }
         public Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
 

@@ -31,7 +31,8 @@ namespace ZalroTro.Mobile.Android.UI.Fragments
     public abstract class GeneralWebViewFragment : Fragment, SwipeRefreshLayout.IOnRefreshListener
     {
         protected Activity mActivity;
-        private const string Prefix = "https://webservice.timekeeping.example/ZalroTro";
+        // The web portal lives on the back end the one server setting names (by default the ZalroTro host).
+        private static string Prefix => ApiProxy.ServerUrl.TrimEnd('/');
         private CustomProgressDialog progress;
         private SwipeRefreshLayout swipeRefreshLayout;
         private WebView webView;
