@@ -63,7 +63,7 @@ namespace ZalroTro.Tests
 
                 var screen = host.Ask("screen");
                 Assert.Contains("[1] Pending |", screen);
-                Assert.Matches(@"\[\d+\] Emma Worker \|", screen);
+                Assert.Matches(@"\[\d+\] Emma Worker \|.*Equipment", screen);
             }
         }
 

@@ -374,9 +374,9 @@ namespace ZalroTro.Mobile.Shared.DataAccess
         {
             using (var dbConnection = new DataContext().GetDataContextConnection())
             {
-                // The id is looked up among absence-policy lookups, not among requests. A missing
-                // entry gives the NotFound text.
-                var recordList = dbConnection.Table<LookupEntity>().Where(l => l.LookupType == (int)LookupType.LookupAbsencePolicy && l.Id == absenceRequestID).FirstOrDefault();
+                // The id is looked up among the request-type lookups. A missing entry gives the
+                // NotFound text.
+                var recordList = dbConnection.Table<LookupEntity>().Where(l => l.LookupType == (int)LookupType.RequestTypes && l.Id == absenceRequestID).FirstOrDefault();
                 return recordList != null ? recordList.Description : CommonStrings.NotFound;
             }
         }
