@@ -81,7 +81,7 @@ namespace ZalroTro.Mobile.Android
                 messageBox.Show ();
             }
 
-            if (_responseIF != null)
+            if (_responseIF != null && result != null)
             {
                 _responseIF.UpdateButton((bool)result);
             }

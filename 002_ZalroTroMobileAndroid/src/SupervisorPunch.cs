@@ -295,10 +295,10 @@ namespace ZalroTro.Mobile.Android
                 // set in OnCreate to show every row, so child index equals item position.
                 View v = lv.GetChildAt(position);
 
-                var valueText = (TextView)v.FindViewById(Resource.Id.entityText);
-                var titleText = v.FindViewById<TextView>(Resource.Id.mtitle);
-                ImageView imageView = v.FindViewById<ImageView>(Resource.Id.leftMainImage);
-                RelativeLayout relativeLayout = v.FindViewById<RelativeLayout>(Resource.Id.parentlayout);
+                var valueText = (TextView)v.FindViewById(Resource.Id.txtMenuEntityDescription);
+                var titleText = v.FindViewById<TextView>(Resource.Id.lblMenuEntityTitle);
+                ImageView imageView = v.FindViewById<ImageView>(Resource.Id.ivExpandCostCenterViewIcon);
+                RelativeLayout relativeLayout = v.FindViewById<RelativeLayout>(Resource.Id.relativeLayoutEmployeeExpence);
 
                 // "{none}" means the selection was cleared. The row goes back to the neutral
                 // styling and the "Select" marker, so Submit stores null for it.
@@ -674,7 +674,7 @@ namespace ZalroTro.Mobile.Android
                         {
                             View cc1View = listView.GetChildAt(newIndex);
 
-                            TextView cc1ViewText = (TextView)cc1View.FindViewById(Resource.Id.entityText);
+                            TextView cc1ViewText = (TextView)cc1View.FindViewById(Resource.Id.txtMenuEntityDescription);
 
                             // "Select" maps to null. Any other text must be a code that exists in
                             // the lookup, and the first match by Code supplies the id.
@@ -694,7 +694,7 @@ namespace ZalroTro.Mobile.Android
                         if (!string.IsNullOrEmpty(GlobalContext.PresentationManager.CostCenterLable2))
                         {
                             View cc2View = listView.GetChildAt(newIndex);
-                            TextView cc2ViewText = (TextView)cc2View.FindViewById(Resource.Id.entityText);
+                            TextView cc2ViewText = (TextView)cc2View.FindViewById(Resource.Id.txtMenuEntityDescription);
 
                             if (cc2ViewText.Text != "Select")
                             {
@@ -712,7 +712,7 @@ namespace ZalroTro.Mobile.Android
                         if (!string.IsNullOrEmpty(GlobalContext.PresentationManager.CostCenterLable3))
                         {
                             View cc3View = listView.GetChildAt(newIndex);
-                            TextView cc3ViewText = (TextView)cc3View.FindViewById(Resource.Id.entityText);
+                            TextView cc3ViewText = (TextView)cc3View.FindViewById(Resource.Id.txtMenuEntityDescription);
 
                             if (cc3ViewText.Text != "Select")
                             {
@@ -731,7 +731,7 @@ namespace ZalroTro.Mobile.Android
                         if (!string.IsNullOrEmpty(GlobalContext.PresentationManager.CostCenterLable4))
                         {
                             View cc4View = listView.GetChildAt(newIndex);
-                            TextView cc4ViewText = (TextView)cc4View.FindViewById(Resource.Id.entityText);
+                            TextView cc4ViewText = (TextView)cc4View.FindViewById(Resource.Id.txtMenuEntityDescription);
 
                             if (cc4ViewText.Text != "Select")
                             {
@@ -749,7 +749,7 @@ namespace ZalroTro.Mobile.Android
                         if (!string.IsNullOrEmpty(GlobalContext.PresentationManager.CostCenterLable5))
                         {
                             View cc5View = listView.GetChildAt(newIndex);
-                            TextView cc5ViewText = (TextView)cc5View.FindViewById(Resource.Id.entityText);
+                            TextView cc5ViewText = (TextView)cc5View.FindViewById(Resource.Id.txtMenuEntityDescription);
 
                             if (cc5ViewText.Text != "Select")
                             {
@@ -770,7 +770,7 @@ namespace ZalroTro.Mobile.Android
                         {
 
                             View jobView = listView.GetChildAt(newIndex);
-                            TextView jobViewText = (TextView)jobView.FindViewById(Resource.Id.entityText);
+                            TextView jobViewText = (TextView)jobView.FindViewById(Resource.Id.txtMenuEntityDescription);
 
                             if (jobViewText.Text != "Select")
                             {
@@ -790,7 +790,7 @@ namespace ZalroTro.Mobile.Android
                         {
 
                             View taskView = listView.GetChildAt(newIndex);
-                            TextView taskViewText = (TextView)taskView.FindViewById(Resource.Id.entityText);
+                            TextView taskViewText = (TextView)taskView.FindViewById(Resource.Id.txtMenuEntityDescription);
 
                             if (taskViewText.Text != "Select")
                             {
@@ -914,7 +914,7 @@ namespace ZalroTro.Mobile.Android
                 ListView lv = FindViewById<ListView>(Resource.Id.listView);
                 View v = lv.GetChildAt(e.Position);
 
-                TextView valueText = (TextView)v.FindViewById(Resource.Id.entityText); //Changed to entity text
+                TextView valueText = (TextView)v.FindViewById(Resource.Id.txtMenuEntityDescription); // the value text of the MenuEntityAdapter row
                 // The "Select" marker is passed as an empty string, so the lookup screen sees no
                 // current selection.
                 detailActivity.PutExtra("Selected", valueText.Text == "Select" ? "" : valueText.Text);

@@ -151,7 +151,7 @@ namespace ZalroTro.Presentation.Mobile
             VirtualCheck = 10,
             TotalNoCheckHours = TotalHours,
             None = Worked,
-            Normal = Worked,
+            Normal = TotalHours,
             Total = TotalHours
         }
         public enum LookupType

@@ -29,7 +29,7 @@ namespace ZalroTro.Host
     {
         static TextWriter output;
         static Type idClass;
-        static int toastsShown;
+        static int toastsShown, intentsShown;
 
         public static int Main(string[] args)
         {
@@ -284,6 +284,9 @@ namespace ZalroTro.Host
             List<string> toasts;
             lock (Bridge.Toasts) { toasts = Bridge.Toasts.Skip(toastsShown).ToList(); toastsShown = Bridge.Toasts.Count; }
             foreach (var t in toasts) output.WriteLine("toast \"" + t + "\"");
+            List<Android.Content.Intent> opened; // what the app hands to other apps (a viewer, the browser, a dialer ...)
+            lock (Bridge.ExternalIntents) { opened = Bridge.ExternalIntents.Skip(intentsShown).ToList(); intentsShown = Bridge.ExternalIntents.Count; }
+            foreach (var i in opened) output.WriteLine("opens " + i.Action + (i.Data != null ? " " + i.Data : "") + (i.Type != null ? " " + i.Type : ""));
             foreach (var window in Windows())
             {
                 output.WriteLine(window.title);

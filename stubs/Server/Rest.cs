@@ -138,8 +138,14 @@ namespace ZalroTro.Server
                     gender = e.Gender, job = c.Co.LookupName(e.Job), jobTitle = e.JobTitle, costCenter1 = c.Co.LookupName(e.CostCenter1), payType = e.PayType, payMethod = "DirectDeposit", eeTaxType = "W2", taxLocation = e.State, useNewW4 = true, modifiedOn = DateTime.Now
                 }).ToList()
             });
-            On("GET", "GetDbPullRequest", c => new { dbRequestID = (int?)null });
-            On("POST", "MultipleDb", c => true);
+            On("GET", "GetDbPullRequest", c => new { dbRequestID = c.Co.DbPullRequests.TryGetValue(c.C.User.Login, out var asked) ? asked : (Guid?)null });
+            On("POST", "MultipleDb", c =>
+            {
+                // An upload with both database files answers the user's open pull request.
+                if (c.Co.DbPullRequests.TryGetValue(c.C.User.Login, out var asked) && (Guid?)c.Body?["dbRequestID"] == asked && c.Body["files"]?.Count(f => f["bites"]?.Type == JTokenType.String) == 2)
+                    c.Co.DbPullRequests.Remove(c.C.User.Login);
+                return true;
+            });
             On("GET", "GetServerDateTime", c => DateTime.Now);
             On("GET", "GetTime", c => DateTime.Now);
             On("GET", "GetTimeZone", c => c.Co.TimeZone);
@@ -154,9 +160,9 @@ namespace ZalroTro.Server
         {
             On("GET", "BioConsent", c => c.Co.BioConsents.TryGetValue(c.C.User.Login, out var v) && v);
             On("PUT", "BioConsent", c => { c.Co.BioConsents[c.C.User.Login] = c.Q("consent") == "true" || c.Q("consent") == "True"; return true; });
-            // Announcements are published from the web portal, which this server does not have: none exist.
-            On("GET", "DashboardAnnouncement", c => new object[0]);
-            On("GET", "AnnouncementCount", c => 0);
+            // Announcements are published from the web portal, which this server does not have: the seed's stand in.
+            On("GET", "DashboardAnnouncement", c => c.Co.Announcements);
+            On("GET", "AnnouncementCount", c => c.Co.Announcements.Count);
             // The to-do list holds the system's tasks and the user's own ones (isUserTask, opened by userTaskID).
             On("GET", "SystemTask", c => SystemTasks(c).Concat(c.Co.UserTasks.Where(t => (string)t["owner"] == c.C.User.Login).Select(t => (object)new
             {

@@ -118,7 +118,7 @@ namespace ZalroTro.Server
                 var s = c.Co.Shifts.FirstOrDefault(x => x.TimeClockScheduleID == c.QI("scheduleId"));
                 if (s == null) return new Status(404);
                 var busy = c.Co.Shifts.Where(x => x.TimeIn < s.TimeOut && x.TimeOut > s.TimeIn).Select(x => x.EmployeeID).ToList();
-                return new { contId = (string)null, items = c.Co.Employees.Where(e => e.Division == DivisionOf(c.Co, s) && !busy.Contains(e.Id)).Select(e => e.Id).ToList() };
+                return Page(c, c.Co.Employees.Where(e => e.Division == DivisionOf(c.Co, s) && !busy.Contains(e.Id)).Select(e => e.Id).ToList());
             });
 
             // shift cover, trade and open-shift requests
@@ -222,11 +222,14 @@ namespace ZalroTro.Server
 
         object Requests(Call c, string kind, Func<JObject, bool> filter)
         {
-            var items = c.Co.RecordsOf(kind).Where(filter).ToList();
+            var items = c.Q("contId") is string cont && cont != "" ? new List<JObject>() : c.Co.RecordsOf(kind).Where(filter).ToList();
             var shifts = items.Select(r => c.Co.Shifts.FirstOrDefault(s => s.TimeClockScheduleID == (int)r["timeClockScheduleID"])).Where(s => s != null).Select(s => SwagShift(c.Co, s)).ToList();
             var other = items.Where(r => r["tradeWithTimeClockScheduleID"] != null).Select(r => c.Co.Shifts.FirstOrDefault(s => s.TimeClockScheduleID == (int)r["tradeWithTimeClockScheduleID"])).Where(s => s != null).Select(s => SwagShift(c.Co, s)).ToList();
-            return new { contId = (string)null, items, scheds = shifts, otherScheds = other };
+            return new { contId = "end", items, scheds = shifts, otherScheds = other };
         }
+
+        /// <summary>The app pages until a page comes back empty: everything goes on the first page, the next one (with a contId) is empty.</summary>
+        static object Page<T>(Call c, List<T> items) => new { contId = "end", items = c.Q("contId") is string cont && cont != "" ? new List<T>() : items };
 
         /// <summary>
         /// Moves a shift request on: the asked employee accepts (1) or declines (3), the supervisor approves (2), declines (4) or closes (5).

@@ -60,7 +60,7 @@ namespace ZalroTro.Server
                 Email = c.Employee?.Email, MobilePhone = c.Employee?.MobilePhone, EnableHR = true, EnablePayroll = true, EnableJobFencing = false, EnableLocationTracking = false, DoNotRequireGPSOnMobile = true,
                 Require2Factor = co.Require2Factor, SelectedCompanyName = co.Name, SelectedEmployeeID = c.Employee?.Id ?? 0, SelectedDivisionID = c.DivisionId,
                 UseNewSchedule = true, UseBenefits = true, ApplicationUserID = s.UserId(c),
-                TimeSheetEmployeeNeedApproval = true, TimeSheetSupervisorNeedApproval = true, TimeZone = co.TimeZone, UniqueMobileID = c.User.Login + "@" + co.Code, UserFullName = c.FullName,
+                TimeSheetEmployeeNeedApproval = true, TimeSheetEmployeeNeedSignature = true, TimeSheetSupervisorNeedApproval = true, TimeZone = co.TimeZone, UniqueMobileID = c.User.Login + "@" + co.Code, UserFullName = c.FullName,
                 DivisionList = co.Divisions.Where(d => c.Type == "Administrator" || c.User.Divisions.Contains(d.Id) || d.Id == c.DivisionId).Select(d => new KeyValuePair<int, string>(d.Id, d.Name)).ToList(),
                 OtherLoginUserType = c.User.Types.Where(t => t != c.Type).Select(t => (int?)(int)Enum.Parse(typeof(Enums.UserType), t)).FirstOrDefault(),
                 CostCenter1Lookup = L(0), CostCenter2Lookup = L(1), CostCenter3Lookup = L(2), CostCenter4Lookup = L(3), CostCenter5Lookup = L(4), JobLookup = L(5), TaskLookup = L(6),
@@ -102,7 +102,7 @@ namespace ZalroTro.Server
                 if (!a.C.MayActFor(d.EmployeeID) && d.EmployeeID != a.C.Employee?.Id) throw new AuthException();
                 var e = a.Co.Emp(d.EmployeeID);
                 e.FirstName = d.FirstName ?? e.FirstName; e.LastName = d.LastName ?? e.LastName; e.Address = d.Address1; e.Address2 = d.Address2; e.City = d.City; e.State = d.State; e.Zip = d.Zip;
-                e.Phone = d.Phone; e.MobilePhone = d.MobilePhone; e.Email = d.PersonalEmail ?? e.Email; e.Gender = d.Gender ?? e.Gender;
+                e.Phone = d.WorkPhone ?? d.Phone; e.MobilePhone = d.MobilePhone; e.Email = d.PersonalEmail ?? e.Email; e.Gender = d.Gender ?? e.Gender;
                 return true;
             });
             Val("GetLastLogin", Cred, a =>
@@ -341,7 +341,8 @@ namespace ZalroTro.Server
                 var pc = _s.Payroll(a.Co, a.I(3));
                 return Text(CheckText(a.Co, _s.CalculateChecks(a.Co, pc, false), $"Payroll preview {pc.PeriodBegin:MM/dd/yyyy} - {pc.PeriodEnd:MM/dd/yyyy}"));
             });
-            Str("ProcessPayroll", Cred + ",payrollID", a => { Sv(a); return X(_s.ProcessPayroll(a.Co, a.I(3))); });
+            // The app takes the reply as the total cash required (Step4 shows it), or a failure when it starts with "Error".
+            Str("ProcessPayroll", Cred + ",payrollID", a => { Sv(a); var r = _s.ProcessPayroll(a.Co, a.I(3)); return r.Sucess ? r.TotalCaseRequired.ToString(CultureInfo.InvariantCulture) : "Error: " + r.ResultsMessage; });
             Str("CancelPayroll", Cred + ",payrollID", a => SetStatus(a, Enums.PayrollStatus.Completed, Enums.PayrollStatus.Aborted, "cancelled"));
             Str("SkipPayrollProcess", Cred + ",payrollID", a => SetStatus(a, Enums.PayrollStatus.Completed, Enums.PayrollStatus.Completed, "skipped"));
             Str("RestartPayrollProcess", Cred + ",payrollID", a =>
@@ -403,7 +404,7 @@ namespace ZalroTro.Server
                         sb.AppendLine($"{e.Name},{H(0)},{H(1)},{H(3)}");
                     }
                 }
-                return new Out { Result = Text(sb.ToString()), Name = "fileName", Value = $"{report.Code}_{from:yyyyMMdd}_{to:yyyyMMdd}.csv" };
+                return new Out { Result = Text(sb.ToString()), Name = "fileName", Value = $"{report.Code}_{from:yyyyMMdd}_{to:yyyyMMdd}" }; // the base name: the app adds the extension of the export type
             });
         }
 
@@ -445,7 +446,7 @@ namespace ZalroTro.Server
         EmployeeDirectory Directory(Company co, SeedEmployee e) => new EmployeeDirectory
         {
             EmployeeID = e.Id, Name = e.Name, FirstName = e.FirstName, LastName = e.LastName, EmployeeNumber = e.Number, ClokNumber = e.ClockNumber, Address1 = e.Address, Address2 = e.Address2, City = e.City, State = e.State, Zip = e.Zip,
-            Phone = e.Phone, MobilePhone = e.MobilePhone, WorkEmail = e.Email, PersonalEmail = e.Email, Gender = e.Gender, Job = co.LookupName(e.Job), JobTitle = e.JobTitle, CostCenter1 = co.Lookups.FirstOrDefault(l => l.Id == e.CostCenter1)?.Code,
+            Phone = e.Phone, WorkPhone = e.Phone, MobilePhone = e.MobilePhone, WorkEmail = e.Email, PersonalEmail = e.Email, Gender = e.Gender, Job = co.LookupName(e.Job), JobTitle = e.JobTitle, CostCenter1 = co.Lookups.FirstOrDefault(l => l.Id == e.CostCenter1)?.Code,
             PayType = e.PayType, PayMethod = co.Deposits.Any(d => d.EmployeeID == e.Id) ? "DirectDeposit" : "Check", EETaxType = "W2", TaxLocation = e.State, UseNewW4 = true,
             ClockStatus = _s.LiveStatus(co, e.Id)
         };

@@ -51,6 +51,10 @@ namespace ZalroTro.Server
         public List<SeedUser> Users = new List<SeedUser>();
         public List<string> EmployeeDeniedControls = new List<string>();
         public List<SeedReport> Reports = new List<SeedReport>();
+        /// <summary>Dashboard announcements (published from the web portal): LookupEntity shape, code = title.</summary>
+        public List<Newtonsoft.Json.Linq.JObject> Announcements = new List<Newtonsoft.Json.Linq.JObject>();
+        /// <summary>Database pulls support has asked of a user's device (login -> request id), open until the device uploads for it.</summary>
+        public Dictionary<string, Guid> DbPullRequests = new Dictionary<string, Guid>();
 
         [JsonIgnore] public List<PunchRec> Punches = new List<PunchRec>();
         [JsonIgnore] public List<EmployeeAbsence> Absences = new List<EmployeeAbsence>();
@@ -133,7 +137,7 @@ namespace ZalroTro.Server
             {
                 foreach (var a in e.Accruals)
                     c.Accruals.Add(new EmployeeAccrual { EmployeId = e.Id, DivisionPTOAccrualId = a.Policy, Allowed = a.Allowed, Used = a.Used, Balance = a.Allowed - a.Used, LastModifiedDate = DateTime.Now });
-                c.Taxes.Add(new EmployeeTax { EmployeeID = e.Id, EmployeeTaxID = e.Id * 10 + 1, TaxCode = "FED", TaxCodeID = 1, FillingStatusID = 1, Exemptions = 1, UseExemtions = true, UseMultipleJobs = true, UseDependentCredit = true, UseOtherIncome = true, UseDeductions = true, ExemptionsLable = "Exemptions", MultipleJobsLable = "Multiple jobs", DependentCreditLable = "Dependent credit", OtherIncomeLable = "Other income", DeductionsLable = "Deductions", AvalibleFillingStatus = "1|Single,2|Married filing jointly,3|Head of household", ModifiedOn = DateTime.Now });
+                c.Taxes.Add(new EmployeeTax { EmployeeID = e.Id, EmployeeTaxID = e.Id * 10 + 1, TaxCode = "Federal Withholding", TaxCodeID = 1, FillingStatusID = 1, Exemptions = 1, UseExemtions = true, UseMultipleJobs = true, UseDependentCredit = true, UseOtherIncome = true, UseDeductions = true, ExemptionsLable = "Exemptions", MultipleJobsLable = "Multiple jobs", DependentCreditLable = "Dependent credit", OtherIncomeLable = "Other income", DeductionsLable = "Deductions", AvalibleFillingStatus = "1|Single,2|Married filing jointly,3|Head of household", ModifiedOn = DateTime.Now });
                 c.Deposits.Add(new EmployeeDirectDeposit { EmployeeID = e.Id, EmployeeDirectDepositID = e.Id * 10 + 1, NickName = "Main account", BankName = "First Demo Bank", RoutingNumber = "021000021", AccountNumber = "0000" + e.Id, AccountType = 1, CalculationType = 2, Sequence = 1, ModifiedOn = DateTime.Now });
                 for (var d = today.AddDays(-c.HistoryDays); d <= today.AddDays(42); d = d.AddDays(1))
                     foreach (var s in e.Schedule.Where(s => s.Days.Contains((int)d.DayOfWeek)))

@@ -208,6 +208,24 @@ namespace Android.Widget
         public IOnItemClickListener OnItemClickListener { get => itemClickListener; set => itemClickListener = value; }
         public void SetOnItemClickListener(IOnItemClickListener listener) => itemClickListener = listener;
 
+        /// <summary>The rows as laid out: GetChildAt gives these, and the app may change them in place until the data changes.</summary>
+        IList<View> laidOut;
+        internal void ForgetRows() => laidOut = null;
+        internal View RowAt(int index)
+        {
+            if (laidOut == null || laidOut.Count != GetRowCount()) laidOut = GetRowViews();
+            return index >= 0 && index < laidOut.Count ? laidOut[index] : null;
+        }
+        int GetRowCount() => (this is ExpandableListView e && e.ExpandableListAdapter != null ? e.RowPositions().Count : Count) + (this is ListView l ? l.HeaderViewsCount + l.FooterViewsCount : 0);
+        protected void WatchRows(IAdapter adapter) { ForgetRows(); adapter?.RegisterDataSetObserver(new RowsObserver(this)); }
+        protected sealed class RowsObserver : DataSetObserver
+        {
+            readonly AdapterView list;
+            public RowsObserver(AdapterView list) { this.list = list; }
+            public override void OnChanged() => list.ForgetRows();
+            public override void OnInvalidated() => list.ForgetRows();
+        }
+
         /// <summary>Renders every row through the adapter (what a shown list asks for).</summary>
         public virtual IList<View> GetRowViews()
         {
@@ -294,7 +312,8 @@ namespace Android.Widget
         protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected AdapterView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
         protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public virtual T Adapter { get; set; }
+        T adapter;
+        public virtual T Adapter { get => adapter; set { adapter = value; WatchRows(value); } }
         internal override IAdapter RawAdapter => Adapter;
     }
 
@@ -409,7 +428,7 @@ namespace Android.Widget
         protected ExpandableListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public IExpandableListAdapter ExpandableListAdapter => adapter;
-        public void SetAdapter(IExpandableListAdapter adapter) { this.adapter = adapter; expanded.Clear(); }
+        public void SetAdapter(IExpandableListAdapter adapter) { this.adapter = adapter; expanded.Clear(); WatchRows(null); adapter?.RegisterDataSetObserver(new RowsObserver(this)); }
         public new int Count => adapter == null ? 0 : Enumerable.Range(0, adapter.GroupCount).Sum(g => 1 + (expanded.Contains(g) ? adapter.GetChildrenCount(g) : 0));
         public void SetGroupIndicator(Drawable groupIndicator) { }
         public void SetChildIndicator(Drawable childIndicator) { }

@@ -17,6 +17,7 @@ namespace Java.Lang
         public void Dispose() { Dispose(true); IsDisposed = true; }
         protected virtual void Dispose(bool disposing) { }
 
+        [System.Runtime.Serialization.IgnoreDataMember] // a Java class object is no data: it is left out when the app logs an object
         public virtual Class Class => new Class(GetType());
 
         internal virtual object Value => this;
@@ -96,7 +97,8 @@ namespace Java.Lang
         public override int GetHashCode() => V.GetHashCode();
     }
 
-    public abstract class Number : Object
+    /// <summary>Convertible as on a device, where Convert.ToInt32(javaInteger) works on a boxed AsyncTask parameter.</summary>
+    public abstract class Number : Convertible
     {
         public virtual int IntValue() => Convert.ToInt32(Value);
         public virtual long LongValue() => Convert.ToInt64(Value);
@@ -104,7 +106,30 @@ namespace Java.Lang
         public virtual double DoubleValue() => Convert.ToDouble(Value);
     }
 
-    public sealed class Boolean : Object
+    /// <summary>Boxed primitives (numbers and Boolean) convert as on a device, e.g. Convert.ToBoolean(javaBoolean).</summary>
+    public abstract class Convertible : Object, IConvertible
+    {
+
+        TypeCode IConvertible.GetTypeCode() => Convert.GetTypeCode(Value);
+        bool IConvertible.ToBoolean(IFormatProvider p) => Convert.ToBoolean(Value, p);
+        byte IConvertible.ToByte(IFormatProvider p) => Convert.ToByte(Value, p);
+        char IConvertible.ToChar(IFormatProvider p) => Convert.ToChar(Value, p);
+        DateTime IConvertible.ToDateTime(IFormatProvider p) => Convert.ToDateTime(Value, p);
+        decimal IConvertible.ToDecimal(IFormatProvider p) => Convert.ToDecimal(Value, p);
+        double IConvertible.ToDouble(IFormatProvider p) => Convert.ToDouble(Value, p);
+        short IConvertible.ToInt16(IFormatProvider p) => Convert.ToInt16(Value, p);
+        int IConvertible.ToInt32(IFormatProvider p) => Convert.ToInt32(Value, p);
+        long IConvertible.ToInt64(IFormatProvider p) => Convert.ToInt64(Value, p);
+        sbyte IConvertible.ToSByte(IFormatProvider p) => Convert.ToSByte(Value, p);
+        float IConvertible.ToSingle(IFormatProvider p) => Convert.ToSingle(Value, p);
+        string IConvertible.ToString(IFormatProvider p) => Convert.ToString(Value, p);
+        object IConvertible.ToType(Type t, IFormatProvider p) => Convert.ChangeType(Value, t, p);
+        ushort IConvertible.ToUInt16(IFormatProvider p) => Convert.ToUInt16(Value, p);
+        uint IConvertible.ToUInt32(IFormatProvider p) => Convert.ToUInt32(Value, p);
+        ulong IConvertible.ToUInt64(IFormatProvider p) => Convert.ToUInt64(Value, p);
+    }
+
+    public sealed class Boolean : Convertible
     {
         readonly bool v;
         public Boolean(bool value) { v = value; }

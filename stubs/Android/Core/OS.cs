@@ -251,7 +251,7 @@ namespace Android.OS
         public const string DirectoryPictures = "Pictures";
         public const string DirectoryDownloads = "Download";
         public const string DirectoryDocuments = "Documents";
-        public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(AndroidHost.AppFolder, "external");
+        public static Java.IO.File ExternalStorageDirectory { get { var root = new Java.IO.File(AndroidHost.AppFolder, "external"); root.Mkdirs(); return root; } } // a device's storage root always exists
         public static string ExternalStorageState => "mounted";
         public const string MediaMounted = "mounted";
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => new Java.IO.File(ExternalStorageDirectory, type);

@@ -1,4 +1,4 @@
-// Stand-in for Firebase (Firebase.Iid / Firebase.Messaging): no push service here, so no token and no messages.
+// Stand-in for Firebase (Firebase.Iid / Firebase.Messaging): a registration token per run; messages arrive only through HandleIntent.
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -11,8 +11,8 @@ namespace Firebase.Iid
 
         public long CreationTime => 0;
         public string Id => null;
-        /// <summary>No push service is reachable: there is never a token.</summary>
-        public string Token => null;
+        /// <summary>The registration token Firebase gives this app (a new one each run).</summary>
+        public string Token { get; } = "fcm-" + System.Guid.NewGuid().ToString("N");
     }
 
     public class FirebaseInstanceIdService : Service

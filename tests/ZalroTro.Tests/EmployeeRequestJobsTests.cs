@@ -1,0 +1,111 @@
+using System;
+using System.Linq;
+using WebService.ZalroTroMobileTimeCardService;
+using ZalroTro.Mobile.Shared.BackgroundTasks;
+using ZalroTro.Mobile.Shared.InternalApiProxy;
+using ZalroTro.Presentation.Mobile;
+using Xunit;
+using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
+
+namespace ZalroTro.Tests
+{
+    /// <summary>
+    /// The employee's requests the way a user makes them: through the screens, then the list that shows them.
+    /// Lisa works in the Warehouse division, outside supervisor Sam's team, so his approval lists stay as seeded.
+    /// </summary>
+    [Collection("Server")]
+    public class EmployeeRequestJobsTests
+    {
+        private readonly string _server;
+
+        public EmployeeRequestJobsTests(ServerFixture server)
+        {
+            _server = Environment.GetEnvironmentVariable("ZALROTRO_SERVER");
+        }
+
+        [Fact]
+        public void TimeOffRequestIsListedAfterTheFourSteps()
+        {
+            var first = DateTime.Today.AddDays(30);
+            using (var host = new AppHost(_server))
+            {
+                OpenMenuItem(host, "lisa", "Lisa#2026", "TIME OFF");
+                Run(host, "tap btnAdd", "wait", "tap btnPolicyType", "wait", "item listdailyCCs Vacation", "wait", "tap continue_buttonTA", "wait",
+                    "item formCalendar " + first.ToString("yyyy-MM-dd"), "item formCalendar " + first.AddDays(1).ToString("yyyy-MM-dd"),
+                    "tap continueButton", "wait", "tap continueButton", "wait",
+                    "type timeOffStep4and5_noteValueET Family trip", "tap timeOffStep4and5_continueButton", "wait");
+                Assert.Contains("timeOffStep5_summaryValueTV TextView \"You're requesting 2 days off (16:00 hours).", host.Ask("screen"));
+
+                Run(host, "tap timeOffStep4and5_continueButton", "wait");
+                Assert.Contains("custMsgBox_Message TextView \"Successfully added your requests.\"", host.Ask("screen"));
+                Run(host, "dialog OK", "wait", "tap btnViewOverDue", "wait");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("activity TimeOffListActivity", screen);
+                Assert.Contains("] Vacation | " + first.ToLongDateString() + " | 8:00 Hours", screen);
+                Assert.Contains("] Vacation | " + first.AddDays(1).ToLongDateString() + " | 8:00 Hours", screen);
+            }
+        }
+
+        [Fact]
+        public void GeneralRequestIsListedWithItsType()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenMenuItem(host, "lisa", "Lisa#2026", "REQUESTS");
+                Run(host, "tap btn_add_absence", "wait", "tap btnPolicyType", "wait", "item listdailyCCs Schedule change", "wait",
+                    "tap txtStartDate", "wait", "tap btn_clear", "wait", "type txtNote Swap my Friday shift", "tap btnDone", "wait");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("fragment GeneralRequestsFragment", screen);
+                Assert.Contains("] " + DateTime.Today.ToLongDateString() + " | Schedule change", screen);
+            }
+        }
+
+        [Fact]
+        public void ShiftCoverRequestIsListedWithItsPeople()
+        {
+            // John has no shift on a Sunday, so the supervisor puts him on a late one today; it and its requests go again afterwards.
+            var service = new TimeCardService();
+            var shift = new ScheduleDetail { TimeClockScheduleID = 990101, EmployeeID = 1004, Date = DateTime.Today, TimeIn = DateTime.Today.AddHours(22), TimeOut = DateTime.Today.AddHours(23.5), IsAdd = true };
+            service.SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());
+            try
+            {
+                using (var host = new AppHost(_server))
+                {
+                    OpenMenuItem(host, "john", "John#2026", "SCHEDULE");
+                    Run(host, "tap requestCoverTV", "wait");
+                    Assert.Contains("employeeSelectionLV ListView  3 rows", host.Ask("screen"));
+                    Run(host, "type employeeSearchET Alice", "wait", "tap selectAllNoneButton", "wait", "tap nextButton", "wait");
+                    Assert.Contains("requestCoverFromPplTV TextView \"You're requesting cover from 1 people.\"", host.Ask("screen"));
+                    Run(host, "type Notesedittext Family event", "tap nextButton", "wait");
+                    Assert.Contains("custMsgBox_Message TextView \"Successfully requested cover\"", host.Ask("screen"));
+                    Run(host, "dialog OK", "wait", "tap EmSchedule_ivRequests", "wait");
+
+                    var screen = host.Ask("screen");
+                    Assert.Contains("activity ScheduleRequestsActivity", screen);
+                    Assert.Contains("] " + DateTime.Today.ToString("ddd, MMMM dd, yyyy") + " | 10:00 PM | 11:30 PM | Requested cover from 1 people | 1.5", screen);
+                }
+            }
+            finally
+            {
+                ApiLoginTask.DoApiLogin("john@demo", "John#2026", "Employee").GetAwaiter().GetResult();
+                var covers = new ApiProxy().ScheduleCover_GetCoverRequestsForScheduleAsync(shift.TimeClockScheduleID, null).GetAwaiter().GetResult();
+                new ApiProxy().ScheduleCover_DeleteAsync(covers.Items.Select(c => c.TimeClockScheduleCoverRequestID)).GetAwaiter().GetResult();
+                shift.IsDelete = true;
+                service.SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());
+            }
+        }
+
+        private static void Run(AppHost host, params string[] commands)
+        {
+            foreach (var command in commands) HostLoginTests.Ok(host.Ask(command));
+        }
+
+        private static void OpenMenuItem(AppHost host, string user, string password, string item)
+        {
+            HostLoginTests.Login(host, user, password, "login_button");
+            Run(host, "tap btnToggle", "wait", "item left_drawer " + item, "wait");
+        }
+    }
+}

@@ -1,0 +1,240 @@
+using System;
+using System.Linq;
+using Xunit;
+using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
+
+namespace ZalroTro.Tests
+{
+    /// <summary>
+    /// The jobs every user has: the side menu's header (log out, switch profile, preferences), forgot password,
+    /// about, the home dashboard's announcements / tasks / notifications, my team and the web portal pages.
+    /// </summary>
+    [Collection("Server")]
+    public class GeneralJobsTests
+    {
+        private readonly string _server;
+
+        public GeneralJobsTests(ServerFixture server)
+        {
+            _server = Environment.GetEnvironmentVariable("ZALROTRO_SERVER");
+        }
+
+        [Fact]
+        public void SwitchProfileThenLogoutReturnsToLogin()
+        {
+            using (var host = new AppHost(_server))
+            {
+                SignIn(host, "sam", "Super#2026", "btnSupervisor");
+                Assert.Contains("activity SvMainActivity", host.Ask("screen"));
+
+                OpenHeaderDropdown(host);
+                Do(host, "tap switchUserButton", "dialog Yes", "wait");
+                var employee = host.Ask("screen");
+                Assert.Contains("activity EmMainActivity   (stack: SplashActivity > Login > EmMainActivity)", employee);
+                Assert.Contains("Sam\"", employee);
+
+                DismissPushQuestion(host);
+                OpenHeaderDropdown(host);
+                Do(host, "tap logoutButton");
+                Assert.Contains("custMsgBox_Message TextView \"Are you sure you want to logout?\"", host.Ask("screen"));
+                Do(host, "dialog Yes", "wait");
+                var login = host.Ask("screen");
+                Assert.Contains("activity Login   (stack: SplashActivity > Login)", login);
+                Assert.Contains("editUserName EditText", login);
+            }
+        }
+
+        [Fact]
+        public void ForgotPasswordSendsTheResetRequest()
+        {
+            using (var host = new AppHost(_server))
+            {
+                Do(host, "wait", "tap forgotPassword", "wait", "type txtUserName emma", "type txtCompanyCode demo", "tap btnConfirm", "wait");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("timeCardEditHeader TextView \"Reset Password\"", screen);
+                Assert.Contains("custMsgBox_Message TextView \"Reset Password request received.", screen);
+                Assert.DoesNotContain("txtUserName EditText", screen);
+            }
+        }
+
+        [Fact]
+        public void HourFormatChosenInPreferencesIsKept()
+        {
+            using (var host = new AppHost(_server))
+            {
+                SignIn(host, "emma", "Emma#2026", "login_button");
+                OpenHeaderDropdown(host);
+                Do(host, "tap preferencesButton", "wait");
+                var before = host.Ask("screen");
+                Assert.Contains("fragment EmSettingsFragment", before);
+                Assert.Contains("radio24 RadioButton \"24 Hour\" [off]", before);
+
+                Do(host, "tap radio24", "wait", "back", "wait");
+                Assert.Contains("fragment EmHomeFragment", host.Ask("screen"));
+                Do(host, "tap btnToggle", "wait", "tap preferencesButton", "wait");
+
+                var after = host.Ask("screen");
+                Assert.Contains("fragment EmSettingsFragment", after);
+                Assert.Contains("radio12 RadioButton \"12 Hour\" [off]", after);
+                Assert.Contains("radio24 RadioButton \"24 Hour\" [on]", after);
+            }
+        }
+
+        [Fact]
+        public void AboutShowsTheVersionAndSendsTheDatabase()
+        {
+            using (var host = new AppHost(_server))
+            {
+                var about = OpenMenuItem(host, "emma", "Emma#2026", "ABOUT");
+                Assert.Contains("fragment AboutFragment", about);
+                Assert.Contains($"txtCopyRight TextView \"{DateTime.Now.Year} Zalrotro © V3.32.326\"", about);
+
+                // Seven taps on the logo open the version details, whose "Send DB" uploads the local database.
+                Do(host, Enumerable.Repeat("tap zalrotroLogoIV", 7).Concat(new[] { "wait" }).ToArray());
+                var details = host.Ask("screen");
+                Assert.Contains("timeCardEditHeader TextView \"Version Details\"", details);
+                Assert.Contains("Active Branch: release/android_3.32.326", details);
+                Do(host, "dialog Send DB", "wait");
+                var sent = host.Ask("screen");
+                Assert.DoesNotContain("Version Details", sent);
+                Assert.DoesNotContain("Sending DB", sent);
+                Assert.Contains("fragment AboutFragment", sent);
+            }
+        }
+
+        [Fact]
+        public void AnnouncementsFromTheHomeDashboard()
+        {
+            using (var host = new AppHost(_server))
+            {
+                SignIn(host, "emma", "Emma#2026", "login_button");
+                Assert.Contains("EmAnnouncementBtnIcon Button \"1\"", host.Ask("screen"));
+
+                Do(host, "tap EmAnnouncementsIB", "wait");
+                var screen = host.Ask("screen");
+                Assert.Contains("activity AnnouncementsActivity", screen);
+                Assert.Contains("announcementsLV ListView  1 rows", screen);
+                Assert.Contains("Holiday schedule | 12/01/2026 | The plant is closed on December 25 and January 1.", screen);
+
+                Do(host, "tap backButton", "wait");
+                Assert.Contains("activity EmMainActivity   (stack: SplashActivity > Login > EmMainActivity)", host.Ask("screen"));
+            }
+        }
+
+        [Fact]
+        public void TaskAddedFromTheTaskListIsListedAndOpens()
+        {
+            using (var host = new AppHost(_server))
+            {
+                SignIn(host, "john", "John#2026", "login_button");
+                Do(host, "tap EmTasksIB", "wait", "tap tasksAddButton", "wait", "type titleTaskET Order safety gloves",
+                    "type descriptionET Size M", "tap saveIB", "wait");
+                Assert.Contains("custMsgBox_Message TextView \"Successfully updated the task.\"", host.Ask("screen"));
+                Do(host, "dialog OK", "wait");
+
+                var list = host.Ask("screen");
+                Assert.Contains("activity TasksActivity", list);
+                Assert.Contains("[off] | Order safety gloves | Size M", list);
+
+                Do(host, "item aldDefaultReportListView Order safety gloves", "wait");
+                var task = host.Ask("screen");
+                Assert.Contains("activity AddTaskActivity", task);
+                Assert.Contains("titleTaskET EditText \"Order safety gloves\" (disabled)", task);
+                Assert.Contains("descriptionET EditText \"Size M\" (disabled)", task);
+            }
+        }
+
+        [Fact]
+        public void NotificationsInboxShowsItsEmptyState()
+        {
+            using (var host = new AppHost(_server))
+            {
+                SignIn(host, "emma", "Emma#2026", "login_button");
+                Do(host, "tap EmNotificationShadowIB", "wait");
+                var inbox = host.Ask("screen");
+                Assert.Contains("activity NotificationsActivity", inbox);
+                Assert.Contains("notificationsEmpty TextView \"You have no notifications.\"", inbox);
+                Assert.Contains("SwipeListView RadListView  0 rows", inbox);
+
+                Do(host, "tap clearNotifications", "wait");
+                Assert.Contains("Are you sure you want to clear all notifications?", host.Ask("screen"));
+                Do(host, "dialog Ok", "wait", "tap empBackToPunch", "wait");
+                Assert.Contains("activity EmMainActivity   (stack: SplashActivity > Login > EmMainActivity)", host.Ask("screen"));
+            }
+        }
+
+        [Fact]
+        public void MyTeamListsTheCompanyDirectory()
+        {
+            using (var host = new AppHost(_server))
+            {
+                var screen = OpenMenuItem(host, "emma", "Emma#2026", "MY TEAM");
+
+                Assert.Contains("fragment EmployeeDirectory \"MY TEAM\"", screen);
+                Assert.Contains("employeelistView ListView  4 rows", screen);
+                Assert.Contains("Worker , Emma | Production | E1003", screen);
+                Assert.Contains("Smith , John | Production | E1004", screen);
+            }
+        }
+
+        [Fact]
+        public void PayOnDemandOpensThePortalWithTheJwt()
+        {
+            using (var host = new AppHost(_server))
+            {
+                var screen = OpenMenuItem(host, "emma", "Emma#2026", "PAY ON-DEMAND");
+
+                Assert.Contains("fragment EmPayOnDemandFragment", screen);
+                Assert.Contains("textView2 TextView \"Pay On-Demand\"", screen);
+                Assert.Matches("webView1 WebView url \"" + _server.Replace(".", "\\.") + "Login\\.aspx\\?jwt=[^&\"]+&ReturnURL=%7E%2FSelfService%2FPayOnDemand%2FPayOnDemand\\.aspx%3FFromMobileApp%3D1\"", screen);
+            }
+        }
+
+        [Fact]
+        public void NewEmployeeFromMyTeamOpensTheOnboardingPage()
+        {
+            using (var host = new AppHost(_server))
+            {
+                SignIn(host, "sam", "Super#2026", "btnSupervisor");
+                Do(host, "tap btnToggle", "wait", "item list_drawer MY TEAM", "wait", "tap btn_Plus", "wait");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("fragment NewEmployeeFragment \"New Employee\"", screen);
+                Assert.Contains("btnToggle Button \"Back\"", screen);
+                Assert.Matches("webView1 WebView url \"" + _server.Replace(".", "\\.") + "Login\\.aspx\\?jwt=[^&\"]+&ReturnURL=%2FZalroTro%2FMVC%2FOnboarding%2FNewEmployee%3FFromMobileApp%3D1\"", screen);
+            }
+        }
+
+        /// <summary>Logs in and answers the push-notification question if it is asked.</summary>
+        private static void SignIn(AppHost host, string user, string password, string button)
+        {
+            HostLoginTests.Login(host, user, password, button);
+            DismissPushQuestion(host);
+        }
+
+        private static void DismissPushQuestion(AppHost host)
+        {
+            if (host.Ask("screen").Contains("\"Push Notification\""))
+                Do(host, "dialog No", "wait");
+        }
+
+        /// <summary>Opens the side menu and taps its header, which drops down profile, preferences, switch and logout.</summary>
+        private static void OpenHeaderDropdown(AppHost host)
+        {
+            Do(host, "tap btnToggle", "wait", "tap relativeLayout", "wait");
+        }
+
+        private static string OpenMenuItem(AppHost host, string user, string password, string item)
+        {
+            SignIn(host, user, password, "login_button");
+            Do(host, "tap btnToggle", "wait", "item left_drawer " + item, "wait");
+            return host.Ask("screen");
+        }
+
+        private static void Do(AppHost host, params string[] commands)
+        {
+            foreach (var command in commands) HostLoginTests.Ok(host.Ask(command));
+        }
+    }
+}

@@ -1,0 +1,175 @@
+using System;
+using Xunit;
+using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
+
+namespace ZalroTro.Tests
+{
+    /// <summary>
+    /// The employee's own records the way a user goes: log in as emma, open the side menu's PROFILE
+    /// (tap the header, then its profile button) and walk from the directory detail into each record.
+    /// </summary>
+    [Collection("Server")]
+    public class ProfileJobsTests
+    {
+        private readonly string _server;
+
+        public ProfileJobsTests(ServerFixture server)
+        {
+            _server = Environment.GetEnvironmentVariable("ZALROTRO_SERVER");
+        }
+
+        [Fact]
+        public void EmergencyContactAddedShowsInTheList()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenProfile(host);
+                Step(host, "item LvEmployeeTaskItems Emergency Contacts");
+                Assert.Contains("activity EmergencyContactActivity", host.Ask("screen"));
+                Step(host, "tap saveButton");
+                Assert.Contains("emergencyContactDetailHeaderText TextView \"Add Emergency Contact\"", host.Ask("screen"));
+                HostLoginTests.Ok(host.Ask("type firstNameTextView Ann"));
+                HostLoginTests.Ok(host.Ask("type lastNameTextView Contact"));
+                Step(host, "tap relationshipTextView");
+                Step(host, "item custom_dialog_list Friend");
+                HostLoginTests.Ok(host.Ask("type mobilePhoneNumberEditText 5551234567"));
+                Step(host, "tap rightButton");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("activity EmergencyContactActivity", screen);
+                Assert.Contains("Ann Contact | Friend | (555) 123-4567", screen);
+            }
+        }
+
+        [Fact]
+        public void DependentAddedShowsInTheList()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenProfile(host);
+                Step(host, "item LvEmployeeTaskItems Dependents");
+                Step(host, "tap add_dependent");
+                Assert.Contains("activity DependentEditActivity", host.Ask("screen"));
+                Step(host, "tap relationshipEditText");
+                Step(host, "item custom_dialog_list Child");
+                HostLoginTests.Ok(host.Ask("type firstNameEditText Max"));
+                HostLoginTests.Ok(host.Ask("type lastNameEditText Dependent"));
+                Step(host, "tap rightButton");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("activity DependentsActivity", screen);
+                Assert.Contains("Name: Max Dependent | Child", screen);
+            }
+        }
+
+        [Fact]
+        public void CompensationOpensTheDirectDepositDetail()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenProfile(host);
+                Step(host, "item LvEmployeeTaskItems Compensation/Pay");
+                var pay = host.Ask("screen");
+                Assert.Contains("activity EmployeeCompensationAndPay", pay);
+                Assert.Contains("txtPayType TextView \"Hourly\"", pay);
+                Assert.Contains("****1003", pay);
+
+                Step(host, "tap edit_item");
+                var detail = host.Ask("screen");
+                Assert.Contains("activity EmployeeDirectDepositDetail", detail);
+                Assert.Contains("txtBankName EditText \"First Demo Bank\" (disabled)", detail);
+                Assert.Contains("txtRoutingNumber EditText \"021000021\" (disabled)", detail);
+            }
+        }
+
+        [Fact]
+        public void TaxWithholdingListsTheFederalTax()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenProfile(host);
+                Step(host, "item LvEmployeeTaskItems Taxes Withholding");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("activity EmployeeTaxesWithholding", screen);
+                Assert.Contains("workLocationTextView TextView \"NY\"", screen);
+                Assert.Contains("Exemptions | 1 | Federal Withholding | Multiple jobs | NO", screen);
+                Assert.Contains("| Single", screen);
+            }
+        }
+
+        [Fact]
+        public void EditProfileSavesTheMobilePhone()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenProfile(host);
+                Step(host, "tap ibEditEmployee");
+                var edit = host.Ask("screen");
+                Assert.Contains("activity EmployeeDirectoryEdit", edit);
+                Assert.Contains("txtEmployeeDirectoryPhone1EditText EditText \"555-0103\"", edit);
+                HostLoginTests.Ok(host.Ask("type txtEmployeeDirectoryPhone2EditText 555-0177"));
+                Step(host, "tap SaveButton");
+
+                var detail = host.Ask("screen");
+                Assert.Contains("fragment EmployeeDirectoryDetail", detail);
+                Assert.Contains("tvEmployeeMobilePhone TextView \"555-0177\"", detail);
+            }
+        }
+
+        [Fact]
+        public void BenefitsMenuShowsTheDashboard()
+        {
+            using (var host = new AppHost(_server))
+            {
+                var screen = OpenMenuItem(host, "BENEFITS");
+
+                Assert.Contains("fragment EmBenefitsFragment \"BENEFITS\"", screen);
+                Assert.Contains("ZalroTro_Fragment_Em_Benefits_Title TextView \"Benefits Dashboard\"", screen);
+            }
+        }
+
+        [Fact]
+        public void TaxFormsMenuShowsTheFormsList()
+        {
+            using (var host = new AppHost(_server))
+            {
+                var screen = OpenMenuItem(host, "TAX FORMS");
+
+                Assert.Contains("fragment YearEndFormsFragment \"TAX FORMS\"", screen);
+                Assert.Contains("yearEndFormslistView ListView", screen);
+            }
+        }
+
+        private static void Step(AppHost host, string command)
+        {
+            HostLoginTests.Ok(host.Ask(command));
+            HostLoginTests.Ok(host.Ask("wait"));
+        }
+
+        /// <summary>Logs in as emma and answers the push-notification question if asked.</summary>
+        private static void LoginEmma(AppHost host)
+        {
+            HostLoginTests.Login(host, "emma", "Emma#2026", "login_button");
+            if (host.Ask("screen").Contains("\"Push Notification\"")) Step(host, "dialog No");
+        }
+
+        /// <summary>Opens the side menu, drops down its header and taps PROFILE: the directory detail of the employee.</summary>
+        private static void OpenProfile(AppHost host)
+        {
+            LoginEmma(host);
+            Step(host, "tap btnToggle");
+            Step(host, "tap relativeLayout");
+            Step(host, "tap profileButton");
+            Assert.Contains("fragment EmployeeDirectoryDetail", host.Ask("screen"));
+        }
+
+        private static string OpenMenuItem(AppHost host, string item)
+        {
+            LoginEmma(host);
+            Step(host, "tap btnToggle");
+            Step(host, "item left_drawer " + item);
+            return host.Ask("screen");
+        }
+    }
+}

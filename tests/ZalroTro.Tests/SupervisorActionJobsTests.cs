@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+using static ZalroTro.Tests.HostLoginTests;
+
+namespace ZalroTro.Tests
+{
+    /// <summary>
+    /// The supervisor's jobs that change something, each the way a user goes: sign in as sam, open the side
+    /// menu, pick the job and act on an employee's request, time card or report.
+    /// </summary>
+    [Collection("Server")]
+    public class SupervisorActionJobsTests
+    {
+        private readonly string _server;
+
+        public SupervisorActionJobsTests(ServerFixture server)
+        {
+            _server = Environment.GetEnvironmentVariable("ZALROTRO_SERVER");
+        }
+
+        [Fact]
+        public void ApprovingAnEmployeesRequestMovesItToApproved()
+        {
+            using (var john = new AppHost(_server))
+            {
+                SignIn(john, "john", "John#2026", "login_button");
+                Do(john, "tap btnToggle", "item left_drawer REQUESTS", "tap btn_add_absence", "tap btnPolicyType", "item listdailyCCs Schedule change",
+                    "tap txtStartDate", "tap btn_clear", "type txtNote Swap Friday", "tap btnDone");
+            }
+
+            using (var host = new AppHost(_server))
+            {
+                OpenJob(host, "APPROVE REQUESTS");
+                Do(host, "tap btnRequests");
+                var pending = Count("Pending", host.Ask("screen"));
+                var approved = Count("Approved", host.Ask("screen"));
+                Assert.True(pending > 0);
+
+                Do(host, "tap btnEdit", "check checkBox1", "tap btnApprove");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("btnEdit Button \"Edit\"", screen);
+                Assert.Equal(pending - 1, Count("Pending", screen));
+                Assert.Equal(approved + 1, Count("Approved", screen));
+            }
+        }
+
+        /// <summary>The number of requests in a status group of the approve list ("[n] Pending | 2 Days"), 0 without the group.</summary>
+        private static int Count(string status, string screen)
+        {
+            var group = Regex.Match(screen, @"\[\d+\] " + status + @" \| (\d+) Days");
+            return group.Success ? int.Parse(group.Groups[1].Value) : 0;
+        }
+
+        [Fact]
+        public void ApprovingATimeCardKeepsItApproved()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenJob(host, "REVIEW TIMESHEETS");
+                Do(host, "item employeelistView John Smith");
+                var screen = host.Ask("screen");
+                Assert.Contains("activity SupervisorTimeSheet", screen);
+                Assert.Contains("approveTV TextView \"Approve Time Card\"", screen);
+
+                Do(host, "tap btnApproved", "back", "item employeelistView John Smith");
+
+                screen = host.Ask("screen");
+                Assert.Contains("txtHeader TextView \"John Smith\"", screen);
+                Assert.Contains("approveTV TextView \"Time Card Is Approved\"", screen);
+            }
+        }
+
+        [Fact]
+        public void ExportingAReportOpensTheServersCsv()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenJob(host, "REPORTS");
+                Do(host, "item reportsRecyclerView TimeCard", "item listView Hours by employee", "check checkBox1", "tap btnSubmit");
+
+                var screen = host.Ask("screen");
+                var opened = Regex.Match(screen, @"opens android\.intent\.action\.VIEW file://(\S+\.CSV) text/csv");
+                Assert.True(opened.Success, screen);
+                var csv = File.ReadAllText(opened.Groups[1].Value);
+                Assert.StartsWith("Employee,Worked,Overtime,Absence", csv);
+                Assert.Contains("Alice Admin,", csv);
+                Assert.DoesNotContain("dialog", screen);
+            }
+        }
+
+        /// <summary>Runs each command and waits for the app to settle after it, as a user waits to see the screen.</summary>
+        private static void Do(AppHost host, params string[] commands)
+        {
+            foreach (var command in commands)
+            {
+                Ok(host.Ask(command));
+                Ok(host.Ask("wait"));
+            }
+        }
+
+        /// <summary>Signs in and declines the push-notification offer the app may make on a new device.</summary>
+        private static void SignIn(AppHost host, string user, string password, string button)
+        {
+            Login(host, user, password, button);
+            if (host.Ask("screen").Contains("\"Push Notification\""))
+                Ok(host.Ask("dialog No"));
+        }
+
+        /// <summary>Signs in as the supervisor and picks the job in the side menu.</summary>
+        private static void OpenJob(AppHost host, string menuItem)
+        {
+            SignIn(host, "sam", "Super#2026", "btnSupervisor");
+            Do(host, "tap btnToggle", "item list_drawer " + menuItem);
+        }
+    }
+}
