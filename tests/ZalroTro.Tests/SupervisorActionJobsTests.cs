@@ -74,6 +74,30 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void AddingAPunchToADayChangesItsHours()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenJob(host, "DAILY DETAILS");
+                for (var day = 0; day < 7 && !Regex.IsMatch(host.Ask("screen"), @"Emma Worker \| Out"); day++)
+                    Do(host, "tap btnPrevious");
+                Do(host, "item elvEmployees Emma Worker");
+                var before = host.Ask("screen");
+                Assert.Contains("activity TimeSheetDay", before);
+                Assert.Matches(@"^\d+:\d\d$", Hours(before));
+
+                Do(host, "tap btnAdd", "tap btnaddsubmit", "tap btnSubmit");
+
+                var after = host.Ask("screen");
+                Assert.Contains("Time In | 12:00 AM", after);
+                Assert.NotEqual(Hours(before), Hours(after));
+            }
+        }
+
+        /// <summary>The day's total hours as the day screen shows them.</summary>
+        private static string Hours(string screen) => Regex.Match(screen, @"txtHours TextView ""(\d+:\d\d)""").Groups[1].Value;
+
+        [Fact]
         public void ExportingAReportOpensTheServersCsv()
         {
             using (var host = new AppHost(_server))
