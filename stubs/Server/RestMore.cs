@@ -82,14 +82,18 @@ namespace ZalroTro.Server
                 var start = ((DateTime)b["copyStart"]).Date;
                 var days = b["destinationDays"]?.ToObject<List<DateTime>>() ?? new List<DateTime>();
                 var emps = b["fieldVals"]?.ToObject<List<int>>() ?? new List<int>();
-                var source = c.Co.Shifts.Where(s => s.Date == start && (emps.Count == 0 || emps.Contains(s.EmployeeID)) && (s.EmployeeID == 0 || c.C.MayActFor(s.EmployeeID))).ToList();
+                // The source is byDatePart days from copyStart (a day, a week, a month); each destination day gets the
+                // shifts of the source day at the same place in that period. Employee -1 is the open shifts.
+                var period = Math.Max(1, (int?)b["byDatePart"] ?? 1);
+                var source = c.Co.Shifts.Where(s => s.Date >= start && s.Date < start.AddDays(period) && (emps.Count == 0 || emps.Contains(s.EmployeeID == 0 ? -1 : s.EmployeeID)) && (s.EmployeeID == 0 || c.C.MayActFor(s.EmployeeID))).ToList();
                 int copied = 0;
                 foreach (var day in days)
-                    foreach (var s in source)
+                    foreach (var s in source.Where(s => ((day.Date - s.Date.Value).Days % period + period) % period == 0))
                     {
-                        var shift = day.Date - start;
+                        var shift = day.Date - s.Date.Value;
                         var copy = ScheduleDetail.GetInstance(Soap.X(s));
                         copy.TimeClockScheduleID = c.Co.NextId++; copy.Date = s.Date + shift; copy.TimeIn = s.TimeIn + shift; copy.TimeOut = s.TimeOut + shift;
+                        if (c.Co.ShiftDivisions.TryGetValue(s.TimeClockScheduleID, out var division)) c.Co.ShiftDivisions[copy.TimeClockScheduleID] = division;
                         c.Co.Shifts.Add(copy); copied++;
                     }
                 return copied;

@@ -1,6 +1,10 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using ZalroTro.Mobile.Shared.BackgroundTasks;
+using ZalroTro.Mobile.Shared.InternalApiProxy;
+using ZalroTro.Mobile.Shared.SwagProxy;
 using static ZalroTro.Tests.HostLoginTests;
 
 namespace ZalroTro.Tests
@@ -69,6 +73,60 @@ namespace ZalroTro.Tests
                 Do(host, "tap opensShiftsButton", "wait");
 
                 Assert.Contains("No Open Shift Requests", host.Ask("screen"));
+            }
+        }
+
+        [Fact]
+        public void ApprovedCoverRequestLeavesThePendingList()
+        {
+            // Emma asks John to cover her shift five Mondays on and John offers; the request goes again afterwards.
+            var day = DateTime.Today.AddDays(36 - (int)DateTime.Today.DayOfWeek);
+            ApiLoginTask.DoApiLogin("emma@demo", "Emma#2026", "Employee").GetAwaiter().GetResult();
+            var shift = new ApiProxy().ScheduleChunk_GetChunkAsync(day, ScheduleSearchFieldType.EmployeeID, new[] { 1003 }, null, null, day, null, null, null, null, null).GetAwaiter().GetResult().Schedules.Single();
+            new ApiProxy().ScheduleCover_PutAsync(new[] { new TimeClockScheduleCoverRequest { TimeClockScheduleID = shift.TimeClockScheduleID, EmployeeID = 1004 } }).GetAwaiter().GetResult();
+            ApiLoginTask.DoApiLogin("john@demo", "John#2026", "Employee").GetAwaiter().GetResult();
+            var cover = new ApiProxy().ScheduleCover_GetAsync(1004, null).GetAwaiter().GetResult().Items.Single(r => r.TimeClockScheduleID == shift.TimeClockScheduleID);
+            new ApiProxy().ScheduleRequestsStatusChange_UpdateCoverRequestStatusAsync(cover.TimeClockScheduleCoverRequestID, 1, null).GetAwaiter().GetResult();
+            try
+            {
+                using (var host = new AppHost(_server))
+                {
+                    OpenJob(host, "SCHEDULE");
+                    Do(host, "tap requestsIconButton", "wait");
+                    Assert.Contains("] " + day.ToString("dddd, MMMM dd, yyyy") + " | 7:00 AM | 3:30 PM | 8.5 | Smith, John |", host.Ask("screen"));
+
+                    Do(host, "check checkboxCovering", "wait", "tap approveButton", "wait", "dialog OK", "wait");
+
+                    var screen = host.Ask("screen");
+                    Assert.Contains("coverLV RadListView  0 rows", screen);
+                    Assert.Contains("] " + day.ToString("dddd, MMMM dd, yyyy") + " | 7:00 AM | 3:30 PM | 8.5 | JS", screen);
+                }
+            }
+            finally
+            {
+                ApiLoginTask.DoApiLogin("emma@demo", "Emma#2026", "Employee").GetAwaiter().GetResult();
+                new ApiProxy().ScheduleCover_DeleteAsync(new[] { cover.TimeClockScheduleCoverRequestID }).GetAwaiter().GetResult();
+            }
+        }
+
+        [Fact]
+        public void CopiedWeekShowsInALaterWeek()
+        {
+            // Seven weeks on is past the seeded schedule, so Emma's copied week is all that week holds.
+            var monday = DateTime.Today.AddDays(50 - (int)DateTime.Today.DayOfWeek);
+            using (var host = new AppHost(_server))
+            {
+                OpenJob(host, "SCHEDULE");
+                Do(host, "tap copyShiftImageView", "wait", "tap weekCopyRL", "wait", "item calendar " + monday.ToString("yyyy-MM-dd"), "tap continueButton", "wait",
+                    "tap SelectNoneAllButton", "wait", "tap SelectNoneAllButton", "wait", "item EmployeeListView Emma", "wait", "tap ContinueButton", "wait");
+                Assert.Contains("You will create 5 shifts for 1 employees", host.Ask("screen"));
+
+                // The week list starts a year back: row 53 is this week, row 60 seven weeks on.
+                Do(host, "tap createScheduleButton", "wait", "dialog OK", "wait", "item weekGallery 60", "wait");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("Emma Worker | 7:00 AM | 3:30 PM | 8.5 |", screen);
+                Assert.DoesNotContain("Sam Super", screen);
             }
         }
 

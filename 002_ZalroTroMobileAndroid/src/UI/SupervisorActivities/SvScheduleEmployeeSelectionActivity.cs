@@ -298,10 +298,10 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                 {
                     // The shared static count is cleared before it is recomputed from _selected.
                     selectedCount = 0;
-                    CheckBox employeeCheckBox = e.View.FindViewById<CheckBox>(Resource.Id.EmployeeCheckBox);
-                    RelativeLayout employeeViewCell = e.View.FindViewById<RelativeLayout>(Resource.Id.EmployeeViewCell);
+                    CheckBox employeeCheckBox = e.View.FindViewById<CheckBox>(Resource.Id.checkBox1);
+                    RelativeLayout employeeViewCell = e.View.FindViewById<RelativeLayout>(Resource.Id.rlMain);
 
-                    int empIDTag = (int)employeeCheckBox.GetTag(Resource.String.EmployeeIDTag);
+                    int empIDTag = (int)employeeCheckBox.GetTag(Resource.String.employee_list_check_tag);
                     // In single choice, the previously checked employee is unchecked and recorded
                     // as false in _selected before the tapped row is toggled, so at most one entry
                     // stays true.
