@@ -379,8 +379,8 @@ namespace ZalroTro.Mobile.Android
 
         private void DrawerListOnItemClick(global::Android.Widget.AdapterView.ItemClickEventArgs itemClickEventArgs)
         {
-            // The last row in the list does not open a screen.
-            if (itemClickEventArgs.Position != m_DrawerList.Count - 1)
+            // A position at the list's Count, past the last row, does not open a screen.
+            if (itemClickEventArgs.Position != m_DrawerList.Count)
             {
                 // The click position indexes navDrawerItems directly, so adapter rows must stay in
                 // the same order as that list.

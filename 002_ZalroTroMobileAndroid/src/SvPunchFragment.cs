@@ -343,11 +343,11 @@ namespace ZalroTro.Mobile.Android
             {
                 Helper.Debounce(() =>
                 {
-                    var checkbox = e.View.FindViewById<CheckBox>(Resource.Id.timesheet_employeelist_item_checkbox);
-                    var employeeNameLabel = e.View.FindViewById<RelativeLayout>(Resource.Id.timesheet_employeelist_relative_layout);
+                    var checkbox = e.View.FindViewById<CheckBox>(Resource.Id.checkBox1);
+                    var employeeNameLabel = e.View.FindViewById<RelativeLayout>(Resource.Id.rlMain);
 
-                    // The position comes from the checkbox tag, not from e.Position.
-                    int position = (int)checkbox.GetTag(Resource.String.INTEGER_EMPLOYEE_POSITION);
+                    // The employee ID comes from the checkbox tag, not from e.Position.
+                    int position = (int)checkbox.GetTag(Resource.String.employee_list_check_tag);
 
                     if (!checkbox.Checked)
                     {

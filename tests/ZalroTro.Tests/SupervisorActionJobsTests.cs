@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 using static ZalroTro.Tests.HostLoginTests;
@@ -112,6 +113,26 @@ namespace ZalroTro.Tests
                 Assert.StartsWith("Employee,Worked,Overtime,Absence", csv);
                 Assert.Contains("Alice Admin,", csv);
                 Assert.DoesNotContain("dialog", screen);
+            }
+        }
+
+        [Fact]
+        public void RapidRunProcessesThePayrollInOneClick()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenJob(host, "RUN PAYROLL");
+                // The last pay period, which has no hours yet, so the other payroll and pay-stub tests keep theirs.
+                var last = Regex.Matches(host.Ask("screen"), @"\[(\d+)\] (\d\d/\d\d/\d{4}) \|").Cast<Match>().Last();
+                var checkDate = last.Groups[2].Value;
+                Do(host, "item saccruallistView " + last.Groups[1].Value, "tap RL5", "tap btnStart");
+                Assert.Matches(@"CashTV TextView "".*[1-9][\d,]*\.\d\d""", host.Ask("screen"));
+
+                Do(host, "tap FinishButton");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("fragment SvPayCalendarFragment", screen);
+                Assert.DoesNotContain("] " + checkDate + " |", screen);
             }
         }
 

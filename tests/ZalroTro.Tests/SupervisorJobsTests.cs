@@ -93,6 +93,18 @@ namespace ZalroTro.Tests
             }
         }
 
+        [Fact]
+        public void NewEmployeeOpensTheOnboardingPage()
+        {
+            using (var host = new AppHost(_server))
+            {
+                var screen = OpenJob(host, "NEW EMPLOYEE");
+
+                Assert.Contains("fragment NewEmployeeFragment \"NEW EMPLOYEE\"", screen);
+                Assert.Contains("ReturnURL=%2FZalroTro%2FMVC%2FOnboarding%2FNewEmployee", screen);
+            }
+        }
+
         /// <summary>Signs in and declines the push-notification offer the app may make on a new device.</summary>
         private static void SignIn(AppHost host, string user, string password, string button)
         {

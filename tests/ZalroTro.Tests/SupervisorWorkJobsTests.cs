@@ -29,7 +29,7 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 Assert.Matches(@"\[1\] Alice Admin \|", OpenJob(host, "PUNCH"));
-                Do(host, "check checkBox1", "wait", "tap btnIn", "wait");
+                Do(host, "item timesheet_employeeList Alice Admin", "wait", "tap btnIn", "wait");
                 Assert.Contains("txtTopLable TextView \"In\"", host.Ask("screen"));
 
                 Do(host, "type txtNote Forgot badge", "tap btnSubmit", "wait");
