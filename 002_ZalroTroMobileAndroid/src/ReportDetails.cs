@@ -245,11 +245,11 @@ namespace ZalroTro.Mobile.Android
                         // repeated taps collapse into one action.
                         Helper.Debounce(() => {
 
-                            var checkBox = e.View.FindViewById<CheckBox> (Resource.Id.IsSelected);
-                            var listItemRelativeLayout = e.View.FindViewById<RelativeLayout> (Resource.Id.ListItemRelativeLayout);
-                            // The checkbox tag holds the adapter position, which is used as the
+                            var checkBox = e.View.FindViewById<CheckBox> (Resource.Id.checkBox1);
+                            var listItemRelativeLayout = e.View.FindViewById<RelativeLayout> (Resource.Id.rlMain);
+                            // The checkbox tag holds the employee ID, which is used as the
                             // key into adapter._selected.
-                            var index = (int)checkBox.GetTag (Resource.String.adapter_position);
+                            var index = (int)checkBox.GetTag (Resource.String.employee_list_check_tag);
 
                             if (!checkBox.Checked) {
                                 checkBox.Checked = true;

@@ -812,12 +812,12 @@ namespace ZalroTro.Mobile.Android
             {
                 Helper.Debounce(() =>
                 {
-                    var checkBox = e.View.FindViewById<CheckBox>(Resource.Id.employeeListCheckBox);
-                    var relativeLayout = e.View.FindViewById<RelativeLayout>(Resource.Id.infoLayout);
+                    var checkBox = e.View.FindViewById<CheckBox>(Resource.Id.checkBox1);
+                    var relativeLayout = e.View.FindViewById<RelativeLayout>(Resource.Id.rlMain);
 
-                    // The tag holds the employee's local ID, which is also the key of
+                    // The tag holds the employee's ID, which is also the key of
                     // adapter._selected.
-                    var userLocalID = (int)checkBox.GetTag(Resource.Id.LOCALID);
+                    var userLocalID = (int)checkBox.GetTag(Resource.String.employee_list_check_tag);
 
                     if (!checkBox.Checked)
                     {

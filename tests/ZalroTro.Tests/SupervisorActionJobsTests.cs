@@ -104,7 +104,7 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenJob(host, "REPORTS");
-                Do(host, "item reportsRecyclerView TimeCard", "item listView Hours by employee", "check checkBox1", "tap btnSubmit");
+                Do(host, "item reportsRecyclerView TimeCard", "item listView Hours by employee", "item employeelistView Alice Admin", "tap btnSubmit");
 
                 var screen = host.Ask("screen");
                 var opened = Regex.Match(screen, @"opens android\.intent\.action\.VIEW file://(\S+\.CSV) text/csv");
