@@ -601,9 +601,9 @@ namespace ZalroTro.Mobile.Android
         private void OpenShiftsButton_Click(object sender, EventArgs e)
         {
             var location = AppStatusTools.IsOnline() ? LocationListenerSingleton.GetInstance().LastKnownAddress : null;
-            // Coordinates are stored as "lat, lon". When offline, location is null and the string
-            // becomes ", ".
-            _coords = $"{location?.Latitude}, {location?.Longitude}";
+            // Coordinates are stored as "lat, lon". When offline or without a fix, location is
+            // null and so is the string, and the rows show no distance.
+            _coords = location == null ? null : $"{location.Latitude}, {location.Longitude}";
             _openShiftsClicked = true;
             _myShiftsClicked = false;
             // Setting _firstLoad just before the date pick makes this click always use

@@ -36,9 +36,11 @@ namespace ZalroTro.Server
                 var from = c.QD("startDate") ?? DateTime.Today.AddDays(-7); var to = c.QD("endDate") ?? DateTime.Today.AddDays(7);
                 var ids = (c.Q("fieldValues") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
                 var byEmployee = c.Q("fieldType") == "EmployeeID" || c.Q("fieldType") == "2";
+                // The open-shift lists ask with the value 1 (the employee's by Time, the supervisor's by OpenShifts): unassigned shifts only.
+                var openOnly = (c.Q("fieldType") == "Time" || c.Q("fieldType") == "OpenShifts") && ids.Contains(1);
                 var lastId = c.QI("lastID") ?? 0; var size = c.QI("chunkSize") ?? 500;
                 var all = VisibleShifts(c, c.Q("forTeamView") == "true" || c.Q("forTeamView") == "True")
-                    .Where(s => s.TimeIn < to.AddDays(1) && s.TimeOut >= from && (!byEmployee || ids.Count == 0 || ids.Contains(s.EmployeeID)) && s.TimeClockScheduleID > lastId)
+                    .Where(s => s.TimeIn < to.AddDays(1) && s.TimeOut >= from && (!byEmployee || ids.Count == 0 || ids.Contains(s.EmployeeID)) && (!openOnly || s.EmployeeID == 0) && s.TimeClockScheduleID > lastId)
                     .OrderBy(s => s.TimeClockScheduleID).ToList();
                 return new { schedules = all.Take(size).Select(s => SwagShift(c.Co, s)).ToList(), scheduleTaskResults = new object[0], remainingCount = Math.Max(0, all.Count - size) };
             });
@@ -121,6 +123,12 @@ namespace ZalroTro.Server
             {
                 var s = c.Co.Shifts.FirstOrDefault(x => x.TimeClockScheduleID == c.QI("scheduleId"));
                 if (s == null) return new Status(404);
+                if (c.Q("type") == "Trade")
+                {
+                    // A trade swaps with a co-worker's shift that starts within a day (tradeShitsWithOtherShiftsHours) of this one.
+                    var theirs = c.Co.Shifts.Where(x => x.EmployeeID != 0 && x.EmployeeID != s.EmployeeID && DivisionOf(c.Co, x) == DivisionOf(c.Co, s) && Math.Abs((x.TimeIn - s.TimeIn).Value.TotalHours) <= 24).ToList();
+                    return new { contId = "end", items = c.Q("contId") is string cont && cont != "" ? new List<int>() : theirs.Select(x => x.EmployeeID).Distinct().ToList(), scheds = theirs.Select(x => SwagShift(c.Co, x)).ToList() };
+                }
                 var busy = c.Co.Shifts.Where(x => x.TimeIn < s.TimeOut && x.TimeOut > s.TimeIn).Select(x => x.EmployeeID).ToList();
                 return Page(c, c.Co.Employees.Where(e => e.Division == DivisionOf(c.Co, s) && !busy.Contains(e.Id)).Select(e => e.Id).ToList());
             });
@@ -139,7 +147,7 @@ namespace ZalroTro.Server
                 });
                 On("PUT", path, c =>
                 {
-                    foreach (JObject r in (JArray)c.Body)
+                    foreach (JObject r in c.Body is JArray list ? list : new JArray(c.Body)) // an open-shift request comes alone
                     {
                         var shift = c.Co.Shifts.FirstOrDefault(s => s.TimeClockScheduleID == (int)r["timeClockScheduleID"]);
                         if (shift == null) return new Status(404);
@@ -156,6 +164,8 @@ namespace ZalroTro.Server
                     var ids = (c.Q(k == "Cover" ? "coverRequestIDs" : k == "Trade" ? "tradeRequestIDs" : "openShiftRequestIDs") ?? "").Split(',').Where(x => x != "").Select(int.Parse).ToList();
                     return c.Co.RecordsOf(k).RemoveAll(r => ids.Contains((int)r[idName]) && ((int)r["requesterEmployeeID"] == c.C.Employee?.Id || c.C.IsSupervisor)) > 0;
                 });
+                // The asked employee's own list: requests waiting for his answer.
+                if (k != "OpenShift") On("GET", k == "Cover" ? "ScheduleTeamRequests" : "GetTrade", c => Requests(c, k, r => (k == "Cover" ? (int?)r["employeeID"] : (int?)r["tradeWithEmployeeID"]) == c.Emp(c.QI("employeeId")) && (int)r["status"] == 0));
                 On("POST", "Update" + k + "RequestStatus", c => SetRequestStatus(c, k, idName, c.QI("id") ?? 0, c.QI("status") ?? 0));
             }
             On("POST", "ValidateOpenShiftRequest", c =>
@@ -243,6 +253,8 @@ namespace ZalroTro.Server
         {
             var r = c.Co.RecordsOf(kind).FirstOrDefault(x => (int)x[idName] == id);
             if (r == null) return false;
+            // The asked employee's screen sends Approved: from an employee that is his acceptance, which the supervisor approves afterwards.
+            if (status == 2 && !c.C.IsSupervisor) status = 1;
             var bySupervisor = status == 2 || status == 4 || status == 5;
             if (bySupervisor && (!c.C.IsSupervisor || !c.C.MayActFor((int)r["requesterEmployeeID"]))) throw new AuthException();
             if (!bySupervisor)

@@ -3,7 +3,9 @@ using System.Linq;
 using WebService.ZalroTroMobileTimeCardService;
 using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
+using ZalroTro.Mobile.Shared.SwagProxy;
 using ZalroTro.Presentation.Mobile;
+using ScheduleDetail = ZalroTro.Presentation.Mobile.ScheduleDetail;
 using Xunit;
 using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
 
@@ -65,10 +67,7 @@ namespace ZalroTro.Tests
         [Fact]
         public void ShiftCoverRequestIsListedWithItsPeople()
         {
-            // John has no shift on a Sunday, so the supervisor puts him on a late one today; it and its requests go again afterwards.
-            var service = new TimeCardService();
-            var shift = new ScheduleDetail { TimeClockScheduleID = 990101, EmployeeID = 1004, Date = DateTime.Today, TimeIn = DateTime.Today.AddHours(22), TimeOut = DateTime.Today.AddHours(23.5), IsAdd = true };
-            service.SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());
+            var shift = AddJohnsLateShift();
             try
             {
                 using (var host = new AppHost(_server))
@@ -76,7 +75,7 @@ namespace ZalroTro.Tests
                     OpenMenuItem(host, "john", "John#2026", "SCHEDULE");
                     Run(host, "tap requestCoverTV", "wait");
                     Assert.Contains("employeeSelectionLV ListView  3 rows", host.Ask("screen"));
-                    Run(host, "type employeeSearchET Alice", "wait", "tap selectAllNoneButton", "wait", "tap nextButton", "wait");
+                    Run(host, "type employeeSearchET Alice", "wait", "item employeeSelectionLV Alice", "wait", "tap nextButton", "wait");
                     Assert.Contains("requestCoverFromPplTV TextView \"You're requesting cover from 1 people.\"", host.Ask("screen"));
                     Run(host, "type Notesedittext Family event", "tap nextButton", "wait");
                     Assert.Contains("custMsgBox_Message TextView \"Successfully requested cover\"", host.Ask("screen"));
@@ -85,16 +84,94 @@ namespace ZalroTro.Tests
                     var screen = host.Ask("screen");
                     Assert.Contains("activity ScheduleRequestsActivity", screen);
                     Assert.Contains("] " + DateTime.Today.ToString("ddd, MMMM dd, yyyy") + " | 10:00 PM | 11:30 PM | Requested cover from 1 people | 1.5", screen);
+
+                    // The requester takes the request back from its details.
+                    Run(host, "item scheduleReqCovereLV 1", "wait", "tap CancelRequestButton", "wait", "dialog Yes", "wait");
+                    Assert.Contains("custMsgBox_Message TextView \"Successfully deleted the cover request\"", host.Ask("screen"));
+                    Run(host, "dialog OK", "wait");
+                    Assert.Empty(CoverRequests(shift));
                 }
             }
             finally
             {
-                ApiLoginTask.DoApiLogin("john@demo", "John#2026", "Employee").GetAwaiter().GetResult();
-                var covers = new ApiProxy().ScheduleCover_GetCoverRequestsForScheduleAsync(shift.TimeClockScheduleID, null).GetAwaiter().GetResult();
-                new ApiProxy().ScheduleCover_DeleteAsync(covers.Items.Select(c => c.TimeClockScheduleCoverRequestID)).GetAwaiter().GetResult();
-                shift.IsDelete = true;
-                service.SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());
+                RemoveJohnsLateShift(shift);
             }
+        }
+
+        [Fact]
+        public void CoWorkerAcceptsACoverRequest()
+        {
+            var shift = AddJohnsLateShift();
+            try
+            {
+                ApiLoginTask.DoApiLogin("john@demo", "John#2026", "Employee").GetAwaiter().GetResult();
+                new ApiProxy().ScheduleCover_PutAsync(new[] { new TimeClockScheduleCoverRequest { TimeClockScheduleID = shift.TimeClockScheduleID, EmployeeID = 1003, Notes = "Family event" } }).GetAwaiter().GetResult();
+                using (var host = new AppHost(_server))
+                {
+                    OpenMenuItem(host, "emma", "Emma#2026", "SCHEDULE");
+                    Run(host, "tap EmSchedule_ivRequests", "wait", "tap scheduleReqTeamRequestButtonTV", "wait", "item scheduleReqTeamCoverLV 1", "wait");
+                    var screen = host.Ask("screen");
+                    Assert.Contains("activity AcceptScheduleRequestsActivity", screen);
+                    Assert.Contains("requestListItemEmployeeName TextView \"John Smith\"", screen);
+
+                    Run(host, "tap coverRequestAcceptButton", "wait");
+                    Assert.Contains("custMsgBox_Message TextView \"Successfully accepted the cover request\"", host.Ask("screen"));
+                    Run(host, "dialog OK", "wait");
+                    Assert.Equal(1, CoverRequests(shift).Single().Status);
+                }
+            }
+            finally
+            {
+                RemoveJohnsLateShift(shift);
+            }
+        }
+
+        [Fact]
+        public void OpenShiftIsRequestedFromTheSchedule()
+        {
+            ApiLoginTask.DoApiLogin("sam@demo", "Super#2026", "Supervisor").GetAwaiter().GetResult();
+            var shiftId = new ApiProxy().Schedule_PutAsync(new TimeClockSchedule { StartTime = DateTime.Today.AddHours(21), EndTime = DateTime.Today.AddHours(23), JobID = 21 }, 1).GetAwaiter().GetResult();
+            try
+            {
+                using (var host = new AppHost(_server))
+                {
+                    OpenMenuItem(host, "john", "John#2026", "SCHEDULE");
+                    Run(host, "tap EmSchedule_btnOpenShifts", "wait");
+                    Assert.Contains("EmSchedule_lvOpenShifts ListView  1 rows", host.Ask("screen"));
+                    Run(host, "tap TakeShiftTV", "wait", "dialog Yes", "wait");
+                    Assert.Contains("custMsgBox_Message TextView \"Your request to take the open shift has been sent and will be reviewed by a supervisor.\"", host.Ask("screen"));
+                    Run(host, "dialog OK", "wait", "tap EmSchedule_ivRequests", "wait", "tap scheduleReqOpensShiftsButton", "wait");
+                    Assert.Contains("] " + DateTime.Today.ToString("ddd, MMMM dd, yyyy") + " | 9:00 PM | 11:00 PM | 2", host.Ask("screen"));
+                }
+            }
+            finally
+            {
+                ApiLoginTask.DoApiLogin("sam@demo", "Super#2026", "Supervisor").GetAwaiter().GetResult();
+                var requests = new ApiProxy().ScheduleOpenShifts_GetOpenShiftRequestsForScheduleAsync(shiftId, null).GetAwaiter().GetResult();
+                new ApiProxy().ScheduleOpenShifts_DeleteAsync(requests.Items.Select(r => r.TimeClockScheduleOpenShiftRequestID), 1).GetAwaiter().GetResult();
+                new ApiProxy().Schedule_DeleteSchedulesAsync(new DeleteSchedulesParameter { OnlyDeleteThisID = shiftId }, 1).GetAwaiter().GetResult();
+            }
+        }
+
+        /// <summary>John has no shift on a Sunday, so the supervisor puts him on a late one today; it and its requests go again afterwards.</summary>
+        private static ScheduleDetail AddJohnsLateShift()
+        {
+            var shift = new ScheduleDetail { TimeClockScheduleID = 990101, EmployeeID = 1004, Date = DateTime.Today, TimeIn = DateTime.Today.AddHours(22), TimeOut = DateTime.Today.AddHours(23.5), IsAdd = true };
+            new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());
+            return shift;
+        }
+
+        private static System.Collections.Generic.List<TimeClockScheduleCoverRequest> CoverRequests(ScheduleDetail shift)
+        {
+            ApiLoginTask.DoApiLogin("john@demo", "John#2026", "Employee").GetAwaiter().GetResult();
+            return new ApiProxy().ScheduleCover_GetCoverRequestsForScheduleAsync(shift.TimeClockScheduleID, null).GetAwaiter().GetResult().Items.ToList();
+        }
+
+        private static void RemoveJohnsLateShift(ScheduleDetail shift)
+        {
+            new ApiProxy().ScheduleCover_DeleteAsync(CoverRequests(shift).Select(c => c.TimeClockScheduleCoverRequestID)).GetAwaiter().GetResult();
+            shift.IsDelete = true;
+            new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());
         }
 
         private static void Run(AppHost host, params string[] commands)

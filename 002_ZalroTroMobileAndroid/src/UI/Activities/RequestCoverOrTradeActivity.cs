@@ -401,11 +401,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
       {
         Helper.Debounce(() =>
         {
-          var checkBox = e.View.FindViewById<CheckBox>(Resource.Id.itemSelectedCB);
-          var relativeLayout = e.View.FindViewById<RelativeLayout>(Resource.Id.itemRL);
+          var checkBox = e.View.FindViewById<CheckBox>(Resource.Id.employeeAvatarRow_checkbox);
+          var relativeLayout = e.View.FindViewById<RelativeLayout>(Resource.Id.employeeAvatarRow_rl1);
           // The adapter stores the employee id as an int tag on the checkbox. The cast fails if
           // the tag is missing.
-          var empId = (int)checkBox.GetTag(Resource.Id.tag_id_employee_id);
+          var empId = (int)checkBox.GetTag(Resource.Id.employeeAvatarRow_checkbox);
           if (checkBox.Checked == false)
           {
             checkBox.Checked = true;
@@ -427,9 +427,9 @@ namespace ZalroTro.Mobile.Android.UI.Activities
       {
         Helper.Debounce(() =>
         {
-          var checkBox = e.View.FindViewById<CheckBox>(Resource.Id.avatarCB);
-          var empId = (int)checkBox.GetTag(Resource.Id.tag_id_employee_id);
-          var schedId = (int)checkBox.GetTag(Resource.Id.tag_id_schedule_id);
+          var checkBox = e.View.FindViewById<CheckBox>(Resource.Id.checkBox);
+          var empId = (int)checkBox.GetTag(Resource.String.ItemViewModel);
+          var schedId = (int)checkBox.GetTag(Resource.String.ManageOpenShiftsTag);
           if (checkBox.Checked == false)
           {
             checkBox.Checked = true;
