@@ -3,7 +3,7 @@
 // Usage: mono AndroidHost.exe [--server http://127.0.0.1:PORT/] [--data <folder>] [--resources <002 Resources folder>]
 // Commands (one per line on standard input; every answer ends with a line "ok" or "error: ..."):
 //   screen                       current activity, fragments, open dialogs/popups, toasts, then every visible view
-//   type <id> <text>             replaces the text of an edit field as typing does
+//   type <id> <text>             replaces the text of an edit field as typing does; sets a time picker (HH:mm) or date picker (yyyy-MM-dd)
 //   tap <id>                     taps a view           check <id>    toggles a check box / switch / radio button
 //   item <list id> <row|text>    clicks a list row (1-based number or text in the row); a spinner selects it; a calendar taps the day (yyyy-MM-dd)
 //   dialog <button text>         presses a button of the open dialog or popup
@@ -203,6 +203,9 @@ namespace ZalroTro.Host
 
         static string TypeText(View view, string text)
         {
+            // A time picker is set as a user turns its dials (HH:mm); a date picker likewise (yyyy-MM-dd).
+            if (view is TimePicker clock && DateTime.TryParseExact(text, "H:mm", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var time)) { clock.Hour = time.Hour; clock.Minute = time.Minute; return null; }
+            if (view is DatePicker picker && DateTime.TryParseExact(text, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var date)) { picker.DateTime = date; return null; }
             if (!(view is EditText field)) return "error: " + NameOf(view.Id) + " is a " + view.GetType().Name + ", not an edit field";
             if (!field.Enabled) return "error: " + NameOf(view.Id) + " is disabled";
             field.RequestFocus();
@@ -360,6 +363,8 @@ namespace ZalroTro.Host
             if (view is ICheckable c) s += c.Checked ? " [on]" : " [off]";
             if (view is Android.Webkit.WebView web && web.Url != null) s += " url \"" + web.Url + "\"";
             if (view is AbsSpinner sp && sp.SelectedItem != null) s += " selected \"" + sp.SelectedItem + "\"";
+            if (view is TimePicker clock) s += " " + clock.Hour.ToString("00") + ":" + clock.Minute.ToString("00");
+            if (view is DatePicker picker) s += " " + picker.DateTime.ToString("yyyy-MM-dd");
             if (!view.Enabled) s += " (disabled)";
             return s;
         }

@@ -7,7 +7,8 @@ namespace ZalroTro.Tests
 {
     /// <summary>
     /// The jobs every user has: the side menu's header (log out, switch profile, preferences), forgot password,
-    /// about, the home dashboard's announcements / tasks / notifications, my team and the web portal pages.
+    /// about, the home dashboard's announcements / tasks / notifications, my team, the web portal pages, and a partial
+    /// day off whose times are set with the time picker.
     /// </summary>
     [Collection("Server")]
     public class GeneralJobsTests
@@ -203,6 +204,25 @@ namespace ZalroTro.Tests
                 Assert.Contains("fragment NewEmployeeFragment \"New Employee\"", screen);
                 Assert.Contains("btnToggle Button \"Back\"", screen);
                 Assert.Matches("webView1 WebView url \"" + _server.Replace(".", "\\.") + "Login\\.aspx\\?jwt=[^&\"]+&ReturnURL=%2FZalroTro%2FMVC%2FOnboarding%2FNewEmployee%3FFromMobileApp%3D1\"", screen);
+            }
+        }
+
+        [Fact]
+        public void PartialDayOffTakesTheHoursBetweenThePickedTimes()
+        {
+            var day = DateTime.Today.AddDays(40);
+            using (var host = new AppHost(_server))
+            {
+                OpenMenuItem(host, "lisa", "Lisa#2026", "TIME OFF");
+                Do(host, "tap btnAdd", "wait", "tap btnPolicyType", "wait", "item listdailyCCs Vacation", "wait", "tap continue_buttonTA", "wait",
+                    "item formCalendar " + day.ToString("yyyy-MM-dd"), "tap continueButton", "wait", "check hoursSwitch", "wait",
+                    "tap startTimeRL", "wait", "type timePicker 09:00", "tap doneBtn", "wait",
+                    "tap endTimeRl", "wait", "type timePicker 13:30", "tap doneBtn", "wait");
+                Assert.Contains("totalHours TextView \"4:30 Hours\"", host.Ask("screen"));
+
+                Do(host, "tap continueButton", "wait", "tap timeOffStep4and5_continueButton", "wait", "tap timeOffStep4and5_continueButton", "wait",
+                    "dialog OK", "wait", "tap btnViewOverDue", "wait");
+                Assert.Contains("] Vacation | " + day.ToLongDateString() + " | 4:30 Hours", host.Ask("screen"));
             }
         }
 

@@ -95,7 +95,6 @@ namespace ZalroTro.Tests
                     RedirectStandardInput = true,
                     RedirectStandardOutput = true,
                     RedirectStandardError = true,
-                    EnvironmentVariables = { ["HOME"] = _data }, // the app keeps its database in its home folder
                 });
                 _process.OutputDataReceived += (s, e) => { if (e.Data != null) _lines.Add(e.Data); else _lines.CompleteAdding(); };
                 _process.ErrorDataReceived += (s, e) => { lock (_errors) _errors.AppendLine(e.Data); };

@@ -137,7 +137,7 @@ namespace ZalroTro.Tests
                 var screen = OpenMenuItem(host, "TAX FORMS");
 
                 Assert.Contains("fragment YearEndFormsFragment \"TAX FORMS\"", screen);
-                Assert.Contains("yearEndFormslistView ListView", screen);
+                Assert.Contains("noYearEndFormsMessage TextView", screen);
             }
         }
 

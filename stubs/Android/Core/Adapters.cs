@@ -189,7 +189,16 @@ namespace Android.Widget
 
         internal abstract IAdapter RawAdapter { get; }
         public int Count => RawAdapter?.Count ?? 0;
-        public View EmptyView { get; set; }
+        View emptyView;
+        /// <summary>As on Android: shown in the list's place while the adapter has no rows (the list is gone then), hidden otherwise.</summary>
+        public View EmptyView { get => emptyView; set { emptyView = value; UpdateEmptyStatus(); } }
+        void UpdateEmptyStatus()
+        {
+            if (emptyView == null) return;
+            bool empty = this is ExpandableListView e && e.ExpandableListAdapter != null ? e.ExpandableListAdapter.IsEmpty : RawAdapter == null || RawAdapter.IsEmpty;
+            emptyView.Visibility = empty ? ViewStates.Visible : ViewStates.Gone;
+            Visibility = empty ? ViewStates.Gone : ViewStates.Visible;
+        }
         public int SelectedItemPosition { get; protected set; } = -1;
         public Java.Lang.Object SelectedItem => SelectedItemPosition >= 0 && SelectedItemPosition < Count ? RawAdapter.GetItem(SelectedItemPosition) : null;
         public long SelectedItemId => SelectedItemPosition >= 0 && SelectedItemPosition < Count ? RawAdapter.GetItemId(SelectedItemPosition) : long.MinValue;
@@ -217,13 +226,13 @@ namespace Android.Widget
             return index >= 0 && index < laidOut.Count ? laidOut[index] : null;
         }
         int GetRowCount() => (this is ExpandableListView e && e.ExpandableListAdapter != null ? e.RowPositions().Count : Count) + (this is ListView l ? l.HeaderViewsCount + l.FooterViewsCount : 0);
-        protected void WatchRows(IAdapter adapter) { ForgetRows(); adapter?.RegisterDataSetObserver(new RowsObserver(this)); }
+        protected void WatchRows(IAdapter adapter) { ForgetRows(); UpdateEmptyStatus(); adapter?.RegisterDataSetObserver(new RowsObserver(this)); }
         protected sealed class RowsObserver : DataSetObserver
         {
             readonly AdapterView list;
             public RowsObserver(AdapterView list) { this.list = list; }
-            public override void OnChanged() => list.ForgetRows();
-            public override void OnInvalidated() => list.ForgetRows();
+            public override void OnChanged() { list.ForgetRows(); list.UpdateEmptyStatus(); }
+            public override void OnInvalidated() { list.ForgetRows(); list.UpdateEmptyStatus(); }
         }
 
         /// <summary>Renders every row through the adapter (what a shown list asks for).</summary>
