@@ -620,6 +620,7 @@ namespace ZalroTro.Mobile.Android
                 if (_employeePopup == null)
                 {
                     EmployeeFilterPopup(mTopBarLayout, screenHeight, popupView);
+                    _employeePopup.ShowAsDropDown(_btnToggle);
                 }
                 else
                 {
@@ -633,6 +634,7 @@ namespace ZalroTro.Mobile.Android
                 if (_eyePopup == null)
                 {
                     EyeToggleFilterPopup(mTopBarLayout, screenHeight, popupView);
+                    _eyePopup.ShowAsDropDown(_btnToggle);
                 }
                 else
                 {

@@ -182,7 +182,8 @@ namespace ZalroTro.Server
             {
                 var emp = c.Emp(c.QI("employeeId"));
                 object Count(Func<JObject, bool> f) => new { coverRequests = c.Co.RecordsOf("Cover").Count(f), openShifts = c.Co.RecordsOf("OpenShift").Count(f), tradeRequests = c.Co.RecordsOf("Trade").Count(f) };
-                return new { item1 = Count(r => (int)r["requesterEmployeeID"] == emp && (int)r["status"] < 2), item2 = Count(r => ((int?)r["employeeID"] == emp || (int?)r["tradeWithEmployeeID"] == emp) && (int)r["requesterEmployeeID"] != emp && (int)r["status"] == 0) };
+                // item1 by employee id: requests naming him (asked to cover or trade, his open-shift requests); item2 by schedule: requests on his own shifts.
+                return new { item1 = Count(r => ((int?)r["employeeID"] == emp || (int?)r["tradeWithEmployeeID"] == emp) && (int)r["status"] == 0), item2 = Count(r => (int)r["requesterEmployeeID"] == emp && (int)r["status"] < 2) };
             });
             On("GET", "GetScheduleRequestCountByDivision", c =>
             {

@@ -127,6 +127,43 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void CoWorkerAcceptsATradeRequest()
+        {
+            var johns = AddJohnsLateShift();
+            var emmas = new ScheduleDetail { TimeClockScheduleID = 990102, EmployeeID = 1003, Date = DateTime.Today, TimeIn = DateTime.Today.AddHours(18), TimeOut = DateTime.Today.AddHours(21), IsAdd = true };
+            new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1003, emmas.Serialize());
+            try
+            {
+                using (var host = new AppHost(_server))
+                {
+                    OpenMenuItem(host, "emma", "Emma#2026", "SCHEDULE");
+                    Run(host, "tap tradeShiftTV", "wait", "type employeeSearchET John", "wait");
+                    Assert.Contains("TradeEmployeeSelectionLV ListView  1 rows", host.Ask("screen"));
+                    Run(host, "tap checkBox", "wait", "tap nextButton", "wait", "tap nextButton", "wait");
+                    Assert.Contains("custMsgBox_Message TextView \"Successfully requested trade\"", host.Ask("screen"));
+                }
+                using (var host = new AppHost(_server))
+                {
+                    OpenMenuItem(host, "john", "John#2026", "SCHEDULE");
+                    Run(host, "tap EmSchedule_ivRequests", "wait", "tap scheduleReqTeamRequestButtonTV", "wait", "tap scheduleReqtradeButton", "wait");
+                    Assert.Contains("scheduleReqTradeBubble Button \"1\"", host.Ask("screen"));
+                    Run(host, "item scheduleReqTeamTradeLV Emma Worker", "wait");
+                    Assert.Contains("acceptRequestPageLabelTV TextView \"Trade Request\"", host.Ask("screen"));
+                    Run(host, "tap coverRequestAcceptButton", "wait");
+                    Assert.Contains("custMsgBox_Message TextView \"Successfully accepted the trade request\"", host.Ask("screen"));
+                    Assert.Equal(1, Trades(emmas).Single().Status);
+                }
+            }
+            finally
+            {
+                new ApiProxy().ScheduleTrade_DeleteAsync(Trades(emmas).Select(t => t.TimeClockScheduleTradeRequestID)).GetAwaiter().GetResult();
+                emmas.IsDelete = true;
+                new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1003, emmas.Serialize());
+                RemoveJohnsLateShift(johns);
+            }
+        }
+
+        [Fact]
         public void OpenShiftIsRequestedFromTheSchedule()
         {
             ApiLoginTask.DoApiLogin("sam@demo", "Super#2026", "Supervisor").GetAwaiter().GetResult();
@@ -165,6 +202,12 @@ namespace ZalroTro.Tests
         {
             ApiLoginTask.DoApiLogin("john@demo", "John#2026", "Employee").GetAwaiter().GetResult();
             return new ApiProxy().ScheduleCover_GetCoverRequestsForScheduleAsync(shift.TimeClockScheduleID, null).GetAwaiter().GetResult().Items.ToList();
+        }
+
+        private static System.Collections.Generic.List<TimeClockScheduleTradeRequest> Trades(ScheduleDetail shift)
+        {
+            ApiLoginTask.DoApiLogin("emma@demo", "Emma#2026", "Employee").GetAwaiter().GetResult();
+            return new ApiProxy().ScheduleTrade_GetTradeRequestsForScheduleAsync(shift.TimeClockScheduleID, null).GetAwaiter().GetResult().Items.ToList();
         }
 
         private static void RemoveJohnsLateShift(ScheduleDetail shift)

@@ -131,6 +131,20 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void EmployeeFilterShowsOnlyThePickedEmployee()
+        {
+            using (var host = new AppHost(_server))
+            {
+                Assert.Contains("Sam Super |", OpenJob(host, "SCHEDULE"));
+                Do(host, "tap employeeFilterButton", "wait", "tap selectAllButton", "wait", "item employeeListView Emma", "wait", "tap okButton", "wait");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("Emma Worker |", screen);
+                Assert.DoesNotContain("Sam Super", screen);
+            }
+        }
+
+        [Fact]
         public void RunPayrollGoesFromPayEntriesThroughPreviewToProcessed()
         {
             using (var host = new AppHost(_server))
