@@ -18,12 +18,14 @@ namespace ZalroTro.Server
             }
             var seedPath = args.Length > 1 ? args[1] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json");
             var state = State.Load(seedPath);
+            state.Outbox = Path.Combine(Path.GetTempPath(), $"zalrotro-outbox-{port}.txt");
+            File.WriteAllText(state.Outbox, "");
             var soap = new Soap(state);
             var rest = new Rest(state);
             var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
-            Console.WriteLine($"Server listening on http://127.0.0.1:{port}/ (seed {seedPath})");
+            Console.WriteLine($"Server listening on http://127.0.0.1:{port}/ (seed {seedPath}); two-factor codes are sent to {state.Outbox}");
             while (listener.IsListening)
             {
                 var ctx = listener.GetContext();

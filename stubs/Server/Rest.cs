@@ -120,7 +120,7 @@ namespace ZalroTro.Server
                 return true;
             });
             On("GET", "PresMgr", c => JObject.FromObject(Soap.BuildPresentationManager(_s, c.C), Serializer));
-            On("POST", "SendMultiFactorCode", c => { _s.TwoFactorCodes[c.C.User.Login + "@" + c.Co.Code] = State.NewCode(); return new Status(c.Co.Require2Factor ? 200 : 201, c.C.Employee?.Email ?? ""); });
+            On("POST", "SendMultiFactorCode", c => { _s.SendCode(c.C); return new Status(c.Co.Require2Factor ? 200 : 201, c.C.Employee?.Email ?? ""); });
             On("POST", "ValidateMultiFactorCode", c =>
             {
                 var key = c.C.User.Login + "@" + c.Co.Code;

@@ -24,7 +24,7 @@ namespace ZalroTro.Server
                 var c = _s.AuthenticateSupervisor(a.S(0), a.S(1));
                 return new LoginResult { Success = c != null, UserType = c == null ? (int)Enums.UserType.Employee : c.Type == "Administrator" ? 0 : 1 };
             });
-            Str("Send2FactorCode", Cred, a => _s.TwoFactorCodes[a.C.User.Login + "@" + a.Co.Code] = State.NewCode());
+            Str("Send2FactorCode", Cred, a => _s.SendCode(a.C));
             Str("ResetPassword", "userName,companyCode", a =>
             {
                 var co = _s.Companies.FirstOrDefault(c => string.Equals(c.Code, a.S(1), StringComparison.OrdinalIgnoreCase));

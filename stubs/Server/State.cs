@@ -207,6 +207,21 @@ namespace ZalroTro.Server
             return token;
         }
 
+        /// <summary>The file standing in for e-mail and SMS: every two-factor code sent is appended to it as a "to, code" line.</summary>
+        public string Outbox;
+
+        /// <summary>Makes the user's two-factor code and sends it to the employee's e-mail (the login when there is none) through the Outbox.</summary>
+        public string SendCode(Caller c)
+        {
+            var code = NewCode();
+            lock (Lock)
+            {
+                TwoFactorCodes[c.User.Login + "@" + c.Company.Code] = code;
+                File.AppendAllText(Outbox, (c.Employee?.Email ?? c.User.Login + "@" + c.Company.Code) + ", " + code + Environment.NewLine);
+            }
+            return code;
+        }
+
         public static string NewCode()
         {
             var bytes = new byte[4];

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using Xunit;
 
 namespace ZalroTro.Tests
@@ -57,6 +58,36 @@ namespace ZalroTro.Tests
                 var screen = host.Ask("screen");
                 Assert.Contains("activity Login", screen);
                 Assert.Contains("Credentials are not valid!", screen);
+            }
+        }
+
+        [Fact]
+        public void TwoFactorLoginTakesTheCodeSentToTheUser()
+        {
+            // Company "secure" requires two-factor sign-in; the server sends each code as a "to, code" line to its outbox file.
+            var outbox = Path.Combine(Path.GetTempPath(), $"zalrotro-outbox-{new Uri(_server).Port}.txt");
+            using (var host = new AppHost(_server))
+            {
+                Ok(host.Ask("wait"));
+                Ok(host.Ask("type editUserName mia"));
+                Ok(host.Ask("tap buttonNext"));
+                Ok(host.Ask("wait"));
+                Ok(host.Ask("type editUserPassword Mia#2026"));
+                Ok(host.Ask("tap login_button"));
+                // The login task holds until the code is typed, so "wait" cannot settle: look until the code dialog is done sending.
+                var screen = "";
+                for (var i = 0; i < 300 && !(screen.Contains("A verification code has been sent to mi*@se") && !screen.Contains("Sending Security Code")); i++, Thread.Sleep(200))
+                    screen = host.Ask("screen");
+                var code = File.ReadAllLines(outbox).LastOrDefault(l => l.StartsWith("mia@secure.example, "))?.Substring(20);
+                Assert.NotNull(code);
+                for (var i = 0; i < 6; i++) Ok(host.Ask($"type txtSecurityCode{i + 1} {code[i]}"));
+                Ok(host.Ask("tap accept"));
+                Ok(host.Ask("wait"));
+
+                screen = host.Ask("screen");
+                Assert.Contains("activity EmMainActivity", screen);
+                Assert.Contains("\"HOME\"", screen);
+                Assert.Contains("Mia", screen);
             }
         }
 
