@@ -5,8 +5,9 @@ using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
 namespace ZalroTro.Tests
 {
     /// <summary>
-    /// The employee's availability the way a user sets it: SCHEDULE, the availability screen, a day at a time, then
-    /// the list of availabilities and the saved days read back from the server.
+    /// The employee's availability the way a user sets it: SCHEDULE, the availability screen, a day at a time (one day
+    /// copied to two others; a day tapped twice in the copy dialog is left out), then the list of availabilities and the
+    /// saved days read back from the server.
     /// </summary>
     [Collection("Server")]
     public class AvailabilityJobsTests
@@ -26,7 +27,9 @@ namespace ZalroTro.Tests
                 HostLoginTests.Login(host, "emma", "Emma#2026", "login_button");
                 Run(host, "tap btnToggle", "wait", "item left_drawer SCHEDULE", "wait", "tap EmSchedule_ivAvailability", "wait",
                     "tap setavailability_button", "wait", "tap add_ib", "wait",
-                    "tap mondayAddBT", "wait", "tap tenButton", "wait", "tap saveIB", "wait",
+                    "tap mondayAddBT", "wait", "tap tenButton", "wait", "tap saveIB", "wait", "tap copyButton", "wait",
+                    "tap wednesdayBoxTextview", "wait", "tap thursdayBoxTextview", "wait", "tap thursdayBoxTextview", "wait",
+                    "tap fridayBoxTextview", "wait", "tap btnCopy", "wait",
                     "tap tuesAddBT", "wait", "tap unavailableButton", "wait", "tap saveIB", "wait", "tap saveIB", "wait");
                 Assert.Contains("custMsgBox_Message TextView \"Your availability has been successfully added\"", host.Ask("screen"));
 
@@ -37,7 +40,7 @@ namespace ZalroTro.Tests
 
                 Run(host, "item availabilities_rlv Availability as of " + DateTime.Today.ToString("M/d/yyyy"), "wait");
                 screen = host.Ask("screen");
-                Assert.Contains("availabilityTextView TextView \"9:00 AM - 5:00 PM\"", screen);
+                Assert.Equal(3, screen.Split(new[] { "availabilityTextView TextView \"9:00 AM - 5:00 PM\"" }, StringSplitOptions.None).Length - 1);
                 Assert.Contains("availabilityTextView TextView \"Unavailable for the day\"", screen);
             }
         }

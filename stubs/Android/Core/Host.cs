@@ -8,7 +8,7 @@
 //   UI queue: Pump() runs every queued UI action (Handler.Post, RunOnUiThread from workers, AsyncTask results,
 //             activity starts and finishes, fragment commits, awaits resumed on the UI thread); WaitIdle(timeout)
 //             pumps until no UI action is due, no AsyncTask runs and no async void handler is pending, and draws
-//             a frame (Draw: GlobalLayout/PreDraw) when something changed. Call every input and Pump on ONE thread:
+//             a frame (Draw: shown lists lay out their rows, then GlobalLayout/PreDraw) when something changed. Call every input and Pump on ONE thread:
 //             the first thread that pumps becomes the UI thread.
 //   State:    Activities (the back stack, top last), CurrentActivity, Dialogs (open Dialog/AlertDialog: Title,
 //             Message, ButtonTexts), Popups (open PopupWindow), Toasts (every text shown), Services (started
@@ -157,14 +157,23 @@ namespace Android.App
             return null;
         }
 
-        /// <summary>A frame: the shown windows' tree observers raise GlobalLayout and PreDraw.</summary>
+        /// <summary>A frame: shown lists ask their adapters for their rows (as a layout pass does), then the shown windows' tree observers raise GlobalLayout and PreDraw.</summary>
         public static void Draw()
         {
             foreach (var root in VisibleRoots)
             {
-                try { root.ViewTreeObserver.DispatchLayoutAndDraw(); }
+                try { LayOut(root); root.ViewTreeObserver.DispatchLayoutAndDraw(); }
                 catch (Exception e) { Report(e); }
             }
+        }
+
+        /// <summary>Lays out the shown lists under <paramref name="view"/> (and lists in their rows); a spinner shows only its choice, so it is left alone.</summary>
+        static void LayOut(Views.View view)
+        {
+            if (!view.IsShown || view is AbsSpinner) return;
+            if (view is AdapterView list) { for (int i = 0; list.RowAt(i) is Views.View row; i++) LayOut(row); return; }
+            if (view is Views.ViewGroup group)
+                for (int i = 0; i < group.ChildCount; i++) LayOut(group.GetChildAt(i));
         }
 
         /// <summary>An exception escaped a UI action: AndroidEnvironment.UnhandledExceptionRaiser, then the default

@@ -53,6 +53,7 @@ namespace Android.Widget
             if (a.GetAttributeValue("hint") is string) Hint = a.Text("hint");
             if (a.GetAttributeValue("inputType") is string it && it.Contains("number")) InputType = InputTypes.ClassNumber;
             if (a.GetAttributeValue("inputType") is string pw && pw.Contains("Password")) InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
+            if (ResourceTable.Text(a.GetAttributeValue("textColor")) is string color && color.StartsWith("#")) CurrentTextColor = Color.ParseColor(color).ToArgb();
         }
 
         public string Text
