@@ -306,7 +306,7 @@ namespace ZalroTro.Mobile.Android
                         Hours = absence.Hours,
                         Reason = absence.Reason,
                         ModifiedOn = absence.LastModifiedDate == null ? null : (DateTimeOffset?)absence.LastModifiedDate,
-                        AbsenceRequestStatus = (int)(approve ? Enums.AbsenceRequestStatus.Scheduled : Enums.AbsenceRequestStatus.Decline)
+                        AbsenceRequestStatus = (int)(approve ? Shared.Enums.AbsenceRequestStatusTS.Approved : Shared.Enums.AbsenceRequestStatusTS.Declined)
                     },
                     EndDate = absence.EndDate == null ? null : (DateTimeOffset?)absence.EndDate
                 };

@@ -286,7 +286,7 @@ namespace ZalroTro.Server
                 var a = c.Co.Absences.FirstOrDefault(x => x.EmployeeAbsenceId == id);
                 if (a == null) return new Status(404);
                 if (!c.C.MayActFor(a.EmployeeId)) throw new AuthException();
-                var status = (int?)m["absenceRequestStatus"] ?? a.Status;
+                var status = m["absenceRequestStatus"] == null ? a.Status : RestAbsenceStatus[(int)m["absenceRequestStatus"]];
                 if (status != a.Status && !c.C.IsSupervisor) throw new AuthException();
                 if (!c.C.IsSupervisor && a.Status != (int)Enums.AbsenceRequestStatus.Pending) return new Status(409, new { message = "Only a pending request can be changed." });
                 SetAccrualUse(c.Co, a, -1);
@@ -318,10 +318,13 @@ namespace ZalroTro.Server
             acc.Used += sign * a.Hours; acc.Balance = acc.Allowed - acc.Used; acc.LastModifiedDate = DateTime.Now;
         }
 
+        /// <summary>The REST status codes (003 AbsenceRequestStatusTS: 0 approved, 1 requested, 2 declined) as stored statuses.</summary>
+        static readonly int[] RestAbsenceStatus = { (int)Enums.AbsenceRequestStatus.Scheduled, (int)Enums.AbsenceRequestStatus.Pending, (int)Enums.AbsenceRequestStatus.Decline };
+
         static object SwagAbsence(EmployeeAbsence a) => new
         {
             timeClockEmployeeAbsenceID = a.EmployeeAbsenceId, employeeID = a.EmployeeId, timeClockAbsencePolicyID = a.AbsencePolicyId, date = a.Date, startTime = a.StartTime, endTime = a.EndTime,
-            hours = a.Hours, reason = a.Reason, absenceRequestStatus = a.Status, modifiedOn = a.LastModifiedDate, actualRequestDate = a.LastModifiedDate
+            hours = a.Hours, reason = a.Reason, absenceRequestStatus = a.Status == (int)Enums.AbsenceRequestStatus.Pending ? 1 : a.Status == (int)Enums.AbsenceRequestStatus.Decline ? 2 : 0, modifiedOn = a.LastModifiedDate, actualRequestDate = a.LastModifiedDate
         };
 
         // ---------- profile: contacts, dependents, compensation, taxes, pay history ----------

@@ -371,7 +371,7 @@ namespace ZalroTro.Server
             On("GET", "GetBenefitQLEChangeTypes", c => Described(c, "QLEChangeTypes"));
             On("GET", "GetBenefitQLEDocumentTypes", c => Described(c, "QLEDocumentTypes"));
             On("GET", "GetBenefitQLERequestStatuses", c => Described(c, "QLERequestStatuses"));
-            On("GET", "GetQualifiedLifeEvents", c => c.Co.RecordsOf("QLE").Where(q => c.C.MayActFor((int)q["employeeID"]) || (int)q["employeeID"] == c.C.Employee?.Id).Select(q => { var o = (JObject)q.DeepClone(); o["files"] = new JArray(); return o; }).ToList());
+            On("GET", "GetQualifiedLifeEvents", c => c.Co.RecordsOf("QLE").Where(q => c.C.MayActFor((int)q["employeeID"]) || (int)q["employeeID"] == c.C.Employee?.Id).Select(q => { var o = (JObject)q.DeepClone(); o["files"] = new JArray(q["files"].Select(f => new JObject { ["fileID"] = f["id"], ["fileName"] = f["fileName"] })); return o; }).ToList());
             On("GET", "GetQualifiedLifeEventById", c => c.Co.RecordsOf("QLE").FirstOrDefault(q => (string)q["id"] == c.Q("id") && (c.C.MayActFor((int)q["employeeID"]) || (int)q["employeeID"] == c.C.Employee?.Id)) ?? (object)new Status(404));
             On("GET", "GetBenefitQualifiedLifeEventFiles", c =>
             {
@@ -388,7 +388,9 @@ namespace ZalroTro.Server
                 if (old != null) c.Co.RecordsOf("QLE").Remove(old);
                 else q["id"] = Guid.NewGuid().ToString();
                 q["employeeID"] = emp; q["employeeNumber"] = e.Number; q["employeeFirstLast"] = e.Name; q["requestDate"] = q["requestDate"] ?? DateTime.Now;
-                q["files"] = new JArray((c.Body["files"] ?? new JArray()).Select(f => new JObject { ["image"] = f["file"] }));
+                // An edit keeps the stored files the event still lists and adds the new ones.
+                var kept = (old?["files"] ?? new JArray()).Where(f => (q["files"] ?? new JArray()).Any(k => (string)k["fileID"] == (string)f["id"]));
+                q["files"] = new JArray(kept.Concat((c.Body["files"] ?? new JArray()).Select(f => new JObject { ["id"] = Guid.NewGuid().ToString(), ["fileName"] = f["fileName"], ["image"] = f["file"] })));
                 c.Co.RecordsOf("QLE").Add(q);
                 return true;
             });

@@ -992,7 +992,6 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 {
                     SetupPlanSwitchViewOnEdit(item, true);
                 }
-                _benefitRequest.QualifiedLifeEvent.BenefitTypes.AddRange(diff);
             }
             else
             {
