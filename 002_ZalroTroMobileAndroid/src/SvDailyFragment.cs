@@ -1249,8 +1249,8 @@ namespace ZalroTro.Mobile.Android
                     FullsetOfCCs[parentCostCenterItemInfo.Title].SelectedCC.ElementAt(i).Value.CCSelected = false;
 
 
-                    lookUpEntityAdapter.views.ElementAt(i).Value.FindViewById<RelativeLayout>(Resource.Id.selectedLayout).SetBackgroundColor(Color.White);
-                    lookUpEntityAdapter.views.ElementAt(i).Value.FindViewById<CheckBox>(Resource.Id.selectedCheckbox).Checked = false;
+                    lookUpEntityAdapter.views.ElementAt(i).Value.FindViewById<RelativeLayout>(Resource.Id.look).SetBackgroundColor(Color.White);
+                    lookUpEntityAdapter.views.ElementAt(i).Value.FindViewById<CheckBox>(Resource.Id.checkBox1).Checked = false;
                 }
                 // Resets Description on every menu entry in the list passed in, not only the row
                 // being edited.
@@ -1801,9 +1801,9 @@ namespace ZalroTro.Mobile.Android
         {
             Helper.Debounce(() =>
             {
-                var checkBox = e.View.FindViewById<CheckBox>(Resource.Id.selectedCheckbox);
-                var layout = e.View.FindViewById<RelativeLayout>(Resource.Id.selectedLayout);
-                int position = (int)checkBox.GetTag(Resource.String.PositionPath);
+                var checkBox = e.View.FindViewById<CheckBox>(Resource.Id.checkBox1);
+                var layout = e.View.FindViewById<RelativeLayout>(Resource.Id.look);
+                int position = (int)checkBox.GetTag(Resource.Id.Name);
                 if (!checkBox.Checked)
                 {
                     checkBox.Checked = true;
@@ -1964,8 +1964,8 @@ namespace ZalroTro.Mobile.Android
                     AllAssigned.ElementAt(i).CCSelected = false;
                     FullsetOfCCs[parentCostCenterItemInfo.Title].SelectedCC.ElementAt(i).Value.CCSelected = true;
 
-                    lookUpEntityAdapter.views.ElementAt(i).Value.FindViewById<RelativeLayout>(Resource.Id.selectedLayout).SetBackgroundColor(Resources.GetColor(Resource.Color.filterBackgroundBlue));
-                    lookUpEntityAdapter.views.ElementAt(i).Value.FindViewById<CheckBox>(Resource.Id.selectedCheckbox).Checked = true;
+                    lookUpEntityAdapter.views.ElementAt(i).Value.FindViewById<RelativeLayout>(Resource.Id.look).SetBackgroundColor(Resources.GetColor(Resource.Color.filterBackgroundBlue));
+                    lookUpEntityAdapter.views.ElementAt(i).Value.FindViewById<CheckBox>(Resource.Id.checkBox1).Checked = true;
                 }
 
                 foreach (var item in list)

@@ -135,7 +135,7 @@ namespace ZalroTro.Server
                 {
                     employeeID = e.Id, name = e.Name, firstName = e.FirstName, lastName = e.LastName, employeeNumber = e.Number, clokNumber = e.ClockNumber, clockStatus = _s.LiveStatus(c.Co, e.Id),
                     address1 = e.Address, address2 = e.Address2, city = e.City, state = e.State, zip = e.Zip, phone = e.Phone, workPhone = e.Phone, mobilePhone = e.MobilePhone, workEmail = e.Email, personalEmail = e.Email,
-                    gender = e.Gender, job = c.Co.LookupName(e.Job), jobTitle = e.JobTitle, costCenter1 = c.Co.LookupName(e.CostCenter1), payType = e.PayType, payMethod = "DirectDeposit", eeTaxType = "W2", taxLocation = e.State, useNewW4 = true, modifiedOn = DateTime.Now
+                    gender = e.Gender, job = c.Co.Lookups.FirstOrDefault(l => l.Id == e.Job)?.Code, jobTitle = e.JobTitle, costCenter1 = c.Co.Lookups.FirstOrDefault(l => l.Id == e.CostCenter1)?.Code, payType = e.PayType, payMethod = "DirectDeposit", eeTaxType = "W2", taxLocation = e.State, useNewW4 = true, modifiedOn = DateTime.Now
                 }).ToList()
             });
             On("GET", "GetDbPullRequest", c => new { dbRequestID = c.Co.DbPullRequests.TryGetValue(c.C.User.Login, out var asked) ? asked : (Guid?)null });
@@ -356,6 +356,7 @@ namespace ZalroTro.Server
             On("GET", "GetDeletePayHistoryChecksForEmplyeeByDate", c => c.Co.DeletedSince("check", c.QD("lastUpdated")));
             // No benefit plans are seeded: the company offers none, so the lists are empty.
             On("GET", "GetEmployeeActiveBenfitPlans", c => new object[0]);
+            On("GET", "GetActiveBenfitPlansForEmployee", c => { c.Emp(c.QI("employeeId")); return new object[0]; });
             On("GET", "GetBeneficiaries", c => new object[0]);
             On("GET", "GetDependents", c => c.Co.Dependents.Where(x => x.EmployeeID == c.C.Employee?.Id).Select(d => new { employeeDependentID = d.EmployeeDependedID, employeeID = d.EmployeeID, firstName = d.FirstName, lastName = d.LastName, dateOfBirth = d.DateOfBirth }).ToList());
             On("GET", "GetScheduleDetailsFull", c =>

@@ -317,7 +317,7 @@ namespace ZalroTro.Server
             });
 
             On("GET", "DigitalW2Consent", c => c.Co.BioConsents.TryGetValue("w2:" + c.C.User.Login, out var v) && v);
-            On("GET", "TaxNoticeType", c => EnumList(c, "TaxNoticeTypes").Select(l => new { category = "TaxNoticeType", intValue = l.Id, textValue = l.Code, description = l.Description }).ToList());
+            On("GET", "TaxNoticeType", c => EnumList(c, "TaxNoticeTypes").Select(l => new { category = l.Description, intValue = l.Id, textValue = l.Code, description = l.Description }).ToList());
             On("GET", "TaxTypeLookup", c => EnumList(c, "TaxTypes").Select(l => new { id = l.Id, code = l.Code, description = l.Description, inActive = false, lookupType = 0 }).ToList());
             On("GET", "TaxCodes", c => EnumList(c, "TaxCodes").Select(l =>
             {

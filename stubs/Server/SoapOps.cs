@@ -343,7 +343,17 @@ namespace ZalroTro.Server
             });
             // The app takes the reply as the total cash required (Step4 shows it), or a failure when it starts with "Error".
             Str("ProcessPayroll", Cred + ",payrollID", a => { Sv(a); var r = _s.ProcessPayroll(a.Co, a.I(3)); return r.Sucess ? r.TotalCaseRequired.ToString(CultureInfo.InvariantCulture) : "Error: " + r.ResultsMessage; });
-            Str("CancelPayroll", Cred + ",payrollID", a => SetStatus(a, Enums.PayrollStatus.Completed, Enums.PayrollStatus.Aborted, "cancelled"));
+            // The app cancels a processed payroll (the latest one, or the one it just processed): its checks go and the period reopens.
+            Str("CancelPayroll", Cred + ",payrollID", a =>
+            {
+                Sv(a);
+                var pc = _s.Payroll(a.Co, a.I(3));
+                if (pc?.PayrollStatus != (int)Enums.PayrollStatus.Completed) return "Error: only a processed payroll can be cancelled.";
+                var removed = a.Co.Checks.Where(c => c.CheckDate == pc.CheckDate).ToList();
+                foreach (var c in removed) { a.Co.Checks.Remove(c); a.Co.MarkDeleted("check", c.CheckHeaderID); }
+                pc.PayrollStatus = (int)Enums.PayrollStatus.DataEntry; pc.ModifiedOn = DateTime.Now;
+                return $"Success: payroll {pc.PayrollID} cancelled, {removed.Count} checks withdrawn.";
+            });
             Str("SkipPayrollProcess", Cred + ",payrollID", a => SetStatus(a, Enums.PayrollStatus.Completed, Enums.PayrollStatus.Completed, "skipped"));
             Str("RestartPayrollProcess", Cred + ",payrollID", a =>
             {

@@ -1,0 +1,152 @@
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+using static ZalroTro.Tests.HostLoginTests;
+
+namespace ZalroTro.Tests
+{
+    /// <summary>
+    /// More of the supervisor's jobs (payroll skip, cancel and restart, editing a pay entry, uploading a tax
+    /// notice, an employee's benefits and pay history, the daily details' cost-centre filter), each the way a
+    /// user goes: sign in as sam, pick the job in the side menu and walk its screens.
+    /// </summary>
+    [Collection("Server")]
+    public class SupervisorMoreJobsTests
+    {
+        private readonly string _server;
+
+        public SupervisorMoreJobsTests(ServerFixture server)
+        {
+            _server = Environment.GetEnvironmentVariable("ZALROTRO_SERVER");
+        }
+
+        [Fact]
+        public void SkippedPayrollComesBackWhenCancelledAndRestarts()
+        {
+            using (var host = new AppHost(_server))
+            {
+                // Skip and restart act on the earliest open pay period (the first row), cancel on the latest processed payroll.
+                var first = "] " + Regex.Match(OpenJob(host, "RUN PAYROLL"), @"\[1\] (\S+) \|").Groups[1].Value + " |";
+                Do(host, "tap skipImageButton", "dialog Yes");
+                Assert.DoesNotContain(first, host.Ask("screen"));
+
+                // Another test may have processed a later period; cancel reopens that one first.
+                for (var i = 0; i < 2 && !host.Ask("screen").Contains(first); i++)
+                    Do(host, "tap cancelImageButton", "dialog Yes");
+                var screen = host.Ask("screen");
+                Assert.Contains("[1" + first, screen);
+                Assert.Contains("payrollActionTV TextView \"Resume Payroll\"", screen);
+
+                Do(host, "tap restartImageButton", "dialog Yes");
+
+                screen = host.Ask("screen");
+                Assert.DoesNotContain("\ndialog ", screen);
+                Assert.Contains("[1" + first, screen);
+            }
+        }
+
+        [Fact]
+        public void EditedPayEntryAmountShowsInThePreview()
+        {
+            using (var host = new AppHost(_server))
+            {
+                // The second row: the other payroll tests take the first and the last.
+                OpenJob(host, "RUN PAYROLL");
+                Do(host, "item saccruallistView 2", "tap RL4", "tap btnStart", "tap btnSave", "item payEntryList Admin, Alice");
+                Assert.Matches(@"\[2\] Salary \| .* \| 3,000\.00", host.Ask("screen"));
+
+                Do(host, "type txtDetailAmount 3250", "tap payEntryDetailHeaderSave", "tap payEntryDetailHeaderCancel", "tap btnSave");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("activity RunPayroll_Step3", screen);
+                Assert.Matches(@"Admin , Alice \| .*/Net \| .3,250\.00/Gross", screen);
+            }
+        }
+
+        [Fact]
+        public void UploadedTaxNoticeShowsInTheListAndItsDetails()
+        {
+            using (var host = new AppHost(_server))
+            {
+                // The host picks no file, so the notice goes without one.
+                OpenJob(host, "NOTICES");
+                Do(host, "tap uploadButton", "tap noticeTypeValueLL", "item listView Penalty", "tap quarterValueLL", "item listView Q2",
+                    "tap yearValueLL", "item listView 2", "tap continueButton", "tap agencyTypeValueET", "item listView SIT",
+                    "tap taxCodeValueET", "item listView NY", "tap continueAndSubmitButton", "type contactEmailValueET payroll@demo.test",
+                    "type noteValueET Late filing penalty", "tap continueAndSubmitButton");
+                Assert.Contains("\"Notice Submitted\"", host.Ask("screen"));
+
+                // The year list starts at the server's year: the second row is last year.
+                var year = DateTime.Today.Year - 1;
+                Do(host, "dialog OK");
+                Assert.Contains("] " + year + "/ | Q2 | Penalty |", host.Ask("screen"));
+                Do(host, "item payrollNoticeELV Q2 | Penalty");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("yearQuarterTV TextView \"" + year + " / Q2\"", screen);
+                Assert.Contains("taxRateChangeTV TextView \"Penalty\"", screen);
+                Assert.Contains("noteTV TextView \"Late filing penalty\"", screen);
+            }
+        }
+
+        [Fact]
+        public void SupervisorSeesAnEmployeesBenefitsAndPayHistory()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenJob(host, "MY TEAM");
+                Do(host, "item employeelistView Worker", "item LvEmployeeTaskItems Benefits");
+                var screen = host.Ask("screen");
+                Assert.Contains("activity SvBenefitsActivity", screen);
+                Assert.DoesNotContain("\ndialog ", screen);
+                Assert.Contains("benefitemptystate1 TextView \"No Benefits\"", screen);
+
+                Do(host, "back", "item LvEmployeeTaskItems Pay History");
+
+                screen = host.Ask("screen");
+                Assert.Contains("activity SvPayHistoryActivity", screen);
+                Assert.Matches(@"\[1\] \w+ \d\d, \d{4} \| .*\d\.\d\d Gross \| \d+:\d\d Hrs", screen);
+            }
+        }
+
+        [Fact]
+        public void DailyDetailsFilterByDepartmentShowsItsEmployeesOnly()
+        {
+            using (var host = new AppHost(_server))
+            {
+                Assert.Contains("Alice Admin |", OpenJob(host, "DAILY DETAILS"));
+                Do(host, "tap btnFilterby", "item ccView1 Department");
+                Assert.Contains("filterByEntityTv TextView \"Filter by Department\"", host.Ask("screen"));
+
+                Do(host, "tap clearEntityButton", "item lookupListView PRD - Production", "tap backBtn", "tap filterOkBtn");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("Emma Worker |", screen);
+                Assert.Contains("John Smith |", screen);
+                Assert.DoesNotContain("Alice Admin", screen);
+            }
+        }
+
+        /// <summary>Runs each command and waits for the app to settle after it, as a user waits to see the screen.</summary>
+        private static void Do(AppHost host, params string[] commands)
+        {
+            foreach (var command in commands)
+            {
+                Ok(host.Ask(command));
+                Ok(host.Ask("wait"));
+            }
+        }
+
+        /// <summary>
+        /// Signs in as the supervisor, declines the push-notification offer when it comes, and picks the
+        /// job in the side menu; returns the screen it shows.
+        /// </summary>
+        private static string OpenJob(AppHost host, string menuItem)
+        {
+            Login(host, "sam", "Super#2026", "btnSupervisor");
+            if (host.Ask("screen").Contains("\"Push Notification\"")) Do(host, "dialog No");
+            Do(host, "tap btnToggle", "item list_drawer " + menuItem);
+            return host.Ask("screen");
+        }
+    }
+}
