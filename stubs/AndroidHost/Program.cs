@@ -6,7 +6,8 @@
 //   type <id> <text>             replaces the text of an edit field as typing does; sets a time picker (HH:mm) or date picker (yyyy-MM-dd)
 //   tap <id>                     taps a view           check <id>    toggles a check box / switch / radio button
 //   item <list id> <row|text>    clicks a list row (1-based number or text in the row); a spinner selects it; a calendar taps the day (yyyy-MM-dd)
-//   dialog <button text>         presses a button of the open dialog or popup
+//   swipe <list id> <row|text>   swipes a row to the start, showing its swipe content (screen lists its buttons)
+//   dialog <button text>         presses a button of the open dialog or popup, or (text or number) of a swiped row's content
 //   back                         the back key          wait          until background work and the UI queue are idle
 using System;
 using System.Collections.Concurrent;
@@ -179,8 +180,9 @@ namespace ZalroTro.Host
                 case "tap": return WithView(first, Tap);
                 case "check": return WithView(first, Check);
                 case "item": return WithView(first, v => Item(v, after));
+                case "swipe": return WithView(first, v => Swipe(v, after));
                 case "dialog": return PressDialogButton(rest);
-                default: return "error: unknown command '" + command + "' (screen, type, tap, item, check, dialog, back, wait)";
+                default: return "error: unknown command '" + command + "' (screen, type, tap, item, swipe, check, dialog, back, wait)";
             }
         }
 
@@ -237,15 +239,35 @@ namespace ZalroTro.Host
             if (list is Com.Telerik.Widget.Calendar.RadCalendarView calendar && DateTime.TryParse(row, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var day)) { calendar.ShowMonth(day); calendar.TapDate(day); return null; }
             var rows = Rows(list);
             if (rows == null) return "error: " + NameOf(list.Id) + " is a " + list.GetType().Name + ", not a list";
-            int index = int.TryParse(row, out var n) ? n - 1 : rows.FindIndex(r => RowText(r).IndexOf(row, StringComparison.OrdinalIgnoreCase) >= 0);
+            int index = RowIndex(rows, row);
             if (index < 0 || index >= rows.Count) return "error: " + NameOf(list.Id) + " has no row '" + row + "' (" + rows.Count + " rows)";
             if (list is AbsSpinner spinner) { spinner.SelectItem(index); return null; }
-            if (list is AdapterView adapterView) return adapterView.PerformItemClick(rows[index], index, adapterView.GetItemIdAtPosition(index)) ? null : "ok (nothing listens to " + NameOf(list.Id) + ")";
+            if (list is AdapterView adapterView)
+            {
+                if (adapterView.PerformItemClick(rows[index], index, adapterView.GetItemIdAtPosition(index))) return null;
+                // As on a device, a touch the list does not take reaches the clickable view in the row.
+                var under = Descendants(rows[index]).FirstOrDefault(v => v.HasOnClickListeners && v.IsShown);
+                if (under == null) return "nothing listens to " + NameOf(list.Id) + "\nok";
+                under.Tap();
+                return null;
+            }
             var click = list.GetType().GetMethod("PerformItemClick", new[] { typeof(int) });
             if (click != null) { click.Invoke(list, new object[] { index }); return null; }
             var target = Descendants(rows[index]).FirstOrDefault(v => v.HasOnClickListeners && v.IsShown) ?? rows[index];
             target.Tap();
             return null;
+        }
+
+        static int RowIndex(List<View> rows, string row) => int.TryParse(row, out var n) ? n - 1 : rows.FindIndex(r => RowText(r).IndexOf(row, StringComparison.OrdinalIgnoreCase) >= 0);
+
+        /// <summary>A swipe of the row to the start, as far as the list lets it: the row's swipe content shows its commands.</summary>
+        static string Swipe(View list, string row)
+        {
+            if (!(list is Com.Telerik.Widget.List.RadListView swipeList)) return "error: " + NameOf(list.Id) + " is a " + list.GetType().Name + ", not a list whose rows swipe";
+            var rows = Rows(list);
+            int index = RowIndex(rows, row);
+            if (index < 0 || index >= rows.Count) return "error: " + NameOf(list.Id) + " has no row '" + row + "' (" + rows.Count + " rows)";
+            return swipeList.Swipe(index, -1000) != null ? null : "error: the rows of " + NameOf(list.Id) + " do not swipe";
         }
 
         static string PressDialogButton(string text)
@@ -254,6 +276,15 @@ namespace ZalroTro.Host
             if (dialog != null)
                 return dialog.PressButton(text) ? null : "error: the dialog has no button '" + text + "' (" + string.Join(", ", dialog.ButtonTexts) + ")";
             var popup = OpenPopups().LastOrDefault();
+            if (popup?.ContentView == null && SwipedLists().LastOrDefault() is Com.Telerik.Widget.List.RadListView swiped)
+            {
+                var buttons = SwipeButtons(swiped);
+                var command = buttons.FirstOrDefault(b => b is TextView t && string.Equals(t.Text?.Trim(), text, StringComparison.OrdinalIgnoreCase))
+                    ?? (int.TryParse(text, out var n) && n >= 1 && n <= buttons.Count ? buttons[n - 1] : null);
+                if (command == null) return "error: the swiped row of " + NameOf(swiped.Id) + " has no button '" + text + "' (" + buttons.Count + " buttons)";
+                command.Tap();
+                return null;
+            }
             if (popup?.ContentView == null) return "error: no dialog or popup is open";
             var button = Descendants(popup.ContentView).OfType<TextView>()
                 .FirstOrDefault(t => t.IsShown && t.HasOnClickListeners && string.Equals(t.Text?.Trim(), text, StringComparison.OrdinalIgnoreCase));
@@ -309,9 +340,18 @@ namespace ZalroTro.Host
             }
             foreach (var p in OpenPopups().AsEnumerable().Reverse())
                 if (p.ContentView != null) yield return ("popup" + (NameOf(p.Anchor?.Id ?? 0) is string at ? " at " + at : ""), p.ContentView);
+            foreach (var list in SwipedLists())
+                yield return ("swiped row of " + NameOf(list.Id) + "   buttons: " + string.Join(" | ", SwipeButtons(list).Select((b, i) => "[" + (i + 1) + "] " + (b is TextView t && !string.IsNullOrEmpty(t.Text) ? t.Text : NameOf(b.Id) ?? b.GetType().Name))), list.SwipeContent);
             var activity = Bridge.CurrentActivity;
             if (activity != null) yield return ("views of " + activity.GetType().Name + ":", activity.Window.DecorView);
         }
+
+        /// <summary>The shown lists of the activity in front with a row swiped open; its swipe content lies over the row.</summary>
+        static List<Com.Telerik.Widget.List.RadListView> SwipedLists() =>
+            Bridge.CurrentActivity == null ? new List<Com.Telerik.Widget.List.RadListView>() :
+            Descendants(Bridge.CurrentActivity.Window.DecorView).OfType<Com.Telerik.Widget.List.RadListView>().Where(l => l.SwipeContent != null && Shown(l)).ToList();
+
+        static List<View> SwipeButtons(Com.Telerik.Widget.List.RadListView list) => Descendants(list.SwipeContent).Where(v => v.IsShown && v.HasOnClickListeners).ToList();
 
         // A dialog or popup shows in its activity's window: only those of the activity in front are on screen.
         static List<Dialog> OpenDialogs() { lock (Bridge.Dialogs) return Bridge.Dialogs.Where(d => d.IsShowing && InFront(d.Context)).ToList(); }

@@ -86,6 +86,45 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void PendingExpenseIsDeletedBySwipe()
+        {
+            var service = new TimeCardService();
+            service.UpdateEmployeeExpense(User, Password, "Employee", new EmployeeExpense { Date = DateTime.Today, ExpenseTypeId = 92, Amount = 8.40m, MerchantName = "Car park" }.Serialize());
+            using (var host = new AppHost(_server))
+            {
+                OpenMenuItem(host, "EXPENSES");
+                Run(host, "swipe rlyExpensesPending 8.40", "wait");
+                Assert.Contains("swiped row of rlyExpensesPending   buttons: [1] ImageView", host.Ask("screen"));
+                Run(host, "dialog 1", "wait", "dialog Yes", "wait");
+                Assert.DoesNotContain("8.40", host.Ask("screen"));
+            }
+            Assert.DoesNotContain(Helper.DeSerializeGenericList<EmployeeExpense>(service.GetEmployeeExpenseListWithoutAttachments(User, Password, "Employee", null)), e => e.MerchantName == "Car park");
+        }
+
+        [Fact]
+        public void ProfilePhotoIsRemoved()
+        {
+            var service = new TimeCardService();
+            service.UploadUserImage(User, Password, "Employee", "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+            try
+            {
+                using (var host = new AppHost(_server))
+                {
+                    HostLoginTests.Login(host, "lisa", Password, "login_button");
+                    if (host.Ask("screen").Contains("\"Push Notification\"")) Run(host, "dialog No", "wait");
+                    Run(host, "tap btnToggle", "wait", "tap relativeLayout", "wait", "tap profileButton", "wait", "tap ibProfileImage", "wait", "tap btnChangePhoto", "wait");
+                    Assert.Contains("textViewTitle TextView \"Add Photo\"", host.Ask("screen"));
+                    Run(host, "item listView Remove Photo", "wait");
+                    Assert.Empty(service.GetUserImage(User, Password, "Employee") ?? new byte[0]);
+                }
+            }
+            finally
+            {
+                service.DeleteUserImage(User, Password, "Employee");
+            }
+        }
+
+        [Fact]
         public void PendingGeneralRequestIsDeleted()
         {
             var day = DateTime.Today.AddDays(20);
