@@ -40,7 +40,7 @@ namespace ZalroTro.Server
                 var openOnly = (c.Q("fieldType") == "Time" || c.Q("fieldType") == "OpenShifts") && ids.Contains(1);
                 var lastId = c.QI("lastID") ?? 0; var size = c.QI("chunkSize") ?? 500;
                 var all = VisibleShifts(c, c.Q("forTeamView") == "true" || c.Q("forTeamView") == "True")
-                    .Where(s => s.TimeIn < to.AddDays(1) && s.TimeOut >= from && (!byEmployee || ids.Count == 0 || ids.Contains(s.EmployeeID)) && (!openOnly || s.EmployeeID == 0) && s.TimeClockScheduleID > lastId)
+                    .Where(s => s.TimeIn < to.Date.AddDays(1) && s.TimeOut >= from && (!byEmployee || ids.Count == 0 || ids.Contains(s.EmployeeID)) && (!openOnly || s.EmployeeID == 0) && s.TimeClockScheduleID > lastId)
                     .OrderBy(s => s.TimeClockScheduleID).ToList();
                 return new { schedules = all.Take(size).Select(s => SwagShift(c.Co, s)).ToList(), scheduleTaskResults = new object[0], remainingCount = Math.Max(0, all.Count - size) };
             });

@@ -105,6 +105,9 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenMenuItem(host, "emma", "Emma#2026", "TIME CARD");
+                // The period before the current one is past, so it has worked days whatever day today is.
+                HostLoginTests.Ok(host.Ask("tap PreviousButton"));
+                HostLoginTests.Ok(host.Ask("wait"));
                 var worked = Regex.Match(host.Ask("screen"), @"\[(\d+)\] \w+ \| (\d\d/\d\d/\d{4}) \| Work [1-9]");
                 Assert.True(worked.Success, "no worked day on the time card");
                 HostLoginTests.Ok(host.Ask("item listView " + worked.Groups[1].Value));

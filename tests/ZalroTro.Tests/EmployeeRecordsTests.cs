@@ -71,7 +71,7 @@ namespace ZalroTro.Tests
         [Fact]
         public void ScheduleShowsTodaysShift()
         {
-            // The seed has no Sunday shifts, so the supervisor puts John on a shift today; it goes again afterwards.
+            // The supervisor puts John on a morning shift today, which no seeded shift of his overlaps; it goes again afterwards.
             var service = new TimeCardService();
             var shift = new ScheduleDetail { TimeClockScheduleID = 990001, EmployeeID = 1004, Date = DateTime.Today, TimeIn = DateTime.Today.AddHours(9), TimeOut = DateTime.Today.AddHours(11), IsAdd = true };
             service.SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());

@@ -73,6 +73,7 @@ namespace ZalroTro.Tests
                 using (var host = new AppHost(_server))
                 {
                     OpenMenuItem(host, "john", "John#2026", "SCHEDULE");
+                    ShowDay(host);
                     Run(host, "tap requestCoverTV", "wait");
                     Assert.Contains("employeeSelectionLV ListView  3 rows", host.Ask("screen"));
                     Run(host, "type employeeSearchET Alice", "wait", "item employeeSelectionLV Alice", "wait", "tap nextButton", "wait");
@@ -83,7 +84,7 @@ namespace ZalroTro.Tests
 
                     var screen = host.Ask("screen");
                     Assert.Contains("activity ScheduleRequestsActivity", screen);
-                    Assert.Contains("] " + DateTime.Today.ToString("ddd, MMMM dd, yyyy") + " | 10:00 PM | 11:30 PM | Requested cover from 1 people | 1.5", screen);
+                    Assert.Contains("] " + Day.ToString("ddd, MMMM dd, yyyy") + " | 10:00 PM | 11:30 PM | Requested cover from 1 people | 1.5", screen);
 
                     // The requester takes the request back from its details.
                     Run(host, "item scheduleReqCovereLV 1", "wait", "tap CancelRequestButton", "wait", "dialog Yes", "wait");
@@ -130,13 +131,14 @@ namespace ZalroTro.Tests
         public void CoWorkerAcceptsATradeRequest()
         {
             var johns = AddJohnsLateShift();
-            var emmas = new ScheduleDetail { TimeClockScheduleID = 990102, EmployeeID = 1003, Date = DateTime.Today, TimeIn = DateTime.Today.AddHours(18), TimeOut = DateTime.Today.AddHours(21), IsAdd = true };
+            var emmas = new ScheduleDetail { TimeClockScheduleID = 990102, EmployeeID = 1003, Date = Day, TimeIn = Day.AddHours(18), TimeOut = Day.AddHours(21), IsAdd = true };
             new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1003, emmas.Serialize());
             try
             {
                 using (var host = new AppHost(_server))
                 {
                     OpenMenuItem(host, "emma", "Emma#2026", "SCHEDULE");
+                    ShowDay(host);
                     Run(host, "tap tradeShiftTV", "wait", "type employeeSearchET John", "wait");
                     Assert.Contains("TradeEmployeeSelectionLV ListView  1 rows", host.Ask("screen"));
                     Run(host, "tap checkBox", "wait", "tap nextButton", "wait", "tap nextButton", "wait");
@@ -167,18 +169,19 @@ namespace ZalroTro.Tests
         public void OpenShiftIsRequestedFromTheSchedule()
         {
             ApiLoginTask.DoApiLogin("sam@demo", "Super#2026", "Supervisor").GetAwaiter().GetResult();
-            var shiftId = new ApiProxy().Schedule_PutAsync(new TimeClockSchedule { StartTime = DateTime.Today.AddHours(21), EndTime = DateTime.Today.AddHours(23), JobID = 21 }, 1).GetAwaiter().GetResult();
+            var shiftId = new ApiProxy().Schedule_PutAsync(new TimeClockSchedule { StartTime = Day.AddHours(21), EndTime = Day.AddHours(23), JobID = 21 }, 1).GetAwaiter().GetResult();
             try
             {
                 using (var host = new AppHost(_server))
                 {
                     OpenMenuItem(host, "john", "John#2026", "SCHEDULE");
+                    ShowDay(host);
                     Run(host, "tap EmSchedule_btnOpenShifts", "wait");
                     Assert.Contains("EmSchedule_lvOpenShifts ListView  1 rows", host.Ask("screen"));
                     Run(host, "tap TakeShiftTV", "wait", "dialog Yes", "wait");
                     Assert.Contains("custMsgBox_Message TextView \"Your request to take the open shift has been sent and will be reviewed by a supervisor.\"", host.Ask("screen"));
                     Run(host, "dialog OK", "wait", "tap EmSchedule_ivRequests", "wait", "tap scheduleReqOpensShiftsButton", "wait");
-                    Assert.Contains("] " + DateTime.Today.ToString("ddd, MMMM dd, yyyy") + " | 9:00 PM | 11:00 PM | 2", host.Ask("screen"));
+                    Assert.Contains("] " + Day.ToString("ddd, MMMM dd, yyyy") + " | 9:00 PM | 11:00 PM | 2", host.Ask("screen"));
                 }
             }
             finally
@@ -190,10 +193,22 @@ namespace ZalroTro.Tests
             }
         }
 
-        /// <summary>John has no shift on a Sunday, so the supervisor puts him on a late one today; it and its requests go again afterwards.</summary>
+        /// <summary>
+        /// The shift requests' day: the next Saturday or Sunday after today, when neither John nor Emma has a seeded
+        /// shift, in the week the employee's schedule loads (its Sunday to six days on), and never already begun.
+        /// </summary>
+        private static DateTime Day => DateTime.Today.AddDays(DateTime.Today.DayOfWeek == DayOfWeek.Saturday ? 1 : 6 - (int)DateTime.Today.DayOfWeek);
+
+        /// <summary>Picks the day in the schedule's calendar, as a user does.</summary>
+        private static void ShowDay(AppHost host)
+        {
+            Run(host, "tap EmSchedule_ivCalendar", "wait", "type datepicker " + Day.ToString("yyyy-MM-dd"), "tap btn_ok", "wait");
+        }
+
+        /// <summary>The supervisor puts John on a late shift on the day; it and its requests go again afterwards.</summary>
         private static ScheduleDetail AddJohnsLateShift()
         {
-            var shift = new ScheduleDetail { TimeClockScheduleID = 990101, EmployeeID = 1004, Date = DateTime.Today, TimeIn = DateTime.Today.AddHours(22), TimeOut = DateTime.Today.AddHours(23.5), IsAdd = true };
+            var shift = new ScheduleDetail { TimeClockScheduleID = 990101, EmployeeID = 1004, Date = Day, TimeIn = Day.AddHours(22), TimeOut = Day.AddHours(23.5), IsAdd = true };
             new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());
             return shift;
         }

@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
+using WebService.ZalroTroMobileTimeCardService;
 using Xunit;
 using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
 using ZalroTro.Mobile.Shared.SwagProxy;
+using ScheduleDetail = ZalroTro.Presentation.Mobile.ScheduleDetail;
 using static ZalroTro.Tests.HostLoginTests;
 
 namespace ZalroTro.Tests
@@ -112,8 +114,11 @@ namespace ZalroTro.Tests
         [Fact]
         public void CopiedWeekShowsInALaterWeek()
         {
-            // Seven weeks on is past the seeded schedule, so Emma's copied week is all that week holds.
-            var monday = DateTime.Today.AddDays(50 - (int)DateTime.Today.DayOfWeek);
+            // The first of a month that is a weekday, seven weeks on or later: past the seeded schedule, so Emma's
+            // copied week is all its week holds. The month list (row 13 is this month) shows that day.
+            var day = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1);
+            while (day < DateTime.Today.AddDays(49) || day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday) day = day.AddMonths(1);
+            var monday = day.AddDays(1 - (int)day.DayOfWeek);
             using (var host = new AppHost(_server))
             {
                 OpenJob(host, "SCHEDULE");
@@ -121,8 +126,8 @@ namespace ZalroTro.Tests
                     "tap SelectNoneAllButton", "wait", "tap SelectNoneAllButton", "wait", "item EmployeeListView Emma", "wait", "tap ContinueButton", "wait");
                 Assert.Contains("You will create 5 shifts for 1 employees", host.Ask("screen"));
 
-                // The week list starts a year back: row 53 is this week, row 60 seven weeks on.
-                Do(host, "tap createScheduleButton", "wait", "dialog OK", "wait", "item weekGallery 60", "wait");
+                Do(host, "tap createScheduleButton", "wait", "dialog OK", "wait",
+                    "item monthGallery " + (13 + (day.Year - DateTime.Today.Year) * 12 + day.Month - DateTime.Today.Month), "wait");
 
                 var screen = host.Ask("screen");
                 Assert.Contains("Emma Worker | 7:00 AM | 3:30 PM | 8.5 |", screen);
@@ -133,14 +138,24 @@ namespace ZalroTro.Tests
         [Fact]
         public void EmployeeFilterShowsOnlyThePickedEmployee()
         {
-            using (var host = new AppHost(_server))
+            // The schedule shows today, which may have no seeded shift: Sam and Emma get one; they go again afterwards.
+            var shifts = new[] { 1002, 1003 }.Select(e => new ScheduleDetail { TimeClockScheduleID = 990200 + e, EmployeeID = e, Date = DateTime.Today, TimeIn = DateTime.Today.AddHours(9), TimeOut = DateTime.Today.AddHours(11), IsAdd = true }).ToList();
+            shifts.ForEach(s => new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", s.EmployeeID, s.Serialize()));
+            try
             {
-                Assert.Contains("Sam Super |", OpenJob(host, "SCHEDULE"));
-                Do(host, "tap employeeFilterButton", "wait", "tap selectAllButton", "wait", "item employeeListView Emma", "wait", "tap okButton", "wait");
+                using (var host = new AppHost(_server))
+                {
+                    Assert.Contains("Sam Super |", OpenJob(host, "SCHEDULE"));
+                    Do(host, "tap employeeFilterButton", "wait", "tap selectAllButton", "wait", "item employeeListView Emma", "wait", "tap okButton", "wait");
 
-                var screen = host.Ask("screen");
-                Assert.Contains("Emma Worker |", screen);
-                Assert.DoesNotContain("Sam Super", screen);
+                    var screen = host.Ask("screen");
+                    Assert.Contains("Emma Worker |", screen);
+                    Assert.DoesNotContain("Sam Super", screen);
+                }
+            }
+            finally
+            {
+                shifts.ForEach(s => { s.IsDelete = true; new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", s.EmployeeID, s.Serialize()); });
             }
         }
 
@@ -204,7 +219,8 @@ namespace ZalroTro.Tests
             foreach (var command in commands) Ok(host.Ask(command));
         }
 
-        private static int Hours(string screen) => int.Parse(Regex.Match(screen, @"hoursTextView TextView ""(\d+) hrs""").Groups[1].Value);
+        /// <summary>The day's total hours; a day without shifts shows " hrs".</summary>
+        private static int Hours(string screen) => int.TryParse(Regex.Match(screen, @"hoursTextView TextView ""(\d*) hrs""").Groups[1].Value, out var hours) ? hours : 0;
 
         /// <summary>
         /// Signs in as the supervisor, declines the push-notification offer when it comes, and picks the
