@@ -1,6 +1,7 @@
 using System;
 using Xunit;
 using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
+using static ZalroTro.Tests.HostLoginTests;
 
 namespace ZalroTro.Tests
 {
@@ -43,11 +44,6 @@ namespace ZalroTro.Tests
                 Assert.Equal(3, screen.Split(new[] { "availabilityTextView TextView \"9:00 AM - 5:00 PM\"" }, StringSplitOptions.None).Length - 1);
                 Assert.Contains("availabilityTextView TextView \"Unavailable for the day\"", screen);
             }
-        }
-
-        private static void Run(AppHost host, params string[] commands)
-        {
-            foreach (var command in commands) HostLoginTests.Ok(host.Ask(command));
         }
     }
 }

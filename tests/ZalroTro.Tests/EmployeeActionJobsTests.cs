@@ -6,6 +6,7 @@ using WebService.ZalroTroMobileTimeCardService;
 using ZalroTro.Presentation.Mobile;
 using Xunit;
 using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
+using static ZalroTro.Tests.HostLoginTests;
 
 namespace ZalroTro.Tests
 {
@@ -119,21 +120,6 @@ namespace ZalroTro.Tests
                 Assert.Matches(@"\[1\] Time In \| \d+:\d\d [AP]M\n", screen);
                 Assert.Matches(@"\[2\] Time Out \| \d+:\d\d [AP]M\n", screen);
             }
-        }
-
-        /// <summary>Logs in, answers the push-notification question if asked, and picks the side menu's row.</summary>
-        private static void OpenMenuItem(AppHost host, string user, string password, string item)
-        {
-            HostLoginTests.Login(host, user, password, "login_button");
-            if (host.Ask("screen").Contains("\"Push Notification\""))
-            {
-                HostLoginTests.Ok(host.Ask("dialog No"));
-                HostLoginTests.Ok(host.Ask("wait"));
-            }
-            HostLoginTests.Ok(host.Ask("tap btnToggle"));
-            HostLoginTests.Ok(host.Ask("wait"));
-            HostLoginTests.Ok(host.Ask("item left_drawer " + item));
-            HostLoginTests.Ok(host.Ask("wait"));
         }
     }
 }

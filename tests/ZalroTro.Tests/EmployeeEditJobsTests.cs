@@ -10,6 +10,7 @@ using EmployeeExpense = ZalroTro.Presentation.Mobile.EmployeeExpense;
 using EmployeeRequest = ZalroTro.Presentation.Mobile.EmployeeRequest;
 using Xunit;
 using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
+using static ZalroTro.Tests.HostLoginTests;
 
 namespace ZalroTro.Tests
 {
@@ -176,11 +177,6 @@ namespace ZalroTro.Tests
                 foreach (var qle in new ApiProxy().Benefits_GetQualifiedLifeEventsAsync().GetAwaiter().GetResult())
                     new ApiProxy().Benefits_DeleteBenefitQualifiedLifeEventAsync(qle.Id).GetAwaiter().GetResult();
             }
-        }
-
-        private static void Run(AppHost host, params string[] commands)
-        {
-            foreach (var command in commands) HostLoginTests.Ok(host.Ask(command));
         }
 
         /// <summary>Logs Lisa in, answers the push-notification question, and picks the side menu's row.</summary>

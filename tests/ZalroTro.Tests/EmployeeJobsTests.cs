@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
+using static ZalroTro.Tests.HostLoginTests;
 
 namespace ZalroTro.Tests
 {
@@ -86,22 +87,6 @@ namespace ZalroTro.Tests
                 Assert.Contains("txt_main_header_text TextView \"Requests\"", screen);
                 Assert.Contains("list_requests ListView", screen);
             }
-        }
-
-        /// <summary>Logs in, answers the push-notification question if asked, and picks the side menu's row.</summary>
-        private static string OpenMenuItem(AppHost host, string user, string password, string item)
-        {
-            HostLoginTests.Login(host, user, password, "login_button");
-            if (host.Ask("screen").Contains("\"Push Notification\""))
-            {
-                HostLoginTests.Ok(host.Ask("dialog No"));
-                HostLoginTests.Ok(host.Ask("wait"));
-            }
-            HostLoginTests.Ok(host.Ask("tap btnToggle"));
-            HostLoginTests.Ok(host.Ask("wait"));
-            HostLoginTests.Ok(host.Ask("item left_drawer " + item));
-            HostLoginTests.Ok(host.Ask("wait"));
-            return host.Ask("screen");
         }
     }
 }

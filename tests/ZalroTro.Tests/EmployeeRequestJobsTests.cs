@@ -8,6 +8,7 @@ using ZalroTro.Presentation.Mobile;
 using ScheduleDetail = ZalroTro.Presentation.Mobile.ScheduleDetail;
 using Xunit;
 using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
+using static ZalroTro.Tests.HostLoginTests;
 
 namespace ZalroTro.Tests
 {
@@ -230,11 +231,6 @@ namespace ZalroTro.Tests
             new ApiProxy().ScheduleCover_DeleteAsync(CoverRequests(shift).Select(c => c.TimeClockScheduleCoverRequestID)).GetAwaiter().GetResult();
             shift.IsDelete = true;
             new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());
-        }
-
-        private static void Run(AppHost host, params string[] commands)
-        {
-            foreach (var command in commands) HostLoginTests.Ok(host.Ask(command));
         }
 
         private static void OpenMenuItem(AppHost host, string user, string password, string item)

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
+using static ZalroTro.Tests.HostLoginTests;
 
 namespace ZalroTro.Tests
 {
@@ -29,16 +30,16 @@ namespace ZalroTro.Tests
                 Assert.Contains("activity SvMainActivity", host.Ask("screen"));
 
                 OpenHeaderDropdown(host);
-                Do(host, "tap switchUserButton", "dialog Yes", "wait");
+                Run(host, "tap switchUserButton", "dialog Yes", "wait");
                 var employee = host.Ask("screen");
                 Assert.Contains("activity EmMainActivity   (stack: SplashActivity > Login > EmMainActivity)", employee);
                 Assert.Contains("Sam\"", employee);
 
                 DismissPushQuestion(host);
                 OpenHeaderDropdown(host);
-                Do(host, "tap logoutButton");
+                Run(host, "tap logoutButton");
                 Assert.Contains("custMsgBox_Message TextView \"Are you sure you want to logout?\"", host.Ask("screen"));
-                Do(host, "dialog Yes", "wait");
+                Run(host, "dialog Yes", "wait");
                 var login = host.Ask("screen");
                 Assert.Contains("activity Login   (stack: SplashActivity > Login)", login);
                 Assert.Contains("editUserName EditText", login);
@@ -50,7 +51,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                Do(host, "wait", "tap forgotPassword", "wait", "type txtUserName emma", "type txtCompanyCode demo", "tap btnConfirm", "wait");
+                Run(host, "wait", "tap forgotPassword", "wait", "type txtUserName emma", "type txtCompanyCode demo", "tap btnConfirm", "wait");
 
                 var screen = host.Ask("screen");
                 Assert.Contains("timeCardEditHeader TextView \"Reset Password\"", screen);
@@ -66,14 +67,14 @@ namespace ZalroTro.Tests
             {
                 SignIn(host, "emma", "Emma#2026", "login_button");
                 OpenHeaderDropdown(host);
-                Do(host, "tap preferencesButton", "wait");
+                Run(host, "tap preferencesButton", "wait");
                 var before = host.Ask("screen");
                 Assert.Contains("fragment EmSettingsFragment", before);
                 Assert.Contains("radio24 RadioButton \"24 Hour\" [off]", before);
 
-                Do(host, "tap radio24", "wait", "back", "wait");
+                Run(host, "tap radio24", "wait", "back", "wait");
                 Assert.Contains("fragment EmHomeFragment", host.Ask("screen"));
-                Do(host, "tap btnToggle", "wait", "tap preferencesButton", "wait");
+                Run(host, "tap btnToggle", "wait", "tap preferencesButton", "wait");
 
                 var after = host.Ask("screen");
                 Assert.Contains("fragment EmSettingsFragment", after);
@@ -92,11 +93,11 @@ namespace ZalroTro.Tests
                 Assert.Contains($"txtCopyRight TextView \"{DateTime.Now.Year} Zalrotro © V3.32.326\"", about);
 
                 // Seven taps on the logo open the version details, whose "Send DB" uploads the local database.
-                Do(host, Enumerable.Repeat("tap zalrotroLogoIV", 7).Concat(new[] { "wait" }).ToArray());
+                Run(host, Enumerable.Repeat("tap zalrotroLogoIV", 7).Concat(new[] { "wait" }).ToArray());
                 var details = host.Ask("screen");
                 Assert.Contains("timeCardEditHeader TextView \"Version Details\"", details);
                 Assert.Contains("Active Branch: release/android_3.32.326", details);
-                Do(host, "dialog Send DB", "wait");
+                Run(host, "dialog Send DB", "wait");
                 var sent = host.Ask("screen");
                 Assert.DoesNotContain("Version Details", sent);
                 Assert.DoesNotContain("Sending DB", sent);
@@ -112,13 +113,13 @@ namespace ZalroTro.Tests
                 SignIn(host, "emma", "Emma#2026", "login_button");
                 Assert.Contains("EmAnnouncementBtnIcon Button \"1\"", host.Ask("screen"));
 
-                Do(host, "tap EmAnnouncementsIB", "wait");
+                Run(host, "tap EmAnnouncementsIB", "wait");
                 var screen = host.Ask("screen");
                 Assert.Contains("activity AnnouncementsActivity", screen);
                 Assert.Contains("announcementsLV ListView  1 rows", screen);
                 Assert.Contains("Holiday schedule | 12/01/2026 | The plant is closed on December 25 and January 1.", screen);
 
-                Do(host, "tap backButton", "wait");
+                Run(host, "tap backButton", "wait");
                 Assert.Contains("activity EmMainActivity   (stack: SplashActivity > Login > EmMainActivity)", host.Ask("screen"));
             }
         }
@@ -129,16 +130,16 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 SignIn(host, "john", "John#2026", "login_button");
-                Do(host, "tap EmTasksIB", "wait", "tap tasksAddButton", "wait", "type titleTaskET Order safety gloves",
+                Run(host, "tap EmTasksIB", "wait", "tap tasksAddButton", "wait", "type titleTaskET Order safety gloves",
                     "type descriptionET Size M", "tap saveIB", "wait");
                 Assert.Contains("custMsgBox_Message TextView \"Successfully updated the task.\"", host.Ask("screen"));
-                Do(host, "dialog OK", "wait");
+                Run(host, "dialog OK", "wait");
 
                 var list = host.Ask("screen");
                 Assert.Contains("activity TasksActivity", list);
                 Assert.Contains("[off] | Order safety gloves | Size M", list);
 
-                Do(host, "item aldDefaultReportListView Order safety gloves", "wait");
+                Run(host, "item aldDefaultReportListView Order safety gloves", "wait");
                 var task = host.Ask("screen");
                 Assert.Contains("activity AddTaskActivity", task);
                 Assert.Contains("titleTaskET EditText \"Order safety gloves\" (disabled)", task);
@@ -152,15 +153,15 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 SignIn(host, "emma", "Emma#2026", "login_button");
-                Do(host, "tap EmNotificationShadowIB", "wait");
+                Run(host, "tap EmNotificationShadowIB", "wait");
                 var inbox = host.Ask("screen");
                 Assert.Contains("activity NotificationsActivity", inbox);
                 Assert.Contains("notificationsEmpty TextView \"You have no notifications.\"", inbox);
                 Assert.Contains("SwipeListView RadListView  0 rows", inbox);
 
-                Do(host, "tap clearNotifications", "wait");
+                Run(host, "tap clearNotifications", "wait");
                 Assert.Contains("Are you sure you want to clear all notifications?", host.Ask("screen"));
-                Do(host, "dialog Ok", "wait", "tap empBackToPunch", "wait");
+                Run(host, "dialog Ok", "wait", "tap empBackToPunch", "wait");
                 Assert.Contains("activity EmMainActivity   (stack: SplashActivity > Login > EmMainActivity)", host.Ask("screen"));
             }
         }
@@ -198,7 +199,7 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 SignIn(host, "sam", "Super#2026", "btnSupervisor");
-                Do(host, "tap btnToggle", "wait", "item list_drawer MY TEAM", "wait", "tap btn_Plus", "wait");
+                Run(host, "tap btnToggle", "wait", "item list_drawer MY TEAM", "wait", "tap btn_Plus", "wait");
 
                 var screen = host.Ask("screen");
                 Assert.Contains("fragment NewEmployeeFragment \"New Employee\"", screen);
@@ -214,13 +215,13 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenMenuItem(host, "lisa", "Lisa#2026", "TIME OFF");
-                Do(host, "tap btnAdd", "wait", "tap btnPolicyType", "wait", "item listdailyCCs Vacation", "wait", "tap continue_buttonTA", "wait",
+                Run(host, "tap btnAdd", "wait", "tap btnPolicyType", "wait", "item listdailyCCs Vacation", "wait", "tap continue_buttonTA", "wait",
                     "item formCalendar " + day.ToString("yyyy-MM-dd"), "tap continueButton", "wait", "check hoursSwitch", "wait",
                     "tap startTimeRL", "wait", "type timePicker 09:00", "tap doneBtn", "wait",
                     "tap endTimeRl", "wait", "type timePicker 13:30", "tap doneBtn", "wait");
                 Assert.Contains("totalHours TextView \"4:30 Hours\"", host.Ask("screen"));
 
-                Do(host, "tap continueButton", "wait", "tap timeOffStep4and5_continueButton", "wait", "tap timeOffStep4and5_continueButton", "wait",
+                Run(host, "tap continueButton", "wait", "tap timeOffStep4and5_continueButton", "wait", "tap timeOffStep4and5_continueButton", "wait",
                     "dialog OK", "wait", "tap btnViewOverDue", "wait");
                 Assert.Contains("] Vacation | " + day.ToLongDateString() + " | 4:30 Hours", host.Ask("screen"));
             }
@@ -236,25 +237,20 @@ namespace ZalroTro.Tests
         private static void DismissPushQuestion(AppHost host)
         {
             if (host.Ask("screen").Contains("\"Push Notification\""))
-                Do(host, "dialog No", "wait");
+                Run(host, "dialog No", "wait");
         }
 
         /// <summary>Opens the side menu and taps its header, which drops down profile, preferences, switch and logout.</summary>
         private static void OpenHeaderDropdown(AppHost host)
         {
-            Do(host, "tap btnToggle", "wait", "tap relativeLayout", "wait");
+            Run(host, "tap btnToggle", "wait", "tap relativeLayout", "wait");
         }
 
         private static string OpenMenuItem(AppHost host, string user, string password, string item)
         {
             SignIn(host, user, password, "login_button");
-            Do(host, "tap btnToggle", "wait", "item left_drawer " + item, "wait");
+            Run(host, "tap btnToggle", "wait", "item left_drawer " + item, "wait");
             return host.Ask("screen");
-        }
-
-        private static void Do(AppHost host, params string[] commands)
-        {
-            foreach (var command in commands) HostLoginTests.Ok(host.Ask(command));
         }
     }
 }

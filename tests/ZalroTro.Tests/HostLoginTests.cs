@@ -105,6 +105,28 @@ namespace ZalroTro.Tests
 
         internal static void Ok(string answer) => Assert.True(answer.EndsWith("\nok") || answer == "ok", answer);
 
+        /// <summary>Sends each command in turn; each must answer "ok".</summary>
+        internal static void Run(AppHost host, params string[] commands)
+        {
+            foreach (var command in commands) Ok(host.Ask(command));
+        }
+
+        /// <summary>Logs in, answers the push-notification question if asked, and picks the side menu's row.</summary>
+        internal static string OpenMenuItem(AppHost host, string user, string password, string item)
+        {
+            Login(host, user, password, "login_button");
+            if (host.Ask("screen").Contains("\"Push Notification\""))
+            {
+                Ok(host.Ask("dialog No"));
+                Ok(host.Ask("wait"));
+            }
+            Ok(host.Ask("tap btnToggle"));
+            Ok(host.Ask("wait"));
+            Ok(host.Ask("item left_drawer " + item));
+            Ok(host.Ask("wait"));
+            return host.Ask("screen");
+        }
+
         /// <summary>mono stubs/AndroidHost/.../AndroidHost.exe with its own data folder, driven line by line.</summary>
         internal sealed class AppHost : IDisposable
         {

@@ -31,10 +31,10 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 Assert.Matches(@"\[1\] Alice Admin \|", OpenJob(host, "PUNCH"));
-                Do(host, "item timesheet_employeeList Alice Admin", "wait", "tap btnIn", "wait");
+                Run(host, "item timesheet_employeeList Alice Admin", "wait", "tap btnIn", "wait");
                 Assert.Contains("txtTopLable TextView \"In\"", host.Ask("screen"));
 
-                Do(host, "type txtNote Forgot badge", "tap btnSubmit", "wait");
+                Run(host, "type txtNote Forgot badge", "tap btnSubmit", "wait");
 
                 Assert.Contains("Successful punch. Alice Admin: In punch recorded", host.Ask("screen"));
             }
@@ -46,13 +46,13 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 var hoursBefore = Hours(OpenJob(host, "SCHEDULE"));
-                Do(host, "tap addImageView", "wait", "type EmployeeSearch Alice", "wait", "tap SelectNoneAllButton", "wait",
+                Run(host, "tap addImageView", "wait", "type EmployeeSearch Alice", "wait", "tap SelectNoneAllButton", "wait",
                     "check checkBox1", "wait", "tap ContinueButton", "wait");
                 Assert.Contains("employeeNameTV TextView \"Alice Admin\"", host.Ask("screen"));
 
-                Do(host, "type notesValueET Inventory count", "tap saveIB", "wait", "dialog Publish", "wait");
+                Run(host, "type notesValueET Inventory count", "tap saveIB", "wait", "dialog Publish", "wait");
                 Assert.Contains("Schedule saved successfully!", host.Ask("screen"));
-                Do(host, "dialog OK", "wait");
+                Run(host, "dialog OK", "wait");
 
                 var screen = host.Ask("screen");
                 Assert.Contains("fragment SvScheduleFragment", screen);
@@ -67,12 +67,12 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenJob(host, "SCHEDULE");
-                Do(host, "tap requestsIconButton", "wait");
+                Run(host, "tap requestsIconButton", "wait");
                 var screen = host.Ask("screen");
                 Assert.Contains("activity SvScheduledRequestsActivity", screen);
                 Assert.Contains("No Cover Requests", screen);
 
-                Do(host, "tap opensShiftsButton", "wait");
+                Run(host, "tap opensShiftsButton", "wait");
 
                 Assert.Contains("No Open Shift Requests", host.Ask("screen"));
             }
@@ -94,10 +94,10 @@ namespace ZalroTro.Tests
                 using (var host = new AppHost(_server))
                 {
                     OpenJob(host, "SCHEDULE");
-                    Do(host, "tap requestsIconButton", "wait");
+                    Run(host, "tap requestsIconButton", "wait");
                     Assert.Contains("] " + day.ToString("dddd, MMMM dd, yyyy") + " | 7:00 AM | 3:30 PM | 8.5 | Smith, John |", host.Ask("screen"));
 
-                    Do(host, "check checkboxCovering", "wait", "tap approveButton", "wait", "dialog OK", "wait");
+                    Run(host, "check checkboxCovering", "wait", "tap approveButton", "wait", "dialog OK", "wait");
 
                     var screen = host.Ask("screen");
                     Assert.Contains("coverLV RadListView  0 rows", screen);
@@ -122,11 +122,11 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenJob(host, "SCHEDULE");
-                Do(host, "tap copyShiftImageView", "wait", "tap weekCopyRL", "wait", "item calendar " + monday.ToString("yyyy-MM-dd"), "tap continueButton", "wait",
+                Run(host, "tap copyShiftImageView", "wait", "tap weekCopyRL", "wait", "item calendar " + monday.ToString("yyyy-MM-dd"), "tap continueButton", "wait",
                     "tap SelectNoneAllButton", "wait", "tap SelectNoneAllButton", "wait", "item EmployeeListView Emma", "wait", "tap ContinueButton", "wait");
                 Assert.Contains("You will create 5 shifts for 1 employees", host.Ask("screen"));
 
-                Do(host, "tap createScheduleButton", "wait", "dialog OK", "wait",
+                Run(host, "tap createScheduleButton", "wait", "dialog OK", "wait",
                     "item monthGallery " + (13 + (day.Year - DateTime.Today.Year) * 12 + day.Month - DateTime.Today.Month), "wait");
 
                 var screen = host.Ask("screen");
@@ -146,7 +146,7 @@ namespace ZalroTro.Tests
                 using (var host = new AppHost(_server))
                 {
                     Assert.Contains("Sam Super |", OpenJob(host, "SCHEDULE"));
-                    Do(host, "tap employeeFilterButton", "wait", "tap selectAllButton", "wait", "item employeeListView Emma", "wait", "tap okButton", "wait");
+                    Run(host, "tap employeeFilterButton", "wait", "tap selectAllButton", "wait", "item employeeListView Emma", "wait", "tap okButton", "wait");
 
                     var screen = host.Ask("screen");
                     Assert.Contains("Emma Worker |", screen);
@@ -165,17 +165,17 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenJob(host, "RUN PAYROLL");
-                Do(host, "item saccruallistView 1", "wait", "tap RL4", "wait", "tap btnStart", "wait", "tap btnSave", "wait");
+                Run(host, "item saccruallistView 1", "wait", "tap RL4", "wait", "tap btnStart", "wait", "tap btnSave", "wait");
                 var screen = host.Ask("screen");
                 Assert.Contains("activity RunPayroll_Step2", screen);
                 Assert.Matches(@"Worker, Emma \| .*22\.50 / hr \| \d+ / hrs", screen);
 
-                Do(host, "tap btnSave", "wait");
+                Run(host, "tap btnSave", "wait");
                 screen = host.Ask("screen");
                 Assert.Contains("activity RunPayroll_Step3", screen);
                 Assert.Matches(@"Worker , Emma \| .*/Net \| .*/Gross", screen);
 
-                Do(host, "tap btnBack", "wait", "tap btnSave", "wait", "dialog Continue", "wait");
+                Run(host, "tap btnBack", "wait", "tap btnSave", "wait", "dialog Continue", "wait");
 
                 screen = host.Ask("screen");
                 Assert.Contains("activity RunPayroll_Step4", screen);
@@ -189,7 +189,7 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 Assert.Contains("fragment SvPayrollNoticesFragment", OpenJob(host, "NOTICES"));
-                Do(host, "tap uploadButton", "wait");
+                Run(host, "tap uploadButton", "wait");
 
                 Assert.Contains("activity SvPayrollNoticeStep1Activity", host.Ask("screen"));
             }
@@ -201,22 +201,17 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenJob(host, "MY TEAM");
-                Do(host, "item employeelistView Worker", "wait");
+                Run(host, "item employeelistView Worker", "wait");
                 var screen = host.Ask("screen");
                 Assert.Contains("tvEmployeeNameHeader TextView \"Worker, Emma\"", screen);
                 Assert.Contains("tvEmployeeJobTitle TextView \"Assembler\"", screen);
 
-                Do(host, "item LvEmployeeTaskItems Taxes", "wait");
+                Run(host, "item LvEmployeeTaskItems Taxes", "wait");
 
                 screen = host.Ask("screen");
                 Assert.Contains("activity EmployeeTaxesWithholding", screen);
                 Assert.Contains("Federal Withholding", screen);
             }
-        }
-
-        private static void Do(AppHost host, params string[] commands)
-        {
-            foreach (var command in commands) Ok(host.Ask(command));
         }
 
         /// <summary>The day's total hours; a day without shifts shows " hrs".</summary>
@@ -229,10 +224,10 @@ namespace ZalroTro.Tests
         private static string OpenJob(AppHost host, string menuItem)
         {
             Login(host, "sam", "Super#2026", "btnSupervisor");
-            Do(host, "tap btnToggle", "wait", "item list_drawer " + menuItem, "wait");
+            Run(host, "tap btnToggle", "wait", "item list_drawer " + menuItem, "wait");
             var screen = host.Ask("screen");
             if (!screen.Contains("\"Push Notification\"")) return screen;
-            Do(host, "dialog No", "wait");
+            Run(host, "dialog No", "wait");
             return host.Ask("screen");
         }
     }
