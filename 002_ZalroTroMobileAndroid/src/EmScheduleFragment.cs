@@ -440,6 +440,7 @@ namespace ZalroTro.Mobile.Android
             {
                 var month = _monthAdapter.originalDate.AddMonths(e.Position);
                 SelectedDate = _weekAdapter.SelectedDate = new DateTime(month.Year, month.Month, 1);
+                _timeClockSchedules = null;
                 SearchSchedule(SelectedDate, SelectedDate.AddDays(6));
             });
         }
@@ -454,6 +455,7 @@ namespace ZalroTro.Mobile.Android
             EventLocker(() =>
             {
                 SelectedDate = _weekAdapter.SelectedDate = _weekAdapter.SelectedDate.AddDays(7 * (e.Position - 52));
+                _timeClockSchedules = null;
                 SearchSchedule(SelectedDate, SelectedDate.AddDays(6));
             });
         }
@@ -890,7 +892,8 @@ namespace ZalroTro.Mobile.Android
         {
             // Converts the zero-based picker month back to 1–12.
             SelectedDate = new System.DateTime(recv.Year, recv.Month + 1, recv.DayOfMonth);
-            SearchSchedule(_showTime, _showTime.AddDays(6));
+            _timeClockSchedules = null;
+            SearchSchedule(SelectedDate, SelectedDate.AddDays(6));
         }
         #endregion
         void ButtonBottomBorder()

@@ -68,6 +68,11 @@ namespace ZalroTro.Mobile.Android
                 progressAnimationDrawable.Start();
                 refreshProgress.Visibility = ViewStates.Invisible;
 
+                var swipe = new SwipeExecuteBehavior();
+                directDepositListView.AddBehavior(swipe);
+                swipe.SwipeLimitStart = -350;
+                swipe.SwipeLimitEnd = 350;
+
                 var employee = DataContext.GetEmployeeFromDirectory(employeeId);
                 txtJobTitle.Text = employee?.JobTitle ?? "";
                 txtPayType.Text = employee?.PayType ?? "";
@@ -97,12 +102,18 @@ namespace ZalroTro.Mobile.Android
         }
 
         /// <summary>
-        /// Shows the stored deposits at once, then again after the server sync.
+        /// Shows the stored deposits at once, then again after the shown employee's deposits are
+        /// fetched.
         /// </summary>
         private void SyncDirectDeposits()
         {
             ShowDirectDeposits();
-            new EmployeeDirectDepositsSyncTask(this, ShowDirectDeposits).Execute(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType);
+            _ = EmployeeDirectDepositTask.GetEmployeeDirectDeposit(employeeId, new System.DateTime(2000, 01, 01), () => RunOnUiThread(() =>
+            {
+                ShowDirectDeposits();
+                syncButton.Visibility = ViewStates.Visible;
+                refreshProgress.Visibility = ViewStates.Invisible;
+            }), this);
         }
 
         private void ShowDirectDeposits()

@@ -245,6 +245,8 @@ namespace ZalroTro.Mobile.Android
                         // repeated taps collapse into one action.
                         Helper.Debounce(() => {
 
+                            // The adapter shown: Select All and the search put in new ones.
+                            adapter = (EmployeeListAdapter)employeelistView.Adapter;
                             var checkBox = e.View.FindViewById<CheckBox> (Resource.Id.checkBox1);
                             var listItemRelativeLayout = e.View.FindViewById<RelativeLayout> (Resource.Id.rlMain);
                             // The checkbox tag holds the employee ID, which is used as the
@@ -423,7 +425,7 @@ namespace ZalroTro.Mobile.Android
                     var search = FindViewById<EditText>(Resource.Id.txtSearch);
                     // A fresh adapter is built with every row set to the chosen state, and it
                     // keeps the current search filter.
-                    var adapter = new EmployeeListAdapter(this, true, false, search.Text, Helper.RetrieveSettings(this, Constants.EmployeeListSearchBy), selectAll);
+                    var adapter = new EmployeeListAdapter(this, true, false, search.Text, Helper.RetrieveSettings(this, Constants.EmployeeListSearchBy), selectAll, selectAll);
                     employeelistView.Adapter = adapter;
 
                     var count = adapter._selected.Where(y => y.Value == selectAll).Count();

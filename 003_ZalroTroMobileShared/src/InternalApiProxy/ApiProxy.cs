@@ -68,9 +68,9 @@ namespace ZalroTro.Mobile.Shared.InternalApiProxy
 
         public Task<EmployeePayHistoryGetResponse> EmployeePayHistory_GetAsync(int? employeeID, DateTimeOffset? startDate, DateTimeOffset? endDate, DateTimeOffset? lastUpdated) => EmployeePayHistory_GetAsync(employeeID, startDate?.UtcDateTime, endDate?.UtcDateTime, lastUpdated?.UtcDateTime, null);
 
-        public Task<EmployeeDependentGetResponse> EmployeeDependent_GetAsync(int? employeeID, DateTimeOffset? lastUpdated) => EmployeeDependent_GetAsync(employeeID, lastUpdated?.UtcDateTime);
+        public Task<EmployeeDependentGetResponse> EmployeeDependent_GetAsync(int? employeeID, DateTimeOffset? lastUpdated) => EmployeeDependent_GetAsync(employeeID, lastUpdated?.UtcDateTime, CancellationToken.None);
 
-        public Task<EmployeeCompensationGetResponse> EmployeeCompensation_GetAsync(int? employeeID, DateTimeOffset? lastUpdated) => EmployeeCompensation_GetAsync(employeeID, lastUpdated?.UtcDateTime);
+        public Task<EmployeeCompensationGetResponse> EmployeeCompensation_GetAsync(int? employeeID, DateTimeOffset? lastUpdated) => EmployeeCompensation_GetAsync(employeeID, lastUpdated?.UtcDateTime, CancellationToken.None);
 
         public Task<EmployeeTaxGetResponse> EmployeeTax_GetAsync(int? employeeID, DateTimeOffset? lastUpdated) => EmployeeTax_GetAsync(employeeID, lastUpdated?.UtcDateTime, null);
 
