@@ -18,6 +18,19 @@ namespace BriteLio.TimeAttendance.Shared.Email
         private const string smtpPassword = "SMTP_PASSWORD_PLACEHOLDER";
 
         /// <summary>
+        /// The SMTP server setting: the environment variable BRITELIO_SMTP, "host:port". Unset or blank
+        /// means smtpHost on port 587.
+        /// </summary>
+        private static string[] SmtpServer
+        {
+            get
+            {
+                var server = Environment.GetEnvironmentVariable("BRITELIO_SMTP");
+                return (string.IsNullOrWhiteSpace(server) ? smtpHost + ":587" : server.Trim()).Split(':');
+            }
+        }
+
+        /// <summary>
         /// The message always goes to one fixed inbox, with the caller's address as sender. The
         /// name and address are also appended to the body, so they still show if the From header is
         /// replaced. Failures are only logged and never reach the caller.
@@ -36,10 +49,10 @@ namespace BriteLio.TimeAttendance.Shared.Email
                 message.Body = body+ "\n"+ name+ "\n"+ mailFrom;
                 client = new SmtpClient();
                 
-                client.Host = smtpHost;
+                client.Host = SmtpServer[0];
                 // Port 587 with EnableSsl is the standard authenticated submission setup, where
                 // the connection is upgraded to TLS after it opens.
-                client.Port = 587;
+                client.Port = int.Parse(SmtpServer[1]);
                 client.EnableSsl = true;
                 client.DeliveryMethod = SmtpDeliveryMethod.Network;
                 client.UseDefaultCredentials = false;
@@ -90,8 +103,8 @@ namespace BriteLio.TimeAttendance.Shared.Email
 
                 message.Body = body;
                 client = new SmtpClient();
-                client.Host = smtpHost;
-                client.Port = 587;
+                client.Host = SmtpServer[0];
+                client.Port = int.Parse(SmtpServer[1]);
                 client.EnableSsl = true;
                 client.DeliveryMethod = SmtpDeliveryMethod.Network;
                 client.UseDefaultCredentials = false;
@@ -142,8 +155,8 @@ namespace BriteLio.TimeAttendance.Shared.Email
                 }
 
                 client = new SmtpClient();
-                client.Host = smtpHost;
-                client.Port = 587;
+                client.Host = SmtpServer[0];
+                client.Port = int.Parse(SmtpServer[1]);
                 client.EnableSsl = true;
                 client.DeliveryMethod = SmtpDeliveryMethod.Network;
                 client.UseDefaultCredentials = false;
