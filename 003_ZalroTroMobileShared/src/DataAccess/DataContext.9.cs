@@ -595,33 +595,29 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                 con.BeginTransaction();
                 try
                 {
-                    MyDebugInfo? next = null;
                     MyDebugInfo? last = null;
                     while (backlog.TryDequeue(out var cur))
                     {
-                        // Once 500 records have been counted, older rows are trimmed. Records
-                        // still in the queue stay there for a later run.
-                        if (count >= 500)
-                        {
-                            // With no trailing record to anchor the trim, the method commits and
-                            // returns without deleting or vacuuming.
-                            if (last == null)
-                            {
-                                con.Commit();
-                                return 0;
-                            }
-                            // This keeps roughly the newest 500 rows. For example, if last.Id is
-                            // 1200, rows with id 701 or lower are deleted.
-                            var maxId = last.Id - 499;
-                            con.Execute("delete from MyDebugInfo where id <= ?", maxId);
-                            break;
-                        }
                         con.Insert(cur);
-                        // last trails the most recently inserted record by one step. It is the
-                        // anchor the trim uses.
-                        last = next;
-                        next = cur;
+                        // last is the most recently inserted record. It is the anchor the trim uses.
+                        last = cur;
                         count++;
+                    }
+                    // Once 500 records have been counted, older rows are trimmed after each run's
+                    // inserts.
+                    if (count >= 500)
+                    {
+                        // With no record saved in this run, the method commits and returns
+                        // without deleting or vacuuming.
+                        if (last == null)
+                        {
+                            con.Commit();
+                            return 0;
+                        }
+                        // This keeps roughly the newest 500 rows. For example, if last.Id is
+                        // 1200, rows with id 701 or lower are deleted.
+                        var maxId = last.Id - 499;
+                        con.Execute("delete from MyDebugInfo where id <= ?", maxId);
                     }
                     con.Commit();
                 }

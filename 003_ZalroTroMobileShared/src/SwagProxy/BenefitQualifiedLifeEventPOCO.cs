@@ -24,7 +24,7 @@ namespace ZalroTro.Mobile.Shared.SwagProxy
         public int QleType { get; set; }
 
         [Newtonsoft.Json.JsonProperty("qleDate", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public System.DateTime? QleDate { get; set; }
+        public System.DateTimeOffset QleDate { get; set; }
 
         [Newtonsoft.Json.JsonProperty("requestDate", Required = Newtonsoft.Json.Required.Default, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
         public System.DateTime? RequestDate { get; set; }

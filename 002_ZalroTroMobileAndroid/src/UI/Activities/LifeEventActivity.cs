@@ -884,7 +884,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             // throws otherwise.
             _changesToMakeValueET.Text = _lifeEvents.LifeEventsObject.ChangesToMakeType.Where(x => x.Id == QLEModel.ChangeType).First().Description;
             _noteValueET.Text = QLEModel.Comments;
-            _dueDateValueET.Text = QLEModel.QleDate?.ToString("ddd MMM dd, yyyy");
+            _dueDateValueET.Text = QLEModel.QleDate.ToString("ddd MMM dd, yyyy");
             _typeOfQLEValueET.Text = _lifeEvents.LifeEventsObject.QLETypes.Where(x => x.Id == QLEModel.QleType).First().Description;
             _qleUploadTypeTV.Text = _lifeEvents.DocDescription(QLEModel.QleType);
             // The new-event message box is hidden when editing.

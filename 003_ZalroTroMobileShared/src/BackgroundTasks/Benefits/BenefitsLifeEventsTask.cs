@@ -103,7 +103,7 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Benefits
             {
                 // The date kind is reset to Unspecified before sending, so serialization does not
                 // shift the date by a time-zone offset. This mutates the caller's request object.
-                lifeEvent.QualifiedLifeEvent.QleDate = SharedHelper.SetDateTimeKindUnspecified(lifeEvent.QualifiedLifeEvent.QleDate);
+                lifeEvent.QualifiedLifeEvent.QleDate = SharedHelper.SetDateTimeKindUnspecified(lifeEvent.QualifiedLifeEvent.QleDate.DateTime);
                 var response = await new ApiProxy().Benefits_UpdateBenefitQualifiedLifeEventsAsync(lifeEvent).ConfigureAwait(false);
                 success?.Invoke();
                 return response;
