@@ -2,13 +2,16 @@
 //
 // Usage: mono AndroidHost.exe [--server http://127.0.0.1:PORT/] [--data <folder>] [--resources <002 Resources folder>]
 // Commands (one per line on standard input; every answer ends with a line "ok" or "error: ..."):
-//   screen                       current activity, fragments, open dialogs/popups, toasts, then every visible view
+//   screen                       current activity, fragments, toasts, running services, new notifications, open dialogs/popups, then every visible view
 //   type <id> <text>             replaces the text of an edit field as typing does; sets a time picker (HH:mm) or date picker (yyyy-MM-dd)
 //   tap <id>                     taps a view           check <id>    toggles a check box / switch / radio button
 //   item <list id> <row|text>    clicks a list row (1-based number or text in the row); a spinner selects it; a calendar taps the day (yyyy-MM-dd)
 //   swipe <list id> <row|text>   swipes a row to the start, showing its swipe content (screen lists its buttons)
 //   dialog <button text>         presses a button of the open dialog or popup, or (text or number) of a swiped row's content
 //   back                         the back key          wait          until background work and the UI queue are idle
+//   file <path>                  picks the file in the file chooser the app opened, or takes it as the camera's picture
+//   hold <id> | hold <list id> <row|text>   a long press on a view, or on a list's row
+//   location <latitude> <longitude>         sets the device's position (its GPS gets a fix there)
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -31,6 +34,7 @@ namespace ZalroTro.Host
         static TextWriter output;
         static Type idClass;
         static int toastsShown, intentsShown;
+        static List<Android.Service.Notification.StatusBarNotification> notificationsShown = new List<Android.Service.Notification.StatusBarNotification>();
 
         public static int Main(string[] args)
         {
@@ -182,7 +186,11 @@ namespace ZalroTro.Host
                 case "item": return WithView(first, v => Item(v, after));
                 case "swipe": return WithView(first, v => Swipe(v, after));
                 case "dialog": return PressDialogButton(rest);
-                default: return "error: unknown command '" + command + "' (screen, type, tap, item, swipe, check, dialog, back, wait)";
+                case "file": return !File.Exists(rest) ? "error: no file '" + rest + "'" : Bridge.Pick(rest) ? null : "error: no file chooser or camera is open";
+                case "hold": return WithView(first, v => Hold(v, after));
+                case "location": return double.TryParse(first, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lat) && double.TryParse(after, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lng)
+                    ? Location(lat, lng) : "error: location <latitude> <longitude>";
+                default: return "error: unknown command '" + command + "' (screen, type, tap, item, swipe, check, dialog, file, hold, location, back, wait)";
             }
         }
 
@@ -258,6 +266,19 @@ namespace ZalroTro.Host
             return null;
         }
 
+        /// <summary>A long press on the view, or with a row on that row of the list.</summary>
+        static string Hold(View view, string row)
+        {
+            if (row.Length == 0) return view.PerformLongClick() ? null : "nothing listens to a long press on " + NameOf(view.Id) + "\nok";
+            if (!(view is AdapterView list)) return "error: " + NameOf(view.Id) + " is a " + view.GetType().Name + ", not a list";
+            var rows = Rows(list);
+            int index = RowIndex(rows, row);
+            if (index < 0 || index >= rows.Count) return "error: " + NameOf(list.Id) + " has no row '" + row + "' (" + rows.Count + " rows)";
+            return list.PerformItemLongClick(index) ? null : "nothing listens to a long press on " + NameOf(list.Id) + "\nok";
+        }
+
+        static string Location(double latitude, double longitude) { Bridge.SetLocation(latitude, longitude); return null; }
+
         static int RowIndex(List<View> rows, string row) => int.TryParse(row, out var n) ? n - 1 : rows.FindIndex(r => RowText(r).IndexOf(row, StringComparison.OrdinalIgnoreCase) >= 0);
 
         /// <summary>A swipe of the row to the start, as far as the list lets it: the row's swipe content shows its commands.</summary>
@@ -321,6 +342,11 @@ namespace ZalroTro.Host
             List<Android.Content.Intent> opened; // what the app hands to other apps (a viewer, the browser, a dialer ...)
             lock (Bridge.ExternalIntents) { opened = Bridge.ExternalIntents.Skip(intentsShown).ToList(); intentsShown = Bridge.ExternalIntents.Count; }
             foreach (var i in opened) output.WriteLine("opens " + i.Action + (i.Data != null ? " " + i.Data : "") + (i.Type != null ? " " + i.Type : ""));
+            // The status bar: the app's running services, and the notifications posted since the last screen.
+            lock (Bridge.Services) foreach (var s in Bridge.Services) output.WriteLine("service " + s.GetType().Name);
+            List<Android.Service.Notification.StatusBarNotification> posted;
+            lock (Bridge.Notifications) { posted = Bridge.Notifications.Where(n => !notificationsShown.Contains(n)).ToList(); notificationsShown = Bridge.Notifications.ToList(); }
+            foreach (var n in posted) output.WriteLine("notification \"" + n.Notification.Title + "\": " + n.Notification.Text);
             foreach (var window in Windows())
             {
                 output.WriteLine(window.title);

@@ -228,7 +228,12 @@ namespace ZalroTro.Server
                 var parts = job?.Other?.Split(',');
                 return new { checkFrequency = 300, jobCoordinates = parts == null ? null : parts[0] + "," + parts[1], perimeter = parts == null ? 0 : int.Parse(parts[2]) };
             });
-            On("POST", "JobLocationTracking", c => new { });
+            // A tracked employee left the job site: the change is kept; one still clocked in is told so (action 1).
+            On("POST", "JobLocationTracking", c =>
+            {
+                c.Co.RecordsOf("LocationChange").Add(new JObject { ["employeeID"] = c.C.Employee?.Id, ["coordinates"] = c.Body?["coordinates"], ["timeOfChange"] = c.Body?["timeOfChange"] });
+                return new { action = c.C.Employee != null && _s.LiveStatus(c.Co, c.C.Employee.Id) == "Clocked In" ? 1 : 0 };
+            });
             On("GET", "ServerAllowsTracking", c => false);
             On("GET", "GetCurrentGeocoderType", c => new { geocoderType = (int)Enums.GeocoderType.None });
             On("GET", "EmployeePunchImage", c =>

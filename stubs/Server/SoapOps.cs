@@ -57,7 +57,7 @@ namespace ZalroTro.Server
             {
                 AllowMobilePunch = c.Employee != null, CurrentPayrollID = s.PayrollFor(co, DateTime.Today).PayrollID,
                 CostCenterLable1 = co.CostCenterLabels[0], CostCenterLable2 = co.CostCenterLabels[1], CostCenterLable3 = co.CostCenterLabels[2], CostCenterLable4 = co.CostCenterLabels[3], CostCenterLable5 = co.CostCenterLabels[4],
-                Email = c.Employee?.Email, MobilePhone = c.Employee?.MobilePhone, EnableHR = true, EnablePayroll = true, EnableJobFencing = false, EnableLocationTracking = false, DoNotRequireGPSOnMobile = true,
+                Email = c.Employee?.Email, MobilePhone = c.Employee?.MobilePhone, EnableHR = true, EnablePayroll = true, EnableJobFencing = c.Employee?.LocationTracking == true, EnableLocationTracking = c.Employee?.LocationTracking == true, DoNotRequireGPSOnMobile = c.Employee?.LocationTracking != true,
                 Require2Factor = co.Require2Factor, SelectedCompanyName = co.Name, SelectedEmployeeID = c.Employee?.Id ?? 0, SelectedDivisionID = c.DivisionId,
                 UseNewSchedule = true, UseBenefits = true, ApplicationUserID = s.UserId(c),
                 TimeSheetEmployeeNeedApproval = true, TimeSheetEmployeeNeedSignature = true, TimeSheetSupervisorNeedApproval = true, TimeZone = co.TimeZone, UniqueMobileID = c.User.Login + "@" + co.Code, UserFullName = c.FullName,

@@ -21,6 +21,8 @@ namespace ZalroTro.Server
         public int Id; public int Division; public string FirstName; public string LastName; public string Number; public string ClockNumber;
         public string JobTitle; public int? CostCenter1; public int? Job; public string PayType; public decimal AnnualSalary; public decimal Rate;
         public string Email; public string Phone; public string MobilePhone; public string Address; public string Address2; public string City; public string State; public string Zip; public string Gender;
+        /// <summary>Job-site tracking: the employee's presentation turns location tracking and job fencing on.</summary>
+        public bool LocationTracking;
         public List<SeedAccrual> Accruals = new List<SeedAccrual>();
         public List<SeedShift> Schedule = new List<SeedShift>();
         public string Name => FirstName + " " + LastName;

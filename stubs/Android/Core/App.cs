@@ -262,7 +262,10 @@ namespace Android.App
             if (type == null)
             {
                 lock (AndroidHost.ExternalIntents) AndroidHost.ExternalIntents.Add(intent);
-                if (requestCode >= 0 && caller != null) AndroidHost.Post(() => DeliverResult(caller, fragment, requestCode, Result.Canceled, null));
+                // A file chooser or the camera stays open until the user picks (AndroidHost.Pick); other apps give no result.
+                if (requestCode >= 0 && caller != null && (intent.Action == Intent.ActionGetContent || intent.Action == Provider.MediaStore.ActionImageCapture))
+                    AndroidHost.PendingPick = (caller, fragment, requestCode, intent);
+                else if (requestCode >= 0 && caller != null) AndroidHost.Post(() => DeliverResult(caller, fragment, requestCode, Result.Canceled, null));
                 return null;
             }
             if (!typeof(Activity).IsAssignableFrom(type)) throw new ActivityNotFoundException("Unable to find explicit activity class " + type.FullName);
@@ -346,7 +349,7 @@ namespace Android.App
             lock (AndroidHost.Popups) AndroidHost.Popups.RemoveAll(p => p.ContentView?.Context == activity);
         }
 
-        static void DeliverResult(Activity caller, Fragment fragment, int requestCode, Result resultCode, Intent data)
+        internal static void DeliverResult(Activity caller, Fragment fragment, int requestCode, Result resultCode, Intent data)
         {
             if (fragment != null) fragment.OnActivityResult(requestCode, resultCode, data);
             else caller.OnActivityResult(requestCode, resultCode, data);

@@ -180,7 +180,9 @@ namespace Android.Content
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddCategory(string category) { categories.Add(category); return this; }
-        public ComponentName ResolveActivity(PackageManager pm) => Component == null ? null : new ComponentName(null, Component);
+        // The camera the host plays (AndroidHost.Pick) takes a picture; other implicit intents name no activity here.
+        public ComponentName ResolveActivity(PackageManager pm) => Component != null ? new ComponentName(null, Component)
+            : Action == Provider.MediaStore.ActionImageCapture ? new ComponentName("com.android.camera", "com.android.camera.Camera") : null;
         public static Intent CreateChooser(Intent target, string title) => target;
         public static Intent CreateChooser(Intent target, Java.Lang.ICharSequence title) => target;
 
@@ -292,13 +294,22 @@ namespace Android.Content
         public static long ParseId(Net.Uri uri) => long.TryParse(uri.LastPathSegment, out var id) ? id : -1;
     }
 
-    /// <summary>Content provider access: file and content uris resolve to files; queries find nothing.</summary>
+    /// <summary>Content provider access: file and content uris resolve to files; a document the user picked
+    /// (content://<see cref="Documents"/>/path, AndroidHost.Pick) is one row of name, size and type; other queries find nothing.</summary>
     public class ContentResolver : Java.Lang.Object
     {
         internal static readonly ContentResolver Instance = new ContentResolver();
+        internal const string Documents = "com.android.externalstorage.documents";
 
-        public Database.ICursor Query(Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => new Database.EmptyCursor();
-        public Database.ICursor Query(Net.Uri uri, string[] projection, OS.Bundle queryArgs, OS.CancellationSignal cancellationSignal) => new Database.EmptyCursor();
+        public Database.ICursor Query(Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => Query(uri, projection, (OS.Bundle)null, null);
+        public Database.ICursor Query(Net.Uri uri, string[] projection, OS.Bundle queryArgs, OS.CancellationSignal cancellationSignal)
+        {
+            if (uri?.Host != Documents || !File.Exists(uri.Path)) return new Database.EmptyCursor();
+            // As a documents provider: the projection's columns (all of its own when none), unknown ones null.
+            var columns = projection ?? new[] { "_display_name", "_size", "mime_type" };
+            var values = new Dictionary<string, object> { ["_display_name"] = System.IO.Path.GetFileName(uri.Path), ["_size"] = new FileInfo(uri.Path).Length, ["mime_type"] = GetType(uri) };
+            return new Database.RowCursor(columns, columns.Select(c => values.TryGetValue(c, out var v) ? v : null).ToArray());
+        }
         public Stream OpenInputStream(Net.Uri uri) => File.OpenRead(uri.Path);
         public Stream OpenOutputStream(Net.Uri uri) => File.Create(uri.Path);
         public int Delete(Net.Uri url, string where, string[] selectionArgs)
@@ -308,7 +319,20 @@ namespace Android.Content
             return 1;
         }
         public Net.Uri Insert(Net.Uri url, ContentValues values) => null;
-        public string GetType(Net.Uri uri) => null;
+        public string GetType(Net.Uri uri)
+        {
+            if (uri?.Host != Documents) return null;
+            switch (System.IO.Path.GetExtension(uri.Path).ToLowerInvariant())
+            {
+                case ".png": return "image/png";
+                case ".jpg": case ".jpeg": return "image/jpeg";
+                case ".bmp": return "image/bmp";
+                case ".pdf": return "application/pdf";
+                case ".txt": return "text/plain";
+                case ".csv": return "text/csv";
+                default: return "application/octet-stream";
+            }
+        }
     }
 
     public interface ISharedPreferences : IJavaObject

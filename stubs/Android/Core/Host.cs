@@ -17,7 +17,8 @@
 //             Resource.Id name), View.IdName, View.IsShown, TextView.Text, CompoundButton.Checked,
 //             AdapterView.GetRowViews() (a list's rows rendered by its adapter; ExpandableListView: groups and
 //             the children of expanded groups), Activity.FragmentManager.Fragments.
-//   Input:    Back() presses the back key (top popup, dialog, else activity); View.Tap() (touch down/up, then click), View.PerformClick(),
+//   Input:    Pick(path) answers the file chooser or camera the app waits on; SetLocation sets the device's position;
+//             Back() presses the back key (top popup, dialog, else activity); View.Tap() (touch down/up, then click), View.PerformClick(),
 //             TextView.Text = text / TextView.Type(text) (appends, as typing; input filters apply), CompoundButton.Toggle(),
 //             AdapterView.PerformItemClick(position), AdapterView.SelectItem(position) (spinners),
 //             Dialog.PressButton(text), TextView.OnEditorAction(ImeAction), ScrollView.ScrollToPosition,
@@ -52,6 +53,8 @@ namespace Android.App
         public static readonly List<Intent> ExternalIntents = new List<Intent>();
         public static readonly List<StatusBarNotification> Notifications = new List<StatusBarNotification>();
         public static event Action<Exception> UnhandledException;
+        /// <summary>The file chooser or camera the app started for a result, open until Pick answers it.</summary>
+        internal static (Activity caller, Fragment fragment, int requestCode, Intent intent)? PendingPick;
 
         /// <summary>The application context used before any activity exists.</summary>
         public static Context Context => (Context)Application ?? (Context)CurrentActivity ?? (Application = new Application());
@@ -106,6 +109,26 @@ namespace Android.App
         });
 
         public static void Post(Action action) => Looper.MainLooper.Enqueue(action, 0);
+
+        /// <summary>Sets the device's position, as its GPS gets a fix there (LocationManager gives it to the app).</summary>
+        public static void SetLocation(double latitude, double longitude) => Locations.LocationManager.SetPosition(latitude, longitude);
+
+        /// <summary>The user picks <paramref name="path"/> in the open file chooser (the result's Data is the file's content
+        /// uri) or takes it as the camera's picture (written where ExtraOutput points, else a small bitmap in the "data" extra).
+        /// False when neither is open.</summary>
+        public static bool Pick(string path)
+        {
+            if (!(PendingPick is var (caller, fragment, requestCode, request))) return false;
+            PendingPick = null;
+            var result = new Intent();
+            if (request.Action != Provider.MediaStore.ActionImageCapture)
+                result.SetData(Net.Uri.Parse("content://" + ContentResolver.Documents + System.IO.Path.GetFullPath(path)));
+            else if (request.Extras?.GetParcelable(Provider.MediaStore.ExtraOutput) is Net.Uri output)
+                System.IO.File.Copy(path, output.Path, true);
+            else result.PutExtra("data", Graphics.BitmapFactory.DecodeFile(path));
+            Post(() => Activity.DeliverResult(caller, fragment, requestCode, Result.Ok, result));
+            return true;
+        }
 
         public static int Pump() => Looper.MainLooper.RunPending();
 

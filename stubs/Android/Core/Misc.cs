@@ -525,6 +525,26 @@ namespace Android.Database
         bool IsAfterLast { get; }
     }
 
+    /// <summary>One row of named columns (a picked document's name, size and type).</summary>
+    internal sealed class RowCursor : Java.Lang.Object, ICursor
+    {
+        readonly string[] columns;
+        readonly object[] row;
+        int position = -1;
+        public RowCursor(string[] columns, object[] row) { this.columns = columns; this.row = row; }
+        public int Count => 1;
+        public void Close() { }
+        public int GetColumnIndex(string columnName) => Array.IndexOf(columns, columnName);
+        public int GetColumnIndexOrThrow(string columnName) => GetColumnIndex(columnName) is int i && i >= 0 ? i : throw new Java.Lang.IllegalArgumentException("column '" + columnName + "' does not exist");
+        public int GetInt(int columnIndex) => (int)GetLong(columnIndex);
+        public long GetLong(int columnIndex) => Convert.ToInt64(row[columnIndex] ?? 0L);
+        public string GetString(int columnIndex) => row[columnIndex]?.ToString();
+        public bool MoveToFirst() => MoveToPosition(0);
+        public bool MoveToNext() => MoveToPosition(position + 1);
+        public bool MoveToPosition(int position) { this.position = Math.Min(position, 1); return position == 0; }
+        public bool IsAfterLast => position >= 1;
+    }
+
     /// <summary>No content provider holds rows on this machine.</summary>
     internal sealed class EmptyCursor : Java.Lang.Object, ICursor
     {
@@ -652,20 +672,52 @@ namespace Android.Locations
     public enum Accuracy { NoRequirement = 0, Fine = 1, Coarse = 2, Low = 1, Medium = 2, High = 3 }
     public enum Power { NoRequirement = 0, Low = 1, Medium = 2, High = 3 }
 
-    /// <summary>No location provider is enabled on this machine, so no fix ever arrives.</summary>
+    /// <summary>The device's position is what the host last set (AndroidHost.SetLocation); until then no fix arrives.
+    /// A set position reaches the last known location, single-update requests (pending ones when it is set) and
+    /// the registered listeners, on the looper they name (the main one if none), as fixes from the GPS.</summary>
     public class LocationManager : Java.Lang.Object
     {
+        static Location position;
+        static readonly List<(ILocationListener listener, Looper looper, bool once)> requests = new List<(ILocationListener, Looper, bool)>();
+
+        internal static void SetPosition(double latitude, double longitude)
+        {
+            List<(ILocationListener listener, Looper looper, bool once)> due;
+            lock (requests)
+            {
+                position = new Location(GpsProvider) { Latitude = latitude, Longitude = longitude, Accuracy = 5 };
+                due = requests.ToList();
+                requests.RemoveAll(r => r.once);
+            }
+            foreach (var r in due) Deliver(r.listener, r.looper);
+        }
+
+        static void Deliver(ILocationListener listener, Looper looper)
+        {
+            var fix = new Location(position) { Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
+            (looper ?? Looper.MainLooper).Enqueue(() => listener.OnLocationChanged(fix), 0);
+        }
+
+        static void Request(ILocationListener listener, Looper looper, bool once)
+        {
+            lock (requests)
+            {
+                if (position != null) Deliver(listener, looper);
+                if (position == null || !once) requests.Add((listener, looper, once));
+            }
+        }
+
         public const string GpsProvider = "gps", NetworkProvider = "network", PassiveProvider = "passive";
         public IList<string> AllProviders => new List<string> { PassiveProvider };
         public IList<string> GetProviders(bool enabledOnly) => enabledOnly ? new List<string>() : AllProviders;
         public IList<string> GetProviders(Criteria criteria, bool enabledOnly) => GetProviders(enabledOnly);
         public string GetBestProvider(Criteria criteria, bool enabledOnly) => enabledOnly ? null : PassiveProvider;
         public bool IsProviderEnabled(string provider) => false;
-        public Location GetLastKnownLocation(string provider) => null;
-        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener) { }
-        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener, Looper looper) { }
-        public void RequestSingleUpdate(string provider, ILocationListener listener, Looper looper) { }
-        public void RemoveUpdates(ILocationListener listener) { }
+        public Location GetLastKnownLocation(string provider) { lock (requests) return position == null ? null : new Location(position); }
+        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener) => Request(listener, null, false);
+        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener, Looper looper) => Request(listener, looper, false);
+        public void RequestSingleUpdate(string provider, ILocationListener listener, Looper looper) => Request(listener, looper, true);
+        public void RemoveUpdates(ILocationListener listener) { lock (requests) requests.RemoveAll(r => r.listener == listener); }
     }
 
     public class Address : Java.Lang.Object

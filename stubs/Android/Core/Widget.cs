@@ -619,7 +619,7 @@ namespace Android.Widget
             get => displayed;
             set
             {
-                displayed = ChildCount == 0 ? 0 : value >= ChildCount ? 0 : value < 0 ? ChildCount - 1 : value;
+                displayed = value >= ChildCount ? 0 : value < 0 ? ChildCount - 1 : value;
                 for (int i = 0; i < ChildCount; i++) GetChildAt(i).Visibility = i == displayed ? ViewStates.Visible : ViewStates.Gone;
             }
         }
@@ -627,7 +627,9 @@ namespace Android.Widget
         public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
         {
             base.AddView(child, index, @params);
-            DisplayedChild = displayed;
+            // As Android: the first child shows, later ones are gone; one added at or before the shown child moves it on.
+            child.Visibility = ChildCount == 1 ? ViewStates.Visible : ViewStates.Gone;
+            if (index >= 0 && displayed >= index) DisplayedChild = displayed + 1;
         }
 
         public virtual void ShowNext() => DisplayedChild = displayed + 1;
