@@ -260,7 +260,7 @@ namespace ZalroTro.Host
                 return null;
             }
             var click = list.GetType().GetMethod("PerformItemClick", new[] { typeof(int) });
-            if (click != null) { click.Invoke(list, new object[] { index }); return null; }
+            if (click != null && (bool)click.Invoke(list, new object[] { index })) return null;
             var target = Descendants(rows[index]).FirstOrDefault(v => v.HasOnClickListeners && v.IsShown) ?? rows[index];
             target.Tap();
             return null;

@@ -43,13 +43,15 @@ namespace Com.Telerik.Widget.List
 
         internal IEnumerable<T> Behaviors<T>() where T : ListViewBehavior => behaviors.OfType<T>();
 
-        /// <summary>For the host: a tap on a row. A group header also collapses or expands its group.</summary>
+        /// <summary>For the host: a tap on a row. A group header also collapses or expands its group. False when nothing takes it.</summary>
         public bool PerformItemClick(int position)
         {
             if (position < 0 || position >= GetRowViews().Count) return false;
+            var collapsed = false;
             if (GetAdapter() is ListViewDataSourceAdapter source && source.IsGroupHeader(position))
-                foreach (var b in Behaviors<CollapsibleGroupsBehavior>()) b.ChangeIsCollapsed(source.RowValue(position));
-            ItemClick?.Invoke(this, new ItemClickEventArgs(position, null));
+                foreach (var b in Behaviors<CollapsibleGroupsBehavior>()) { b.ChangeIsCollapsed(source.RowValue(position)); collapsed = true; }
+            if (ItemClick == null) return collapsed;
+            ItemClick(this, new ItemClickEventArgs(position, null));
             return true;
         }
 
