@@ -131,11 +131,11 @@ namespace ZalroTro.Server
             });
             On("GET", "InternalEmployeeList", c => new
             {
-                internalEmployeesList = c.C.Team.Select(e => new
+                internalEmployeesList = c.C.Team.Where(e => e.Modified > (c.QD("lastUpdate") ?? DateTime.MinValue)).Select(e => new
                 {
                     employeeID = e.Id, name = e.Name, firstName = e.FirstName, lastName = e.LastName, employeeNumber = e.Number, clokNumber = e.ClockNumber, clockStatus = _s.LiveStatus(c.Co, e.Id),
                     address1 = e.Address, address2 = e.Address2, city = e.City, state = e.State, zip = e.Zip, phone = e.Phone, workPhone = e.Phone, mobilePhone = e.MobilePhone, workEmail = e.Email, personalEmail = e.Email,
-                    gender = e.Gender, job = c.Co.Lookups.FirstOrDefault(l => l.Id == e.Job)?.Code, jobTitle = e.JobTitle, costCenter1 = c.Co.Lookups.FirstOrDefault(l => l.Id == e.CostCenter1)?.Code, payType = e.PayType, payMethod = "DirectDeposit", eeTaxType = "W2", taxLocation = e.State, useNewW4 = true, modifiedOn = DateTime.Now
+                    gender = e.Gender, job = c.Co.Lookups.FirstOrDefault(l => l.Id == e.Job)?.Code, jobTitle = e.JobTitle, costCenter1 = c.Co.Lookups.FirstOrDefault(l => l.Id == e.CostCenter1)?.Code, payType = e.PayType, payMethod = "DirectDeposit", eeTaxType = "W2", taxLocation = e.State, useNewW4 = true, modifiedOn = e.Modified
                 }).ToList()
             });
             On("GET", "GetDbPullRequest", c => new { dbRequestID = c.Co.DbPullRequests.TryGetValue(c.C.User.Login, out var asked) ? asked : (Guid?)null });
@@ -163,12 +163,12 @@ namespace ZalroTro.Server
             // Announcements are published from the web portal, which this server does not have: the seed's stand in.
             On("GET", "DashboardAnnouncement", c => c.Co.Announcements);
             On("GET", "AnnouncementCount", c => c.Co.Announcements.Count);
-            // The to-do list holds the system's tasks and the user's own ones (isUserTask, opened by userTaskID).
-            On("GET", "SystemTask", c => SystemTasks(c).Concat(c.Co.UserTasks.Where(t => (string)t["owner"] == c.C.User.Login).Select(t => (object)new
+            // The to-do list holds the system's tasks and the user's own ones (isUserTask), each opened, checked and deleted by userTaskID.
+            On("GET", "SystemTask", c => SystemTasks(c).UserTasks.Where(t => (string)t["owner"] == c.C.User.Login).Select(t => (object)new
             {
                 divisionID = (int)t["divisionID"], userID = t["userID"], taskType = 0, dueDate = t["dueDate"], title = (string)t["title"], description = (string)t["description"],
-                isUserTask = true, userTaskID = (int)t["userTaskID"], completed = (bool)t["completed"], completeDate = t["completeDate"],
-            })).ToList());
+                isUserTask = (bool?)t["system"] != true, userTaskID = (int)t["userTaskID"], completed = (bool)t["completed"], completeDate = t["completeDate"],
+            }).ToList());
             On("GET", "UserTasks", c => c.Co.UserTasks.FirstOrDefault(t => (int)t["userTaskID"] == c.QI("userTaskID") && (string)t["owner"] == c.C.User.Login) ?? (object)new Status(404));
             On("PUT", "UserTasks", c =>
             {
@@ -177,37 +177,53 @@ namespace ZalroTro.Server
                 var old = c.Co.UserTasks.FirstOrDefault(x => (int)x["userTaskID"] == id && id != 0 && (string)x["owner"] == c.C.User.Login);
                 if (old != null) c.Co.UserTasks.Remove(old);
                 else t["userTaskID"] = c.Co.NextId++;
+                t["system"] = old?["system"];
                 t["owner"] = c.C.User.Login; t["userID"] = _s.UserId(c.C); t["divisionID"] = c.C.DivisionId; t["completed"] = (bool?)t["completed"] ?? false;
                 if ((bool?)t["completed"] == true && t["completeDate"] == null) t["completeDate"] = DateTime.Now;
                 c.Co.UserTasks.Add(t);
                 return t;
             });
-            On("DELETE", "UserTasks", c => c.Co.UserTasks.RemoveAll(t => (int)t["userTaskID"] == c.QI("userTaskID") && (string)t["owner"] == c.C.User.Login) > 0);
-            On("GET", "TaskCount", c => SystemTasks(c).Count + c.Co.UserTasks.Count(t => (string)t["owner"] == c.C.User.Login && (bool?)t["completed"] != true));
+            On("DELETE", "UserTasks", c =>
+            {
+                // A deleted system task stays away while the data calls for the same to-do.
+                c.Co.RecordsOf("DeletedTasks").AddRange(c.Co.UserTasks.Where(t => (int)t["userTaskID"] == c.QI("userTaskID") && (string)t["owner"] == c.C.User.Login && (bool?)t["system"] == true));
+                return c.Co.UserTasks.RemoveAll(t => (int)t["userTaskID"] == c.QI("userTaskID") && (string)t["owner"] == c.C.User.Login) > 0;
+            });
+            On("GET", "TaskCount", c => SystemTasks(c).UserTasks.Count(t => (string)t["owner"] == c.C.User.Login && (bool?)t["completed"] != true));
         }
 
-        /// <summary>To-dos the data calls for: a supervisor's pending requests, an employee's unapproved last time card.</summary>
-        List<object> SystemTasks(Call c)
+        /// <summary>
+        /// To-dos the data calls for: a supervisor's pending requests, an employee's unapproved last time card. Each is kept
+        /// among the user's tasks (flagged system) while the data calls for it, so that it has a userTaskID as the user's own do.
+        /// </summary>
+        Company SystemTasks(Call c)
         {
-            var list = new List<object>();
-            object Task(string title, string text) => new { divisionID = c.C.DivisionId, userID = _s.UserId(c.C), taskType = 0, title, description = text, isUserTask = false, completed = false, dueDate = DateTime.Today };
+            var list = new List<JObject>();
+            void Task(string title, string text) => list.Add(new JObject { ["owner"] = c.C.User.Login, ["divisionID"] = c.C.DivisionId, ["userID"] = _s.UserId(c.C), ["title"] = title, ["description"] = text, ["completed"] = false, ["dueDate"] = DateTime.Today, ["system"] = true });
             if (c.C.IsSupervisor)
             {
                 var team = c.C.Team.Select(e => e.Id).ToList();
                 var abs = c.Co.Absences.Count(a => team.Contains(a.EmployeeId) && a.Status == (int)Enums.AbsenceRequestStatus.Pending);
                 var req = c.Co.Requests.Count(a => team.Contains(a.EmployeeId) && a.Status == (int)Enums.EmployeeRequestStatus.Pending);
                 var exp = c.Co.Expenses.Count(a => team.Contains(a.EmployeeId) && a.Status == (int)Enums.ExpenseRequestStatus.Requested);
-                if (abs > 0) list.Add(Task("Time-off requests", $"{abs} time-off requests wait for approval."));
-                if (req > 0) list.Add(Task("Requests", $"{req} requests wait for approval."));
-                if (exp > 0) list.Add(Task("Expenses", $"{exp} expenses wait for approval."));
+                if (abs > 0) Task("Time-off requests", $"{abs} time-off requests wait for approval.");
+                if (req > 0) Task("Requests", $"{req} requests wait for approval.");
+                if (exp > 0) Task("Expenses", $"{exp} expenses wait for approval.");
             }
             else if (c.C.Employee != null)
             {
                 var prev = _s.PayrollFor(c.Co, DateTime.Today.AddDays(-c.Co.PayCalendar.PeriodDays));
                 if (!_s.ApprovalOf(c.Co, prev.PayrollID, c.C.Employee.Id).Employee)
-                    list.Add(Task("Approve time card", $"Approve your time card for {prev.PeriodBegin:MM/dd} - {prev.PeriodEnd:MM/dd}."));
+                    Task("Approve time card", $"Approve your time card for {prev.PeriodBegin:MM/dd} - {prev.PeriodEnd:MM/dd}.");
             }
-            return list;
+            bool Same(JObject a, JObject b) => (string)a["owner"] == (string)b["owner"] && (string)a["title"] == (string)b["title"] && (string)a["description"] == (string)b["description"];
+            c.Co.UserTasks.RemoveAll(t => (string)t["owner"] == c.C.User.Login && (bool?)t["system"] == true && !list.Any(n => Same(n, t)));
+            foreach (var n in list.Where(n => !c.Co.UserTasks.Concat(c.Co.RecordsOf("DeletedTasks")).Any(t => Same(n, t))))
+            {
+                n["userTaskID"] = c.Co.NextId++;
+                c.Co.UserTasks.Add(n);
+            }
+            return c.Co;
         }
 
         // ---------- punch and location ----------
@@ -349,7 +365,7 @@ namespace ZalroTro.Server
             On("PUT", "EmployeeCompensation", c => Put(c, c.Co.Deposits, Read<EmployeeDirectDeposit>(c.Body), x => x.EmployeeID, (x, v) => x.EmployeeID = v, x => x.EmployeeDirectDepositID, (x, v) => x.EmployeeDirectDepositID = v, x => x.ModifiedOn = DateTime.Now));
             On("DELETE", "EmployeeCompensation", c => Delete(c, c.Co.Deposits, "deposit", c.QI("employeeDirectDepositID"), x => x.EmployeeDirectDepositID, x => x.EmployeeID));
             On("GET", "EmployeeTax", c => { var emp = c.Emp(c.QI("employeeID")); return new { employeeTaxes = c.Co.Taxes.Where(x => x.EmployeeID == emp).ToList(), deletedTaxIDs = c.Co.DeletedSince("tax", c.QD("lastUpdated")) }; });
-            On("PUT", "EmployeeTax", c => Put(c, c.Co.Taxes, Read<EmployeeTax>(c.Body), x => x.EmployeeID, (x, v) => x.EmployeeID = v, x => x.EmployeeTaxID, (x, v) => x.EmployeeTaxID = v, x => x.ModifiedOn = DateTime.Now));
+            On("PUT", "EmployeeTax", c => Put(c, c.Co.Taxes, Read<EmployeeTax>(c.Body["employeeTax"]), x => x.EmployeeID, (x, v) => x.EmployeeID = v, x => x.EmployeeTaxID, (x, v) => x.EmployeeTaxID = v, x => x.ModifiedOn = DateTime.Now));
             On("DELETE", "EmployeeTax", c => Delete(c, c.Co.Taxes, "tax", c.QI("employeeTaxID"), x => x.EmployeeTaxID, x => x.EmployeeID));
             On("POST", "UpdateTaxCodesForAddressChange", c => { c.Emp(c.QI("employeeID")); return false; });
             On("GET", "EmployeePayHistory", c =>
@@ -359,9 +375,10 @@ namespace ZalroTro.Server
             });
             On("GET", "GetEmployeePayHistoryList", c => c.Co.Checks.Where(k => k.EmployeeID == c.C.Employee?.Id).ToList());
             On("GET", "GetDeletePayHistoryChecksForEmplyeeByDate", c => c.Co.DeletedSince("check", c.QD("lastUpdated")));
-            // No benefit plans are seeded: the company offers none, so the lists are empty.
-            On("GET", "GetEmployeeActiveBenfitPlans", c => new object[0]);
-            On("GET", "GetActiveBenfitPlansForEmployee", c => { c.Emp(c.QI("employeeId")); return new object[0]; });
+            // The seeded benefit plans: current ones run today, history ones have ended, upcoming ones start later. No plan logos are seeded.
+            On("GET", "GetEmployeeActiveBenfitPlans", c => Plans(c, c.C.Employee?.Id));
+            On("GET", "GetActiveBenfitPlansForEmployee", c => Plans(c, c.Emp(c.QI("employeeId"))));
+            On("GET", "GetLogoFiles", c => new object[0]);
             On("GET", "GetBeneficiaries", c => new object[0]);
             On("GET", "GetDependents", c => c.Co.Dependents.Where(x => x.EmployeeID == c.C.Employee?.Id).Select(d => new { employeeDependentID = d.EmployeeDependedID, employeeID = d.EmployeeID, firstName = d.FirstName, lastName = d.LastName, dateOfBirth = d.DateOfBirth }).ToList());
             On("GET", "GetScheduleDetailsFull", c =>
@@ -370,6 +387,9 @@ namespace ZalroTro.Server
                 return new { scheduleDetials = c.Co.Shifts.Where(s => s.EmployeeID == emp && s.Date >= from.Date && s.Date <= to.Date).ToList() };
             });
         }
+
+        static List<JObject> Plans(Call c, int? emp) => c.Co.BenefitPlans.Where(p => (int)p["employeeID"] == emp && (c.Q("viewType") == "History" ? (DateTime)p["endDate"] < DateTime.Today
+            : c.Q("viewType") == "Upcoming" ? (DateTime)p["startDate"] > DateTime.Today : (DateTime)p["startDate"] <= DateTime.Today && (DateTime)p["endDate"] >= DateTime.Today)).ToList();
 
         static List<object> Relationships(Call c) => c.Co.Of(15).Select(l => (object)new { id = l.Id, code = l.Code, description = l.Description, inActive = false, lookupType = l.Type }).ToList();
 

@@ -26,8 +26,16 @@ namespace ZalroTro.Server
             timeClockScheduleID = s.TimeClockScheduleID, employeeID = s.EmployeeID == 0 ? (int?)null : s.EmployeeID, startTime = s.TimeIn ?? s.Date.Value, endTime = s.TimeOut ?? s.Date.Value, scheduleType = s.ScheudleType,
             jobID = s.JobID, taskID = s.TaskID, costCenter1ID = s.CostCenter1ID, costCenter2ID = s.CostCenter2ID, costCenter3ID = s.CostCenter3ID, costCenter4ID = s.CostCenter4ID, costCenter5ID = s.CostCenter5ID,
             timeClockSchedulePolicyID = s.TimeClockSchedulePolicyID, notes = s.Note, timeClockProfileID = s.TimeClockProfileID, timeClockAbsencePolicyID = s.TimeClockAbsenceID,
-            isStrictScheduleEarly = s.IsStrictIn, isStrictScheduleLate = s.IsStrictOut, strictInOnClock = false, modifiedOn = DateTime.Now, published = true, divisionID = DivisionOf(co, s), allowTrade = true, allowCover = true
+            isStrictScheduleEarly = s.IsStrictIn, isStrictScheduleLate = s.IsStrictOut, strictInOnClock = false, modifiedOn = DateTime.Now, published = co.Published.TryGetValue(s.TimeClockScheduleID, out var p) ? p : true, divisionID = DivisionOf(co, s), allowTrade = true, allowCover = true
         }, Serializer);
+
+        static readonly TimeZoneInfo NewYork = TimeZoneInfo.FindSystemTimeZoneById("America/New_York");
+
+        /// <summary>
+        /// The time typed on the phone: 003 ScheduleSyncTask.SaveSchedule sends it moved by the New York offset of the typed
+        /// time (-5 h, -4 h in daylight saving), and the schedule screens show the times as they are read, so the shift is kept as typed.
+        /// </summary>
+        static DateTime Typed(DateTime sent) => sent - NewYork.BaseUtcOffset - TimeSpan.FromHours(NewYork.IsDaylightSavingTime(sent - NewYork.BaseUtcOffset) ? 1 : 0);
 
         void RegisterSchedule()
         {
@@ -58,7 +66,7 @@ namespace ZalroTro.Server
                 var id = (int?)b["timeClockScheduleID"] ?? 0;
                 var s = c.Co.Shifts.FirstOrDefault(x => x.TimeClockScheduleID == id && id != 0);
                 if (s == null) { s = new ScheduleDetail { TimeClockScheduleID = c.Co.NextId++ }; c.Co.Shifts.Add(s); }
-                s.EmployeeID = emp; s.TimeIn = (DateTime)b["startTime"]; s.TimeOut = (DateTime)b["endTime"]; s.Date = s.TimeIn.Value.Date; s.ScheudleType = (int?)b["scheduleType"] ?? 0;
+                s.EmployeeID = emp; s.TimeIn = Typed((DateTime)b["startTime"]); s.TimeOut = Typed((DateTime)b["endTime"]); c.Co.Published[s.TimeClockScheduleID] = (bool?)b["published"]; s.Date = s.TimeIn.Value.Date; s.ScheudleType = (int?)b["scheduleType"] ?? 0;
                 s.JobID = (int?)b["jobID"]; s.TaskID = (int?)b["taskID"]; s.CostCenter1ID = (int?)b["costCenter1ID"]; s.CostCenter2ID = (int?)b["costCenter2ID"]; s.CostCenter3ID = (int?)b["costCenter3ID"]; s.CostCenter4ID = (int?)b["costCenter4ID"]; s.CostCenter5ID = (int?)b["costCenter5ID"];
                 s.Note = (string)b["notes"]; s.TimeClockProfileID = (int?)b["timeClockProfileID"]; s.TimeClockSchedulePolicyID = (int?)b["timeClockSchedulePolicyID"]; s.TimeClockAbsenceID = (int?)b["timeClockAbsencePolicyID"];
                 s.IsStrictIn = (bool?)b["isStrictScheduleEarly"] ?? false; s.IsStrictOut = (bool?)b["isStrictScheduleLate"] ?? false;
@@ -117,7 +125,7 @@ namespace ZalroTro.Server
                 var date = (c.QD("date") ?? DateTime.Today).Date;
                 return new { startTime = date + TimeSpan.Parse(parts[0]), endTime = date + TimeSpan.Parse(parts[1]) };
             });
-            // Every shift is published when it is saved, so none waits for confirmation.
+            // Shifts need no confirmation (requireEmployeeShiftAcknowledge is false), so none waits for it.
             On("GET", "ScheduleUnconfirmedShifts", c => new object[0]);
             On("GET", "ScheduleAvailableEmployees", c =>
             {
@@ -143,7 +151,8 @@ namespace ZalroTro.Server
                 {
                     if (!c.C.IsSupervisor) throw new AuthException();
                     var archive = c.Q("fromArchive") == "true" || c.Q("fromArchive") == "True";
-                    return Requests(c, k, r => c.C.MayActFor((int)r["requesterEmployeeID"]) && ((int)r["status"] >= 2) == archive);
+                    // Archived: declined or closed (the archive adapters read status > 2) or approved by a supervisor.
+                    return Requests(c, k, r => c.C.MayActFor((int)r["requesterEmployeeID"]) && ((int)r["status"] > 2 || r["approvedTimeStamp"] != null) == archive);
                 });
                 On("PUT", path, c =>
                 {
@@ -183,11 +192,11 @@ namespace ZalroTro.Server
                 var emp = c.Emp(c.QI("employeeId"));
                 object Count(Func<JObject, bool> f) => new { coverRequests = c.Co.RecordsOf("Cover").Count(f), openShifts = c.Co.RecordsOf("OpenShift").Count(f), tradeRequests = c.Co.RecordsOf("Trade").Count(f) };
                 // item1 by employee id: requests naming him (asked to cover or trade, his open-shift requests); item2 by schedule: requests on his own shifts.
-                return new { item1 = Count(r => ((int?)r["employeeID"] == emp || (int?)r["tradeWithEmployeeID"] == emp) && (int)r["status"] == 0), item2 = Count(r => (int)r["requesterEmployeeID"] == emp && (int)r["status"] < 2) };
+                return new { item1 = Count(r => ((int?)r["employeeID"] == emp || (int?)r["tradeWithEmployeeID"] == emp) && (int)r["status"] == 0), item2 = Count(r => (int)r["requesterEmployeeID"] == emp && (int)r["status"] <= 2 && r["approvedTimeStamp"] == null) };
             });
             On("GET", "GetScheduleRequestCountByDivision", c =>
             {
-                int Count(string k) => c.Co.RecordsOf(k).Count(r => c.C.MayActFor((int)r["requesterEmployeeID"]) && (int)r["status"] == 1 || k == "OpenShift" && (int)r["status"] == 0);
+                int Count(string k) => c.Co.RecordsOf(k).Count(r => c.C.MayActFor((int)r["requesterEmployeeID"]) && ((int)r["status"] == 1 || (int)r["status"] == 2 && r["approvedTimeStamp"] == null) || k == "OpenShift" && (int)r["status"] == 0);
                 return new { coverRequests = Count("Cover"), openShifts = Count("OpenShift"), tradeRequests = Count("Trade") };
             });
 
@@ -247,16 +256,17 @@ namespace ZalroTro.Server
         static object Page<T>(Call c, List<T> items) => new { contId = "end", items = c.Q("contId") is string cont && cont != "" ? new List<T>() : items };
 
         /// <summary>
-        /// Moves a shift request on: the asked employee accepts (1) or declines (3), the supervisor approves (2), declines (4) or closes (5).
+        /// Moves a shift request on: the asked employee accepts (1, or 2 as his screen sends it) or declines (3), the supervisor approves (2), declines (4) or closes (5).
         /// Approval hands the shift over: a cover goes to the covering employee, a trade swaps the two shifts, an open shift goes to its requester.
         /// </summary>
         object SetRequestStatus(Call c, string kind, string idName, int id, int status)
         {
             var r = c.Co.RecordsOf(kind).FirstOrDefault(x => (int)x[idName] == id);
             if (r == null) return false;
-            // The asked employee's screen sends Approved: from an employee that is his acceptance, which the supervisor approves afterwards.
-            if (status == 2 && !c.C.IsSupervisor) status = 1;
-            var bySupervisor = status == 2 || status == 4 || status == 5;
+            // The asked employee's screen sends Approved: from an employee that is his acceptance, kept as sent (the requester's
+            // rows read 2 as waiting for manager approval), which the supervisor approves afterwards.
+            var accepted = status == 2 && !c.C.IsSupervisor;
+            var bySupervisor = !accepted && (status == 2 || status == 4 || status == 5);
             if (bySupervisor && (!c.C.IsSupervisor || !c.C.MayActFor((int)r["requesterEmployeeID"]))) throw new AuthException();
             if (!bySupervisor)
             {
@@ -264,7 +274,7 @@ namespace ZalroTro.Server
                 if (kind == "Cover" && ((int?)r["employeeID"] ?? 0) == 0) { r["employeeID"] = asked = c.C.Employee?.Id ?? 0; }
                 if (asked != c.C.Employee?.Id) throw new AuthException();
             }
-            if (status == 2)
+            if (status == 2 && !accepted)
             {
                 var shift = c.Co.Shifts.First(s => s.TimeClockScheduleID == (int)r["timeClockScheduleID"]);
                 if (kind == "Trade")
@@ -275,7 +285,7 @@ namespace ZalroTro.Server
                 else shift.EmployeeID = (int)r["employeeID"];
                 r["approvedTimeStamp"] = DateTime.Now;
             }
-            if (status == 1) r["pendingTimeStamp"] = DateTime.Now;
+            if (status == 1 || accepted) r["pendingTimeStamp"] = DateTime.Now;
             r["status"] = status; r["modifiedOn"] = DateTime.Now;
             return true;
         }
@@ -331,8 +341,8 @@ namespace ZalroTro.Server
                 if (!c.C.IsSupervisor) throw new AuthException();
                 var n = (JObject)c.Body;
                 var id = (int?)n["divisionTaxNoticeID"] ?? 0;
-                c.Co.RecordsOf("TaxNotice").RemoveAll(x => (int)x["divisionTaxNoticeID"] == id && id != 0);
-                if (id == 0) n["divisionTaxNoticeID"] = c.Co.NextId++;
+                c.Co.RecordsOf("TaxNotice").RemoveAll(x => (int)x["divisionTaxNoticeID"] == id && id > 0);
+                if (id <= 0) n["divisionTaxNoticeID"] = c.Co.NextId++; // the app sends a new notice as -1
                 n["divisionID"] = c.Div; n["modifiedTime"] = DateTime.Now;
                 c.Co.RecordsOf("TaxNotice").Add(n);
                 return n;
@@ -347,7 +357,8 @@ namespace ZalroTro.Server
             On("GET", "GetForm", c =>
             {
                 if (!c.C.IsSupervisor) throw new AuthException();
-                return Guid.TryParse(c.Q("fileId"), out var id) && c.Co.Files.TryGetValue(id, out var f) ? (object)new { item1 = f.Item1, item2 = f.Item2 } : new Status(404);
+                // The upload carries the file's extension; the app reads the answer's second value as its MIME type.
+                return Guid.TryParse(c.Q("fileId"), out var id) && c.Co.Files.TryGetValue(id, out var f) ? (object)new { item1 = f.Item1, item2 = System.Web.MimeMapping.GetMimeMapping("file." + f.Item2?.TrimStart('.')) } : new Status(404);
             });
 
             On("POST", "ProcessOneClickPayroll", c =>

@@ -102,7 +102,7 @@ namespace ZalroTro.Server
                 if (!a.C.MayActFor(d.EmployeeID) && d.EmployeeID != a.C.Employee?.Id) throw new AuthException();
                 var e = a.Co.Emp(d.EmployeeID);
                 e.FirstName = d.FirstName ?? e.FirstName; e.LastName = d.LastName ?? e.LastName; e.Address = d.Address1; e.Address2 = d.Address2; e.City = d.City; e.State = d.State; e.Zip = d.Zip;
-                e.Phone = d.WorkPhone ?? d.Phone; e.MobilePhone = d.MobilePhone; e.Email = d.PersonalEmail ?? e.Email; e.Gender = d.Gender ?? e.Gender;
+                e.Phone = d.WorkPhone ?? d.Phone; e.MobilePhone = d.MobilePhone; e.Email = d.PersonalEmail ?? e.Email; e.Gender = d.Gender ?? e.Gender; e.Modified = SeedEmployee.Stamp();
                 return true;
             });
             Val("GetLastLogin", Cred, a =>
@@ -470,7 +470,8 @@ namespace ZalroTro.Server
                 var last = punches.LastOrDefault();
                 var absent = a.Co.Absences.Any(x => x.EmployeeId == e.Id && x.Date.Date == date.Date && x.Status != (int)Enums.AbsenceRequestStatus.Decline && x.Status != (int)Enums.AbsenceRequestStatus.Pending);
                 var status = last != null ? (last.Type == 1 ? "Out" : "In") : absent ? "Absence" : "No Punch";
-                if (status == "In") full.InCount++; else if (status == "Out") full.OutCount++; else if (status == "Absence") full.AbsenceCount++;
+                // The dashboard shows AbsenceCount as "No Punch", the count DAILY DETAILS makes of that status.
+                if (status == "In") full.InCount++; else if (status == "Out") full.OutCount++; else if (status == "No Punch") full.AbsenceCount++;
                 full.Details.Add(new DayStatusDetail
                 {
                     Employee = new Employee { EmployeeID = e.Id, Name = e.Name, EmployeeNumer = e.Number, CostCenter1 = a.Co.LookupName(e.CostCenter1), Job = a.Co.LookupName(e.Job) },

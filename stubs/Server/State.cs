@@ -26,6 +26,9 @@ namespace ZalroTro.Server
         public List<SeedAccrual> Accruals = new List<SeedAccrual>();
         public List<SeedShift> Schedule = new List<SeedShift>();
         public string Name => FirstName + " " + LastName;
+        /// <summary>When the record last changed: the cursor the app pages the employee list with (whole seconds, as the app keeps it to the millisecond).</summary>
+        public DateTime Modified = Stamp();
+        public static DateTime Stamp() { var now = DateTime.Now; return now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond)); }
     }
 
     public class SeedUser
@@ -55,6 +58,8 @@ namespace ZalroTro.Server
         public List<SeedReport> Reports = new List<SeedReport>();
         /// <summary>Dashboard announcements (published from the web portal): LookupEntity shape, code = title.</summary>
         public List<Newtonsoft.Json.Linq.JObject> Announcements = new List<Newtonsoft.Json.Linq.JObject>();
+        /// <summary>Employees' benefit plans (BenefitPlanEmployee shape); without dates a plan runs through this calendar year.</summary>
+        public List<Newtonsoft.Json.Linq.JObject> BenefitPlans = new List<Newtonsoft.Json.Linq.JObject>();
         /// <summary>Database pulls support has asked of a user's device (login -> request id), open until the device uploads for it.</summary>
         public Dictionary<string, Guid> DbPullRequests = new Dictionary<string, Guid>();
 
@@ -70,7 +75,8 @@ namespace ZalroTro.Server
         [JsonIgnore] public List<ScheduleDetail> Shifts = new List<ScheduleDetail>();
         [JsonIgnore] public List<PayCalendar> Payrolls = new List<PayCalendar>();
         [JsonIgnore] public List<PayEntryHeader> PayEntries = new List<PayEntryHeader>();
-        [JsonIgnore] public List<Check> Checks = new List<Check>();
+        /// <summary>Checks: the seed's (paid before the pay calendar starts) and those of the payrolls processed since.</summary>
+        public List<Check> Checks = new List<Check>();
         [JsonIgnore] public Dictionary<string, Approval> Approvals = new Dictionary<string, Approval>();
         [JsonIgnore] public Dictionary<int, byte[]> Images = new Dictionary<int, byte[]>();
         [JsonIgnore] public List<Tuple<string, int, DateTime>> Deleted = new List<Tuple<string, int, DateTime>>();
@@ -79,6 +85,8 @@ namespace ZalroTro.Server
         [JsonIgnore] public Dictionary<string, bool> BioConsents = new Dictionary<string, bool>();
         [JsonIgnore] public Dictionary<string, string> Devices = new Dictionary<string, string>();
         [JsonIgnore] public Dictionary<int, int> ShiftDivisions = new Dictionary<int, int>();
+        /// <summary>The publish flag each saved shift came with; seeded shifts are published.</summary>
+        [JsonIgnore] public Dictionary<int, bool?> Published = new Dictionary<int, bool?>();
         [JsonIgnore] public Dictionary<string, List<Newtonsoft.Json.Linq.JObject>> Records = new Dictionary<string, List<Newtonsoft.Json.Linq.JObject>>();
         [JsonIgnore] public Dictionary<Guid, Tuple<byte[], string>> Files = new Dictionary<Guid, Tuple<byte[], string>>();
         [JsonIgnore] public Dictionary<string, SeedUser> GoogleAccounts = new Dictionary<string, SeedUser>();
@@ -155,6 +163,7 @@ namespace ZalroTro.Server
                         }
                     }
             }
+            foreach (var p in c.BenefitPlans) { p["startDate"] = p["startDate"] ?? new DateTime(today.Year, 1, 1); p["endDate"] = p["endDate"] ?? new DateTime(today.Year, 12, 31); }
             var begin = c.PayCalendar.FirstPeriodBegin;
             for (int id = 1; begin <= today.AddDays(c.PayCalendar.PeriodDays * 2); id++, begin = begin.AddDays(c.PayCalendar.PeriodDays))
             {
@@ -251,16 +260,24 @@ namespace ZalroTro.Server
 
         public PunchRec AddPunch(Company c, int emp, DateTime time, int type, string[] costCenters, string job, string task, string details, string note, string coordinates, byte[] photo, int entryType)
         {
+            // The day views (TimeAdapter) read only in and out rows: a transfer (2 from SvPunchFragment, 4 from the
+            // other punch screens) is kept as an out that ends one segment and an in that starts the next.
+            var transfer = type == (int)Enums.PunchType.Transfer || type == 4;
             var p = new PunchRec
             {
-                Employee = emp, Time = time, Type = type, Cc1 = Id(costCenters[0]), Cc2 = Id(costCenters[1]), Cc3 = Id(costCenters[2]), Cc4 = Id(costCenters[3]), Cc5 = Id(costCenters[4]),
-                Job = Id(job), Task = Id(task), Details = details, Note = note, Coordinates = coordinates, Photo = photo, EntryType = entryType
+                Employee = emp, Time = time, Type = transfer ? (int)Enums.PunchType.In : type, Cc1 = Id(c, 0, costCenters[0]), Cc2 = Id(c, 1, costCenters[1]), Cc3 = Id(c, 2, costCenters[2]), Cc4 = Id(c, 3, costCenters[3]), Cc5 = Id(c, 4, costCenters[4]),
+                Job = Id(c, 5, job), Task = Id(c, 6, task), Details = details, Note = note, Coordinates = coordinates, Photo = photo, EntryType = entryType
             };
-            lock (Lock) c.Punches.Add(p);
+            lock (Lock)
+            {
+                if (transfer) c.Punches.Add(new PunchRec { Employee = emp, Time = time, Type = (int)Enums.PunchType.Out, EntryType = entryType });
+                c.Punches.Add(p);
+            }
             return p;
         }
 
-        public static int? Id(string s) => int.TryParse(s, out var v) && v != 0 ? v : (int?)null;
+        /// <summary>A punch's pick: a lookup id, or (as the punch screens send it) a code of that lookup type.</summary>
+        public static int? Id(Company c, int type, string s) => int.TryParse(s, out var v) ? (v != 0 ? v : (int?)null) : c.Of(type).FirstOrDefault(l => l.Code == s)?.Id;
 
         /// <summary>
         /// Worked hours of a day from its in/out pairs: an In (or Transfer) opens a segment, the next punch closes it.

@@ -73,21 +73,24 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
-        public void TaxNoticeWithAnImageIsUploadedWithItsFile()
+        public void TwoTaxNoticesAreListedAndTheOneWithAnImageOpensItsPreview()
         {
             using (var host = new AppHost(_server))
             {
                 SupervisorJob(host, "NOTICES");
-                Run(host, "tap uploadButton", "wait", "tap noticeTypeValueLL", "wait", "item listView Balance due", "wait",
-                    "tap quarterValueLL", "wait", "item listView Q4", "wait", "tap yearValueLL", "wait", "item listView 2", "wait",
-                    "tap uploadFileRL", "wait", "file " + _png, "wait", "tap continueButton", "wait",
-                    "tap agencyTypeValueET", "wait", "item listView FIT", "wait", "tap taxCodeValueET", "wait", "item listView FED", "wait",
-                    "tap continueAndSubmitButton", "wait", "type contactEmailValueET payroll@demo.test", "tap continueAndSubmitButton", "wait");
-                Assert.Contains("\"Notice Submitted\"", host.Ask("screen"));
+                // A new notice goes as id -1: both are kept. The Q4 one carries the picked image.
+                foreach (var quarter in new[] { "Q3", "Q4" })
+                    Run(host, "tap uploadButton", "wait", "tap noticeTypeValueLL", "wait", "item listView Balance due", "wait",
+                        "tap quarterValueLL", "wait", "item listView " + quarter, "wait", "tap yearValueLL", "wait", "item listView 2", "wait",
+                        quarter == "Q4" ? "tap uploadFileRL" : "wait", "wait", quarter == "Q4" ? "file " + _png : "wait", "wait", "tap continueButton", "wait",
+                        "tap agencyTypeValueET", "wait", "item listView FIT", "wait", "tap taxCodeValueET", "wait", "item listView FED", "wait",
+                        "tap continueAndSubmitButton", "wait", "type contactEmailValueET payroll@demo.test", "tap continueAndSubmitButton", "wait", "dialog OK", "wait");
+                var screen = host.Ask("screen");
+                Assert.Contains("| Q3 | Balance due |", screen);
+                Assert.Contains("| Q4 | Balance due |", screen);
 
-                // The details offer the file (download) only when the notice has one.
-                Run(host, "dialog OK", "wait", "item payrollNoticeELV Q4 | Balance due", "wait");
-                Assert.Contains("downloadButton Button", host.Ask("screen"));
+                Run(host, "item payrollNoticeELV Q4 | Balance due", "wait", "tap downloadButton", "wait");
+                Assert.Contains("activity SvPayrollNoticeImagePreviewActivity", host.Ask("screen"));
             }
         }
 

@@ -119,7 +119,7 @@ namespace ZalroTro.Tests
                     Run(host, "tap coverRequestAcceptButton", "wait");
                     Assert.Contains("custMsgBox_Message TextView \"Successfully accepted the cover request\"", host.Ask("screen"));
                     Run(host, "dialog OK", "wait");
-                    Assert.Equal(1, CoverRequests(shift).Single().Status);
+                    Assert.Equal(2, CoverRequests(shift).Single().Status);
                 }
             }
             finally
@@ -154,7 +154,7 @@ namespace ZalroTro.Tests
                     Assert.Contains("acceptRequestPageLabelTV TextView \"Trade Request\"", host.Ask("screen"));
                     Run(host, "tap coverRequestAcceptButton", "wait");
                     Assert.Contains("custMsgBox_Message TextView \"Successfully accepted the trade request\"", host.Ask("screen"));
-                    Assert.Equal(1, Trades(emmas).Single().Status);
+                    Assert.Equal(2, Trades(emmas).Single().Status);
                 }
             }
             finally
@@ -170,7 +170,9 @@ namespace ZalroTro.Tests
         public void OpenShiftIsRequestedFromTheSchedule()
         {
             ApiLoginTask.DoApiLogin("sam@demo", "Super#2026", "Supervisor").GetAwaiter().GetResult();
-            var shiftId = new ApiProxy().Schedule_PutAsync(new TimeClockSchedule { StartTime = Day.AddHours(21), EndTime = Day.AddHours(23), JobID = 21 }, 1).GetAwaiter().GetResult();
+            // Saved the way the supervisor's schedule screen saves it, in division 1.
+            ZalroTro.Mobile.Shared.GlobalContext.SelectedDivisionId = 1;
+            var shiftId = ScheduleSyncTask.SaveSchedule(new TimeClockSchedule { StartTime = Day.AddHours(21), EndTime = Day.AddHours(23), JobID = 21 }).GetAwaiter().GetResult();
             try
             {
                 using (var host = new AppHost(_server))
@@ -198,23 +200,23 @@ namespace ZalroTro.Tests
         /// The shift requests' day: the next Saturday or Sunday after today, when neither John nor Emma has a seeded
         /// shift, in the week the employee's schedule loads (its Sunday to six days on), and never already begun.
         /// </summary>
-        private static DateTime Day => DateTime.Today.AddDays(DateTime.Today.DayOfWeek == DayOfWeek.Saturday ? 1 : 6 - (int)DateTime.Today.DayOfWeek);
+        internal static DateTime Day => DateTime.Today.AddDays(DateTime.Today.DayOfWeek == DayOfWeek.Saturday ? 1 : 6 - (int)DateTime.Today.DayOfWeek);
 
         /// <summary>Picks the day in the schedule's calendar, as a user does.</summary>
-        private static void ShowDay(AppHost host)
+        internal static void ShowDay(AppHost host)
         {
             Run(host, "tap EmSchedule_ivCalendar", "wait", "type datepicker " + Day.ToString("yyyy-MM-dd"), "tap btn_ok", "wait");
         }
 
         /// <summary>The supervisor puts John on a late shift on the day; it and its requests go again afterwards.</summary>
-        private static ScheduleDetail AddJohnsLateShift()
+        internal static ScheduleDetail AddJohnsLateShift()
         {
             var shift = new ScheduleDetail { TimeClockScheduleID = 990101, EmployeeID = 1004, Date = Day, TimeIn = Day.AddHours(22), TimeOut = Day.AddHours(23.5), IsAdd = true };
             new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());
             return shift;
         }
 
-        private static System.Collections.Generic.List<TimeClockScheduleCoverRequest> CoverRequests(ScheduleDetail shift)
+        internal static System.Collections.Generic.List<TimeClockScheduleCoverRequest> CoverRequests(ScheduleDetail shift)
         {
             ApiLoginTask.DoApiLogin("john@demo", "John#2026", "Employee").GetAwaiter().GetResult();
             return new ApiProxy().ScheduleCover_GetCoverRequestsForScheduleAsync(shift.TimeClockScheduleID, null).GetAwaiter().GetResult().Items.ToList();
@@ -226,7 +228,7 @@ namespace ZalroTro.Tests
             return new ApiProxy().ScheduleTrade_GetTradeRequestsForScheduleAsync(shift.TimeClockScheduleID, null).GetAwaiter().GetResult().Items.ToList();
         }
 
-        private static void RemoveJohnsLateShift(ScheduleDetail shift)
+        internal static void RemoveJohnsLateShift(ScheduleDetail shift)
         {
             new ApiProxy().ScheduleCover_DeleteAsync(CoverRequests(shift).Select(c => c.TimeClockScheduleCoverRequestID)).GetAwaiter().GetResult();
             shift.IsDelete = true;
