@@ -99,7 +99,7 @@ namespace ZalroTro.Tests
             Assert.NotEqual(Constants.IncorrectCredentials, jwt.JwtToken);
 
             var accruals = new ApiProxy().EmployeePTOAccrual_GetEmployeeAccrualListAsync().GetAwaiter().GetResult();
-            Assert.Contains(accruals, a => a.DivisionPTOAccrualId == 41 && a.Balance == 68m);
+            Assert.Contains(accruals, a => a.DivisionPTOAccrualId == 41 && a.Allowed == 80m);
         }
 
         [Fact]
