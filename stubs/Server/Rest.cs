@@ -164,11 +164,11 @@ namespace ZalroTro.Server
             On("GET", "DashboardAnnouncement", c => c.Co.Announcements);
             On("GET", "AnnouncementCount", c => c.Co.Announcements.Count);
             // The to-do list holds the system's tasks and the user's own ones (isUserTask), each opened, checked and deleted by userTaskID.
-            On("GET", "SystemTask", c => SystemTasks(c).UserTasks.Where(t => (string)t["owner"] == c.C.User.Login).Select(t => (object)new
+            On("GET", "SystemTask", c => { SyncSystemTasks(c); return c.Co.UserTasks.Where(t => (string)t["owner"] == c.C.User.Login).Select(t => (object)new
             {
                 divisionID = (int)t["divisionID"], userID = t["userID"], taskType = 0, dueDate = t["dueDate"], title = (string)t["title"], description = (string)t["description"],
                 isUserTask = (bool?)t["system"] != true, userTaskID = (int)t["userTaskID"], completed = (bool)t["completed"], completeDate = t["completeDate"],
-            }).ToList());
+            }).ToList(); });
             On("GET", "UserTasks", c => c.Co.UserTasks.FirstOrDefault(t => (int)t["userTaskID"] == c.QI("userTaskID") && (string)t["owner"] == c.C.User.Login) ?? (object)new Status(404));
             On("PUT", "UserTasks", c =>
             {
@@ -189,14 +189,14 @@ namespace ZalroTro.Server
                 c.Co.RecordsOf("DeletedTasks").AddRange(c.Co.UserTasks.Where(t => (int)t["userTaskID"] == c.QI("userTaskID") && (string)t["owner"] == c.C.User.Login && (bool?)t["system"] == true));
                 return c.Co.UserTasks.RemoveAll(t => (int)t["userTaskID"] == c.QI("userTaskID") && (string)t["owner"] == c.C.User.Login) > 0;
             });
-            On("GET", "TaskCount", c => SystemTasks(c).UserTasks.Count(t => (string)t["owner"] == c.C.User.Login && (bool?)t["completed"] != true));
+            On("GET", "TaskCount", c => { SyncSystemTasks(c); return c.Co.UserTasks.Count(t => (string)t["owner"] == c.C.User.Login && (bool?)t["completed"] != true); });
         }
 
         /// <summary>
         /// To-dos the data calls for: a supervisor's pending requests, an employee's unapproved last time card. Each is kept
         /// among the user's tasks (flagged system) while the data calls for it, so that it has a userTaskID as the user's own do.
         /// </summary>
-        Company SystemTasks(Call c)
+        void SyncSystemTasks(Call c)
         {
             var list = new List<JObject>();
             void Task(string title, string text) => list.Add(new JObject { ["owner"] = c.C.User.Login, ["divisionID"] = c.C.DivisionId, ["userID"] = _s.UserId(c.C), ["title"] = title, ["description"] = text, ["completed"] = false, ["dueDate"] = DateTime.Today, ["system"] = true });
@@ -223,7 +223,6 @@ namespace ZalroTro.Server
                 n["userTaskID"] = c.Co.NextId++;
                 c.Co.UserTasks.Add(n);
             }
-            return c.Co;
         }
 
         // ---------- punch and location ----------
