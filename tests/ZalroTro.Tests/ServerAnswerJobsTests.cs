@@ -65,7 +65,7 @@ namespace ZalroTro.Tests
             }
         }
 
-        [Fact(Skip = "failed in a full run on a Monday after passing on a Sunday; suspected weekday dependence: the shift goes on today, which on a weekday may also hold John's seeded shift")]
+        [Fact]
         public void ShiftTypedInTheScheduleKeepsItsTimesThroughEditsAndPublish()
         {
             try
@@ -76,9 +76,11 @@ namespace ZalroTro.Tests
                     Run(host, "tap addImageView", "wait", "type EmployeeSearch John", "wait", "tap SelectNoneAllButton", "wait", "check checkBox1", "wait", "tap ContinueButton", "wait",
                         "tap startDatePickerIB", "wait", "type timePicker 08:00", "tap okButton", "wait", "tap endDatePickerIB", "wait", "type timePicker 12:30", "tap okButton", "wait",
                         "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait");
-                    // Saved unpublished, then edited twice without a change.
+                    // Saved unpublished, then edited twice without a change; on a weekday others have shifts too, so only John's show.
+                    Run(host, "tap employeeFilterButton", "wait", "tap selectAllButton", "wait", "item employeeListView John", "wait", "tap okButton", "wait");
                     for (var i = 0; i < 2; i++)
-                        Run(host, "tap toggleMenu", "wait", "tap editButton", "wait", "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait");
+                        Run(host, "tap toggleMenu", "wait", "tap editButton", "wait", "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait",
+                            "tap employeeFilterButton", "wait", "tap okButton", "wait");
                     var screen = host.Ask("screen");
                     Assert.Contains("John Smith | 8:00 AM | 12:30 PM | 4.5 | JS | [off]", screen);
                     Assert.Contains("publishCountTextView TextView \"1\"", screen);
