@@ -101,7 +101,7 @@ namespace ZalroTro.Tests
             }
         }
 
-        [Fact(Skip = "order-dependent: the process-wide log connection may be bound to an earlier test's deleted folder (failed in one full run, passed in another)")]
+        [Fact]
         public void LogRecordAfterLongUseReachesTheLogDatabase()
         {
             var folder = Path.Combine(Path.GetTempPath(), "zalrotro-db-" + Guid.NewGuid().ToString("N"));
@@ -109,6 +109,11 @@ namespace ZalroTro.Tests
             Environment.SetEnvironmentVariable("APPCENTER_LOG", Path.Combine(folder, "appcenter.log"));
             DataContext.FolderPath = folder;
             DataContext.InitilizeDatabase();
+            // The log connection opens once a process, in the folder current at its first use, which an earlier
+            // test may have deleted since: it starts afresh in this test's folder, as in a new process.
+            var field = typeof(DataContext).GetField("logCon", BindingFlags.NonPublic | BindingFlags.Static);
+            var setup = typeof(DataContext).GetMethod("SetupLogDb", BindingFlags.NonPublic | BindingFlags.Static);
+            field.SetValue(null, new Lazy<SQLiteConnection>(() => (SQLiteConnection)setup.Invoke(null, null)));
             for (var i = 0; i < 501; i++) DataContext.AddDebugRecord("test", "use " + i, "", true);
             DataContext.SaveLogsToDbPeriodically();
 
@@ -116,8 +121,7 @@ namespace ZalroTro.Tests
             DataContext.AddDebugRecord("test", key, "", true);
             DataContext.SaveLogsToDbPeriodically();
 
-            // The log connection is opened once a process, in the folder of the first run.
-            var log = ((Lazy<SQLiteConnection>)typeof(DataContext).GetField("logCon", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Value;
+            var log = ((Lazy<SQLiteConnection>)field.GetValue(null)).Value;
             Assert.Equal(1, log.Table<MyDebugInfo>().Count(r => r.Key == key));
             Assert.InRange(log.Table<MyDebugInfo>().Count(), 499, 500);
         }
