@@ -77,7 +77,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                SupervisorJob(host, "NOTICES");
+                OpenSupervisorJob(host, "NOTICES");
                 // A new notice goes as id -1: both are kept. The Q4 one carries the picked image.
                 foreach (var quarter in new[] { "Q3", "Q4" })
                     Run(host, "tap uploadButton", "wait", "tap noticeTypeValueLL", "wait", "item listView Balance due", "wait",
@@ -100,7 +100,7 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 // The third pay period: the other payroll tests take the first, the second and the last.
-                SupervisorJob(host, "RUN PAYROLL");
+                OpenSupervisorJob(host, "RUN PAYROLL");
                 Run(host, "item saccruallistView 3", "wait", "tap RL4", "wait", "tap btnStart", "wait", "tap btnSave", "wait");
                 var amount = Amount(Regex.Match(host.Ask("screen"), @"Admin, Alice \| .* \| ¤([\d,.]+)").Groups[1].Value);
                 Run(host, "tap btnSave", "wait");
@@ -160,13 +160,5 @@ namespace ZalroTro.Tests
         }
 
         private static decimal Amount(string text) => decimal.Parse(text, NumberStyles.Number, CultureInfo.InvariantCulture);
-
-        /// <summary>Signs in as supervisor Sam, declines the push-notification offer when it comes, and picks the menu's job.</summary>
-        private static void SupervisorJob(AppHost host, string menuItem)
-        {
-            Login(host, "sam", "Super#2026", "btnSupervisor");
-            if (host.Ask("screen").Contains("\"Push Notification\"")) Run(host, "dialog No", "wait");
-            Run(host, "tap btnToggle", "wait", "item list_drawer " + menuItem, "wait");
-        }
     }
 }

@@ -40,7 +40,7 @@ namespace ZalroTro.Tests
             {
                 using (var host = new AppHost(_server))
                 {
-                    OpenMenuItem(host, "TIME OFF");
+                    OpenMenuItem(host, "lisa", Password, "TIME OFF");
                     Run(host, "tap btnViewOverDue", "wait", "item AbsenceListBody_Main_DeletableListView " + day.ToLongDateString(), "wait", "tap frmClocksEditButton", "wait");
                     Assert.Contains("aformTxtHours EditText \"8\"", host.Ask("screen"));
                     Run(host, "type aformTxtHours 4", "tap aformTxtStartDate", "wait", "type datePicker " + day.AddDays(1).ToString("yyyy-MM-dd"), "tap btnDone", "wait",
@@ -72,7 +72,7 @@ namespace ZalroTro.Tests
             {
                 using (var host = new AppHost(_server))
                 {
-                    OpenMenuItem(host, "EXPENSES");
+                    OpenMenuItem(host, "lisa", Password, "EXPENSES");
                     Run(host, "item rlyExpensesPending 17.25", "wait");
                     Assert.Contains("txtMerchant EditText \"Bus depot\"", host.Ask("screen"));
                     Run(host, "type txtAmount 19.80", "tap btnSave", "wait");
@@ -93,7 +93,7 @@ namespace ZalroTro.Tests
             service.UpdateEmployeeExpense(User, Password, "Employee", new EmployeeExpense { Date = DateTime.Today, ExpenseTypeId = 92, Amount = 8.40m, MerchantName = "Car park" }.Serialize());
             using (var host = new AppHost(_server))
             {
-                OpenMenuItem(host, "EXPENSES");
+                OpenMenuItem(host, "lisa", Password, "EXPENSES");
                 Run(host, "swipe rlyExpensesPending 8.40", "wait");
                 Assert.Contains("swiped row of rlyExpensesPending   buttons: [1] ImageView", host.Ask("screen"));
                 Run(host, "dialog 1", "wait", "dialog Yes", "wait");
@@ -132,7 +132,7 @@ namespace ZalroTro.Tests
             new TimeCardService().UpdateEmployeeRequest(User, Password, "Employee", new EmployeeRequest { RequestTypeId = 61, Date = day, Reason = "Late start" }.Serialize());
             using (var host = new AppHost(_server))
             {
-                OpenMenuItem(host, "REQUESTS");
+                OpenMenuItem(host, "lisa", Password, "REQUESTS");
                 Run(host, "item del_list_view " + day.ToLongDateString(), "wait");
                 Assert.Contains("txtNote TextView \"Late start\"", host.Ask("screen"));
                 Run(host, "tap deleteButton", "wait", "dialog Yes", "wait");
@@ -155,7 +155,7 @@ namespace ZalroTro.Tests
             {
                 using (var host = new AppHost(_server))
                 {
-                    OpenMenuItem(host, "BENEFITS");
+                    OpenMenuItem(host, "lisa", Password, "BENEFITS");
                     Run(host, "tap ZalroTro_Fragment_Em_Benefits_LifeEventsButton", "wait", "tap EditIB", "wait", "tap type_of_life_event_value", "wait");
                     Assert.Contains("activity EnumWithDescriptionActivity", host.Ask("screen"));
                     Run(host, "item listView Birth or adoption", "wait", "tap submit_new_life_event_request_button_ib", "wait", "dialog Ok", "wait");
@@ -177,14 +177,6 @@ namespace ZalroTro.Tests
                 foreach (var qle in new ApiProxy().Benefits_GetQualifiedLifeEventsAsync().GetAwaiter().GetResult())
                     new ApiProxy().Benefits_DeleteBenefitQualifiedLifeEventAsync(qle.Id).GetAwaiter().GetResult();
             }
-        }
-
-        /// <summary>Logs Lisa in, answers the push-notification question, and picks the side menu's row.</summary>
-        private static void OpenMenuItem(AppHost host, string item)
-        {
-            HostLoginTests.Login(host, "lisa", Password, "login_button");
-            if (host.Ask("screen").Contains("\"Push Notification\"")) Run(host, "dialog No", "wait");
-            Run(host, "tap btnToggle", "wait", "item left_drawer " + item, "wait");
         }
     }
 }

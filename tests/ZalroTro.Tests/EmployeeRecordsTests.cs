@@ -28,7 +28,7 @@ namespace ZalroTro.Tests
 
             using (var host = new AppHost(_server))
             {
-                var screen = OpenMenuItem(host, "lisa", "Lisa#2026", "EXPENSES");
+                var screen = HostLoginTests.OpenMenuItem(host, "lisa", "Lisa#2026", "EXPENSES");
 
                 Assert.Contains("fragment EmExpensesFragment", screen);
                 Assert.Contains("rlyExpensesPending RadListView  2 rows", screen);
@@ -42,7 +42,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                var screen = OpenMenuItem(host, "emma", "Emma#2026", "PAY HISTORY");
+                var screen = HostLoginTests.OpenMenuItem(host, "emma", "Emma#2026", "PAY HISTORY");
 
                 Assert.Contains("fragment EmPayHistoryFragment", screen);
                 Assert.Matches(@"sliphistorylistView ListView  [1-9]\d* rows", screen);
@@ -55,7 +55,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                OpenMenuItem(host, "emma", "Emma#2026", "MY TEAM");
+                HostLoginTests.OpenMenuItem(host, "emma", "Emma#2026", "MY TEAM");
                 HostLoginTests.Ok(host.Ask("item employeelistView Worker , Emma"));
                 HostLoginTests.Ok(host.Ask("wait"));
 
@@ -79,7 +79,7 @@ namespace ZalroTro.Tests
             {
                 using (var host = new AppHost(_server))
                 {
-                    var screen = OpenMenuItem(host, "john", "John#2026", "SCHEDULE");
+                    var screen = HostLoginTests.OpenMenuItem(host, "john", "John#2026", "SCHEDULE");
 
                     Assert.Contains("fragment EmScheduleFragment", screen);
                     Assert.DoesNotContain("Something went wrong", screen);
@@ -92,16 +92,6 @@ namespace ZalroTro.Tests
                 shift.IsDelete = true;
                 service.SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());
             }
-        }
-
-        private static string OpenMenuItem(AppHost host, string user, string password, string item)
-        {
-            HostLoginTests.Login(host, user, password, "login_button");
-            HostLoginTests.Ok(host.Ask("tap btnToggle"));
-            HostLoginTests.Ok(host.Ask("wait"));
-            HostLoginTests.Ok(host.Ask("item left_drawer " + item));
-            HostLoginTests.Ok(host.Ask("wait"));
-            return host.Ask("screen");
         }
     }
 }

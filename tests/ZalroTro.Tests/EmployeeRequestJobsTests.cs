@@ -234,11 +234,5 @@ namespace ZalroTro.Tests
             shift.IsDelete = true;
             new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());
         }
-
-        private static void OpenMenuItem(AppHost host, string user, string password, string item)
-        {
-            HostLoginTests.Login(host, user, password, "login_button");
-            Run(host, "tap btnToggle", "wait", "item left_drawer " + item, "wait");
-        }
     }
 }

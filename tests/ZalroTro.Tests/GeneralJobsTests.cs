@@ -245,12 +245,5 @@ namespace ZalroTro.Tests
         {
             Run(host, "tap btnToggle", "wait", "tap relativeLayout", "wait");
         }
-
-        private static string OpenMenuItem(AppHost host, string user, string password, string item)
-        {
-            SignIn(host, user, password, "login_button");
-            Run(host, "tap btnToggle", "wait", "item left_drawer " + item, "wait");
-            return host.Ask("screen");
-        }
     }
 }

@@ -127,6 +127,32 @@ namespace ZalroTro.Tests
             return host.Ask("screen");
         }
 
+        /// <summary>Logs in as supervisor Sam, answers the push-notification question if asked, and picks the job in the side menu.</summary>
+        internal static string OpenSupervisorJob(AppHost host, string menuItem)
+        {
+            Login(host, "sam", "Super#2026", "btnSupervisor");
+            if (host.Ask("screen").Contains("\"Push Notification\""))
+            {
+                Ok(host.Ask("dialog No"));
+                Ok(host.Ask("wait"));
+            }
+            Ok(host.Ask("tap btnToggle"));
+            Ok(host.Ask("wait"));
+            Ok(host.Ask("item list_drawer " + menuItem));
+            Ok(host.Ask("wait"));
+            return host.Ask("screen");
+        }
+
+        /// <summary>Runs each command and waits for the app to settle after it, as a user waits to see the screen.</summary>
+        internal static void Do(AppHost host, params string[] commands)
+        {
+            foreach (var command in commands)
+            {
+                Ok(host.Ask(command));
+                Ok(host.Ask("wait"));
+            }
+        }
+
         /// <summary>mono stubs/AndroidHost/.../AndroidHost.exe with its own data folder, driven line by line.</summary>
         internal sealed class AppHost : IDisposable
         {

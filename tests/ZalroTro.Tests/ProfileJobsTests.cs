@@ -122,7 +122,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                var screen = OpenMenuItem(host, "BENEFITS");
+                var screen = HostLoginTests.OpenMenuItem(host, "emma", "Emma#2026", "BENEFITS");
 
                 Assert.Contains("fragment EmBenefitsFragment \"BENEFITS\"", screen);
                 Assert.Contains("ZalroTro_Fragment_Em_Benefits_Title TextView \"Benefits Dashboard\"", screen);
@@ -134,7 +134,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                var screen = OpenMenuItem(host, "TAX FORMS");
+                var screen = HostLoginTests.OpenMenuItem(host, "emma", "Emma#2026", "TAX FORMS");
 
                 Assert.Contains("fragment YearEndFormsFragment \"TAX FORMS\"", screen);
                 Assert.Contains("noYearEndFormsMessage TextView", screen);
@@ -162,14 +162,6 @@ namespace ZalroTro.Tests
             Step(host, "tap relativeLayout");
             Step(host, "tap profileButton");
             Assert.Contains("fragment EmployeeDirectoryDetail", host.Ask("screen"));
-        }
-
-        private static string OpenMenuItem(AppHost host, string item)
-        {
-            LoginEmma(host);
-            Step(host, "tap btnToggle");
-            Step(host, "item left_drawer " + item);
-            return host.Ask("screen");
         }
     }
 }

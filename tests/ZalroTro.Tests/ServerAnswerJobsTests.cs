@@ -31,7 +31,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                var dashboard = OpenJob(host, "HOME");
+                var dashboard = OpenSupervisorJob(host, "HOME");
                 var noPunch = System.Text.RegularExpressions.Regex.Match(dashboard, "noPunchChartTv TextView \"(\\d+) No Punch\"").Groups[1].Value;
                 Run(host, "tap btnToggle", "wait", "item list_drawer DAILY DETAILS", "wait");
 
@@ -45,7 +45,7 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 // John has no seeded punch today: an in at 1:00 to Shipping, a transfer at 2:00 to Production, an out at 3:30.
-                OpenJob(host, "PUNCH");
+                OpenSupervisorJob(host, "PUNCH");
                 Run(host, "item timesheet_employeeList John Smith", "wait");
                 foreach (var punch in new[] { "btnIn 01:00 SHP", "btnTransfer 02:00 PRD", "btnOut 03:30 " })
                 {
@@ -72,7 +72,7 @@ namespace ZalroTro.Tests
             {
                 using (var host = new AppHost(_server))
                 {
-                    OpenJob(host, "SCHEDULE");
+                    OpenSupervisorJob(host, "SCHEDULE");
                     Run(host, "tap addImageView", "wait", "type EmployeeSearch John", "wait", "tap SelectNoneAllButton", "wait", "check checkBox1", "wait", "tap ContinueButton", "wait",
                         "tap startDatePickerIB", "wait", "type timePicker 08:00", "tap okButton", "wait", "tap endDatePickerIB", "wait", "type timePicker 12:30", "tap okButton", "wait",
                         "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait");
@@ -189,14 +189,6 @@ namespace ZalroTro.Tests
                 Run(host, "tap ZalroTro_Generic_Layout_Header_HamburgerMenuButton", "wait", "item left_drawer TAX FORMS", "wait");
                 Assert.Matches(@"yearEndFormslistView ListView  1 rows\n    \[1\] W2_(\d{4}) \| Wage summary \1 \| \1", host.Ask("screen"));
             }
-        }
-
-        private static string OpenJob(AppHost host, string menuItem)
-        {
-            Login(host, "sam", "Super#2026", "btnSupervisor");
-            if (host.Ask("screen").Contains("\"Push Notification\"")) Run(host, "dialog No", "wait");
-            Run(host, "tap btnToggle", "wait", "item list_drawer " + menuItem, "wait");
-            return host.Ask("screen");
         }
     }
 }

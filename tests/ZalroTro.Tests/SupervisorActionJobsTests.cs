@@ -26,14 +26,14 @@ namespace ZalroTro.Tests
         {
             using (var john = new AppHost(_server))
             {
-                SignIn(john, "john", "John#2026", "login_button");
-                Do(john, "tap btnToggle", "item left_drawer REQUESTS", "tap btn_add_absence", "tap btnPolicyType", "item listdailyCCs Schedule change",
+                OpenMenuItem(john, "john", "John#2026", "REQUESTS");
+                Do(john, "tap btn_add_absence", "tap btnPolicyType", "item listdailyCCs Schedule change",
                     "tap txtStartDate", "tap btn_clear", "type txtNote Swap Friday", "tap btnDone");
             }
 
             using (var host = new AppHost(_server))
             {
-                OpenJob(host, "APPROVE REQUESTS");
+                OpenSupervisorJob(host, "APPROVE REQUESTS");
                 Do(host, "tap btnRequests");
                 var pending = Count("Pending", host.Ask("screen"));
                 var approved = Count("Approved", host.Ask("screen"));
@@ -60,7 +60,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                OpenJob(host, "REVIEW TIMESHEETS");
+                OpenSupervisorJob(host, "REVIEW TIMESHEETS");
                 Do(host, "item employeelistView John Smith");
                 var screen = host.Ask("screen");
                 Assert.Contains("activity SupervisorTimeSheet", screen);
@@ -79,7 +79,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                OpenJob(host, "DAILY DETAILS");
+                OpenSupervisorJob(host, "DAILY DETAILS");
                 for (var day = 0; day < 7 && !Regex.IsMatch(host.Ask("screen"), @"Emma Worker \| Out"); day++)
                     Do(host, "tap btnPrevious");
                 Do(host, "item elvEmployees Emma Worker");
@@ -103,7 +103,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                OpenJob(host, "REPORTS");
+                OpenSupervisorJob(host, "REPORTS");
                 Do(host, "item reportsRecyclerView TimeCard", "item listView Hours by employee", "item employeelistView Alice Admin", "tap btnSubmit");
 
                 var screen = host.Ask("screen");
@@ -121,7 +121,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                OpenJob(host, "RUN PAYROLL");
+                OpenSupervisorJob(host, "RUN PAYROLL");
                 // The last pay period, which has no hours yet, so the other payroll and pay-stub tests keep theirs.
                 var last = Regex.Matches(host.Ask("screen"), @"\[(\d+)\] (\d\d/\d\d/\d{4}) \|").Cast<Match>().Last();
                 var checkDate = last.Groups[2].Value;
@@ -134,31 +134,6 @@ namespace ZalroTro.Tests
                 Assert.Contains("fragment SvPayCalendarFragment", screen);
                 Assert.DoesNotContain("] " + checkDate + " |", screen);
             }
-        }
-
-        /// <summary>Runs each command and waits for the app to settle after it, as a user waits to see the screen.</summary>
-        private static void Do(AppHost host, params string[] commands)
-        {
-            foreach (var command in commands)
-            {
-                Ok(host.Ask(command));
-                Ok(host.Ask("wait"));
-            }
-        }
-
-        /// <summary>Signs in and declines the push-notification offer the app may make on a new device.</summary>
-        private static void SignIn(AppHost host, string user, string password, string button)
-        {
-            Login(host, user, password, button);
-            if (host.Ask("screen").Contains("\"Push Notification\""))
-                Ok(host.Ask("dialog No"));
-        }
-
-        /// <summary>Signs in as the supervisor and picks the job in the side menu.</summary>
-        private static void OpenJob(AppHost host, string menuItem)
-        {
-            SignIn(host, "sam", "Super#2026", "btnSupervisor");
-            Do(host, "tap btnToggle", "item list_drawer " + menuItem);
         }
     }
 }

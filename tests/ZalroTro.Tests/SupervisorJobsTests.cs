@@ -22,7 +22,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                var screen = OpenJob(host, "DAILY DETAILS");
+                var screen = OpenSupervisorJob(host, "DAILY DETAILS");
 
                 Assert.Contains("fragment SvDailyFragment", screen);
                 Assert.Matches(@"Emma Worker \| (In|Out|No Punch)", screen);
@@ -35,7 +35,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                var screen = OpenJob(host, "REVIEW TIMESHEETS");
+                var screen = OpenSupervisorJob(host, "REVIEW TIMESHEETS");
 
                 Assert.Contains("fragment SvReviewFragment", screen);
                 Assert.Matches(@"Emma Worker \|.*Hours: \d+:\d\d", screen);
@@ -48,8 +48,8 @@ namespace ZalroTro.Tests
         {
             using (var emma = new AppHost(_server))
             {
-                SignIn(emma, "emma", "Emma#2026", "login_button");
-                foreach (var command in new[] { "tap btnToggle", "wait", "item left_drawer REQUESTS", "wait", "tap btn_add_absence", "wait",
+                OpenMenuItem(emma, "emma", "Emma#2026", "REQUESTS");
+                foreach (var command in new[] { "tap btn_add_absence", "wait",
                     "tap btnPolicyType", "wait", "item listdailyCCs Equipment", "wait", "tap txtStartDate", "wait", "tap btn_clear", "wait",
                     "type txtNote New safety gloves", "tap btnDone", "wait" })
                     Ok(emma.Ask(command));
@@ -57,7 +57,7 @@ namespace ZalroTro.Tests
 
             using (var host = new AppHost(_server))
             {
-                Assert.Contains("fragment SvApproveFragment", OpenJob(host, "APPROVE REQUESTS"));
+                Assert.Contains("fragment SvApproveFragment", OpenSupervisorJob(host, "APPROVE REQUESTS"));
                 Ok(host.Ask("tap btnRequests"));
                 Ok(host.Ask("wait"));
 
@@ -72,7 +72,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                var screen = OpenJob(host, "RUN PAYROLL");
+                var screen = OpenSupervisorJob(host, "RUN PAYROLL");
 
                 Assert.Contains("fragment SvPayCalendarFragment", screen);
                 Assert.Matches(@"\[1\] \d\d/\d\d/\d{4} \| \d\d/\d\d/\d{4} \d\d/\d\d/\d{4} \| \w+", screen);
@@ -85,7 +85,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                Assert.Contains("fragment ReportListFragment", OpenJob(host, "REPORTS"));
+                Assert.Contains("fragment ReportListFragment", OpenSupervisorJob(host, "REPORTS"));
                 Ok(host.Ask("item reportsRecyclerView TimeCard"));
                 Ok(host.Ask("wait"));
 
@@ -98,30 +98,11 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                var screen = OpenJob(host, "NEW EMPLOYEE");
+                var screen = OpenSupervisorJob(host, "NEW EMPLOYEE");
 
                 Assert.Contains("fragment NewEmployeeFragment \"NEW EMPLOYEE\"", screen);
                 Assert.Contains("ReturnURL=%2FZalroTro%2FMVC%2FOnboarding%2FNewEmployee", screen);
             }
-        }
-
-        /// <summary>Signs in and declines the push-notification offer the app may make on a new device.</summary>
-        private static void SignIn(AppHost host, string user, string password, string button)
-        {
-            Login(host, user, password, button);
-            if (host.Ask("screen").Contains("\"Push Notification\""))
-                Ok(host.Ask("dialog No"));
-        }
-
-        /// <summary>Signs in as the supervisor and picks the job in the side menu; returns the screen it shows.</summary>
-        private static string OpenJob(AppHost host, string menuItem)
-        {
-            SignIn(host, "sam", "Super#2026", "btnSupervisor");
-            Ok(host.Ask("tap btnToggle"));
-            Ok(host.Ask("wait"));
-            Ok(host.Ask("item list_drawer " + menuItem));
-            Ok(host.Ask("wait"));
-            return host.Ask("screen");
         }
     }
 }

@@ -26,7 +26,7 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 // Skip and restart act on the earliest open pay period (the first row), cancel on the latest processed payroll.
-                var first = "] " + Regex.Match(OpenJob(host, "RUN PAYROLL"), @"\[1\] (\S+) \|").Groups[1].Value + " |";
+                var first = "] " + Regex.Match(OpenSupervisorJob(host, "RUN PAYROLL"), @"\[1\] (\S+) \|").Groups[1].Value + " |";
                 Do(host, "tap skipImageButton", "dialog Yes");
                 Assert.DoesNotContain(first, host.Ask("screen"));
 
@@ -51,7 +51,7 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 // The second row: the other payroll tests take the first and the last.
-                OpenJob(host, "RUN PAYROLL");
+                OpenSupervisorJob(host, "RUN PAYROLL");
                 Do(host, "item saccruallistView 2", "tap RL4", "tap btnStart", "tap btnSave", "item payEntryList Admin, Alice");
                 Assert.Matches(@"\[2\] Salary \| .* \| 3,000\.00", host.Ask("screen"));
 
@@ -69,7 +69,7 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 // The host picks no file, so the notice goes without one.
-                OpenJob(host, "NOTICES");
+                OpenSupervisorJob(host, "NOTICES");
                 Do(host, "tap uploadButton", "tap noticeTypeValueLL", "item listView Penalty", "tap quarterValueLL", "item listView Q2",
                     "tap yearValueLL", "item listView 2", "tap continueButton", "tap agencyTypeValueET", "item listView SIT",
                     "tap taxCodeValueET", "item listView NY", "tap continueAndSubmitButton", "type contactEmailValueET payroll@demo.test",
@@ -94,7 +94,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                OpenJob(host, "MY TEAM");
+                OpenSupervisorJob(host, "MY TEAM");
                 Do(host, "item employeelistView Worker", "item LvEmployeeTaskItems Benefits");
                 var screen = host.Ask("screen");
                 Assert.Contains("activity SvBenefitsActivity", screen);
@@ -114,7 +114,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                Assert.Contains("Alice Admin |", OpenJob(host, "DAILY DETAILS"));
+                Assert.Contains("Alice Admin |", OpenSupervisorJob(host, "DAILY DETAILS"));
                 Do(host, "tap btnFilterby", "item ccView1 Department");
                 Assert.Contains("filterByEntityTv TextView \"Filter by Department\"", host.Ask("screen"));
 
@@ -125,28 +125,6 @@ namespace ZalroTro.Tests
                 Assert.Contains("John Smith |", screen);
                 Assert.DoesNotContain("Alice Admin", screen);
             }
-        }
-
-        /// <summary>Runs each command and waits for the app to settle after it, as a user waits to see the screen.</summary>
-        private static void Do(AppHost host, params string[] commands)
-        {
-            foreach (var command in commands)
-            {
-                Ok(host.Ask(command));
-                Ok(host.Ask("wait"));
-            }
-        }
-
-        /// <summary>
-        /// Signs in as the supervisor, declines the push-notification offer when it comes, and picks the
-        /// job in the side menu; returns the screen it shows.
-        /// </summary>
-        private static string OpenJob(AppHost host, string menuItem)
-        {
-            Login(host, "sam", "Super#2026", "btnSupervisor");
-            if (host.Ask("screen").Contains("\"Push Notification\"")) Do(host, "dialog No");
-            Do(host, "tap btnToggle", "item list_drawer " + menuItem);
-            return host.Ask("screen");
         }
     }
 }

@@ -30,7 +30,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                Assert.Matches(@"\[1\] Alice Admin \|", OpenJob(host, "PUNCH"));
+                Assert.Matches(@"\[1\] Alice Admin \|", OpenSupervisorJob(host, "PUNCH"));
                 Run(host, "item timesheet_employeeList Alice Admin", "wait", "tap btnIn", "wait");
                 Assert.Contains("txtTopLable TextView \"In\"", host.Ask("screen"));
 
@@ -45,7 +45,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                var hoursBefore = Hours(OpenJob(host, "SCHEDULE"));
+                var hoursBefore = Hours(OpenSupervisorJob(host, "SCHEDULE"));
                 Run(host, "tap addImageView", "wait", "type EmployeeSearch Alice", "wait", "tap SelectNoneAllButton", "wait",
                     "check checkBox1", "wait", "tap ContinueButton", "wait");
                 Assert.Contains("employeeNameTV TextView \"Alice Admin\"", host.Ask("screen"));
@@ -66,7 +66,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                OpenJob(host, "SCHEDULE");
+                OpenSupervisorJob(host, "SCHEDULE");
                 Run(host, "tap requestsIconButton", "wait");
                 var screen = host.Ask("screen");
                 Assert.Contains("activity SvScheduledRequestsActivity", screen);
@@ -93,7 +93,7 @@ namespace ZalroTro.Tests
             {
                 using (var host = new AppHost(_server))
                 {
-                    OpenJob(host, "SCHEDULE");
+                    OpenSupervisorJob(host, "SCHEDULE");
                     Run(host, "tap requestsIconButton", "wait");
                     Assert.Contains("] " + day.ToString("dddd, MMMM dd, yyyy") + " | 7:00 AM | 3:30 PM | 8.5 | Smith, John |", host.Ask("screen"));
 
@@ -121,7 +121,7 @@ namespace ZalroTro.Tests
             var monday = day.AddDays(1 - (int)day.DayOfWeek);
             using (var host = new AppHost(_server))
             {
-                OpenJob(host, "SCHEDULE");
+                OpenSupervisorJob(host, "SCHEDULE");
                 Run(host, "tap copyShiftImageView", "wait", "tap weekCopyRL", "wait", "item calendar " + monday.ToString("yyyy-MM-dd"), "tap continueButton", "wait",
                     "tap SelectNoneAllButton", "wait", "tap SelectNoneAllButton", "wait", "item EmployeeListView Emma", "wait", "tap ContinueButton", "wait");
                 Assert.Contains("You will create 5 shifts for 1 employees", host.Ask("screen"));
@@ -145,7 +145,7 @@ namespace ZalroTro.Tests
             {
                 using (var host = new AppHost(_server))
                 {
-                    Assert.Contains("Sam Super |", OpenJob(host, "SCHEDULE"));
+                    Assert.Contains("Sam Super |", OpenSupervisorJob(host, "SCHEDULE"));
                     Run(host, "tap employeeFilterButton", "wait", "tap selectAllButton", "wait", "item employeeListView Emma", "wait", "tap okButton", "wait");
 
                     var screen = host.Ask("screen");
@@ -164,7 +164,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                OpenJob(host, "RUN PAYROLL");
+                OpenSupervisorJob(host, "RUN PAYROLL");
                 Run(host, "item saccruallistView 1", "wait", "tap RL4", "wait", "tap btnStart", "wait", "tap btnSave", "wait");
                 var screen = host.Ask("screen");
                 Assert.Contains("activity RunPayroll_Step2", screen);
@@ -188,7 +188,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                Assert.Contains("fragment SvPayrollNoticesFragment", OpenJob(host, "NOTICES"));
+                Assert.Contains("fragment SvPayrollNoticesFragment", OpenSupervisorJob(host, "NOTICES"));
                 Run(host, "tap uploadButton", "wait");
 
                 Assert.Contains("activity SvPayrollNoticeStep1Activity", host.Ask("screen"));
@@ -200,7 +200,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                OpenJob(host, "MY TEAM");
+                OpenSupervisorJob(host, "MY TEAM");
                 Run(host, "item employeelistView Worker", "wait");
                 var screen = host.Ask("screen");
                 Assert.Contains("tvEmployeeNameHeader TextView \"Worker, Emma\"", screen);
@@ -216,19 +216,5 @@ namespace ZalroTro.Tests
 
         /// <summary>The day's total hours; a day without shifts shows " hrs".</summary>
         private static int Hours(string screen) => int.TryParse(Regex.Match(screen, @"hoursTextView TextView ""(\d*) hrs""").Groups[1].Value, out var hours) ? hours : 0;
-
-        /// <summary>
-        /// Signs in as the supervisor, declines the push-notification offer when it comes, and picks the
-        /// job in the side menu; returns the screen it shows.
-        /// </summary>
-        private static string OpenJob(AppHost host, string menuItem)
-        {
-            Login(host, "sam", "Super#2026", "btnSupervisor");
-            Run(host, "tap btnToggle", "wait", "item list_drawer " + menuItem, "wait");
-            var screen = host.Ask("screen");
-            if (!screen.Contains("\"Push Notification\"")) return screen;
-            Run(host, "dialog No", "wait");
-            return host.Ask("screen");
-        }
     }
 }
