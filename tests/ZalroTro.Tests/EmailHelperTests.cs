@@ -39,19 +39,14 @@ namespace ZalroTro.Tests
             probe.Stop();
             Mailbox = Path.Combine(Path.GetTempPath(), "britelio-mailbox-" + Guid.NewGuid().ToString("N"));
 
+            // The stand-in makes its key before it listens, which can take many seconds under load: wait for its line.
+            var listening = new ManualResetEventSlim();
             _smtp = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" {port} \"{Mailbox}\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-            _smtp.OutputDataReceived += (s, e) => { };
+            _smtp.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.StartsWith("SMTP stand-in listening")) listening.Set(); };
             _smtp.ErrorDataReceived += (s, e) => { };
             _smtp.BeginOutputReadLine();
             _smtp.BeginErrorReadLine();
-            for (var i = 0; i < 100; i++)
-            {
-                try
-                {
-                    using (var client = new TcpClient()) { client.Connect(IPAddress.Loopback, port); break; }
-                }
-                catch (SocketException) { Thread.Sleep(100); }
-            }
+            Assert.True(listening.Wait(TimeSpan.FromMinutes(2)), "the SMTP stand-in did not start listening");
             Environment.SetEnvironmentVariable("BRITELIO_SMTP", $"127.0.0.1:{port}");
             var cer = new X509Certificate(Path.Combine(Mailbox, "smtp.cer"));
             ServicePointManager.ServerCertificateValidationCallback = (s, c, ch, e) => c != null && c.GetCertHashString() == cer.GetCertHashString();
