@@ -86,8 +86,8 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                SignInAsSam(host);
-                Run(host, "tap btnToggle", "wait", "item list_drawer REPORTS", "wait", "item reportsRecyclerView TimeCard", "wait", "item listView Hours by employee", "wait",
+                OpenSupervisorJob(host, "REPORTS");
+                Run(host, "item reportsRecyclerView TimeCard", "wait", "item listView Hours by employee", "wait",
                     "tap chkSelected", "wait", "item employeelistView Alice Admin", "wait");
                 Assert.Contains("itemsSelectedTV TextView \"3 of 4 selected\"", host.Ask("screen"));
                 Run(host, "tap btnSubmit", "wait");
@@ -139,17 +139,11 @@ namespace ZalroTro.Tests
         private static System.Collections.Generic.List<EmployeeDirectDeposit> JohnsDeposits(TimeCardService service) =>
             Helper.DeSerializeGenericList<EmployeeDirectDeposit>(service.GetEmployeeDirectDepositList("john@demo", "John#2026", "Employee", null));
 
-        private static void SignInAsSam(AppHost host)
-        {
-            Login(host, "sam", "Super#2026", "btnSupervisor");
-            if (host.Ask("screen").Contains("\"Push Notification\"")) Run(host, "dialog No", "wait");
-        }
-
         /// <summary>Signs in as the supervisor and opens John's record from MY TEAM.</summary>
         private static void OpenJohn(AppHost host, string record)
         {
-            SignInAsSam(host);
-            Run(host, "tap btnToggle", "wait", "item list_drawer MY TEAM", "wait", "item employeelistView Smith", "wait", "item LvEmployeeTaskItems " + record, "wait");
+            OpenSupervisorJob(host, "MY TEAM");
+            Run(host, "item employeelistView Smith", "wait", "item LvEmployeeTaskItems " + record, "wait");
         }
     }
 }

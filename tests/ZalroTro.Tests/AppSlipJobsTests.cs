@@ -141,12 +141,5 @@ namespace ZalroTro.Tests
                 Assert.Contains("radio24 RadioButton \"24 Hour\" [on]", host.Ask("screen"));
             }
         }
-
-        private static void SignIn(AppHost host, string user, string password, string button)
-        {
-            Login(host, user, password, button);
-            if (host.Ask("screen").Contains("\"Push Notification\""))
-                Run(host, "dialog No", "wait");
-        }
     }
 }

@@ -227,13 +227,6 @@ namespace ZalroTro.Tests
             }
         }
 
-        /// <summary>Logs in and answers the push-notification question if it is asked.</summary>
-        private static void SignIn(AppHost host, string user, string password, string button)
-        {
-            HostLoginTests.Login(host, user, password, button);
-            DismissPushQuestion(host);
-        }
-
         private static void DismissPushQuestion(AppHost host)
         {
             if (host.Ask("screen").Contains("\"Push Notification\""))

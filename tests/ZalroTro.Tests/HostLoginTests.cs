@@ -111,15 +111,21 @@ namespace ZalroTro.Tests
             foreach (var command in commands) Ok(host.Ask(command));
         }
 
-        /// <summary>Logs in, answers the push-notification question if asked, and picks the side menu's row.</summary>
-        internal static string OpenMenuItem(AppHost host, string user, string password, string item)
+        /// <summary>Logs in and answers the push-notification question if it is asked.</summary>
+        internal static void SignIn(AppHost host, string user, string password, string button)
         {
-            Login(host, user, password, "login_button");
+            Login(host, user, password, button);
             if (host.Ask("screen").Contains("\"Push Notification\""))
             {
                 Ok(host.Ask("dialog No"));
                 Ok(host.Ask("wait"));
             }
+        }
+
+        /// <summary>Logs in, answers the push-notification question if asked, and picks the side menu's row.</summary>
+        internal static string OpenMenuItem(AppHost host, string user, string password, string item)
+        {
+            SignIn(host, user, password, "login_button");
             Ok(host.Ask("tap btnToggle"));
             Ok(host.Ask("wait"));
             Ok(host.Ask("item left_drawer " + item));
@@ -130,12 +136,7 @@ namespace ZalroTro.Tests
         /// <summary>Logs in as supervisor Sam, answers the push-notification question if asked, and picks the job in the side menu.</summary>
         internal static string OpenSupervisorJob(AppHost host, string menuItem)
         {
-            Login(host, "sam", "Super#2026", "btnSupervisor");
-            if (host.Ask("screen").Contains("\"Push Notification\""))
-            {
-                Ok(host.Ask("dialog No"));
-                Ok(host.Ask("wait"));
-            }
+            SignIn(host, "sam", "Super#2026", "btnSupervisor");
             Ok(host.Ask("tap btnToggle"));
             Ok(host.Ask("wait"));
             Ok(host.Ask("item list_drawer " + menuItem));

@@ -24,16 +24,15 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenProfile(host);
-                Step(host, "item LvEmployeeTaskItems Emergency Contacts");
+                HostLoginTests.Do(host, "item LvEmployeeTaskItems Emergency Contacts");
                 Assert.Contains("activity EmergencyContactActivity", host.Ask("screen"));
-                Step(host, "tap saveButton");
+                HostLoginTests.Do(host, "tap saveButton");
                 Assert.Contains("emergencyContactDetailHeaderText TextView \"Add Emergency Contact\"", host.Ask("screen"));
                 HostLoginTests.Ok(host.Ask("type firstNameTextView Ann"));
                 HostLoginTests.Ok(host.Ask("type lastNameTextView Contact"));
-                Step(host, "tap relationshipTextView");
-                Step(host, "item custom_dialog_list Friend");
+                HostLoginTests.Do(host, "tap relationshipTextView", "item custom_dialog_list Friend");
                 HostLoginTests.Ok(host.Ask("type mobilePhoneNumberEditText 5551234567"));
-                Step(host, "tap rightButton");
+                HostLoginTests.Do(host, "tap rightButton");
 
                 var screen = host.Ask("screen");
                 Assert.Contains("activity EmergencyContactActivity", screen);
@@ -47,14 +46,12 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenProfile(host);
-                Step(host, "item LvEmployeeTaskItems Dependents");
-                Step(host, "tap add_dependent");
+                HostLoginTests.Do(host, "item LvEmployeeTaskItems Dependents", "tap add_dependent");
                 Assert.Contains("activity DependentEditActivity", host.Ask("screen"));
-                Step(host, "tap relationshipEditText");
-                Step(host, "item custom_dialog_list Child");
+                HostLoginTests.Do(host, "tap relationshipEditText", "item custom_dialog_list Child");
                 HostLoginTests.Ok(host.Ask("type firstNameEditText Max"));
                 HostLoginTests.Ok(host.Ask("type lastNameEditText Dependent"));
-                Step(host, "tap rightButton");
+                HostLoginTests.Do(host, "tap rightButton");
 
                 var screen = host.Ask("screen");
                 Assert.Contains("activity DependentsActivity", screen);
@@ -68,13 +65,13 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenProfile(host);
-                Step(host, "item LvEmployeeTaskItems Compensation/Pay");
+                HostLoginTests.Do(host, "item LvEmployeeTaskItems Compensation/Pay");
                 var pay = host.Ask("screen");
                 Assert.Contains("activity EmployeeCompensationAndPay", pay);
                 Assert.Contains("txtPayType TextView \"Hourly\"", pay);
                 Assert.Contains("****1003", pay);
 
-                Step(host, "tap edit_item");
+                HostLoginTests.Do(host, "tap edit_item");
                 var detail = host.Ask("screen");
                 Assert.Contains("activity EmployeeDirectDepositDetail", detail);
                 Assert.Contains("txtBankName EditText \"First Demo Bank\" (disabled)", detail);
@@ -88,7 +85,7 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenProfile(host);
-                Step(host, "item LvEmployeeTaskItems Taxes Withholding");
+                HostLoginTests.Do(host, "item LvEmployeeTaskItems Taxes Withholding");
 
                 var screen = host.Ask("screen");
                 Assert.Contains("activity EmployeeTaxesWithholding", screen);
@@ -104,12 +101,12 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenProfile(host);
-                Step(host, "tap ibEditEmployee");
+                HostLoginTests.Do(host, "tap ibEditEmployee");
                 var edit = host.Ask("screen");
                 Assert.Contains("activity EmployeeDirectoryEdit", edit);
                 Assert.Contains("txtEmployeeDirectoryPhone1EditText EditText \"555-0103\"", edit);
                 HostLoginTests.Ok(host.Ask("type txtEmployeeDirectoryPhone2EditText 555-0177"));
-                Step(host, "tap SaveButton");
+                HostLoginTests.Do(host, "tap SaveButton");
 
                 var detail = host.Ask("screen");
                 Assert.Contains("fragment EmployeeDirectoryDetail", detail);
@@ -141,26 +138,11 @@ namespace ZalroTro.Tests
             }
         }
 
-        private static void Step(AppHost host, string command)
-        {
-            HostLoginTests.Ok(host.Ask(command));
-            HostLoginTests.Ok(host.Ask("wait"));
-        }
-
-        /// <summary>Logs in as emma and answers the push-notification question if asked.</summary>
-        private static void LoginEmma(AppHost host)
-        {
-            HostLoginTests.Login(host, "emma", "Emma#2026", "login_button");
-            if (host.Ask("screen").Contains("\"Push Notification\"")) Step(host, "dialog No");
-        }
-
         /// <summary>Opens the side menu, drops down its header and taps PROFILE: the directory detail of the employee.</summary>
         private static void OpenProfile(AppHost host)
         {
-            LoginEmma(host);
-            Step(host, "tap btnToggle");
-            Step(host, "tap relativeLayout");
-            Step(host, "tap profileButton");
+            HostLoginTests.SignIn(host, "emma", "Emma#2026", "login_button");
+            HostLoginTests.Do(host, "tap btnToggle", "tap relativeLayout", "tap profileButton");
             Assert.Contains("fragment EmployeeDirectoryDetail", host.Ask("screen"));
         }
     }
