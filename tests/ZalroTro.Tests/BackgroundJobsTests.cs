@@ -172,8 +172,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(server))
             {
-                HostLoginTests.Login(host, "emma", "Emma#2026", "login_button");
-                if (host.Ask("screen").Contains("\"Push Notification\"")) HostLoginTests.Ok(host.Ask("dialog No"));
+                HostLoginTests.SignIn(host, "emma", "Emma#2026", "login_button");
                 foreach (var command in new[] { "wait", "back", "dialog Log Off", "wait" }) HostLoginTests.Ok(host.Ask(command));
                 Assert.Contains("activity Login   (stack: SplashActivity > Login)", host.Ask("screen"));
 

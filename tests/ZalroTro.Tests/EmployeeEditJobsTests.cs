@@ -111,8 +111,7 @@ namespace ZalroTro.Tests
             {
                 using (var host = new AppHost(_server))
                 {
-                    HostLoginTests.Login(host, "lisa", Password, "login_button");
-                    if (host.Ask("screen").Contains("\"Push Notification\"")) Run(host, "dialog No", "wait");
+                    HostLoginTests.SignIn(host, "lisa", Password, "login_button");
                     Run(host, "tap btnToggle", "wait", "tap relativeLayout", "wait", "tap profileButton", "wait", "tap ibProfileImage", "wait", "tap btnChangePhoto", "wait");
                     Assert.Contains("textViewTitle TextView \"Add Photo\"", host.Ask("screen"));
                     Run(host, "item listView Remove Photo", "wait");

@@ -227,12 +227,6 @@ namespace ZalroTro.Tests
             }
         }
 
-        private static void DismissPushQuestion(AppHost host)
-        {
-            if (host.Ask("screen").Contains("\"Push Notification\""))
-                Run(host, "dialog No", "wait");
-        }
-
         /// <summary>Opens the side menu and taps its header, which drops down profile, preferences, switch and logout.</summary>
         private static void OpenHeaderDropdown(AppHost host)
         {

@@ -115,6 +115,12 @@ namespace ZalroTro.Tests
         internal static void SignIn(AppHost host, string user, string password, string button)
         {
             Login(host, user, password, button);
+            DismissPushQuestion(host);
+        }
+
+        /// <summary>Answers No to the push-notification question if the app asks it.</summary>
+        internal static void DismissPushQuestion(AppHost host)
+        {
             if (host.Ask("screen").Contains("\"Push Notification\""))
             {
                 Ok(host.Ask("dialog No"));

@@ -140,8 +140,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                Login(host, "lisa", "Lisa#2026", "login_button");
-                if (host.Ask("screen").Contains("\"Push Notification\"")) Run(host, "dialog No", "wait");
+                SignIn(host, "lisa", "Lisa#2026", "login_button");
                 Run(host, "tap EmTasksIB", "wait", "item aldDefaultReportListView Approve time card", "wait");
                 Assert.Contains("titleTaskET EditText \"Approve time card\" (disabled)", host.Ask("screen"));
 
@@ -162,8 +161,7 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                Login(host, "john", "John#2026", "login_button");
-                if (host.Ask("screen").Contains("\"Push Notification\"")) Run(host, "dialog No", "wait");
+                SignIn(host, "john", "John#2026", "login_button");
                 Run(host, "tap btnToggle", "wait", "tap relativeLayout", "wait", "tap profileButton", "wait", "item LvEmployeeTaskItems Taxes Withholding", "wait",
                     "item taxesWithholdingListView 1", "wait", "type taxesOtherIncomeValue 1500", "tap signatureView", "tap saveButton", "wait");
                 Assert.Contains("Your Taxes Withholding information has successfully been updated.", host.Ask("screen"));
