@@ -1,8 +1,11 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using WebService.ZalroTroMobileTimeCardService;
+using ZalroTro.Mobile.Shared.BackgroundTasks;
+using ZalroTro.Mobile.Shared.InternalApiProxy;
 using Xunit;
 using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
 using static ZalroTro.Tests.HostLoginTests;
@@ -24,7 +27,7 @@ namespace ZalroTro.Tests
         public DeviceInputJobsTests(ServerFixture server)
         {
             _server = Environment.GetEnvironmentVariable("ZALROTRO_SERVER");
-            File.WriteAllBytes(_png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAQAAAC1HAwCAAAAC0lEQVR42mNkYAAAAAYAAjCB0C8AAAAASUVORK5CYII="));
+            File.WriteAllBytes(_png, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAABCAIAAAB7QOjdAAAADUlEQVR4nGP4zwAE/wEHAAH/4iOeWQAAAABJRU5ErkJggg=="));
         }
 
         [Fact]
@@ -88,6 +91,9 @@ namespace ZalroTro.Tests
                 var screen = host.Ask("screen");
                 Assert.Contains("| Q3 | Balance due |", screen);
                 Assert.Contains("| Q4 | Balance due |", screen);
+                ApiLoginTask.DoApiLogin("sam@demo", "Super#2026", "Supervisor").GetAwaiter().GetResult();
+                var q4 = new ApiProxy().TaxNotices_GetAsync(1).GetAwaiter().GetResult().Last();
+                Assert.Equal(File.ReadAllBytes(_png), new ApiProxy().TaxNoticesForm_GetFormAsync(Guid.Parse(q4.FileID), 1).GetAwaiter().GetResult().Item1);
 
                 Run(host, "item payrollNoticeELV Q4 | Balance due", "wait", "tap downloadButton", "wait");
                 Assert.Contains("activity SvPayrollNoticeImagePreviewActivity", host.Ask("screen"));
