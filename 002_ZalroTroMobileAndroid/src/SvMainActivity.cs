@@ -144,7 +144,7 @@ namespace ZalroTro.Mobile.Android
             {
                 // The title is also the fragment tag, which OnBackPressed uses to find the home
                 // fragment.
-                this.FragmentManager.BeginTransaction().Replace(Resource.Id.frame_container, fragment, title).AddToBackStack("tag").Commit();
+                this.FragmentManager.BeginTransaction().Replace(Resource.Id.content_frame, fragment, title).AddToBackStack("tag").Commit();
                 if (title == "HOME")
                 {
                     // Home always highlights the first row regardless of where its title sits in

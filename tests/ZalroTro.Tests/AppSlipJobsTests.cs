@@ -139,6 +139,12 @@ namespace ZalroTro.Tests
 
                 Run(host, "tap radio24", "wait", "tap menu_button", "wait", "tap preferencesButton", "wait");
                 Assert.Contains("radio24 RadioButton \"24 Hour\" [on]", host.Ask("screen"));
+
+                // A page picked in the drawer replaces Preferences.
+                Run(host, "tap menu_button", "wait", "item list_drawer HOME", "wait");
+                var after = host.Ask("screen");
+                Assert.Contains("fragment SvHomeFragment \"HOME\" in content_frame", after);
+                Assert.DoesNotContain("SvSettingsFragment", after);
             }
         }
     }
