@@ -188,6 +188,9 @@ namespace ZalroTro.Tests
                 _process.BeginErrorReadLine();
             }
 
+            /// <summary>What the host wrote to standard error so far (the app's console output, "app exception: ..." lines).</summary>
+            public string Errors { get { lock (_errors) return _errors.ToString(); } }
+
             /// <summary>Sends one command; returns its answer, whose last line is "ok" or "error: ...".</summary>
             public string Ask(string command)
             {

@@ -152,7 +152,10 @@ namespace ZalroTro.Tests
                 Run(host, "swipe aldDefaultReportListView 2", "wait", "tap rightImageView2", "wait");
                 Assert.Contains("custMsgBox_Message TextView \"Successfully deleted the task.\"", host.Ask("screen"));
                 Run(host, "dialog OK", "wait");
-                Assert.DoesNotContain("Approve time card", host.Ask("screen"));
+                var empty = host.Ask("screen");
+                Assert.DoesNotContain("Approve time card", empty);
+                Assert.Contains("tasksEmptyTextView", empty);
+                Assert.DoesNotContain("app exception", host.Errors);
             }
         }
 

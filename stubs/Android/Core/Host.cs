@@ -195,6 +195,7 @@ namespace Android.App
         {
             if (!view.IsShown || view is AbsSpinner) return;
             if (view is AdapterView list) { for (int i = 0; list.RowAt(i) is Views.View row; i++) LayOut(row); return; }
+            if (view is Support.V7.Widget.RecyclerView recycler) recycler.GetRowViews();
             if (view is Views.ViewGroup group)
                 for (int i = 0; i < group.ChildCount; i++) LayOut(group.GetChildAt(i));
         }

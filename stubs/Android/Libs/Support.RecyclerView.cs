@@ -1,4 +1,4 @@
-// Stand-in for the Android support library's RecyclerView (Android.Support.V7.Widget): after each change the rows are created and bound through the adapter on the UI queue.
+// Stand-in for the Android support library's RecyclerView (Android.Support.V7.Widget): after each change the rows are created and bound through the adapter on the UI queue, or by the next frame that shows the list.
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
@@ -68,7 +68,7 @@ namespace Android.Support.V7.Widget
             return rows;
         }
 
-        /// <summary>As on Android, the rows are laid out again on the UI queue after a change.</summary>
+        /// <summary>As on Android, the rows are laid out again on the UI queue after a change; a list not shown waits for the frame that shows it.</summary>
         internal void DataSetChanged()
         {
             rowsStale = true;
@@ -77,7 +77,7 @@ namespace Android.Support.V7.Widget
             Android.App.AndroidHost.Post(() =>
             {
                 layoutPosted = false;
-                GetRowViews();
+                if (IsShown) GetRowViews();
             });
         }
 
