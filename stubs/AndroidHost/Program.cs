@@ -12,6 +12,7 @@
 //   file <path>                  picks the file in the file chooser the app opened, or takes it as the camera's picture
 //   hold <id> | hold <list id> <row|text>   a long press on a view, or on a list's row
 //   location <latitude> <longitude>         sets the device's position (its GPS gets a fix there)
+//   push <key>=<value> ...       delivers a Firebase message with these extras to the app's messaging service (a value runs to the next key=)
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -32,7 +33,7 @@ namespace ZalroTro.Host
     public static class Program
     {
         static TextWriter output;
-        static Type idClass;
+        static Type idClass, messaging;
         static int toastsShown, intentsShown;
         static List<Android.Service.Notification.StatusBarNotification> notificationsShown = new List<Android.Service.Notification.StatusBarNotification>();
 
@@ -85,6 +86,7 @@ namespace ZalroTro.Host
             Bridge.ResourceFolder = resources;
             Bridge.ResourceClass = types.FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Id") != null);
             idClass = Bridge.ResourceClass?.GetNestedType("Id");
+            messaging = types.FirstOrDefault(t => t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains("com.google.firebase.MESSAGING_EVENT")));
             var applicationType = types.FirstOrDefault(t => t.IsDefined(typeof(ApplicationAttribute), false));
             var launcher = types.FirstOrDefault(t => t.GetCustomAttributes(typeof(ActivityAttribute), false).Cast<ActivityAttribute>().Any(a => a.MainLauncher));
             if (launcher == null)
@@ -190,7 +192,8 @@ namespace ZalroTro.Host
                 case "hold": return WithView(first, v => Hold(v, after));
                 case "location": return double.TryParse(first, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lat) && double.TryParse(after, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lng)
                     ? Location(lat, lng) : "error: location <latitude> <longitude>";
-                default: return "error: unknown command '" + command + "' (screen, type, tap, item, swipe, check, dialog, file, hold, location, back, wait)";
+                case "push": return Push(rest);
+                default: return "error: unknown command '" + command + "' (screen, type, tap, item, swipe, check, dialog, file, hold, location, push, back, wait)";
             }
         }
 
@@ -278,6 +281,17 @@ namespace ZalroTro.Host
         }
 
         static string Location(double latitude, double longitude) { Bridge.SetLocation(latitude, longitude); return null; }
+
+        /// <summary>As Google services deliver a message: the app's service for com.google.firebase.MESSAGING_EVENT is started with the message's data as extras.</summary>
+        static string Push(string extras)
+        {
+            if (messaging == null) return "error: the app has no service for com.google.firebase.MESSAGING_EVENT";
+            var intent = new Android.Content.Intent("com.google.firebase.MESSAGING_EVENT") { Component = messaging };
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(extras, @"(\S+?)=(.*?)(?=\s+\S+?=|$)"))
+                intent.PutExtra(m.Groups[1].Value, m.Groups[2].Value);
+            Bridge.Context.StartService(intent);
+            return null;
+        }
 
         static int RowIndex(List<View> rows, string row) => int.TryParse(row, out var n) ? n - 1 : rows.FindIndex(r => RowText(r).IndexOf(row, StringComparison.OrdinalIgnoreCase) >= 0);
 

@@ -25,7 +25,7 @@ namespace ZalroTro.Tests
     /// <summary>
     /// The self-running jobs: job-site tracking, push messages and device registration, the
     /// server-requested database upload, crash logging and the activity stack. Where the app starts a
-    /// job itself it runs in the host; where the trigger is outside the app (a location fix, Firebase,
+    /// job itself it runs in the host; where the trigger is outside the app (a location fix, a Firebase token,
     /// a crash) the test plays that part on the program's own classes, with its own database folder.
     /// </summary>
     [Collection("Server")]
@@ -96,21 +96,21 @@ namespace ZalroTro.Tests
             Assert.Null(DataContext.GetJobLocationTrackingModel());
         }
 
-        // S2: a push delivered the way Firebase hands it over lands in the user's notifications and shows a banner.
+        // S2: a push delivered the way Firebase hands it over shows a banner; one for the signed-in user lands in her notifications, one for another user does not.
         [Fact]
         public void PushMessageGoesToTheNotificationsAndShowsABanner()
         {
-            int shown;
-            lock (AndroidHost.Notifications) shown = AndroidHost.Notifications.Count;
-            var push = new Intent("com.google.firebase.MESSAGING_EVENT");
-            push.PutExtra("ID", "emma@demo");
-            push.PutExtra("message", "Your shift starts at 07:00");
+            using (var host = new AppHost(server))
+            {
+                HostLoginTests.SignIn(host, "emma", "Emma#2026", "login_button");
+                HostLoginTests.Do(host, "push ID=emma@demo message=Your shift starts at 07:00", "push ID=john@demo message=Swap shifts?");
+                Assert.Contains("notification \"Push Notification\": Your shift starts at 07:00", host.Ask("screen"));
 
-            new MyFcmFirebaseListenerService().HandleIntent(push);
-
-            var alert = Assert.Single(DataContext.GetAllAlerts("emma@demo"));
-            Assert.Equal("Your shift starts at 07:00", alert.Message);
-            lock (AndroidHost.Notifications) Assert.Equal(shown + 1, AndroidHost.Notifications.Count);
+                HostLoginTests.Do(host, "tap EmNotificationShadowIB");
+                var inbox = host.Ask("screen");
+                Assert.Contains("SwipeListView RadListView  1 rows", inbox);
+                Assert.Contains("Push Notification | Your shift starts at 07:00", inbox);
+            }
         }
 
         // S3: when Firebase refreshes the token of a user who turned push on, the new token is kept and

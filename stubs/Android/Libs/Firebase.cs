@@ -1,4 +1,4 @@
-// Stand-in for Firebase (Firebase.Iid / Firebase.Messaging): a registration token per run; messages arrive only through HandleIntent.
+// Stand-in for Firebase (Firebase.Iid / Firebase.Messaging): a registration token per run; messages arrive as the host's `push` starts the app's messaging service, which hands each to HandleIntent.
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -40,6 +40,15 @@ namespace Firebase.Messaging
         }
 
         public virtual void OnMessageReceived(RemoteMessage message) { }
+
+        static readonly object deliveries = new object();
+
+        /// <summary>As on a device, deliveries are handled one at a time on a worker thread, after which the service stops.</summary>
+        public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
+        {
+            Looper.RunInBackground(() => { lock (deliveries) HandleIntent(intent); AndroidHost.Post(StopSelf); });
+            return StartCommandResult.NotSticky;
+        }
 
         public override IBinder OnBind(Intent intent) => null;
     }
