@@ -131,10 +131,10 @@ namespace ZalroTro.Mobile.Android
                                 // picked row is highlighted.
                                 foreach (var search in searchByDictionary)
                                 {
-                                    search.Value.FindViewById<TextView>(Resource.Id.textView1).SetTextColor(Color.ParseColor("#373737"));
+                                    search.Value.FindViewById<TextView>(Resource.Id.textview_title).SetTextColor(Color.ParseColor("#373737"));
                                 }
 
-                                var txt = searchByDictionary[e.Position].FindViewById<TextView>(Resource.Id.textView1);
+                                var txt = searchByDictionary[e.Position].FindViewById<TextView>(Resource.Id.textview_title);
                                 txt.SetTextColor(Color.ParseColor("#0288D2"));
                                 btnSearchBy.Text = item;
                                 // The setting is saved before SearchEmployee because

@@ -78,14 +78,16 @@ namespace ZalroTro.Tests
         [Fact]
         public void TwoTaxNoticesAreListedAndTheOneWithAnImageOpensItsPreview()
         {
+            var pdf = Path.Combine(Path.GetTempPath(), "notice.pdf");
+            File.WriteAllText(pdf, "%PDF-1.4\n%%EOF\n");
             using (var host = new AppHost(_server))
             {
                 OpenSupervisorJob(host, "NOTICES");
-                // A new notice goes as id -1: both are kept. The Q4 one carries the picked image.
+                // A new notice goes as id -1: both are kept. The Q4 one carries the picked image, the Q3 one a document.
                 foreach (var quarter in new[] { "Q3", "Q4" })
                     Run(host, "tap uploadButton", "wait", "tap noticeTypeValueLL", "wait", "item listView Balance due", "wait",
                         "tap quarterValueLL", "wait", "item listView " + quarter, "wait", "tap yearValueLL", "wait", "item listView 2", "wait",
-                        quarter == "Q4" ? "tap uploadFileRL" : "wait", "wait", quarter == "Q4" ? "file " + _png : "wait", "wait", "tap continueButton", "wait",
+                        "tap uploadFileRL", "wait", "file " + (quarter == "Q4" ? _png : pdf), "wait", "tap continueButton", "wait",
                         "tap agencyTypeValueET", "wait", "item listView FIT", "wait", "tap taxCodeValueET", "wait", "item listView FED", "wait",
                         "tap continueAndSubmitButton", "wait", "type contactEmailValueET payroll@demo.test", "tap continueAndSubmitButton", "wait", "dialog OK", "wait");
                 var screen = host.Ask("screen");

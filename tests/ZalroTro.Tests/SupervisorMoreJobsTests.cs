@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 using static ZalroTro.Tests.HostLoginTests;
@@ -66,26 +67,44 @@ namespace ZalroTro.Tests
         [Fact]
         public void UploadedTaxNoticeShowsInTheListAndItsDetails()
         {
+            var pdf = Path.Combine(Path.GetTempPath(), "notice.pdf");
+            File.WriteAllText(pdf, "%PDF-1.4\n%%EOF\n");
             using (var host = new AppHost(_server))
             {
-                // The host picks no file, so the notice goes without one.
+                // Last year's notice, then this year's (the year list starts at the server's year). Continue waits for a file.
                 OpenSupervisorJob(host, "NOTICES");
-                Do(host, "tap uploadButton", "tap noticeTypeValueLL", "item listView Penalty", "tap quarterValueLL", "item listView Q2",
-                    "tap yearValueLL", "item listView 2", "tap continueButton", "tap agencyTypeValueET", "item listView SIT",
-                    "tap taxCodeValueET", "item listView NY", "tap continueAndSubmitButton", "type contactEmailValueET payroll@demo.test",
-                    "type noteValueET Late filing penalty", "tap continueAndSubmitButton");
-                Assert.Contains("\"Notice Submitted\"", host.Ask("screen"));
+                foreach (var row in new[] { "2", "1" })
+                {
+                    Do(host, "tap uploadButton");
+                    Assert.Contains("continueButton Button \"\" (disabled)", host.Ask("screen"));
+                    Do(host, "tap uploadFileRL", "file " + pdf, "tap noticeTypeValueLL", "item listView Penalty", "tap quarterValueLL", "item listView Q2",
+                        "tap yearValueLL", "item listView " + row, "tap continueButton", "tap agencyTypeValueET", "item listView SIT",
+                        "tap taxCodeValueET", "item listView NY", "tap continueAndSubmitButton", "type contactEmailValueET payroll@demo.test",
+                        "type noteValueET Late filing penalty", "tap continueAndSubmitButton");
+                    Assert.Contains("\"Notice Submitted\"", host.Ask("screen"));
+                    Do(host, "dialog OK");
+                }
 
-                // The year list starts at the server's year: the second row is last year.
+                // Only the first (oldest) year starts open; this year's opens from its group row.
                 var year = DateTime.Today.Year - 1;
-                Do(host, "dialog OK");
                 Assert.Contains("] " + year + "/ | Q2 | Penalty |", host.Ask("screen"));
-                Do(host, "item payrollNoticeELV Q2 | Penalty");
+                Do(host, "item payrollNoticeELV " + Regex.Match(host.Ask("screen"), @"\[(\d+)\] " + (year + 1) + "\n").Groups[1].Value);
+                foreach (var y in new[] { year + 1, year })
+                {
+                    Do(host, "item payrollNoticeELV " + y + "/ | Q2 | Penalty");
+                    var screen = host.Ask("screen");
+                    Assert.Contains("yearQuarterTV TextView \"" + y + " / Q2\"", screen);
+                    Assert.Contains("taxRateChangeTV TextView \"Penalty\"", screen);
+                    Assert.Contains("noteTV TextView \"Late filing penalty\"", screen);
+                    Do(host, "back");
+                }
 
-                var screen = host.Ask("screen");
-                Assert.Contains("yearQuarterTV TextView \"" + year + " / Q2\"", screen);
-                Assert.Contains("taxRateChangeTV TextView \"Penalty\"", screen);
-                Assert.Contains("noteTV TextView \"Late filing penalty\"", screen);
+                // The filter's second row is this year: last year's notices go.
+                Do(host, "tap txtGroupBy", "item groupByListView 2");
+                var list = host.Ask("screen");
+                Assert.Contains("txtGroupBy Button \"" + (year + 1) + "\"", list);
+                Assert.Contains("] " + (year + 1) + "/ | Q2 | Penalty |", list);
+                Assert.DoesNotContain(year + "/ |", list);
             }
         }
 

@@ -257,10 +257,10 @@ namespace ZalroTro.Mobile.Android.Fragments
                                 // make all background white.
                                 foreach (var entry in SearchByListAdapter.searchByDictionary)
                                 {                                  
-                                    entry.Value.FindViewById<TextView>(Resource.Id.txtSearchBy).SetTextColor(Color.ParseColor("#373737"));
+                                    entry.Value.FindViewById<TextView>(Resource.Id.textview_title).SetTextColor(Color.ParseColor("#373737"));
                                 }
                                 // set the selected text to Blue
-                                var selectedTextView = SearchByListAdapter.searchByDictionary[e.Position].FindViewById<TextView>(Resource.Id.txtSearchBy);
+                                var selectedTextView = SearchByListAdapter.searchByDictionary[e.Position].FindViewById<TextView>(Resource.Id.textview_title);
                                 selectedTextView.SetTextColor(Color.ParseColor("#0288D2"));
 
                                 btnSearchBy.Text = item;

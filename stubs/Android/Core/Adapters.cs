@@ -495,7 +495,7 @@ namespace Android.Widget
             var (g, c) = rows[position];
             if (c < 0)
             {
-                var args = new GroupClickEventArgs(this, view, g, adapter.GetGroupId(g)) { Handled = false };
+                var args = new GroupClickEventArgs(this, view, g, adapter.GetGroupId(g));
                 GroupClick?.Invoke(this, args);
                 if (GroupClick != null && args.Handled) return true;
                 if (expanded.Contains(g)) CollapseGroup(g); else ExpandGroup(g);

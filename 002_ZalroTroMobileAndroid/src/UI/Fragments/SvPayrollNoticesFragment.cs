@@ -282,10 +282,10 @@ namespace ZalroTro.Mobile.Android.UI.Fragments
                                 // The dictionary is keyed by list position.
                                 foreach (KeyValuePair<int, View> gv in SearchByListAdapter.groupByDictionary)
                                 {
-                                    gv.Value.FindViewById<TextView>(Resource.Id.groupByTextView).SetTextColor(Color.ParseColor("#373737"));
+                                    gv.Value.FindViewById<TextView>(Resource.Id.textview_title).SetTextColor(Color.ParseColor("#373737"));
                                 }
 
-                                var referenceView = SearchByListAdapter.groupByDictionary[ev.Position].FindViewById<TextView>(Resource.Id.groupByTextView);
+                                var referenceView = SearchByListAdapter.groupByDictionary[ev.Position].FindViewById<TextView>(Resource.Id.textview_title);
                                 referenceView.SetTextColor(Color.ParseColor("#0288D2"));
 
                                 filterButton.Text = choiceString;
