@@ -120,6 +120,7 @@ namespace ZalroTro.Tests
                     Run(host, "item gWeek 55", "wait");
 
                     Assert.Contains("] 9:00 | 11:00 |", host.Ask("screen"));
+                    Assert.StartsWith("error: no visible view", host.Ask("tap scheduleInButton"));
                 }
             }
             finally

@@ -96,6 +96,7 @@ namespace ZalroTro.Tests
                     OpenSupervisorJob(host, "SCHEDULE");
                     Run(host, "tap requestsIconButton", "wait");
                     Assert.Contains("] " + day.ToString("dddd, MMMM dd, yyyy") + " | 7:00 AM | 3:30 PM | 8.5 | Smith, John |", host.Ask("screen"));
+                    Assert.StartsWith("error: no visible view", host.Ask("tap approveButton"));
 
                     Run(host, "check checkboxCovering", "wait", "tap approveButton", "wait", "dialog OK", "wait");
 
