@@ -142,7 +142,7 @@ namespace ZalroTro.Tests
                     ShowDay(host);
                     Run(host, "tap tradeShiftTV", "wait", "type employeeSearchET John", "wait");
                     Assert.Contains("TradeEmployeeSelectionLV ListView  1 rows", host.Ask("screen"));
-                    Run(host, "tap checkBox", "wait", "tap nextButton", "wait", "tap nextButton", "wait");
+                    Run(host, "item TradeEmployeeSelectionLV John", "wait", "tap nextButton", "wait", "tap nextButton", "wait");
                     Assert.Contains("custMsgBox_Message TextView \"Successfully requested trade\"", host.Ask("screen"));
                 }
                 using (var host = new AppHost(_server))

@@ -446,15 +446,15 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             Selected = checkBox.Checked
           };
 
-          // Contains and Remove are given a newly built TradeInfo, so this toggle depends on how
-          // TradeInfo defines equality. Selected is part of that object and flips on every tap.
-          if (_tradeAdapter._tradeInfoValues.Contains(tradeInfo))
+          // The row's shift goes in the list the count and the send read, as a tap on its box does.
+          var schedule = _schedulesOfEmps.First(x => x.TimeClockScheduleID == schedId);
+          if (_tradeAdapter._selectedSchedulesForTrade.Contains(schedule))
           {
-            _tradeAdapter._tradeInfoValues.Remove(tradeInfo);
+            _tradeAdapter._selectedSchedulesForTrade.Remove(schedule);
           }
           else
           {
-            _tradeAdapter._tradeInfoValues.Add(tradeInfo);
+            _tradeAdapter._selectedSchedulesForTrade.Add(schedule);
           }
         });
       };
