@@ -394,7 +394,7 @@ namespace ZalroTro.Server
 
         static T Put<T>(Call c, List<T> items, T item, Func<T, int> emp, Action<T, int> setEmp, Func<T, int> id, Action<T, int> setId, Action<T> touch)
         {
-            var employee = c.Emp(emp(item) == 0 ? c.QI("employeeID") : emp(item));
+            var employee = c.Emp(c.QI("employeeID") is int named && named != 0 ? named : emp(item));
             setEmp(item, employee);
             var old = items.FirstOrDefault(x => id(x) == id(item) && id(item) != 0);
             if (old != null) { if (emp(old) != employee) throw new AuthException(); items.Remove(old); }

@@ -13,12 +13,12 @@ namespace ZalroTro.Server
 
         int DivisionOf(Company co, ScheduleDetail s) => s.EmployeeID != 0 ? co.Emp(s.EmployeeID)?.Division ?? 0 : co.ShiftDivisions.TryGetValue(s.TimeClockScheduleID, out var d) ? d : 0;
 
-        /// <summary>The shifts a caller sees: his own and his division's open shifts, or (team view, supervisors) the division's.</summary>
+        /// <summary>The shifts a caller sees: his own and his division's open shifts, or (team view, supervisors) the division's; an employee sees the assigned ones published.</summary>
         IEnumerable<ScheduleDetail> VisibleShifts(Call c, bool team)
         {
             var division = c.Div;
             if (c.C.IsSupervisor && !c.C.User.Divisions.Contains(division) && c.C.Type != "Administrator") throw new AuthException();
-            return c.Co.Shifts.Where(s => c.C.IsSupervisor || team ? DivisionOf(c.Co, s) == division : s.EmployeeID == c.C.Employee?.Id || (s.EmployeeID == 0 && DivisionOf(c.Co, s) == division));
+            return c.Co.Shifts.Where(s => (c.C.IsSupervisor || s.EmployeeID == 0 || c.Co.IsPublished(s)) && (c.C.IsSupervisor || team ? DivisionOf(c.Co, s) == division : s.EmployeeID == c.C.Employee?.Id || (s.EmployeeID == 0 && DivisionOf(c.Co, s) == division)));
         }
 
         JObject SwagShift(Company co, ScheduleDetail s) => JObject.FromObject(new
@@ -44,11 +44,11 @@ namespace ZalroTro.Server
                 var from = c.QD("startDate") ?? DateTime.Today.AddDays(-7); var to = c.QD("endDate") ?? DateTime.Today.AddDays(7);
                 var ids = (c.Q("fieldValues") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
                 var byEmployee = c.Q("fieldType") == "EmployeeID" || c.Q("fieldType") == "2";
-                // The open-shift lists ask with the value 1 (the employee's by Time, the supervisor's by OpenShifts): unassigned shifts only.
+                // By EmployeeID without values: the caller's own shifts. The open-shift lists ask with the value 1 (the employee's by Time, the supervisor's by OpenShifts): unassigned shifts only.
                 var openOnly = (c.Q("fieldType") == "Time" || c.Q("fieldType") == "OpenShifts") && ids.Contains(1);
                 var lastId = c.QI("lastID") ?? 0; var size = c.QI("chunkSize") ?? 500;
                 var all = VisibleShifts(c, c.Q("forTeamView") == "true" || c.Q("forTeamView") == "True")
-                    .Where(s => s.TimeIn < to.Date.AddDays(1) && s.TimeOut >= from && (!byEmployee || ids.Count == 0 || ids.Contains(s.EmployeeID)) && (!openOnly || s.EmployeeID == 0) && s.TimeClockScheduleID > lastId)
+                    .Where(s => s.TimeIn < to.Date.AddDays(1) && s.TimeOut >= from && (!byEmployee || (ids.Count == 0 ? s.EmployeeID == c.C.Employee?.Id : ids.Contains(s.EmployeeID))) && (!openOnly || s.EmployeeID == 0) && s.TimeClockScheduleID > lastId)
                     .OrderBy(s => s.TimeClockScheduleID).ToList();
                 return new { schedules = all.Take(size).Select(s => SwagShift(c.Co, s)).ToList(), scheduleTaskResults = new object[0], remainingCount = Math.Max(0, all.Count - size) };
             });

@@ -181,7 +181,7 @@ namespace ZalroTro.Server
             {
                 var emp = a.Emp(5);
                 var from = (a.D(3) ?? DateTime.Today).Date; var to = (a.D(4) ?? DateTime.Today).Date;
-                return X(new ScheduleFull { ScheduleDetials = a.Co.Shifts.Where(s => s.EmployeeID == emp && s.Date >= from && s.Date <= to).OrderBy(s => s.TimeIn).ToList() });
+                return X(new ScheduleFull { ScheduleDetials = a.Co.Shifts.Where(s => s.EmployeeID == emp && s.Date >= from && s.Date <= to && (a.C.IsSupervisor || a.Co.IsPublished(s))).OrderBy(s => s.TimeIn).ToList() });
             });
             Val("SupervisorUpdateSchedule", Cred + ",employeeID,scheduleDetailObject", a =>
             {

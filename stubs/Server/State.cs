@@ -87,6 +87,7 @@ namespace ZalroTro.Server
         [JsonIgnore] public Dictionary<int, int> ShiftDivisions = new Dictionary<int, int>();
         /// <summary>The publish flag each saved shift came with; seeded shifts are published.</summary>
         [JsonIgnore] public Dictionary<int, bool?> Published = new Dictionary<int, bool?>();
+        public bool IsPublished(ScheduleDetail s) => !Published.TryGetValue(s.TimeClockScheduleID, out var p) || p == true;
         [JsonIgnore] public Dictionary<string, List<Newtonsoft.Json.Linq.JObject>> Records = new Dictionary<string, List<Newtonsoft.Json.Linq.JObject>>();
         [JsonIgnore] public Dictionary<Guid, Tuple<byte[], string>> Files = new Dictionary<Guid, Tuple<byte[], string>>();
         [JsonIgnore] public Dictionary<string, SeedUser> GoogleAccounts = new Dictionary<string, SeedUser>();
@@ -270,7 +271,7 @@ namespace ZalroTro.Server
             };
             lock (Lock)
             {
-                if (transfer) c.Punches.Add(new PunchRec { Employee = emp, Time = time, Type = (int)Enums.PunchType.Out, EntryType = entryType });
+                if (transfer) c.Punches.Add(new PunchRec { Employee = emp, Time = time, Type = (int)Enums.PunchType.Out, Details = details, EntryType = entryType });
                 c.Punches.Add(p);
             }
             return p;
@@ -308,7 +309,7 @@ namespace ZalroTro.Server
         public static Punch ToPunch(PunchRec p) => new Punch
         {
             ID = p.Id, Date = p.Time.Date, PunchType = p.Type, TimePunch = p.Time, ActualTimePunch = p.Time, CostCenter1 = p.Cc1, CostCenter2 = p.Cc2, CostCenter3 = p.Cc3, CostCenter4 = p.Cc4, CostCenter5 = p.Cc5,
-            Job = p.Job, Task = p.Task, Note = p.Note, Details = p.Details, EntryType = p.EntryType, IsEdited = p.Edited, CapturedPhoto = p.Photo != null ? p.Id : (Guid?)null
+            Job = p.Job, Task = p.Task, Note = p.Note, Details = p.Details ?? "", EntryType = p.EntryType, IsEdited = p.Edited, CapturedPhoto = p.Photo != null ? p.Id : (Guid?)null
         };
 
         /// <summary>Applies a day edited on the phone: punches flagged IsAdd, IsEdit or IsDelete.</summary>
@@ -367,7 +368,7 @@ namespace ZalroTro.Server
         /// <summary>Pay entry of one employee from the period's hours and the pay rate (salary: annual / 26 per period).</summary>
         public PayEntryHeader BuildPayEntry(Company c, PayCalendar pc, SeedEmployee e)
         {
-            var h = new PayEntryHeader { PayEntryID = c.NextId++, PayrollID = pc.PayrollID, EmployeeID = e.Id, PayNumber = 1, BaseRate = e.Rate, CheckDate = pc.CheckDate, PeriodBegin = pc.PeriodBegin, PeriodEnd = pc.PeriodEnd, LastModifiedDate = DateTime.Now, PayEntryDetails = new List<PayEntryDetail>() };
+            var h = new PayEntryHeader { PayEntryID = c.NextId++, PayrollID = pc.PayrollID, EmployeeID = e.Id, PayNumber = (c.PayEntries.Where(x => x.PayrollID == pc.PayrollID && x.EmployeeID == e.Id).Max(x => (int?)x.PayNumber) ?? 0) + 1, BaseRate = e.Rate, CheckDate = pc.CheckDate, PeriodBegin = pc.PeriodBegin, PeriodEnd = pc.PeriodEnd, LastModifiedDate = DateTime.Now, PayEntryDetails = new List<PayEntryDetail>() };
             var hours = PeriodHours(c, e.Id, pc.PeriodBegin.Value, pc.PeriodEnd.Value);
             decimal H(Enums.HourType t) => hours.TryGetValue((int)t, out var v) ? v : 0;
             void Add(int code, decimal? rate, decimal? hrs, decimal amount) => h.PayEntryDetails.Add(new PayEntryDetail { PayEntryID = h.PayEntryID, RecordID = c.NextId++, CodeID = code, PayEntryDetailRecordType = 0, CheckDate = pc.CheckDate, Rate = rate, Hours = hrs, Amount = Math.Round(amount, 2), DisplaySequence = h.PayEntryDetails.Count + 1 });

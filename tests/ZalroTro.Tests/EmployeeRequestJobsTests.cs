@@ -179,6 +179,7 @@ namespace ZalroTro.Tests
                 {
                     OpenMenuItem(host, "john", "John#2026", "SCHEDULE");
                     ShowDay(host);
+                    Assert.Contains("txtEmptySchedulesTopLine TextView \"No schedule\"", host.Ask("screen"));
                     Run(host, "tap EmSchedule_btnOpenShifts", "wait");
                     Assert.Contains("EmSchedule_lvOpenShifts ListView  1 rows", host.Ask("screen"));
                     Run(host, "tap TakeShiftTV", "wait", "dialog Yes", "wait");

@@ -62,6 +62,45 @@ namespace ZalroTro.Tests
                 Assert.Contains("txtHours TextView \"2:30\"", day);
                 Run(host, "item timelistView 1", "wait");
                 Assert.Contains("costcenter1_value TextView \"Shipping\"", host.Ask("screen"));
+                // Both halves of the transfer and a seeded punch (the period before) open their details too.
+                Run(host, "tap custMsgBox_OkButton", "wait", "item timelistView 2", "wait");
+                Assert.Contains("punchLayoutEvent TextView \"Out Punch\"", host.Ask("screen"));
+                Run(host, "tap custMsgBox_OkButton", "wait", "item timelistView 3", "wait");
+                Assert.Contains("costcenter1_value TextView \"Production\"", host.Ask("screen"));
+                Run(host, "tap custMsgBox_OkButton", "wait", "back", "wait", "tap btnNext", "wait", "item ApprovalListView Work 8:00", "wait", "item timelistView 1", "wait");
+                Assert.Matches("punchLayoutTime TextView \"[0-9/]+ 3:00 PM\"", host.Ask("screen"));
+            }
+        }
+
+        [Fact]
+        public void DependentsSamAddsAndEditsForJohnAreJohns()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenSupervisorJob(host, "MY TEAM");
+                Run(host, "item employeelistView Smith", "wait", "item LvEmployeeTaskItems Dependents", "wait", "tap add_dependent", "wait", "tap relationshipEditText", "wait",
+                    "item custom_dialog_list Child", "wait", "type firstNameEditText Noor", "type lastNameEditText Smith", "tap rightButton", "wait",
+                    "item dependents_list_view Noor Smith", "wait", "tap rightButton1", "wait", "type firstNameEditText Noora", "tap rightButton", "wait");
+            }
+            using (var host = new AppHost(_server))
+            {
+                SignIn(host, "john", "John#2026", "login_button");
+                Run(host, "tap btnToggle", "wait", "tap relativeLayout", "wait", "tap profileButton", "wait", "item LvEmployeeTaskItems Dependents", "wait");
+                Assert.Contains("Name: Noora Smith | Child", host.Ask("screen"));
+            }
+        }
+
+        [Fact]
+        public void SecondPayEntryOfAnEmployeeIsPayTwo()
+        {
+            using (var host = new AppHost(_server))
+            {
+                // The third pay period, as the long-press delete test; the added entry goes again.
+                OpenSupervisorJob(host, "RUN PAYROLL");
+                Run(host, "item saccruallistView 3", "wait", "tap RL4", "wait", "tap btnStart", "wait", "tap btnSave", "wait", "tap addButton", "wait",
+                    "item employeelist Emma Worker", "wait", "hold payEntryList Pay # 2", "wait");
+                Assert.Contains("\"Are you sure you want to delete Pay # 2 for Emma , Worker?\"", host.Ask("screen"));
+                Run(host, "dialog Continue", "wait");
             }
         }
 
@@ -84,6 +123,8 @@ namespace ZalroTro.Tests
                     var screen = host.Ask("screen");
                     Assert.Contains("John Smith | 8:00 AM | 12:30 PM | 4.5 | JS | [off]", screen);
                     Assert.Contains("publishCountTextView TextView \"1\"", screen);
+                    using (var john = new AppHost(_server))
+                        Assert.DoesNotContain("] 8:00 | 12:30 |", OpenMenuItem(john, "john", "John#2026", "SCHEDULE"));
 
                     Run(host, "tap menuButton", "wait", "tap publishRelativeLayout", "wait", "dialog Publish", "wait", "dialog OK", "wait");
                     screen = host.Ask("screen");
