@@ -456,7 +456,7 @@ namespace ZalroTro.Server
         EmployeeDirectory Directory(Company co, SeedEmployee e) => new EmployeeDirectory
         {
             EmployeeID = e.Id, Name = e.Name, FirstName = e.FirstName, LastName = e.LastName, EmployeeNumber = e.Number, ClokNumber = e.ClockNumber, Address1 = e.Address, Address2 = e.Address2, City = e.City, State = e.State, Zip = e.Zip,
-            Phone = e.Phone, WorkPhone = e.Phone, MobilePhone = e.MobilePhone, WorkEmail = e.Email, PersonalEmail = e.Email, Gender = e.Gender, Job = co.LookupName(e.Job), JobTitle = e.JobTitle, CostCenter1 = co.Lookups.FirstOrDefault(l => l.Id == e.CostCenter1)?.Code,
+            Phone = e.Phone, WorkPhone = e.Phone, MobilePhone = e.MobilePhone, WorkEmail = e.Email, PersonalEmail = e.Email, Gender = e.Gender, Job = co.Lookups.FirstOrDefault(l => l.Id == e.Job)?.Code, JobTitle = e.JobTitle, CostCenter1 = co.Lookups.FirstOrDefault(l => l.Id == e.CostCenter1)?.Code,
             PayType = e.PayType, PayMethod = co.Deposits.Any(d => d.EmployeeID == e.Id) ? "DirectDeposit" : "Check", EETaxType = "W2", TaxLocation = e.State, UseNewW4 = true,
             ClockStatus = _s.LiveStatus(co, e.Id)
         };
