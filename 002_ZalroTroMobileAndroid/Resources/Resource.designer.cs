@@ -578,13 +578,13 @@ namespace ZalroTro.Mobile.Android
 			public const int EmSchedule_btnToggle = 0x7f090bfb;
 			public const int EmSchedule_ibMenu = 0x7f090c01;
 			public const int EmSchedule_ivAvailability = 0x7f090c03;
-			public const int EmSchedule_ivCalendar = 0x7f090bf7;
+			public const int EmSchedule_ivCalendar = 0x7f090bf9;
 			public const int EmSchedule_ivRequests = 0x7f090c04;
 			public const int EmSchedule_llEmptySchedule = 0x7f090bf6;
 			public const int EmSchedule_lvOpenShifts = 0x7f090c07;
 			public const int EmSchedule_rlPublish = 0x7f090c02;
 			public const int EmSchedule_rvSchedule = 0x7f090c09;
-			public const int EmSchedule_tvToday = 0x7f090bf8;
+			public const int EmSchedule_tvToday = 0x7f090bfa;
 			public const int EmSchedule_txtScheduleHeaderDayText = 0x7f090bfd;
 			public const int EmTasksBtnIcon = 0x7f090b1a;
 			public const int EmTasksIB = 0x7f090b13;
@@ -2637,8 +2637,8 @@ namespace ZalroTro.Mobile.Android
 			public const int txtEmployeeDirectoryStateEditText = 0x7f090b8b;
 			public const int txtEmployeeDirectoryZipEditText = 0x7f090b8c;
 			public const int txtEmployeeNumber = 0x7f091022;
-			public const int txtEmptySchedulesLowerLine = 0x7f090bfa;
-			public const int txtEmptySchedulesTopLine = 0x7f090bf9;
+			public const int txtEmptySchedulesLowerLine = 0x7f090bf8;
+			public const int txtEmptySchedulesTopLine = 0x7f090bf7;
 			public const int txtEndTime = 0x7f0908b7;
 			public const int txtExpenseType = 0x7f090af3;
 			public const int txtExpensesNoPending = 0x7f090aeb;

@@ -85,6 +85,15 @@ namespace ZalroTro.Tests
                     Assert.DoesNotContain("Something went wrong", screen);
                     Assert.Matches(@"EmSchedule_rvSchedule RecyclerView  [1-9]\d* rows", screen);
                     Assert.Contains("] 9:00 | 11:00 |", screen);
+
+                    // John has no shift on a Sunday: the empty text shows there, and goes again on picking today.
+                    var sunday = DateTime.Today.AddDays(7 - (int)DateTime.Today.DayOfWeek);
+                    HostLoginTests.Run(host, "tap EmSchedule_ivCalendar", "wait", "type datepicker " + sunday.ToString("yyyy-MM-dd"), "tap btn_ok", "wait");
+                    Assert.Contains("txtEmptySchedulesTopLine TextView \"No schedule\"", host.Ask("screen"));
+                    HostLoginTests.Run(host, "tap EmSchedule_ivCalendar", "wait", "type datepicker " + DateTime.Today.ToString("yyyy-MM-dd"), "tap btn_ok", "wait");
+                    screen = host.Ask("screen");
+                    Assert.Contains("] 9:00 | 11:00 |", screen);
+                    Assert.DoesNotContain("No schedule", screen);
                 }
             }
             finally
