@@ -146,9 +146,17 @@ namespace ZalroTro.Tests
                 Run(host, "tap radio24", "wait", "tap menu_button", "wait", "tap preferencesButton", "wait");
                 Assert.Contains("radio24 RadioButton \"24 Hour\" [on]", host.Ask("screen"));
 
-                // A page picked in the drawer replaces Preferences.
-                Run(host, "tap menu_button", "wait", "item list_drawer HOME", "wait");
+                // A page picked in the drawer replaces Preferences; Back goes back one page at a time.
+                Run(host, "tap menu_button", "wait", "item list_drawer SCHEDULE", "wait");
                 var after = host.Ask("screen");
+                Assert.Contains("fragment SvScheduleFragment \"SCHEDULE\" in content_frame", after);
+                Assert.DoesNotContain("SvSettingsFragment", after);
+                Run(host, "back", "wait");
+                after = host.Ask("screen");
+                Assert.Contains("fragment SvSettingsFragment \"Preferences\" in content_frame", after);
+                Assert.DoesNotContain("SvHomeFragment", after);
+                Run(host, "back", "wait", "back", "wait");
+                after = host.Ask("screen");
                 Assert.Contains("fragment SvHomeFragment \"HOME\" in content_frame", after);
                 Assert.DoesNotContain("SvSettingsFragment", after);
             }

@@ -664,7 +664,7 @@ namespace Android.App
                 {
                     case 'r':
                         var target = manager.ContainerFor(containerId);
-                        foreach (var old in manager.Active.Where(o => o.Container == target && o != f).ToList()) Remove(old, containerId);
+                        foreach (var old in manager.Active.Where(o => o.Container == target && o != f && !o.OnBackStackOnly).ToList()) Remove(old, containerId);
                         Add(f, containerId, tag);
                         break;
                     case 'a': Add(f, containerId, tag); break;
