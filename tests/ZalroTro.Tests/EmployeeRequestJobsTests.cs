@@ -33,9 +33,11 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenMenuItem(host, "lisa", "Lisa#2026", "TIME OFF");
-                Run(host, "tap btnAdd", "wait", "tap btnPolicyType", "wait", "item listdailyCCs Vacation", "wait", "tap continue_buttonTA", "wait",
-                    "item formCalendar " + first.ToString("yyyy-MM-dd"), "item formCalendar " + first.AddDays(1).ToString("yyyy-MM-dd"),
-                    "tap continueButton", "wait", "tap continueButton", "wait",
+                Run(host, "tap btnAdd", "wait", "tap btnPolicyType", "wait", "item listdailyCCs Vacation", "wait", "tap continue_buttonTA", "wait");
+                // Continue waits for a day; back from step 3 to step 2 with the days still picked leaves it usable.
+                Assert.Equal("error: continueButton is disabled", host.Ask("tap continueButton"));
+                Run(host, "item formCalendar " + first.ToString("yyyy-MM-dd"), "item formCalendar " + first.AddDays(1).ToString("yyyy-MM-dd"),
+                    "tap continueButton", "wait", "tap backButton", "wait", "tap continueButton", "wait", "tap continueButton", "wait",
                     "type timeOffStep4and5_noteValueET Family trip", "tap timeOffStep4and5_continueButton", "wait");
                 Assert.Contains("timeOffStep5_summaryValueTV TextView \"You're requesting 2 days off (16:00 hours).", host.Ask("screen"));
 
@@ -47,6 +49,13 @@ namespace ZalroTro.Tests
                 Assert.Contains("activity TimeOffListActivity", screen);
                 Assert.Contains("] Vacation | " + first.ToLongDateString() + " | 8:00 Hours", screen);
                 Assert.Contains("] Vacation | " + first.AddDays(1).ToLongDateString() + " | 8:00 Hours", screen);
+
+                // A second request starts with no day, and carries only the day picked for it.
+                Run(host, "back", "wait", "tap btnAdd", "wait", "tap btnPolicyType", "wait", "item listdailyCCs Vacation", "wait", "tap continue_buttonTA", "wait");
+                Assert.Equal("error: continueButton is disabled", host.Ask("tap continueButton"));
+                Run(host, "item formCalendar " + first.AddDays(7).ToString("yyyy-MM-dd"), "tap continueButton", "wait", "tap continueButton", "wait",
+                    "tap timeOffStep4and5_continueButton", "wait");
+                Assert.Contains("timeOffStep5_summaryValueTV TextView \"You're requesting 1 days off (8:00 hours).", host.Ask("screen"));
             }
         }
 
