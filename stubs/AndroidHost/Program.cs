@@ -1,11 +1,12 @@
 // Plays Android's part in starting and driving the app: creates 002's [Application] and MainLauncher activity, runs the UI queue, and takes typed commands.
 //
 // Usage: mono AndroidHost.exe [--server http://127.0.0.1:PORT/] [--data <folder>] [--resources <002 Resources folder>]
+//   --server sets ZALROTRO_SERVER, and ZALROTRO_MAPS (the address lookup) to its origin + "maps/"
 // Commands (one per line on standard input; every answer ends with a line "ok" or "error: ..."):
 //   screen                       current activity, fragments, toasts, running services, new notifications, open dialogs/popups, then every visible view
 //   type <id> <text>             replaces the text of an edit field as typing does; sets a time picker (HH:mm) or date picker (yyyy-MM-dd)
 //   tap <id>                     taps a view           check <id>    toggles a check box / switch / radio button
-//   item <list id> <row|text>    clicks a list row (1-based number or text in the row); a spinner selects it; a calendar taps the day (yyyy-MM-dd)
+//   item <list id> <row|text>    clicks a list row (1-based number or text in the row); a spinner selects it; an AutoCompleteTextView picks the suggestion; a calendar taps the day (yyyy-MM-dd)
 //   swipe <list id> <row|text>   swipes a row to the start, showing its swipe content (screen lists its buttons)
 //   dialog <button text>         presses a button of the open dialog or popup, or (text or number) of a swiped row's content
 //   back                         the back key          wait          until background work and the UI queue are idle
@@ -57,6 +58,7 @@ namespace ZalroTro.Host
                 }
             }
             if (server != null) Environment.SetEnvironmentVariable("ZALROTRO_SERVER", server.EndsWith("/") ? server : server + "/");
+            if (server != null) Environment.SetEnvironmentVariable("ZALROTRO_MAPS", new Uri(server).GetLeftPart(UriPartial.Authority) + "/maps/");
             resources = resources ?? FindResources();
             if (resources == null || !Directory.Exists(resources))
             {

@@ -47,7 +47,12 @@ namespace ZalroTro.Server
                     input = reader.ReadToEnd();
                 var path = req.Url.AbsolutePath;
                 var last = path.Substring(path.LastIndexOf('/') + 1);
-                if (last.EndsWith(".asmx", StringComparison.OrdinalIgnoreCase))
+                if (path.StartsWith("/maps/"))
+                {
+                    contentType = "application/json; charset=utf-8";
+                    body = Places.Handle(path, req.QueryString, out status);
+                }
+                else if (last.EndsWith(".asmx", StringComparison.OrdinalIgnoreCase))
                 {
                     contentType = "text/xml; charset=utf-8";
                     body = soap.Handle(last.Substring(0, last.Length - 5), req.Headers["SOAPAction"], input, out status);

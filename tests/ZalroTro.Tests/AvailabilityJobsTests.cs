@@ -1,14 +1,17 @@
 using System;
+using System.Linq;
 using Xunit;
+using ZalroTro.Mobile.Shared.BackgroundTasks;
+using ZalroTro.Mobile.Shared.InternalApiProxy;
 using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
 using static ZalroTro.Tests.HostLoginTests;
 
 namespace ZalroTro.Tests
 {
     /// <summary>
-    /// The employee's availability the way a user sets it: SCHEDULE, the availability screen, a day at a time (one day
-    /// copied to two others; a day tapped twice in the copy dialog is left out), then the list of availabilities and the
-    /// saved days read back from the server.
+    /// The employee's availability the way a user sets it: SCHEDULE, the availability screen, a day at a time (one day,
+    /// its location picked from the address lookup stand-in's suggestions, copied to two others; a day tapped twice in the
+    /// copy dialog is left out), then the list of availabilities and the saved days read back from the server.
     /// </summary>
     [Collection("Server")]
     public class AvailabilityJobsTests
@@ -28,7 +31,13 @@ namespace ZalroTro.Tests
                 HostLoginTests.Login(host, "emma", "Emma#2026", "login_button");
                 Run(host, "tap btnToggle", "wait", "item left_drawer SCHEDULE", "wait", "tap EmSchedule_ivAvailability", "wait",
                     "tap setavailability_button", "wait", "tap add_ib", "wait",
-                    "tap mondayAddBT", "wait", "tap tenButton", "wait", "tap saveIB", "wait", "tap copyButton", "wait",
+                    "tap mondayAddBT", "wait", "type autoCompleteTextView Zzz", "wait");
+                Assert.Contains("autoCompleteTextView AutoCompleteTextView \"Zzz\"  0 rows", host.Ask("screen"));
+                Run(host, "type autoCompleteTextView main st", "wait");
+                Assert.Contains("autoCompleteTextView AutoCompleteTextView \"main st\"  2 rows\n    [1] 1 Main St, Brooklyn, NY 11201, USA\n    [2] " + Address + "\n", host.Ask("screen"));
+                Run(host, "item autoCompleteTextView Flushing", "wait");
+                Assert.Contains("autoCompleteTextView AutoCompleteTextView \"" + Address + "\"", host.Ask("screen"));
+                Run(host, "tap tenButton", "wait", "tap saveIB", "wait", "tap copyButton", "wait",
                     "tap wednesdayBoxTextview", "wait", "tap thursdayBoxTextview", "wait", "tap thursdayBoxTextview", "wait",
                     "tap fridayBoxTextview", "wait", "tap btnCopy", "wait",
                     "tap tuesAddBT", "wait", "tap unavailableButton", "wait", "tap saveIB", "wait", "tap saveIB", "wait");
@@ -43,7 +52,16 @@ namespace ZalroTro.Tests
                 screen = host.Ask("screen");
                 Assert.Equal(3, screen.Split(new[] { "availabilityTextView TextView \"9:00 AM - 5:00 PM\"" }, StringSplitOptions.None).Length - 1);
                 Assert.Contains("availabilityTextView TextView \"Unavailable for the day\"", screen);
+                Assert.Equal(3, screen.Split(new[] { "milesAddressTextView TextView \"" + Address + "\"" }, StringSplitOptions.None).Length - 1);
+                Assert.DoesNotContain("app exception", host.Errors);
             }
+            ApiLoginTask.DoApiLogin("emma@demo", "Emma#2026", "Employee").GetAwaiter().GetResult();
+            var monday = new ApiProxy().ScheduleAvailability_GetAsync(1003).GetAwaiter().GetResult()
+                .SelectMany(a => a.EmployeeScheduleAvailabilityDetails).First(d => d.WeekDay == 1 && d.Location == Address);
+            Assert.Equal("40.7577, -73.8297", monday.GpsCoordinates);
         }
+
+        /// <summary>An address of the stand-in's list (stubs/Server/places.json), at 40.7577,-73.8297.</summary>
+        private const string Address = "41-17 Main St, Flushing, NY 11355, USA";
     }
 }

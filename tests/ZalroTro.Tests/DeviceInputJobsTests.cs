@@ -160,7 +160,7 @@ namespace ZalroTro.Tests
                     "tap effectiveDateLL", "wait");
                 Assert.Contains("datePicker DatePicker", host.Ask("screen"));
                 Run(host, "type datePicker " + day.ToString("yyyy-MM-dd"), "tap currentSubmitButton", "wait",
-                    "tap mondayAddBT", "wait", "tap tenButton", "wait", "tap saveIB", "wait", "tap saveIB", "wait");
+                    "tap mondayAddBT", "wait", "tap saveIB", "wait", "tap saveIB", "wait");
                 Assert.Contains("custMsgBox_Message TextView \"Your availability has been successfully added\"", host.Ask("screen"));
                 Run(host, "dialog OK", "wait");
                 Assert.Contains("] Availability as of " + day.ToString("M/d/yyyy", CultureInfo.InvariantCulture), host.Ask("screen"));

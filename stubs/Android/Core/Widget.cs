@@ -227,13 +227,19 @@ namespace Android.Widget
         public AutoCompleteTextView(Context context) : base(context) { }
         public AutoCompleteTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected AutoCompleteTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public IListAdapter Adapter { get; set; }
+        IListAdapter adapter;
+        /// <summary>An adapter with rows set while Threshold characters or more are typed drops its rows down as the suggestions.</summary>
+        public IListAdapter Adapter { get => adapter; set { adapter = value; IsPopupShowing = value != null && value.Count > 0 && Text.Length >= Threshold; } }
         public int Threshold { get; set; } = 2;
         public bool IsPopupShowing { get; private set; }
         public event EventHandler<AdapterView.ItemClickEventArgs> ItemClick;
         public void SetAdapter(IListAdapter adapter) => Adapter = adapter;
         public void ShowDropDown() => IsPopupShowing = true;
         public void DismissDropDown() => IsPopupShowing = false;
+
+        /// <summary>The drop-down's rows, while it shows (what the host lists and picks from).</summary>
+        public IList<View> GetRowViews() => Enumerable.Range(0, IsPopupShowing ? adapter.Count : 0).Select(i => adapter.GetView(i, null, null)).ToList();
+        public bool PerformItemClick(int position) { PerformCompletion(position); return true; }
 
         /// <summary>The host picks a suggestion: its text goes in and ItemClick is raised.</summary>
         public void PerformCompletion(int position)

@@ -69,9 +69,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
         private GoogleAddressAdapter<string> _adapter;
         private string _autoCompleteOptions;
         private int _index = 0;
-        private const string _strAutoCompleteGoogleApi = "https://maps.googleapis.com/maps/api/place/autocomplete/json?input=";
+        // ZALROTRO_MAPS names the address service (a base URL ending in '/'); unset or blank, Google's.
+        private static readonly string _strMapsServer = string.IsNullOrWhiteSpace(System.Environment.GetEnvironmentVariable("ZALROTRO_MAPS")) ? "https://maps.googleapis.com/" : System.Environment.GetEnvironmentVariable("ZALROTRO_MAPS").Trim();
+        private static readonly string _strAutoCompleteGoogleApi = _strMapsServer + "maps/api/place/autocomplete/json?input=";
         private const string _strGoogleApiKey = "YOUR_GOOGLE_MAPS_API_KEY";
-        private const string _strGeoCodingUrl = "https://maps.googleapis.com/maps/api/geocode/json";
+        private static readonly string _strGeoCodingUrl = _strMapsServer + "maps/api/geocode/json";
         private GoogleMapPlaceClass _objMapClass;
         private GeoCodeJSONClass _objGeoCodeJSONClass;
         private string[] _strPredictiveText;
@@ -490,11 +492,13 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             _endTimeIV.Click += (a, b) => { Helper.Debounce(() => { ShowPicker(_endTimeValueTV, endTimeStr); }, 350); };
         }
 
+        private readonly Handler _typingHandler = new Handler();
         private void AutoComplete_OnTextChangedEvent(object sender, global::Android.Text.TextChangedEventArgs e)
         {
-            // Each keystroke restarts a 350 ms debounce, so Places is queried only once typing
-            // pauses.
-            Helper.Debounce(TextChangeDebounced, 350);
+            // Each keystroke restarts a 350 ms delay, so Places is queried only once typing
+            // pauses, for the text typed by then.
+            _typingHandler.RemoveCallbacks(TextChangeDebounced);
+            _typingHandler.PostDelayed(TextChangeDebounced, 350);
         }
 
         private void TextChangeDebounced()
