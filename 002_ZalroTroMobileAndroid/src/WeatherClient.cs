@@ -10,14 +10,26 @@ using ZalroTro.Mobile.Shared.Models;
 namespace ZalroTro.Mobile.Android
 {
     /// <summary>
-    /// Reads the forecast for a location from api.weather.gov. MakeRequest looks the point up and
+    /// Reads the forecast for a location from the weather service (api.weather.gov, or the one
+    /// ZALROTRO_WEATHER names). MakeRequest looks the point up and
     /// returns its forecast; ForecastHourly then returns the hourly forecast of the same point.
     /// Any failure (no network, a location outside the service, a bad answer) gives null, which
     /// the dashboards show as "no weather".
     /// </summary>
     public class WeatherClient
     {
-        private const string PointsUrl = "https://api.weather.gov/points/{0},{1}";
+        /// <summary>
+        /// The points address under ZALROTRO_WEATHER (the weather service's base URL, ending in '/'),
+        /// or under https://api.weather.gov/ when it is unset or blank.
+        /// </summary>
+        private static string PointsUrl
+        {
+            get
+            {
+                var weather = Environment.GetEnvironmentVariable("ZALROTRO_WEATHER");
+                return (string.IsNullOrWhiteSpace(weather) ? "https://api.weather.gov/" : weather.Trim()) + "points/{0},{1}";
+            }
+        }
 
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 

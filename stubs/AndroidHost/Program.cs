@@ -1,7 +1,7 @@
 // Plays Android's part in starting and driving the app: creates 002's [Application] and MainLauncher activity, runs the UI queue, and takes typed commands.
 //
 // Usage: mono AndroidHost.exe [--server http://127.0.0.1:PORT/] [--data <folder>] [--resources <002 Resources folder>]
-//   --server sets ZALROTRO_SERVER, and ZALROTRO_MAPS (the address lookup) to its origin + "maps/"
+//   --server sets ZALROTRO_SERVER, ZALROTRO_WEATHER (the weather service) to its origin + "weather/" and ZALROTRO_MAPS (the address lookup) to its origin + "maps/"
 // Commands (one per line on standard input; every answer ends with a line "ok" or "error: ..."):
 //   screen                       current activity, fragments, toasts, running services, new notifications, open dialogs/popups, then every visible view
 //   type <id> <text>             replaces the text of an edit field as typing does; sets a time picker (HH:mm) or date picker (yyyy-MM-dd)
@@ -58,6 +58,7 @@ namespace ZalroTro.Host
                 }
             }
             if (server != null) Environment.SetEnvironmentVariable("ZALROTRO_SERVER", server.EndsWith("/") ? server : server + "/");
+            if (server != null) Environment.SetEnvironmentVariable("ZALROTRO_WEATHER", new Uri(server).GetLeftPart(UriPartial.Authority) + "/weather/");
             if (server != null) Environment.SetEnvironmentVariable("ZALROTRO_MAPS", new Uri(server).GetLeftPart(UriPartial.Authority) + "/maps/");
             resources = resources ?? FindResources();
             if (resources == null || !Directory.Exists(resources))

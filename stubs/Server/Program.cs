@@ -22,6 +22,7 @@ namespace ZalroTro.Server
             File.WriteAllText(state.Outbox, "");
             var soap = new Soap(state);
             var rest = new Rest(state);
+            var weather = new Weather(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "weather.json"));
             var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
@@ -29,12 +30,12 @@ namespace ZalroTro.Server
             while (listener.IsListening)
             {
                 var ctx = listener.GetContext();
-                Task.Run(() => Serve(ctx, soap, rest));
+                Task.Run(() => Serve(ctx, soap, rest, weather));
             }
             return 0;
         }
 
-        static void Serve(HttpListenerContext ctx, Soap soap, Rest rest)
+        static void Serve(HttpListenerContext ctx, Soap soap, Rest rest, Weather weather)
         {
             var req = ctx.Request;
             var res = ctx.Response;
@@ -47,7 +48,12 @@ namespace ZalroTro.Server
                     input = reader.ReadToEnd();
                 var path = req.Url.AbsolutePath;
                 var last = path.Substring(path.LastIndexOf('/') + 1);
-                if (path.StartsWith("/maps/"))
+                if (path.StartsWith("/weather/", StringComparison.OrdinalIgnoreCase))
+                {
+                    contentType = "application/geo+json";
+                    body = weather.Handle(path.Substring(9), req.Url.GetLeftPart(UriPartial.Authority), out status);
+                }
+                else if (path.StartsWith("/maps/"))
                 {
                     contentType = "application/json; charset=utf-8";
                     body = Places.Handle(path, req.QueryString, out status);

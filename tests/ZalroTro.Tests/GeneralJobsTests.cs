@@ -8,7 +8,7 @@ namespace ZalroTro.Tests
 {
     /// <summary>
     /// The jobs every user has: the side menu's header (log out, switch profile, preferences), forgot password,
-    /// about, the home dashboard's announcements / tasks / notifications, my team, the web portal pages, and a partial
+    /// about, the home dashboard's announcements / tasks / notifications / weather, my team, the web portal pages, and a partial
     /// day off whose times are set with the time picker.
     /// </summary>
     [Collection("Server")]
@@ -121,6 +121,29 @@ namespace ZalroTro.Tests
 
                 Run(host, "tap backButton", "wait");
                 Assert.Contains("activity EmMainActivity   (stack: SplashActivity > Login > EmMainActivity)", host.Ask("screen"));
+            }
+        }
+
+        [Fact]
+        public void HomeShowsTheWeatherOfItsPointAndItsWeek()
+        {
+            // The weather stand-in's New York week starts with a Sunny 75° day and a Mostly Clear 61° night.
+            using (var host = new AppHost(_server))
+            {
+                SignIn(host, "emma", "Emma#2026", "login_button");
+                Do(host, "location 40.7306 -73.9866", "tap btnToggle", "item left_drawer HOME");
+                var day = DateTime.Now.Hour >= 6 && DateTime.Now.Hour < 18;
+                Assert.Contains("temperatureValTV TextView \"" + (day ? "75°" : "61°") + "\"", host.Ask("screen"));
+
+                Do(host, "tap EmHomeWeatherTempIconRippleRL");
+                var week = host.Ask("screen");
+                // Each row is two periods; the second row starts on the next day (today before 6:00, when the first is last night).
+                var next = DateTime.Now.AddHours(-6).Date.AddDays(1);
+                Assert.Contains("weatherForecastList ListView  7 rows", week);
+                Assert.Contains($"[2] {next:MMM dd} | {next:dddd}", week);
+                Assert.Contains($"[7] {next.AddDays(5):MMM dd} | {next.AddDays(5):dddd}", week);
+
+                Assert.DoesNotContain("app exception", host.Errors);
             }
         }
 
