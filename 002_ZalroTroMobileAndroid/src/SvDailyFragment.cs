@@ -677,7 +677,7 @@ namespace ZalroTro.Mobile.Android
             {
                 foreach (KeyValuePair<int, View> entry in SearchByListAdapter.groupByDictionary)
                 {
-                    entry.Value.FindViewById<TextView>(Resource.Id.searchByTxtView).SetTextColor(Color.ParseColor("#373737"));
+                    entry.Value.FindViewById<TextView>(Resource.Id.textview_title).SetTextColor(Color.ParseColor("#373737"));
                 }
 
                 groupByButton.SetTextColor(Color.ParseColor("#0288D2"));
@@ -1211,10 +1211,10 @@ namespace ZalroTro.Mobile.Android
                     var item = ((SearchByListAdapter)localListView.Adapter).GetItemAtPosition(e.Position);
                     foreach (KeyValuePair<int, View> entry in SearchByListAdapter.searchByDictionary)
                     {
-                        entry.Value.FindViewById<TextView>(Resource.Id.searchByTxtView).SetTextColor(Color.ParseColor("#373737"));
+                        entry.Value.FindViewById<TextView>(Resource.Id.textview_title).SetTextColor(Color.ParseColor("#373737"));
                     }
 
-                    var tv = SearchByListAdapter.searchByDictionary[e.Position].FindViewById<TextView>(Resource.Id.searchByTxtView);
+                    var tv = SearchByListAdapter.searchByDictionary[e.Position].FindViewById<TextView>(Resource.Id.textview_title);
                     tv.SetTextColor(Color.ParseColor("#0288D2"));
                     btnSearchBy.Text = item;
 
@@ -2533,10 +2533,10 @@ namespace ZalroTro.Mobile.Android
                                     var item = ((SearchByListAdapter)localListView.Adapter).GetItemAtPosition(ev.Position);
                                     foreach (KeyValuePair<int, View> entry in SearchByListAdapter.groupByDictionary)
                                     {
-                                        entry.Value.FindViewById<TextView>(Resource.Id.searchByTxtView).SetTextColor(Color.ParseColor("#373737"));
+                                        entry.Value.FindViewById<TextView>(Resource.Id.textview_title).SetTextColor(Color.ParseColor("#373737"));
                                     }
 
-                                    var tv = SearchByListAdapter.groupByDictionary[ev.Position].FindViewById<TextView>(Resource.Id.searchByTxtView);
+                                    var tv = SearchByListAdapter.groupByDictionary[ev.Position].FindViewById<TextView>(Resource.Id.textview_title);
                                     tv.SetTextColor(Color.ParseColor("#0288D2"));
                                     groupByButton.Text = item;
 

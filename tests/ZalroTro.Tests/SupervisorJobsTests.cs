@@ -27,6 +27,13 @@ namespace ZalroTro.Tests
                 Assert.Contains("fragment SvDailyFragment", screen);
                 Assert.Matches(@"Emma Worker \| (In|Out|No Punch)", screen);
                 Assert.Matches(@"John Smith \| (In|Out|No Punch)", screen);
+
+                // Grouped by job, the J100 group holds its employees; back from an employee's day, then search by job.
+                Do(host, "tap groupByBtn", "item lvSearchBy Job", "item elvEmployees J100 Assembly line A");
+                Assert.Matches(@"J100 Assembly line A( \| \d+){3}\n.*Sam Super.*\n.*Emma Worker.*\n.*John Smith", host.Ask("screen"));
+                Do(host, "item elvEmployees Emma Worker", "back", "tap btnSearchBy", "item lvSearchBy Job");
+                Assert.Contains("btnSearchBy Button \"Job\"", host.Ask("screen"));
+                Assert.DoesNotContain("app exception", host.Errors);
             }
         }
 
