@@ -881,8 +881,8 @@ namespace ZalroTro.Mobile.Android
         private void TodayButtonClicked()
         {
             SelectedDate = System.DateTime.Now.Date;
-            // Only SelectedDate changes; the search range still comes from _showTime, set when the
-            // view was created.
+            _timeClockSchedules = null;
+            // The search range still comes from _showTime, set when the view was created.
             SearchSchedule(_showTime, _showTime.AddDays(6));
         }
 

@@ -86,10 +86,13 @@ namespace ZalroTro.Tests
                     Assert.Matches(@"EmSchedule_rvSchedule RecyclerView  [1-9]\d* rows", screen);
                     Assert.Contains("] 9:00 | 11:00 |", screen);
 
-                    // John has no shift on a Sunday: the empty text shows there, and goes again on picking today.
+                    // John has no shift on a Sunday: the empty text shows there, and goes again on Today and on picking today.
                     var sunday = DateTime.Today.AddDays(7 - (int)DateTime.Today.DayOfWeek);
                     HostLoginTests.Run(host, "tap EmSchedule_ivCalendar", "wait", "type datepicker " + sunday.ToString("yyyy-MM-dd"), "tap btn_ok", "wait");
                     Assert.Contains("txtEmptySchedulesTopLine TextView \"No schedule\"", host.Ask("screen"));
+                    HostLoginTests.Run(host, "tap EmSchedule_btnToday", "wait");
+                    Assert.Contains("] 9:00 | 11:00 |", host.Ask("screen"));
+                    HostLoginTests.Run(host, "tap EmSchedule_ivCalendar", "wait", "type datepicker " + sunday.ToString("yyyy-MM-dd"), "tap btn_ok", "wait");
                     HostLoginTests.Run(host, "tap EmSchedule_ivCalendar", "wait", "type datepicker " + DateTime.Today.ToString("yyyy-MM-dd"), "tap btn_ok", "wait");
                     screen = host.Ask("screen");
                     Assert.Contains("] 9:00 | 11:00 |", screen);
