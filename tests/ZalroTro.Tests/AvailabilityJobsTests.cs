@@ -11,7 +11,8 @@ namespace ZalroTro.Tests
     /// <summary>
     /// The employee's availability the way a user sets it: SCHEDULE, the availability screen, a day at a time (one day,
     /// its location picked from the address lookup stand-in's suggestions, copied to two others; a day tapped twice in the
-    /// copy dialog is left out), then the list of availabilities and the saved days read back from the server.
+    /// copy dialog is left out; a day after it set with no address and no miles), then the list of availabilities, one
+    /// day's end time edited, and the saved days read back from the server.
     /// </summary>
     [Collection("Server")]
     public class AvailabilityJobsTests
@@ -53,12 +54,23 @@ namespace ZalroTro.Tests
                 Assert.Equal(3, screen.Split(new[] { "availabilityTextView TextView \"9:00 AM - 5:00 PM\"" }, StringSplitOptions.None).Length - 1);
                 Assert.Contains("availabilityTextView TextView \"Unavailable for the day\"", screen);
                 Assert.Equal(3, screen.Split(new[] { "milesAddressTextView TextView \"" + Address + "\"" }, StringSplitOptions.None).Length - 1);
+
+                // Only Monday's end time is edited; the day keeps the coordinates its address had.
+                Run(host, "tap editImageButton", "wait", "tap editButton", "wait", "tap endTimeValueTextView", "wait", "type timePicker 18:00", "tap currentSubmitButton", "wait",
+                    "tap saveIB", "wait", "tap saveIB", "wait", "dialog OK", "wait");
                 Assert.DoesNotContain("app exception", host.Errors);
             }
             ApiLoginTask.DoApiLogin("emma@demo", "Emma#2026", "Employee").GetAwaiter().GetResult();
-            var monday = new ApiProxy().ScheduleAvailability_GetAsync(1003).GetAwaiter().GetResult()
-                .SelectMany(a => a.EmployeeScheduleAvailabilityDetails).First(d => d.WeekDay == 1 && d.Location == Address);
+            var days = new ApiProxy().ScheduleAvailability_GetAsync(1003).GetAwaiter().GetResult()
+                .Where(a => a.StartDate.Date == DateTime.Today).SelectMany(a => a.EmployeeScheduleAvailabilityDetails).ToList();
+            var monday = days.Single(d => d.WeekDay == 1);
+            Assert.Equal(new TimeSpan(18, 0, 0), monday.EndTime);
             Assert.Equal("40.7577, -73.8297", monday.GpsCoordinates);
+            Assert.Equal(10m, monday.TravelRadius);
+            // Tuesday, saved after Monday with no address and no miles, takes neither of Monday's.
+            var tuesday = days.Single(d => d.WeekDay == 2);
+            Assert.Equal("", tuesday.GpsCoordinates);
+            Assert.Equal(0m, tuesday.TravelRadius);
         }
 
         /// <summary>An address of the stand-in's list (stubs/Server/places.json), at 40.7577,-73.8297.</summary>

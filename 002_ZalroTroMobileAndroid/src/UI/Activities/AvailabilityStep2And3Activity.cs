@@ -626,6 +626,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             _preferredSwitch.Checked = false;
 
             _autoCompleteTV.Text = "";
+            _latitude = _longitude = _miles = null;
             _availability = _availableButton.Text;
 
             _emptyStatusTV.Visibility = ViewStates.Gone;
@@ -969,6 +970,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 _acceptableMilesTV.Visibility = ViewStates.Visible;
                 _milesLL.Visibility = ViewStates.Visible;
             }
+
+            // The day's "lat, lng" is kept for the save unless another suggestion is picked.
+            var coordinates = (availabilityDetailToEdit.GpsCoordinates ?? "").Split(',');
+            _latitude = coordinates.First().Trim();
+            _longitude = coordinates.Last().Trim();
 
             // On a null radius ToString gives an empty string, and so does a 0 radius once
             // formatted. Text that matches none of the five numeric buttons falls through to the
