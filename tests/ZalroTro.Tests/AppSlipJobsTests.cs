@@ -142,9 +142,13 @@ namespace ZalroTro.Tests
                 var before = host.Ask("screen");
                 Assert.Contains("fragment SvSettingsFragment \"Preferences\" in content_frame", before);
                 Assert.Contains("radio24 RadioButton \"24 Hour\" [off]", before);
+                Assert.Contains("radio12 RadioButton \"12 Hour\" [on]", before);
+                Assert.Contains("radioMinutes RadioButton \"Minutes\" [on]", before);
 
                 Run(host, "tap radio24", "wait", "tap menu_button", "wait", "tap preferencesButton", "wait");
-                Assert.Contains("radio24 RadioButton \"24 Hour\" [on]", host.Ask("screen"));
+                var kept = host.Ask("screen");
+                Assert.Contains("radio24 RadioButton \"24 Hour\" [on]", kept);
+                Assert.Contains("radio12 RadioButton \"12 Hour\" [off]", kept);
 
                 // A page picked in the drawer replaces Preferences; Back goes back one page at a time.
                 Run(host, "tap menu_button", "wait", "item list_drawer SCHEDULE", "wait");

@@ -72,6 +72,8 @@ namespace ZalroTro.Tests
                 var before = host.Ask("screen");
                 Assert.Contains("fragment EmSettingsFragment", before);
                 Assert.Contains("radio24 RadioButton \"24 Hour\" [off]", before);
+                Assert.Contains("radio12 RadioButton \"12 Hour\" [on]", before);
+                Assert.Contains("radioMinutes RadioButton \"Minutes\" [on]", before);
 
                 Run(host, "tap radio24", "wait", "back", "wait");
                 Assert.Contains("fragment EmHomeFragment", host.Ask("screen"));
