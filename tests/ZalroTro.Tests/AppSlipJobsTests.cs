@@ -39,15 +39,16 @@ namespace ZalroTro.Tests
                 SignIn(host, "sam", "Super#2026", "btnSupervisor");
                 Run(host, "tap btnToggle", "wait", "item list_drawer MY TEAM", "wait", "tap btnSearchBy", "wait", "item searchByListView First", "wait", "type txtSearch S", "wait");
 
-                var screen = host.Ask("screen");
+                var screen = ScreenHolding(host, "employeelistView ListView  1 rows");
                 Assert.Contains("btnSearchBy Button \"First\"", screen);
                 Assert.Contains("employeelistView ListView  1 rows\n    [1] Super , Sam |", screen);
 
                 // By Job the text matches the job's code: Sam, Emma and John do J100 (Alice no job), no one in Sam's division J200.
                 Run(host, "tap btnSearchBy", "wait", "item searchByListView Job", "wait", "type txtSearch J100", "wait");
-                Assert.Matches(@"employeelistView ListView  3 rows\n    \[1\] Smith , John \|.*\n    \[2\] Super , Sam \|.*\n    \[3\] Worker , Emma \|", host.Ask("screen"));
+                Assert.Matches(@"employeelistView ListView  3 rows\n    \[1\] Smith , John \|.*\n    \[2\] Super , Sam \|.*\n    \[3\] Worker , Emma \|",
+                    ScreenHolding(host, "employeelistView ListView  3 rows"));
                 Run(host, "type txtSearch J200", "wait");
-                Assert.Contains("employeelistView ListView  0 rows", host.Ask("screen"));
+                Assert.Contains("employeelistView ListView  0 rows", ScreenHolding(host, "employeelistView ListView  0 rows"));
             }
         }
 

@@ -86,7 +86,9 @@ namespace ZalroTro.Tests
                     ShowDay(host);
                     Run(host, "tap requestCoverTV", "wait");
                     Assert.Contains("employeeSelectionLV ListView  3 rows", host.Ask("screen"));
-                    Run(host, "type employeeSearchET Alice", "wait", "item employeeSelectionLV Alice", "wait", "tap nextButton", "wait");
+                    Run(host, "type employeeSearchET Alice", "wait");
+                    ScreenHolding(host, "employeeSelectionLV ListView  1 rows");
+                    Run(host, "item employeeSelectionLV Alice", "wait", "tap nextButton", "wait");
                     Assert.Contains("requestCoverFromPplTV TextView \"You're requesting cover from 1 people.\"", host.Ask("screen"));
                     Run(host, "type Notesedittext Family event", "tap nextButton", "wait");
                     Assert.Contains("custMsgBox_Message TextView \"Successfully requested cover\"", host.Ask("screen"));
@@ -150,7 +152,7 @@ namespace ZalroTro.Tests
                     OpenMenuItem(host, "emma", "Emma#2026", "SCHEDULE");
                     ShowDay(host);
                     Run(host, "tap tradeShiftTV", "wait", "type employeeSearchET John", "wait");
-                    Assert.Contains("TradeEmployeeSelectionLV ListView  1 rows", host.Ask("screen"));
+                    Assert.Contains("TradeEmployeeSelectionLV ListView  1 rows", ScreenHolding(host, "TradeEmployeeSelectionLV ListView  1 rows"));
                     Run(host, "item TradeEmployeeSelectionLV John", "wait", "tap nextButton", "wait", "tap nextButton", "wait");
                     Assert.Contains("custMsgBox_Message TextView \"Successfully requested trade\"", host.Ask("screen"));
                 }

@@ -160,6 +160,23 @@ namespace ZalroTro.Tests
             }
         }
 
+        /// <summary>
+        /// Asks for the screen until it holds the text, at most 10 times more; before each new ask, sends
+        /// the commands (a wait after each) and waits. A throttled search or the app's location loop
+        /// runs on a delay that the host's "wait" cannot see.
+        /// </summary>
+        internal static string ScreenHolding(AppHost host, string text, params string[] commands)
+        {
+            var screen = host.Ask("screen");
+            for (var i = 0; i < 10 && !screen.Contains(text); i++)
+            {
+                Do(host, commands);
+                Ok(host.Ask("wait"));
+                screen = host.Ask("screen");
+            }
+            return screen;
+        }
+
         /// <summary>mono stubs/AndroidHost/.../AndroidHost.exe with its own data folder, driven line by line.</summary>
         internal sealed class AppHost : IDisposable
         {

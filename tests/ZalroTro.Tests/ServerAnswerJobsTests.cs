@@ -112,7 +112,9 @@ namespace ZalroTro.Tests
                 using (var host = new AppHost(_server))
                 {
                     OpenSupervisorJob(host, "SCHEDULE");
-                    Run(host, "tap addImageView", "wait", "type EmployeeSearch John", "wait", "tap SelectNoneAllButton", "wait", "check checkBox1", "wait", "tap ContinueButton", "wait",
+                    Run(host, "tap addImageView", "wait", "type EmployeeSearch John", "wait");
+                    ScreenHolding(host, "EmployeeListView ListView  1 rows");
+                    Run(host, "tap SelectNoneAllButton", "wait", "check checkBox1", "wait", "tap ContinueButton", "wait",
                         "tap startDatePickerIB", "wait", "type timePicker 08:00", "tap okButton", "wait", "tap endDatePickerIB", "wait", "type timePicker 12:30", "tap okButton", "wait",
                         "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait");
                     // Saved unpublished, then edited twice without a change; on a weekday others have shifts too, so only John's show.

@@ -46,8 +46,9 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 var hoursBefore = Hours(OpenSupervisorJob(host, "SCHEDULE"));
-                Run(host, "tap addImageView", "wait", "type EmployeeSearch Alice", "wait", "tap SelectNoneAllButton", "wait",
-                    "check checkBox1", "wait", "tap ContinueButton", "wait");
+                Run(host, "tap addImageView", "wait", "type EmployeeSearch Alice", "wait");
+                ScreenHolding(host, "EmployeeListView ListView  1 rows");
+                Run(host, "tap SelectNoneAllButton", "wait", "check checkBox1", "wait", "tap ContinueButton", "wait");
                 Assert.Contains("employeeNameTV TextView \"Alice Admin\"", host.Ask("screen"));
 
                 Run(host, "type notesValueET Inventory count", "tap saveIB", "wait", "dialog Publish", "wait");
