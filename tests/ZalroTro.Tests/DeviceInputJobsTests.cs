@@ -131,7 +131,10 @@ namespace ZalroTro.Tests
             using (var host = new AppHost(_server))
             {
                 OpenMenuItem(host, Tom, TomPassword, "HOME");
-                Run(host, "location 40.7306 -73.9866", "wait", "tap EmPunchButton", "wait", "item listView 3", "wait",
+                // A punch carries the position the app's location loop last took: HOME shows a temperature once the loop has one.
+                Run(host, "location 40.7306 -73.9866", "wait");
+                Assert.Contains("°\"", ScreenHolding(host, "°\"", "tap btnToggle", "item left_drawer HOME"));
+                Run(host, "tap EmPunchButton", "wait", "item listView 3", "wait",
                     "item listdailyCCs J200", "wait", "tap btnSubmit", "wait");
                 var screen = host.Ask("screen");
                 Assert.Contains("In punch recorded", screen);

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using Xunit;
 using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
 using static ZalroTro.Tests.HostLoginTests;
@@ -136,14 +135,9 @@ namespace ZalroTro.Tests
                 SignIn(host, "emma", "Emma#2026", "login_button");
                 // HOME reads the position the app's location loop last took, which follows the device's within its cycle: open HOME again until it has.
                 Do(host, "location 40.7306 -73.9866");
-                var screen = "";
-                for (var i = 0; i < 15 && !screen.Contains("temperatureValTV"); i++, Thread.Sleep(1000))
-                {
-                    Do(host, "tap btnToggle", "item left_drawer HOME");
-                    screen = host.Ask("screen");
-                }
                 var day = DateTime.Now.Hour >= 6 && DateTime.Now.Hour < 18;
-                Assert.Contains("temperatureValTV TextView \"" + (day ? "75°" : "61°") + "\"", screen);
+                var temperature = "temperatureValTV TextView \"" + (day ? "75°" : "61°") + "\"";
+                Assert.Contains(temperature, ScreenHolding(host, temperature, "tap btnToggle", "item left_drawer HOME"));
 
                 Do(host, "tap EmHomeWeatherTempIconRippleRL");
                 var week = host.Ask("screen");

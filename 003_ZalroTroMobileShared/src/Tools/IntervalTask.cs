@@ -46,8 +46,10 @@ namespace ZalroTro.Mobile.Shared.Tools
                 }
             },
                 state: null,
-                dueTime: TimeSpan.Zero,
+                dueTime: Timeout.InfiniteTimeSpan,
                 period: TimeSpan.FromMilliseconds(-1));
+            // Started once timer is set: a first run that saw it null would end the loop.
+            timer.Change(TimeSpan.Zero, TimeSpan.FromMilliseconds(-1));
         }
     }
 }
