@@ -114,7 +114,7 @@ namespace ZalroTro.Mobile.Android
                             // _overlay is captured before it is assigned, so the callbacks use the
                             // null-conditional operator. By the time a button is pressed it holds
                             // the dialog.
-                            _overlay?.Close();
+                            mActivity.RunOnUiThread(() => _overlay?.Close());
                         }).ConfigureAwait(false);
                     },
                     () => {
