@@ -114,23 +114,20 @@ namespace ZalroTro.Mobile.Android
 
                     //this updates the selection if the user checks or unchecks a CheckBox
                     holder.ck1.Click += (o, e) => {
-                        // The selection is written 350 ms after the click, so GetSelected called
-                        // sooner can miss the latest toggle.
-                        Helper.Debounce(() =>
-                        {
-                            var c = holder.ck1;
-                            var abs = (int)c.GetTag(Resource.Id.itemSelectedChecked);
-                            _selected[abs] = c.Checked;
-                        }, 350);
+                        // The selection is written as soon as the box is clicked, under the row
+                        // the card shows at that moment.
+                        var c = holder.ck1;
+                        var abs = (int)c.GetTag(Resource.Id.itemSelectedChecked);
+                        _selected[abs] = c.Checked;
 
                     };
                 }
                 else {
                     holder = (ViewHolder)convertView.Tag;
                 }
-                // Throws if the employee id is not in the global employee list, because
+                // Shows no name if the employee id is not in the global employee list, because
                 // FirstOrDefault then yields null.
-                holder.Name.Text = Shared.GlobalContext.EmployeeList.Employees.FirstOrDefault(a => a.EmployeeID == item.EmployeeId).Name;
+                holder.Name.Text = Shared.GlobalContext.EmployeeList.Employees.FirstOrDefault(a => a.EmployeeID == item.EmployeeId)?.Name;
                 holder.Hours.Visibility = ViewStates.Visible;
                 // Format 0 shows hours and minutes; any other value shows decimal hours rounded to
                 // two places, e.g. 7.456 becomes "7.46 Hours".

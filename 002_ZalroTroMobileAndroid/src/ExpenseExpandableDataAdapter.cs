@@ -148,9 +148,8 @@ namespace ZalroTro.Mobile.Android
                 holder = (ViewHolder)convertView.Tag;
             }
 
-            // Every expense's EmployeeId must be in GlobalContext.EmployeeList. Otherwise
-            // FirstOrDefault yields null and reading Name throws.
-            holder.Name.Text = GlobalContext.EmployeeList.Employees.FirstOrDefault(x => x.EmployeeID == item.EmployeeId).Name;
+            // An expense whose EmployeeId is not in GlobalContext.EmployeeList shows no name.
+            holder.Name.Text = GlobalContext.EmployeeList.Employees.FirstOrDefault(x => x.EmployeeID == item.EmployeeId)?.Name;
 
             // Visibility is reset on every bind because a recycled row may have been hidden by the
             // branch below.

@@ -141,9 +141,9 @@ namespace ZalroTro.Mobile.Android
                 holder.Date.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
                 holder.Hours.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
 
-                // The request's EmployeeId must match an employee in GlobalContext.EmployeeList.
-                // If none matches, FirstOrDefault returns null and reading Name throws.
-                holder.Name.Text = GlobalContext.EmployeeList.Employees.FirstOrDefault(a => a.EmployeeID == item.EmployeeId).Name;
+                // The request's EmployeeId is looked up in GlobalContext.EmployeeList; if none
+                // matches, no name is shown.
+                holder.Name.Text = GlobalContext.EmployeeList.Employees.FirstOrDefault(a => a.EmployeeID == item.EmployeeId)?.Name;
 
                 holder.Hours.Visibility = ViewStates.Visible;
                 holder.Date.Text = item.Date.ToString("ddd MM/dd/yyyy"); ;

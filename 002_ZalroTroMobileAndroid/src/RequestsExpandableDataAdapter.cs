@@ -114,9 +114,9 @@ namespace ZalroTro.Mobile.Android
             {
                 holder = (ViewHolder)convertView.Tag;
             }
-            // FirstOrDefault returns null for an employee missing from the list, and reading Name
-            // then throws.
-            holder.Name.Text = GlobalContext.EmployeeList.Employees.FirstOrDefault(a => a.EmployeeID == item.EmployeeId).Name;
+            // FirstOrDefault returns null for an employee missing from the list, and no name is
+            // shown then.
+            holder.Name.Text = GlobalContext.EmployeeList.Employees.FirstOrDefault(a => a.EmployeeID == item.EmployeeId)?.Name;
             holder.Date.Text = item.Date.ToString("ddd MM/dd/yyyy");
             holder.Policy.Text = DataContext.GetRequestDisplay(item.RequestTypeId);
 

@@ -75,19 +75,16 @@ namespace ZalroTro.Mobile.Android
                 // later reused for other absences, the id is read from the tag at click time.
                 holder.ck1.Click += (a, b) =>
                 {
-                    // After 350 ms the current Checked value is read, and that becomes the stored
-                    // selection.
-                    Helper.Debounce(() =>
-                    {
-                        var cb = holder.ck1;
-                        var id = (int)cb.GetTag(Resource.String.dropdownhack);
-                        Selected[id] = cb.Checked;
-                    }, 350);
+                    // The current Checked value becomes the stored selection as soon as the box is
+                    // clicked.
+                    var cb = holder.ck1;
+                    var id = (int)cb.GetTag(Resource.String.dropdownhack);
+                    Selected[id] = cb.Checked;
                 };
             }
             else
                 holder = (ViewHolder)convertView.Tag;
-            holder.Name.Text = GlobalContext.EmployeeList.Employees.FirstOrDefault(a => a.EmployeeID == item.EmployeeId).Name;
+            holder.Name.Text = GlobalContext.EmployeeList.Employees.FirstOrDefault(a => a.EmployeeID == item.EmployeeId)?.Name;
             holder.Hours.Visibility = ViewStates.Visible;
             if (TimeTools.GetHourFormat() == (int)HourFormat.Minutes)
             {
