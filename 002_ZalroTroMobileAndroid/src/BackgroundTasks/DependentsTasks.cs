@@ -143,8 +143,6 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 				// time can mark the refresh.
 				DateTime serverTime = timeCardService.GetServerDateTime();										
 				result = await proxy.EmployeeDependent_GetAsync(employeeID, offset).ConfigureAwait(false);
-				// A MiddleInitial that is not exactly one character makes char.Parse throw, which
-				// fails the whole sync through didFail.
 				var dependents = SwagDependentListToModel(result.Dependents);
 				DataAccess.DataContext.DeleteEmployeeDependentsRecords(result.DeletedDependentIDs.ToArray());
 				DataAccess.DataContext.RefreshEmployeeDependentsTable(dependents, serverTime);
@@ -187,8 +185,8 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 		}
 
 		/// <summary>
-		/// Throws on a null list; char.Parse requires MiddleInitial to be exactly one character, so
-		/// an empty or null initial fails the conversion.
+		/// Throws on a null list; an empty or null MiddleInitial leaves the model's default in
+		/// place, and a longer one keeps its first character.
 		/// </summary>
 		public static List<Presentation.Mobile.EmployeeDependent> SwagDependentListToModel(List<SwagProxy.EmployeeDependent> swagDependents)
         {
@@ -209,7 +207,10 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 				mobile.Address1 = d.Address1;
 				mobile.Email = d.Email;
 				mobile.LastName = d.LastName;
-				mobile.MiddleInitial = char.Parse(d.MiddleInitial);
+				if (!string.IsNullOrEmpty(d.MiddleInitial))
+				{
+					mobile.MiddleInitial = d.MiddleInitial[0];
+				}
 				mobile.FirstName = d.FirstName;
 				mobile.EmployeeDependedID = d.EmployeeDependedID;
 				mobile.EmployeeID = d.EmployeeID;
@@ -272,7 +273,10 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 				mobile.Address1 = item.Address1;
 				mobile.Email = item.Email;
 				mobile.LastName = item.LastName;
-				mobile.MiddleInitial = char.Parse(item.MiddleInitial);
+				if (!string.IsNullOrEmpty(item.MiddleInitial))
+				{
+					mobile.MiddleInitial = item.MiddleInitial[0];
+				}
 				mobile.FirstName = item.FirstName;
 				mobile.EmployeeDependedID = item.EmployeeDependedID;
 				mobile.EmployeeID = item.EmployeeID;
