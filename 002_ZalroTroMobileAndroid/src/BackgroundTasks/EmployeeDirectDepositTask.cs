@@ -29,9 +29,9 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 					CustomMessageBox messageBox = new CustomMessageBox(activity, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error, true, true, false, "Cancel", "Try Again",
 							 false, activity.Finish, async () =>
 							 {
-								 // The retry refetches but discards the result, so a successful
-								 // retry neither refreshes storage nor calls action.
-								 await proxy.EmployeeCompensation_GetAsync(employeeID, offset);
+								 // The retry runs the whole fetch again, so a successful retry
+								 // refreshes storage and calls action.
+								 await GetEmployeeDirectDeposit(employeeID, offset, action, activity);
 							 }, null);
 
 					messageBox.Show();
