@@ -108,9 +108,8 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
         {
             base.OnPreExecute();
             SystemModule module = DataContext.GetSystemModule(SystemModuleType.EmployeeDirectDeposit);
-            // Unlike DoInBackground, there is no null check on module here. A missing row throws
-            // on the UI thread.
-            if (module.LastUpdate == null)
+            // As in DoInBackground, a missing module row is treated as a first-time load.
+            if (module == null || module.LastUpdate == null)
             {
                 progressDialog = new CustomProgressDialog(activity, "Loading Direct Deposits First Time...");
                 progressDialog.Show();
