@@ -126,6 +126,9 @@ namespace ZalroTro.Mobile.Android
 
             });
 
+            string localPath;
+            try
+            {
             // The service is created on the first stub request and reused for later ones.
             if (_timeCardService == null) _timeCardService = new WebService.MyTimeCardService();
 
@@ -139,9 +142,21 @@ namespace ZalroTro.Mobile.Android
             // The name comes from the server's employeeName. A later stub for the same name
             // overwrites this file, since WriteAllBytes replaces existing files.
             var fileName = employeeName + ".pdf";
-            var localPath = System.IO.Path.Combine(path, fileName);
+            localPath = System.IO.Path.Combine(path, fileName);
 
             System.IO.File.WriteAllBytes(localPath, data);
+            }
+            catch
+            {
+                RunOnUiThread(() =>
+                {
+                    Helper.ActionWrapper(this, () =>
+                    {
+                        UI.Tools.UITools.SafelyDismissDialog(this, _progressDialog);
+                    }, null, null);
+                });
+                throw;
+            }
 
             RunOnUiThread(() =>
             {
