@@ -134,8 +134,8 @@ _timeCardService.GetDeletePayHistoryChecksForEmplyeeByDate(GlobalContext.UserNam
             base.OnPreExecute();
             var dataModule = DataContext.GetSystemModule(SystemModuleType.IndividualPayStub);
             // A null LastUpdate means no sync has run yet, which picks the first-time message;
-            // GetSystemModule returning null would throw here.
-            if (dataModule.LastUpdate == null)
+            // a missing module record is treated the same way.
+            if (dataModule == null || dataModule.LastUpdate == null)
             {
                 ShowProgress = true;
                 _progressDialog = new CustomProgressDialog(_context, "Loading Data First Time In Progress");
