@@ -615,7 +615,7 @@ namespace ZalroTro.Mobile.Android
                         // Details holding a JSON object are read as coordinates and
                         // reverse-geocoded off the UI thread; any other text is shown as it is. If
                         // the coordinates deserialize to null, the address stays empty.
-                        if (item.Details.Trim().StartsWith("{") && item.Details.Trim().EndsWith("}")) //Grab placemark
+                        if (item.Details != null && item.Details.Trim().StartsWith("{") && item.Details.Trim().EndsWith("}")) //Grab placemark
                         {
                             var coords = JsonConvert.DeserializeObject<LocationEntity>(item.Details);
                             if (coords != null)
@@ -650,8 +650,7 @@ namespace ZalroTro.Mobile.Android
                     }
                     catch (Exception ex)
                     {
-                        // Any failure in the lookup, including a null Details, is saved here and
-                        // no dialog is shown.
+                        // Any failure in the lookup is saved here and no dialog is shown.
                         DataContext.SaveException("TimeSheetDay.timelistView_ItemClick", ex);
                     }
 

@@ -275,7 +275,7 @@ namespace ZalroTro.Mobile.Android.Classes
             }
 
             //details wrapped in braces hold a location to show on a map
-            if (item.Details.Trim().StartsWith("{") && item.Details.Trim().EndsWith("}"))
+            if (item.Details != null && item.Details.Trim().StartsWith("{") && item.Details.Trim().EndsWith("}"))
             {
                 punchLayoutDetails.SetTextColor(Color.ParseColor("#0288D2"));
                 punchLayoutDetails.Click += (a, b) => Helper.Debounce(() =>
