@@ -83,7 +83,7 @@ namespace ZalroTro.Mobile.Android.Classes
             {
                 ExpenseRowViewHolder viewHolder = null;
 
-                var view = convertView;
+                var view = convertView != null && views.ContainsValue(convertView) ? null : convertView;
                 if (view != null)
                 {
                     viewHolder = view.Tag as ExpenseRowViewHolder;
@@ -165,6 +165,7 @@ namespace ZalroTro.Mobile.Android.Classes
                     }
 
                     viewHolder.QuantityText.Text = quantityrate;
+                    viewHolder.QuantityText.Visibility = ViewStates.Visible;
                 }
                 else
                 {
