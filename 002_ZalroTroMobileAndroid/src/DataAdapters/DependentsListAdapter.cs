@@ -123,7 +123,9 @@ namespace ZalroTro.Mobile.Android.DataAdapters
                 item_viewHolder.DependentSSN.Visibility = ViewStates.Gone;
             }
 
-            item_viewHolder.DependentEditView.Touch += (o, e) =>
+            if (item_viewHolder.EditTouchHandler != null)
+                item_viewHolder.DependentEditView.Touch -= item_viewHolder.EditTouchHandler;
+            item_viewHolder.EditTouchHandler = (o, e) =>
             {
                 // Acting only on Down means one press opens the detail once. The dependent travels
                 // as JSON with view type 2.
@@ -140,6 +142,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
                     });
                 }
             };
+            item_viewHolder.DependentEditView.Touch += item_viewHolder.EditTouchHandler;
         }
 
         public override void OnBindSwipeContentHolder(ListViewHolder holder, int position)
@@ -178,6 +181,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
             public TextView DependentSSN { get; set; }
             public RelativeLayout DependentEditView { get; set; }            
             public RelativeLayout FrontView { get; set; }
+            internal EventHandler<View.TouchEventArgs> EditTouchHandler { get; set; }
 
             public DependentItemViewHolder(View view) : base(view)
             {
