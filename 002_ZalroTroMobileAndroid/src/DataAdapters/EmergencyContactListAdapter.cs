@@ -99,7 +99,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
 
             // show or hide relationship
             var relationship = "";
-            if (relationshipDictionary.Any()) { 
+            if (relationshipDictionary != null && relationshipDictionary.Any()) { 
                 // With no matching key, FirstOrDefault returns a default pair whose Value is null,
                 // and the relationship line is hidden below.
                 relationship = relationshipDictionary.Where(y => y.Key == contactList[position].RelationshipID).FirstOrDefault().Value;
@@ -122,12 +122,17 @@ namespace ZalroTro.Mobile.Android.DataAdapters
                 holder.EmergencyContactMobilePhoneNumber.Text = contactList[position].MobilePhone;
                 // ActionDial opens the dialer with the number filled in. It does not place the
                 // call.
-                holder.PhoneLayout.Click += (o, e) =>
+                if (holder.PhoneClickHandler != null)
+                {
+                    holder.PhoneLayout.Click -= holder.PhoneClickHandler;
+                }
+                holder.PhoneClickHandler = (o, e) =>
                 {
                     Intent call = new Intent(Intent.ActionDial);
                     call.SetData(global::Android.Net.Uri.Parse("tel:" + contactList[position].MobilePhone));
                     activity.StartActivity(call);
                 };
+                holder.PhoneLayout.Click += holder.PhoneClickHandler;
             }
             else
             {
@@ -140,7 +145,11 @@ namespace ZalroTro.Mobile.Android.DataAdapters
                 holder.EmailLayout.Visibility = ViewStates.Visible;
                 holder.EmergencyContactEmail.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Bold);
                 holder.EmergencyContactEmail.Text = contactList[position].Email;
-                holder.EmailLayout.Click += (o, e) =>
+                if (holder.EmailClickHandler != null)
+                {
+                    holder.EmailLayout.Click -= holder.EmailClickHandler;
+                }
+                holder.EmailClickHandler = (o, e) =>
                 {
                     // The "mailto:" URI with ActionView lets the device's mail app open a new
                     // message to this address.
@@ -148,6 +157,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
                     email.SetData(global::Android.Net.Uri.Parse("mailto:" + contactList[position].Email));
                     activity.StartActivity(email);
                 };
+                holder.EmailLayout.Click += holder.EmailClickHandler;
             }
             else
             {
@@ -156,7 +166,11 @@ namespace ZalroTro.Mobile.Android.DataAdapters
 
             // Opening the details reacts to the touch-down event rather than a click, and goes
             // through Helper.Debounce with a 350 ms window.
-            holder.EmergencyContactEditView.Touch += (o, e) =>
+            if (holder.EditTouchHandler != null)
+            {
+                holder.EmergencyContactEditView.Touch -= holder.EditTouchHandler;
+            }
+            holder.EditTouchHandler = (o, e) =>
             {
                 //go to details
                 if (e.Event.Action == MotionEventActions.Down)
@@ -173,6 +187,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
                     }, delayInMilliseconds: 350);
                 }
             };
+            holder.EmergencyContactEditView.Touch += holder.EditTouchHandler;
         }
         
         /// <summary>
@@ -247,6 +262,24 @@ namespace ZalroTro.Mobile.Android.DataAdapters
             }
 
             public RelativeLayout EmergencyContactEditView
+            {
+                get;
+                set;
+            }
+
+            public EventHandler PhoneClickHandler
+            {
+                get;
+                set;
+            }
+
+            public EventHandler EmailClickHandler
+            {
+                get;
+                set;
+            }
+
+            public EventHandler<View.TouchEventArgs> EditTouchHandler
             {
                 get;
                 set;
