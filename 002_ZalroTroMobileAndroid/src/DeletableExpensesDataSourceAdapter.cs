@@ -102,6 +102,8 @@ namespace ZalroTro.Mobile.Android
             }
             else
             {
+                holder.GroupRL.Visibility = ViewStates.Gone;
+                holder.ChildRL.Visibility = ViewStates.Visible;
                 holder.DateText.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
                 holder.ExpenseDisplayText.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
                 holder.AmountText.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
@@ -119,6 +121,7 @@ namespace ZalroTro.Mobile.Android
                     paramsIV1.Height = imageHeights;
                     holder.ExpenseImage.LayoutParameters = paramsIV1;
                 } else{
+                    holder.ExpenseImage.SetBackgroundResource(0);
                     var imageWidths = Helper.ConvertDpToPixel(activity, 25);
                     var imageHeights = Helper.ConvertDpToPixel(activity, 25);
                     var paramsIV1 = holder.ExpenseImage.LayoutParameters;
