@@ -77,6 +77,7 @@ namespace ZalroTro.Mobile.Android
         private static readonly ClockService _loginService = new ClockService();
 
         private DateTime _currentDateTime;
+        private TimeSpan _serverTimeOffset;
         private PlotView _currentHoursPlotView;
         private PlotView _lastPayPlotView;
         /// <summary>
@@ -244,12 +245,23 @@ namespace ZalroTro.Mobile.Android
                         _weatherTempIconRL.Visibility = ViewStates.Gone;
                     }
                     // The clock, the greeting hour and the CurrentTime extra sent with a punch all
-                    // use this server time, read once here.
-                    _currentDateTime = _loginService.GetTime(GlobalContext.UserName, GlobalContext.Password,
-                                                             GlobalContext.UserType);
-                    _hourTextView.Text = TimeTools.GetTimeFormat(_currentDateTime,
-                                                                 Helper.RetrieveSettings(_mActivity, Constants.SettingHourFormat));
-                    _dayTextView.Text = TimeTools.GetDateFormat(_currentDateTime);
+                    // use this server time, read here off the UI thread and then advanced by its
+                    // offset from the device clock.
+                    ThreadPool.QueueUserWorkItem(_ =>
+                    {
+                        _logger.CatchAndLog(() =>
+                        {
+                            _currentDateTime = _loginService.GetTime(GlobalContext.UserName, GlobalContext.Password,
+                                                                     GlobalContext.UserType);
+                            _serverTimeOffset = _currentDateTime - DateTime.Now;
+                            _mActivity.RunOnUiThread(() =>
+                            {
+                                _hourTextView.Text = TimeTools.GetTimeFormat(_currentDateTime,
+                                                                             Helper.RetrieveSettings(_mActivity, Constants.SettingHourFormat));
+                                _dayTextView.Text = TimeTools.GetDateFormat(_currentDateTime);
+                            });
+                        });
+                    });
                 });
 
                 _logger.CatchAndLog(SetNotificationIcon);
@@ -262,6 +274,16 @@ namespace ZalroTro.Mobile.Android
                         _lastPunchTextView.Visibility = ViewStates.Gone;
                     }
                 });
+
+                // The dashboard timer starts with the view, on the UI thread, so OnDestroyView
+                // always finds it.
+                //Set timer on dashboard
+                _myTimer?.Dispose();
+                _myTimer = new System.Timers.Timer(30000);
+                _myTimer.Elapsed += OnTimeEvent;
+                _myTimer.Interval = 30000; // 30 seconds
+                _myTimer.Enabled = true;
+                _myTimer.Start();
 
                 // LoadDataFromServer makes blocking service calls, so it runs on a pool thread and
                 // posts its view changes back to the UI thread.
@@ -423,13 +445,6 @@ namespace ZalroTro.Mobile.Android
                     });
                 }
             }
-
-            //Set timer on dashboard
-            _myTimer = new System.Timers.Timer(30000);
-            _myTimer.Elapsed += OnTimeEvent;
-            _myTimer.Interval = 30000; // 30 seconds
-            _myTimer.Enabled = true;
-            _myTimer.Start();
         }
 
         public bool OnDown(MotionEvent e)
@@ -469,6 +484,14 @@ namespace ZalroTro.Mobile.Android
             NotificationHelper.ReceivedNotification += ReceivedNotification;
             // The icon is refreshed at once, so notifications that arrived while paused are shown.
             ReceivedNotification(this, new EventArgs());
+        }
+
+        public override void OnDestroyView()
+        {
+            base.OnDestroyView();
+            _myTimer?.Stop();
+            _myTimer?.Dispose();
+            _myTimer = null;
         }
 
         public bool OnScroll(MotionEvent e1, MotionEvent e2, float distanceX, float distanceY)
@@ -854,6 +877,7 @@ namespace ZalroTro.Mobile.Android
 
             if (_dashboardHours == null)
             {
+                _mActivity.RunOnUiThread(() => _dialog?.Dismiss());
                 return false;
             }
 
@@ -1317,7 +1341,7 @@ namespace ZalroTro.Mobile.Android
             {
                 // Each group takes two consecutive periods. For example, 14 periods give groups 0
                 // to 6.
-                for (var i = 0; i < _weekForecast.Count; i = i + 2)
+                for (var i = 0; i + 1 < _weekForecast.Count; i = i + 2)
                 {
                     var forecast = new List<WeatherForecastModel.PeriodProperties>();
 
@@ -1336,6 +1360,7 @@ namespace ZalroTro.Mobile.Android
         private void UpdateDayTimeGreeting(EmployeeDirectory employee)
         {
             //Update Clock-in-hour
+            _currentDateTime = DateTime.Now + _serverTimeOffset;
             var nowHr = _currentDateTime.Hour;
 
             // Only the first space-separated word is used. A name with no spaces is used whole.
