@@ -64,8 +64,8 @@ namespace ZalroTro.Mobile.Android
         {
             base.OnActivityResult(requestCode, resultCode, data);
             // Only a successful sign-in result for RC_SIGN_IN links the account, and only a
-            // successful result for PhoneEdit reloads the number. Every other case, including a
-            // cancelled phone edit, resets the Google switch to off.
+            // successful result for PhoneEdit reloads the number. Any other RC_SIGN_IN result
+            // resets the Google switch to off; a cancelled phone edit leaves it as it is.
             if (resultCode == global::Android.App.Result.Ok && requestCode == RC_SIGN_IN)
             {
                 global::Android.Gms.Auth.Api.SignIn.GoogleSignInResult result = global::Android.Gms.Auth.Api.Auth.GoogleSignInApi.GetSignInResultFromIntent(data);
@@ -129,7 +129,7 @@ namespace ZalroTro.Mobile.Android
             {
                 LoadPhoneNumber();
             }
-            else
+            else if (requestCode == RC_SIGN_IN)
             {
                 UpdteGoogleSwitchAfterError();
             }
@@ -142,6 +142,7 @@ namespace ZalroTro.Mobile.Android
             // the pending result is not read here.
             if (mGoogleApiClient != null)
             {
+                mGoogleApiClient.Connect();
                 global::Android.Gms.Common.Apis.OptionalPendingResult opr =
                     global::Android.Gms.Auth.Api.Auth.GoogleSignInApi.SilentSignIn(mGoogleApiClient);
             }
