@@ -85,7 +85,7 @@ namespace ZalroTro.Mobile.Android
 			EmployeeAvatar employee = _employeeList[position];
 			View view = convertView;
 			// A row is built once per position and taken from _views afterwards. Its checkbox
-			// state is set only when it is built, and later changes come from Checkbox_Event.
+			// state and employee ID are set from _selected on every call.
 			if (!_views.ContainsKey(position))
 			{
 				view = _context.LayoutInflater.Inflate(Resource.Layout.EmployeeAvatarRow, null);
@@ -119,6 +119,9 @@ namespace ZalroTro.Mobile.Android
 			else
 			{
 				view = _views[position];
+				ViewHolder cachedHolder = (ViewHolder)view.Tag;
+				cachedHolder.Check.Checked = _selected.ContainsKey(employee.EmployeeID) ? _selected[employee.EmployeeID] : false;
+				cachedHolder.Check.SetTag(Resource.Id.employeeAvatarRow_checkbox, employee.EmployeeID);
 			}
 
 			// Re-applied on every call so the background follows the checkbox.
@@ -146,6 +149,12 @@ namespace ZalroTro.Mobile.Android
 			foreach (int key in _selected.Keys.ToList())
 			{
 				_selected[key] = false;
+			}
+			foreach (View cachedView in _views.Values)
+			{
+				ViewHolder cachedHolder = (ViewHolder)cachedView.Tag;
+				cachedHolder.Check.Checked = false;
+				this.SetBackgroundColor(cachedHolder);
 			}
 		}
 
