@@ -108,6 +108,7 @@ namespace ZalroTro.Mobile.Android
                 v.JobTextView = view.FindViewById<TextView>(Resource.Id.txtJob);
                 v.LastPunchTextView = view.FindViewById<TextView>(Resource.Id.txtLastPunch);
                 v.EmployeeProfileIV= view.FindViewById<ImageView>(Resource.Id.imgProfilePic);
+                v.DefaultImage = v.EmployeeProfileIV.Drawable;
               
                 v.Name.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
                 v.StatusTextView.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
@@ -149,7 +150,7 @@ namespace ZalroTro.Mobile.Android
             var resources = context.Resources;
 
             // Only entries with a non-null Image count, so an employee whose directory row has no
-            // photo keeps whatever image the layout or an earlier bind set.
+            // photo gets the image the layout set.
             var matches = employeeDirectory.Where(check => check.EmployeeID.Equals(item.Employee.EmployeeID) && check.Image != null).ToList();
             if (matches.Count > 0)
             {
@@ -161,6 +162,10 @@ namespace ZalroTro.Mobile.Android
 
                 v.EmployeeProfileIV.SetImageDrawable(roundedBitmapDrawable);
                 v.EmployeeProfileIV.SetScaleType(ImageView.ScaleType.FitXy);    
+            }
+            else
+            {
+                v.EmployeeProfileIV.SetImageDrawable(v.DefaultImage);
             }
 
 
@@ -236,14 +241,13 @@ namespace ZalroTro.Mobile.Android
                                 tempList.Add(s);
                         break;
                     // "All" matches a prefix of the full name, the job, or either side of a "Last,
-                    // First" name with spaces removed. A name without a comma makes Split(',')[1]
-                    // throw.
+                    // First" name with spaces removed. A name without a comma has no first side.
                     case "All":
                         foreach (var s in employeeList)
                             if (s.Employee.Name.ToLower().StartsWith(filterValue.ToLower())
                                 || (!string.IsNullOrEmpty(s.Employee.Job) && s.Employee.Job.ToLower().StartsWith(filterValue.ToLower()))
                                 || s.Employee.Name.Split(',')[0].Replace(" ", "").ToLower().StartsWith(filterValue.ToLower())
-                                || s.Employee.Name.Split(',')[1].Replace(" ", "").ToLower().StartsWith(filterValue.ToLower()))
+                                || (s.Employee.Name.Split(',').Length > 1 && s.Employee.Name.Split(',')[1].Replace(" ", "").ToLower().StartsWith(filterValue.ToLower())))
                                 tempList.Add(s);
                         break;
                     case "Employee #":
@@ -258,7 +262,7 @@ namespace ZalroTro.Mobile.Android
                         break;
                     case "First":
                         foreach (var s in employeeList)
-                            if (s.Employee.Name.Split(',')[1].Replace(" ", "").ToLower().StartsWith(filterValue.ToLower()))
+                            if (s.Employee.Name.Split(',').Length > 1 && s.Employee.Name.Split(',')[1].Replace(" ", "").ToLower().StartsWith(filterValue.ToLower()))
                                 tempList.Add(s);
                         break;
 
@@ -294,6 +298,7 @@ namespace ZalroTro.Mobile.Android
             public TextView Name { get; set; }
             public TextView StatusTextView { get; set; }
             public ImageView EmployeeProfileIV { get; set; }
+            public global::Android.Graphics.Drawables.Drawable DefaultImage { get; set; }
         }
     }
 }

@@ -360,15 +360,14 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                                 {
                                     // Names are split as "Last, First". For example, "Last, First"
                                     // with the filter "fi" matches through the part after the
-                                    // comma once its spaces are removed. Split(',')[1] is read
-                                    // whenever the earlier tests fail, so a name without a comma
-                                    // throws here.
+                                    // comma once its spaces are removed. A name without a comma
+                                    // has no part after it.
                                     if (check.Employee.Name.ToLower().StartsWith(filterValue.ToLower())
                                         || !string.IsNullOrEmpty(check.Employee.Job) && check.Employee.Job.ToLower().StartsWith(filterValue.ToLower())
                                         ||
                                         check.Employee.Name.Split(',')[0].Replace(" ", "").ToLower().StartsWith(filterValue.ToLower())
                                         ||
-                                        check.Employee.Name.Split(',')[1].Replace(" ", "").ToLower().StartsWith(filterValue.ToLower())
+                                        (check.Employee.Name.Split(',').Length > 1 && check.Employee.Name.Split(',')[1].Replace(" ", "").ToLower().StartsWith(filterValue.ToLower()))
                                     )
                                         result.Add(check);
                                 }
@@ -401,7 +400,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                         case "First":
                             foreach (var check in employeeList)
                             {
-                                if (check.Employee.Name.Split(',')[1].Replace(" ", "").ToLower().StartsWith(filterValue.ToLower()))
+                                if (check.Employee.Name.Split(',').Length > 1 && check.Employee.Name.Split(',')[1].Replace(" ", "").ToLower().StartsWith(filterValue.ToLower()))
                                     result.Add(check);
                             }
                             break;
