@@ -191,9 +191,15 @@ namespace ZalroTro.Mobile.Android
 
         public void ResetSelected()
         {
-            foreach(var item in _selected)
+            foreach(var item in _selected.ToList())
             {
                 _selected[item.Key] = false;
+            }
+            foreach (var cachedView in _views.Values)
+            {
+                var cachedHolder = (ViewHolder) cachedView.Tag;
+                cachedHolder.Check.Checked = false;
+                SetBackgroundColor(cachedHolder);
             }
         }
         /// <summary>
