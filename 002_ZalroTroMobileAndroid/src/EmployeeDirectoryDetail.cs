@@ -436,11 +436,11 @@ namespace ZalroTro.Mobile.Android
 
             if (string.IsNullOrEmpty(_employee.LastName) || string.IsNullOrEmpty(_employee.LastName))
             {
-                // With no last name, Name is split on single spaces and at least two parts are
-                // required. "Ana Ruiz" shows as "Ruiz, Ana".
+                // With no last name, Name is split on single spaces; a single part is shown as
+                // is. "Ana Ruiz" shows as "Ruiz, Ana".
                 var names = _employee.Name.Split(new[] { " " }, StringSplitOptions.None);
 
-                var newFormat = names[1] + ", " + names[0];
+                var newFormat = names.Length > 1 ? names[1] + ", " + names[0] : _employee.Name;
 
                 tvEmployeeHeader.Text = newFormat;
             }
@@ -470,9 +470,9 @@ namespace ZalroTro.Mobile.Android
             if (!string.IsNullOrEmpty(_employee.CostCenter1))
             {
                 tvBranch.Visibility = ViewStates.Visible;
-                // The cost-center code must exist in CostCenter1Lookup, because Description is
-                // read from the match.
-                tvBranch.Text = GlobalContext.PresentationManager.CostCenter1Lookup.FirstOrDefault(a => a.Code == _employee.CostCenter1).Description;
+                // Description is read from the CostCenter1Lookup match; a code missing from the
+                // lookup leaves the text empty.
+                tvBranch.Text = GlobalContext.PresentationManager.CostCenter1Lookup.FirstOrDefault(a => a.Code == _employee.CostCenter1)?.Description;
             }
             else
             {

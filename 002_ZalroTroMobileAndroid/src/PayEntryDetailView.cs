@@ -313,9 +313,8 @@ namespace ZalroTro.Mobile.Android
                 }
                 else if (!string.IsNullOrEmpty(_employeeRecord.CostCenter1))
                 {
-                    // This needs a lookup entry whose Code matches; otherwise Description is read
-                    // from null.
-                    jobTitleTextView.Text = GlobalContext.PresentationManager.CostCenter1Lookup.FirstOrDefault(a => a.Code == _employeeRecord.CostCenter1).Description;
+                    // A code with no matching lookup entry leaves the text empty.
+                    jobTitleTextView.Text = GlobalContext.PresentationManager.CostCenter1Lookup.FirstOrDefault(a => a.Code == _employeeRecord.CostCenter1)?.Description;
 
                 }
 
