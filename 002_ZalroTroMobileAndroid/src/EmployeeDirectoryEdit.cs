@@ -65,6 +65,11 @@ namespace ZalroTro.Mobile.Android
             // This must run before the label and field setup below, because those lines read
             // _employee. A missing extra arrives as -1.
             SetEmploytee(Intent.GetIntExtra("EmployeeID", -1));
+            if (_employee == null)
+            {
+                Finish();
+                return;
+            }
 
             txtTopLable = FindViewById<TextView>(Resource.Id.txtTopLable);
             EmployeeDirectoryAddress2Label = FindViewById<TextView>(Resource.Id.EmployeeDirectoryAddress2Label);
@@ -124,7 +129,21 @@ namespace ZalroTro.Mobile.Android
 
                 // The server call runs on a pool thread so the UI thread is never blocked by
                 // network I/O, which Android rejects on the main thread.
-                ThreadPool.QueueUserWorkItem(o => UpdateEmployeToServer());
+                ThreadPool.QueueUserWorkItem(o =>
+                {
+                    try
+                    {
+                        UpdateEmployeToServer();
+                    }
+                    catch (Exception)
+                    {
+                        RunOnUiThread(() =>
+                        {
+                            loadingDialog.Dismiss();
+                            Toast.MakeText(this, "Update failed", ToastLength.Short).Show();
+                        });
+                    }
+                });
             });
 
             this.FocusAndOpenKeyboard();
