@@ -327,7 +327,7 @@ namespace ZalroTro.Mobile.Android
                 // cleared, greyed and set false in _selected before the new one is recorded.
                 if (isScheduleEdit)
                 {
-                    if (prevCheckbox == null)
+                    if (prevCheckbox == null || prevCheckbox == holder.ck1)
                     {
                         prevCheckbox = holder.ck1;
                         prevLayout = holder.Layout;
@@ -381,6 +381,7 @@ namespace ZalroTro.Mobile.Android
         {
 
             this._timeCardList = timeCardList;
+            views.Clear();
 
             this.NotifyDataSetChanged();
         }
@@ -390,6 +391,7 @@ namespace ZalroTro.Mobile.Android
 
             // Every known ID is kept but set to false.
             _selected = _selected.ToDictionary(p => p.Key, p => false);
+            views.Clear();
 
             this.NotifyDataSetChanged();
         }
