@@ -170,9 +170,11 @@ namespace ZalroTro.Mobile.Android
 
         private void SetupEmployeeTaxWithholdingValues()
         {
+            ThreadPool.QueueUserWorkItem(_ => Helper.ActionWrapper(this, () =>
+            {
+            if (employee == null || employee.EmployeeID != GlobalContext.PresentationManager.SelectedEmployeeID) employee = GetEmployee();
             RunOnUiThread(() =>
             {
-                if (employee == null || employee.EmployeeID != GlobalContext.PresentationManager.SelectedEmployeeID) employee = GetEmployee();
 
                 workLocationTextView.Text = string.IsNullOrEmpty(employee.TaxLocation) ? "N/A" : employee.TaxLocation;
                 var postAuthorizationTimeRecords = GetTaxList();
@@ -194,6 +196,7 @@ namespace ZalroTro.Mobile.Android
                 taxesWithholdingListView.LayoutParameters.Height = Helper.GetListHeightReMastered(postAuthorizationTimeRecords.Count, 0, totalHeight, taxesWithholdingListView.DividerHeight);
                 taxesWithholdingListView.Focusable = false;
             });
+            }));
         }
 
         private void SyncTaxes(bool forceRefresh = false)
