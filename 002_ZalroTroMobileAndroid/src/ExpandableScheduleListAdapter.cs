@@ -534,7 +534,7 @@ namespace ZalroTro.Mobile.Android
             // .Hours is only the hours component of the span. A 7h30 shift shows "7", and a 25
             // hour span shows "1". This differs from the main row, which uses TotalHours.
             etScheduleDifference.Text = (addScheduleItem.EndTime - addScheduleItem.StartTime).Hours.ToString();
-            var colorSchedViewDrawable = (GradientDrawable)ColorAddSchedView.Background;
+            var colorSchedViewDrawable = (GradientDrawable)ColorAddSchedView.Background.Mutate();
             // ColorCode is expected to be hex digits without the '#'. Without a ColorCode, the
             // same default colour as SetupColorView is used.
             if (!string.IsNullOrEmpty(addScheduleItem.ColorCode))
@@ -657,7 +657,7 @@ namespace ZalroTro.Mobile.Android
         /// </summary>
         private void SetupColorView(global::Android.Views.View colorSchedView, TimeClockSchedule schedule)
         {
-            var colorSchedViewDrawable = (GradientDrawable)colorSchedView.Background;
+            var colorSchedViewDrawable = (GradientDrawable)colorSchedView.Background.Mutate();
             if (!string.IsNullOrEmpty(schedule.ColorCode))
             {
                 colorSchedViewDrawable.SetColor((int)Color.ParseColor("#" + schedule.ColorCode));
@@ -743,13 +743,13 @@ namespace ZalroTro.Mobile.Android
             var cc = Helper.GetEntityList(parentOrAddSchedule);
             var adapter = new CostCenterAdapter(context, cc, layoutManager, false, true);
             costCenter.SetAdapter(adapter);
-            // Selected is toggled first, and Published is then set to its negation before saving.
+            // Selected is toggled first, and Published is then set to the switch's checked state before saving.
             // The dialog's switch is not connected to the card's switch or to the unpublished
             // counter.
             publishedSwitch.Click += (a, b) => 
             {
                 publishedSwitch.Selected = !publishedSwitch.Selected;
-                parentOrAddSchedule.Published = !publishedSwitch.Selected;
+                parentOrAddSchedule.Published = publishedSwitch.Checked;
                 Publish(parentOrAddSchedule);
             };
             closeButton.Click += (a, b) =>

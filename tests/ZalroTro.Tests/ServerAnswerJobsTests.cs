@@ -149,6 +149,37 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void QuickViewSwitchPublishesTheShift()
+        {
+            try
+            {
+                using (var host = new AppHost(_server))
+                {
+                    // An early shift for Alice is saved unpublished: the first card's first shift. Its quick view switch publishes it.
+                    OpenSupervisorJob(host, "SCHEDULE");
+                    Run(host, "tap addImageView", "wait", "type EmployeeSearch Alice", "wait");
+                    ScreenHolding(host, "EmployeeListView ListView  1 rows");
+                    Run(host, "tap SelectNoneAllButton", "wait", "check checkBox1", "wait", "tap ContinueButton", "wait",
+                        "tap startDatePickerIB", "wait", "type timePicker 05:00", "tap okButton", "wait", "tap endDatePickerIB", "wait", "type timePicker 06:00", "tap okButton", "wait",
+                        "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait");
+                    Assert.Contains("Alice Admin | 5:00 AM | 6:00 AM | 1 | AA | [off]", host.Ask("screen"));
+                    Run(host, "tap toggleMenu", "wait", "tap quickViewButton", "wait", "check quickViewPublishedSwitch", "wait");
+                    Assert.Contains("custMsgBox_Message TextView \"Schedule published successfully!\"", host.Ask("screen"));
+                }
+            }
+            finally
+            {
+                var service = new TimeCardService();
+                foreach (var shift in Presentation.Mobile.ScheduleFull.GetInstance(service.GetScheduleDetailsFull("sam@demo", "Super#2026", "Supervisor", DateTime.Today, DateTime.Today, 1001)).ScheduleDetials
+                    .Where(s => s.TimeIn == DateTime.Today.AddHours(5) && s.TimeOut == DateTime.Today.AddHours(6)))
+                {
+                    shift.IsDelete = true;
+                    service.SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1001, shift.Serialize());
+                }
+            }
+        }
+
+        [Fact]
         public void AcceptedCoverShowsAsWaitingForManagerApproval()
         {
             var shift = EmployeeRequestJobsTests.AddJohnsLateShift();
