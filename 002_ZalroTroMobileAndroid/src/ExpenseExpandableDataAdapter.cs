@@ -75,6 +75,7 @@ namespace ZalroTro.Mobile.Android
         {
             _groupDictionary = employeeExpense;
             _groupIDList = employeeExpense.Keys.ToList();
+            groupIndicator.Clear();
 
             NotifyDataSetChanged();
         }
@@ -131,15 +132,17 @@ namespace ZalroTro.Mobile.Android
 
                 // The handler is attached only when the view is inflated, and recycled rows keep
                 // it. So the expense id comes from the checkbox tag rather than from item. The tag
-                // and Checked are read when the debounced action runs, not at click time.
+                // and Checked are read at click time and recorded at once.
                 holder.CheckBox.Click += (sender, e) =>
                 {
                    var ch = holder.CheckBox;
+                   var obj = (int) ch.GetTag(Resource.Id.EmployeeExpenseId);
+                   var isTicked = ch.Checked;
+                   _selectedDictionary[obj] = isTicked;
                    
                    Helper.Debounce(() =>
                    {
-                       var obj = (int) ch.GetTag(Resource.Id.EmployeeExpenseId);
-                       _selectedDictionary[obj] = ch.Checked;
+                       _selectedDictionary[obj] = isTicked;
                    },350);
                 };
             }
@@ -155,6 +158,7 @@ namespace ZalroTro.Mobile.Android
             // branch below.
             holder.QuantityAndRate.Visibility = ViewStates.Visible;
             holder.QuantityAndRate.TextAlignment = TextAlignment.ViewEnd;
+            holder.QuantityAndRate.Text = "";
 
             if (item.Quantity.HasValue)
             {
@@ -316,6 +320,7 @@ namespace ZalroTro.Mobile.Android
             _groupDictionary = newList;
             _activity = activity;
             _groupIDList = newList.Keys.ToList();
+            groupIndicator.Clear();
 
             NotifyDataSetChanged();
         }
