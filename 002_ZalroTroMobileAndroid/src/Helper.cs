@@ -567,10 +567,17 @@ namespace ZalroTro.Mobile.Android
 
             if (delta.TotalMilliseconds > delayInMilliseconds)
             {
-                // The timestamp is only set once the awaited work completes. Calls that arrive
-                // while it is still running can therefore pass the check and run at the same time.
-                await func().ConfigureAwait(false);
-                lastHit = DateTime.UtcNow;
+                // The timestamp is held at its maximum while the awaited work runs, so calls that
+                // arrive meanwhile fail the check. It is set to the current time once the work ends.
+                lastHit = DateTime.MaxValue;
+                try
+                {
+                    await func().ConfigureAwait(false);
+                }
+                finally
+                {
+                    lastHit = DateTime.UtcNow;
+                }
             }
         }
 
