@@ -150,7 +150,7 @@ namespace ZalroTro.Mobile.Android
             display.GetSize(point);
             int width = point.X;
             int height = point.Y;
-            Bitmap scaledbitmap = ImageHelper.CreateScaledBitmap(_bitmap, width, height, ScalingLogic.FIT);
+            Bitmap scaledbitmap = ImageHelper.CreateScaledBitmap(_bitmap, height, width, ScalingLogic.FIT);
 
             byte[] byteArray = null;
             using (MemoryStream stream = new MemoryStream())
@@ -208,7 +208,7 @@ namespace ZalroTro.Mobile.Android
             // Multiplying before dividing keeps precision in integer math. For example, a
             // 1080x1920 screen with width 200 gives 384000 / 1080 = 355.
             int newHeight = point.Y * width / point.X;
-            return ImageHelper.CreateScaledBitmap(bitmap, width, newHeight, ScalingLogic.FIT);
+            return ImageHelper.CreateScaledBitmap(bitmap, newHeight, width, ScalingLogic.FIT);
         }
 
         public static byte[] Base64ToByteArray(string base64Image)

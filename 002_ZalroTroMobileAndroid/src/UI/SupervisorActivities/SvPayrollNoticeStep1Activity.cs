@@ -335,7 +335,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 			display.GetSize(size);
 			int width = size.X;
 			int height = size.Y;
-			Bitmap thumnailNormal = ImageHelper.CreateScaledBitmap(_bitmap, width, height, ImageHelper.ScalingLogic.FIT);
+			Bitmap thumnailNormal = ImageHelper.CreateScaledBitmap(_bitmap, height, width, ImageHelper.ScalingLogic.FIT);
 
 			byte[] bitmap;
 			using (var stream = new MemoryStream())
@@ -356,7 +356,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 			// so integer division does not truncate to zero. For example, width 200 on a 1080x1920
 			// screen gives 200*1920/1080 = 355.
 			int height = size.Y * width / size.X;
-			return ImageHelper.CreateScaledBitmap(bitmap, width, height, ImageHelper.ScalingLogic.FIT);
+			return ImageHelper.CreateScaledBitmap(bitmap, height, width, ImageHelper.ScalingLogic.FIT);
 		}
 
 		/// <summary>
