@@ -432,7 +432,7 @@ namespace ZalroTro.Mobile.Android
             Helper.ActionWrapper(m_Context, () =>
             {
                 // Dialog with full screen (black)
-                Dialog imageDialog = new Dialog(m_Context, Android.Resource.Style.ThemeBlackNoTitlebarFullscreen);
+                Dialog imageDialog = new Dialog(m_Context, global::Android.Resource.Style.ThemeBlackNoTitlebarFullscreen);
                 View v = m_Context.LayoutInflater.Inflate(Resource.Layout.ProfileImageFullDialog, null);
                 ImageView im = v.FindViewById<ImageView>(Resource.Id.profile_iv);
                 if (userImage != null)
