@@ -27,6 +27,7 @@ namespace ZalroTro.Mobile.Android
         private readonly ZalroTro.Mobile.Android.UI.Tools.DroidThreadHelper _threads;
         private bool _isSupervisor = false;
         private bool _passed2factor = false;
+        private readonly ManualResetEventSlim _passed2factorEvent = new ManualResetEventSlim(false);
         bool fingerprintSignInSuccess = false;
         /* used to call this to restore Fingerprint visibility if login failed */
         private Action fpVisibility;
@@ -71,8 +72,8 @@ namespace ZalroTro.Mobile.Android
 
                     if (!fingerprintSignInSuccess && GlobalContext.PresentationManager.Require2Factor && (!IsDeviceTrustedFor2Factor || Helper.RetrieveSettings(_context, Constants.MultiFactorTrustDevice) != GlobalContext.UserName))
                     {
-                        _threads.RunOnUi(() => { new MulitFactor(_context, MulitFactor.MultiFactorType.Login, () => { _passed2factor = true; }, _loginService).Show(); });
-                        while (!_passed2factor) { }
+                        _threads.RunOnUi(() => { new MulitFactor(_context, MulitFactor.MultiFactorType.Login, () => { _passed2factor = true; _passed2factorEvent.Set(); }, _loginService).Show(); });
+                        _passed2factorEvent.Wait();
                     }
 
                     if (userType == "Supervisor" || userType == "Administrator")
@@ -99,7 +100,7 @@ namespace ZalroTro.Mobile.Android
                     ThreadPool.QueueUserWorkItem(async _ =>
                     {
                         await Task.Delay(TimeSpan.FromSeconds(30)).ConfigureAwait(false);
-                        intEEtask.TrySetCanceled();
+                        intEEtask.TrySetResult(false);
                     });
                     ThreadPool.QueueUserWorkItem(async _ =>
                     {
