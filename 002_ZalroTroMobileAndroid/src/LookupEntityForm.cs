@@ -349,15 +349,16 @@ namespace ZalroTro.Mobile.Android
         }
 
         /// <summary>
-        /// Passes the filter field text as the selected value and an empty ComesFromClass. Only
-        /// list.Adapter is replaced, not the adapter field.
+        /// Passes the Selected extra as the selected value and an empty ComesFromClass. Both
+        /// list.Adapter and the adapter field are replaced.
         /// </summary>
         private void SearchEntity()
         {
             var search = FindViewById<EditText>(Resource.Id.txtCCSearchBox);
             var list = FindViewById<ListView>(Resource.Id.listdailyCCs);
-            list.Adapter = new LookupEntityAdapter(this, ccEntityList, btnSearchBy.Text,
+            this.adapter = new LookupEntityAdapter(this, ccEntityList, Intent.GetStringExtra("Selected"),
                 withCheckBox, btnSearchBy.Text, search.Text, "");
+            list.Adapter = this.adapter;
         }
         /// <summary>
         /// Checkbox mode toggles the row and mirrors the state into SvDailyFragment by position.
