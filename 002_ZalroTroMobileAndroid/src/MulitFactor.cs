@@ -293,7 +293,7 @@ namespace ZalroTro.Mobile.Android
 
                     if (!string.IsNullOrEmpty(_generatedCode) && enteredCode == _generatedCode)
                     {
-                        if (chkTrustDevice.Selected)
+                        if (chkTrustDevice.Checked)
                         {
                             Helper.SaveSetting(_context, Constants.MultiFactorTrustDevice, GlobalContext.UserName);
                         }
