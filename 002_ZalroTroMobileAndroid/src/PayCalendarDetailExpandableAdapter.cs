@@ -41,7 +41,7 @@ namespace ZalroTro.Mobile.Android
             : base()
         {
             _isSupervisor = isSupervisor;
-            this.items = items;
+            this.items = items.OrderBy(a => a.Key).ToDictionary(a => a.Key, a => a.Value);
             this.context = context;
             this.activity = activity;
             _editCallback = editCallback;
@@ -175,8 +175,8 @@ namespace ZalroTro.Mobile.Android
             if (view == null)
             {
                 view = activity.LayoutInflater.Inflate(Resource.Layout.PayCalendarDetailSectionItem, null);
-                InitilizeView(view, headerTitle);
             }
+            InitilizeView(view, headerTitle);
             return view;
         }
 
