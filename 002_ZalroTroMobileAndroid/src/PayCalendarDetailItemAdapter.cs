@@ -75,9 +75,11 @@ namespace ZalroTro.Mobile.Android
                 {
                     // IsEdit must be computed before ISScheduled is overwritten on the next line.
                     // Swapping them would always give false.
-                    item.IsEdit = holder.Scheduled.Checked != item.ISScheduled;
-                    item.ISScheduled = holder.Scheduled.Checked;
-                    _editCallback(item);
+                    var current = holder.Item;
+                    if (current == null) return;
+                    current.IsEdit = holder.Scheduled.Checked != current.ISScheduled;
+                    current.ISScheduled = holder.Scheduled.Checked;
+                    _editCallback(current);
                 };
                 convertView.Tag = holder;
             }
@@ -93,7 +95,10 @@ namespace ZalroTro.Mobile.Android
             {
                 holder.Description.Text = DataContext.GetLookupEntityDisplay(LookupType.Deduction, item.CodeID);
             }
+            // The row has no item while its box is set, so that change is not taken as an edit.
+            holder.Item = null;
             holder.Scheduled.Checked = item.ISScheduled;
+            holder.Item = item;
 
             return convertView;
         }
@@ -101,6 +106,7 @@ namespace ZalroTro.Mobile.Android
         {
             public TextView Description { get; set; }
             public CheckBox Scheduled { get; set; }
+            public PayCalendarDetail Item { get; set; }
         }
     }
 }
