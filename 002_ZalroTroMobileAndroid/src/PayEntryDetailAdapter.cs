@@ -177,7 +177,9 @@ namespace ZalroTro.Mobile.Android
                     continue;
                 }
 
+                headerItems.Add(type);
                 sections.Add(type, new PayEntryDetailItemAdapter(actviity, de.Value, _removeDetail, _isSupervisor));
+                headers.RefillList(headerItems);
 
             }
             NotifyDataSetChanged();
