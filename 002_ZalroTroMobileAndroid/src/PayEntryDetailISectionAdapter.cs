@@ -63,8 +63,8 @@ namespace ZalroTro.Mobile.Android
                 var titleview = convertView.FindViewById<TextView>(Resource.Id.title);
                 titleview.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
 
-                // The type and the button handler are fixed when the view is inflated. The title
-                // is reapplied on every bind.
+                // The button handler is attached when the view is inflated and reads the title
+                // shown when pressed. The title is reapplied on every bind.
                 CheckDetailRecordType type = CheckDetailRecordType.Earning;
                 // Only the Deduction title maps to Deduction, and every other title adds an
                 // Earning.
@@ -82,9 +82,13 @@ namespace ZalroTro.Mobile.Android
                 };
                 btn.Click += (a, b) =>
                 {
+                    var currentItem = titleview.Text;
+                    var currentType = currentItem == Enum.GetName(typeof(CheckDetailRecordType), CheckDetailRecordType.Deduction)
+                        ? CheckDetailRecordType.Deduction
+                        : CheckDetailRecordType.Earning;
                     Helper.Debounce(() =>
                     {
-                        _addDetail(item, type);
+                        _addDetail(currentItem, currentType);
                     }, 350);
                 };
             }
