@@ -33,6 +33,7 @@ namespace ZalroTro.Mobile.Android
             public ImageView RemoveButton { get; set; }
             public ImageView HourImage { get; set; }
             public EmployeeDirectory Employee { get; set; }
+            public PayEntryDetail Item { get; set; }
             public EventHandler<TextChangedEventArgs> HoursChanged { get; set; }
             public EventHandler<TextChangedEventArgs> AmountChanged { get; set; }
         }
@@ -130,7 +131,8 @@ namespace ZalroTro.Mobile.Android
                         {
                             Helper.Debounce(() =>
                             {
-                                _removeDetail(item.RecordID, type);
+                                var current = holder.Item;
+                                _removeDetail(current.RecordID, current.PayEntryDetailRecordType == (int)CheckDetailRecordType.Deduction ? CheckDetailRecordType.Deduction : CheckDetailRecordType.Earning);
                             }, 350);
                         };
 
@@ -141,6 +143,8 @@ namespace ZalroTro.Mobile.Android
                     {
                         holder = (PayEntryDetailItemAdapter.ViewHolder)convertView.Tag;
                     }
+
+                    holder.Item = item;
 
                     // Detach the handlers left by the item this view last showed before its text
                     // is replaced. Otherwise setting Text below would write the new values into
@@ -213,10 +217,17 @@ namespace ZalroTro.Mobile.Android
                     {
                         // Blank text stores zero. Items already marked IsAdd are not also flagged
                         // IsEdit.
-                        item.Hours = Convert.ToDecimal(string.IsNullOrEmpty(holder.Hours.Text) ? Decimal.Zero : Convert.ToDecimal(holder.Hours.Text));
-                        if(!item.IsAdd)
+                        try
                         {
-                            item.IsEdit = true;
+                            item.Hours = Convert.ToDecimal(string.IsNullOrEmpty(holder.Hours.Text) ? Decimal.Zero : Convert.ToDecimal(holder.Hours.Text));
+                            if(!item.IsAdd)
+                            {
+                                item.IsEdit = true;
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            DataContext.SaveException("PayEntryDetailItemAdapter.TextChanged", ex);
                         }
                     };
                     holder.Hours.TextChanged += holder.HoursChanged;
