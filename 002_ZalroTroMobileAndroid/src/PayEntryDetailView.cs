@@ -61,14 +61,13 @@ namespace ZalroTro.Mobile.Android
         }
 
         /// <summary>
-        /// Builds a new adapter from every line, including lines flagged IsDelete. RefillDetails is
-        /// the path that filters those out.
+        /// Builds a new adapter from every line not flagged IsDelete, as RefillDetails does.
         /// </summary>
         private void CreateDetails()
         {
             var listView = FindViewById<ListView>(Resource.Id.deductionEarningList);
 
-            var sortedObjects = GetSortedData(payEntryRecord.PayEntryDetails);
+            var sortedObjects = GetSortedData(payEntryRecord.PayEntryDetails.Where(a => !a.IsDelete).ToList());
 
             PayEntryDetailAdapter earningsAdapter = CreateAdapter(sortedObjects);
 
@@ -495,7 +494,7 @@ namespace ZalroTro.Mobile.Android
 
                 previousButton.Click += (object sender, EventArgs e) =>
                 {
-                    Helper.Debounce(Next);
+                    Helper.Debounce(Previous);
                 };
                 nextArowLayout.Click += (object sender, EventArgs e) =>
                 {
@@ -505,7 +504,7 @@ namespace ZalroTro.Mobile.Android
 
                 nextButton.Click += (object sender, EventArgs e) =>
                 {
-                    Helper.Debounce(Previous);
+                    Helper.Debounce(Next);
                 };
                 previousArowLayout.Click += (object sender, EventArgs e) =>
                 {

@@ -65,6 +65,21 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void PayEntryPreviousAndNextMoveByName()
+        {
+            using (var host = new AppHost(_server))
+            {
+                // Entries go by last name: Admin, Smith, Worker.
+                OpenSupervisorJob(host, "RUN PAYROLL");
+                Do(host, "item saccruallistView 2", "tap RL4", "tap btnStart", "tap btnSave", "item payEntryList Admin, Alice");
+                Do(host, "tap payEntryDetailHeaderNext");
+                Assert.Contains("payEntryDetailEmployeeName TextView \"John Smith\"", host.Ask("screen"));
+                Do(host, "tap payEntryDetailHeaderPrevious");
+                Assert.Contains("payEntryDetailEmployeeName TextView \"Alice Admin\"", host.Ask("screen"));
+            }
+        }
+
+        [Fact]
         public void UploadedTaxNoticeShowsInTheListAndItsDetails()
         {
             var pdf = Path.Combine(Path.GetTempPath(), "notice.pdf");
