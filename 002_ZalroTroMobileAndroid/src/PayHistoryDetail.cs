@@ -175,14 +175,33 @@ namespace ZalroTro.Mobile.Android
                     new WebService.MyTimeCardService();
             }
             string fileName = String.Empty;
-            byte[] data = this._timeCardService.GetPayStub(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, GlobalContext.PresentationManager.SelectedEmployeeID, _check.CheckDate, this._check.CheckHeaderID, out fileName);
-            // From API 29 the file goes to the app's own external files folder, and on older
-            // versions to the root of shared external storage. A file with the same name is
-            // overwritten.
-            string folder = DeviceHelper.API29andHigher() ? global::Android.App.Application.Context.GetExternalFilesDir("").AbsolutePath : global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath; 
-            string filePathAndName = $"{fileName}.pdf";
-            string localPath = System.IO.Path.Combine(folder, filePathAndName);
-            System.IO.File.WriteAllBytes(localPath, data);
+            byte[] data = null;
+            string localPath = null;
+            try
+            {
+                data = this._timeCardService.GetPayStub(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, GlobalContext.PresentationManager.SelectedEmployeeID, _check.CheckDate, this._check.CheckHeaderID, out fileName);
+                // From API 29 the file goes to the app's own external files folder, and on older
+                // versions to the root of shared external storage. A file with the same name is
+                // overwritten.
+                string folder = DeviceHelper.API29andHigher() ? global::Android.App.Application.Context.GetExternalFilesDir("").AbsolutePath : global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath; 
+                string filePathAndName = $"{fileName}.pdf";
+                localPath = System.IO.Path.Combine(folder, filePathAndName);
+                System.IO.File.WriteAllBytes(localPath, data);
+            }
+            catch
+            {
+                RunOnUiThread(() =>
+                {
+                    Helper.ActionWrapper(this, () =>
+                    {
+                        UITools.SafelyDismissDialog(this, _progressDialog);
+                        frmPrintStub.Visibility = ViewStates.Visible;
+                        downloadImageView.Visibility = ViewStates.Invisible;
+                        progressAnimationDrawable.Stop();
+                    });
+                });
+                throw;
+            }
             RunOnUiThread(() =>
             {
                 Helper.ActionWrapper(this, () =>
