@@ -62,22 +62,24 @@ namespace ZalroTro.Mobile.Android
 
             var item = items[position];
             View view = convertView;
-            // Content is set only when a new view is inflated. A supplied convertView is returned
-            // as it was last filled.
+            // A new view is inflated only when no convertView is supplied. Content is set on every
+            // call.
             if (view == null)
             {
                 view = context.LayoutInflater.Inflate(Resource.Layout.list_item_pay_history_section, null);
-                InitilizeView(view, item);
             }
+            InitilizeView(view, item);
 
             return view;
         }
 
         private void InitilizeView(View view, string header)
         {
-            var holder = new ViewHolder();
+            var holder = view.Tag as ViewHolder ?? new ViewHolder();
 
             holder.Description = view.FindViewById<TextView>(Resource.Id.sectionDescription);
+            if (holder.DescriptionColors == null)
+                holder.DescriptionColors = holder.Description.TextColors;
 
             holder.Description.Text = header;
 
@@ -94,6 +96,9 @@ namespace ZalroTro.Mobile.Android
             }
 
             holder.Amount = view.FindViewById<TextView>(Resource.Id.sectionSum);
+            if (holder.AmountColors == null)
+                holder.AmountColors = holder.Amount.TextColors;
+            view.Tag = holder;
             // Each header must be a key in sums, or this throws. "C" formats with the current
             // culture's currency.
             holder.Amount.Text = _sums[header].ToString("C");
@@ -106,6 +111,11 @@ namespace ZalroTro.Mobile.Android
                 holder.Description.SetTextColor(Color.ParseColor("#DE2424"));
                 holder.Amount.SetTextColor(Color.ParseColor("#DE2424"));
             }
+            else
+            {
+                holder.Description.SetTextColor(holder.DescriptionColors);
+                holder.Amount.SetTextColor(holder.AmountColors);
+            }
 
             holder.Description.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Bold);
             holder.Amount.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Bold);
@@ -115,6 +125,8 @@ namespace ZalroTro.Mobile.Android
         {
             public TextView Description { get; set; }
             public TextView Amount { get; set; }
+            public global::Android.Content.Res.ColorStateList DescriptionColors { get; set; }
+            public global::Android.Content.Res.ColorStateList AmountColors { get; set; }
         }
     }
 }
