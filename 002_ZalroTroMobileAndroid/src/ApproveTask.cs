@@ -74,8 +74,7 @@ namespace ZalroTro.Mobile.Android
                 {
                     UITools.SafelyDismissDialog(_context, _progressDialog);
                     _timeCardService = new MyTimeCardService();
-                    // The retry task gets no callback, so its outcome never reaches _responseIF.
-                    ApproveTask asyncTask = new ApproveTask(_context, _timeCardService, null);
+                    ApproveTask asyncTask = new ApproveTask(_context, _timeCardService, _responseIF);
                     asyncTask.Execute(paramters);
                 }, null, false);
                 messageBox.Show ();

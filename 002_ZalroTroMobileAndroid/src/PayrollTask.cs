@@ -91,7 +91,7 @@ namespace ZalroTro.Mobile.Android
                 }, () => {
                     _timeCardService = new MyTimeCardService();
 
-                    PayrollTask asyncTask = new PayrollTask(_context, _timeCardService, _timeCardApproved);
+                    PayrollTask asyncTask = new PayrollTask(_context, _timeCardService, _timeCardApproved, _responseIF);
                     asyncTask.Execute(paramters);
 
                 });
