@@ -34,7 +34,16 @@ namespace ZalroTro.Mobile.Android
 
             // The cast throws if PunchID is null, so callers must check it first, as OnCreate
             // does.
-            var image = _timeCardService.GetPunchImage(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, (Guid)PunchID);
+            byte[] image;
+            try
+            {
+                image = _timeCardService.GetPunchImage(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, (Guid)PunchID);
+            }
+            catch (Exception)
+            {
+                // A failed call leaves the progress bar visible and nothing is shown.
+                return;
+            }
 
             // With no image, the progress bar stays visible and nothing is shown.
             if (image != null)
