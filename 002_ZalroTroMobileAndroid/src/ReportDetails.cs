@@ -73,8 +73,9 @@ namespace ZalroTro.Mobile.Android
         /// <returns>The selected employees.</returns>
         public int[] GetSelectedEmployees()
         {
-            // Precondition: the list must already hold an EmployeeListAdapter. The cast throws for
-            // any other adapter type, and nothing is dereferenced safely if no adapter was set.
+            // With no adapter set (selector hidden), no employees are selected. Otherwise the cast
+            // throws for any adapter type other than EmployeeListAdapter.
+            if (this.employeelistView.Adapter == null) return new int[0];
             return ((EmployeeListAdapter)this.employeelistView.Adapter).GetSelected();
         }
 
@@ -124,6 +125,7 @@ namespace ZalroTro.Mobile.Android
                 _progressDialog.Show ();
             });
 
+            try {
             if (_timeCardService == null) {
                 _timeCardService = new MyTimeCardService ();
             }
@@ -186,6 +188,10 @@ namespace ZalroTro.Mobile.Android
                 }, null, null);
 
             });
+            } catch {
+                RunOnUiThread (() => UITools.SafelyDismissDialog (this, _progressDialog));
+                throw;
+            }
 
         }
 
@@ -428,7 +434,7 @@ namespace ZalroTro.Mobile.Android
                     var adapter = new EmployeeListAdapter(this, true, false, search.Text, Helper.RetrieveSettings(this, Constants.EmployeeListSearchBy), selectAll, selectAll);
                     employeelistView.Adapter = adapter;
 
-                    var count = adapter._selected.Where(y => y.Value == selectAll).Count();
+                    var count = adapter._selected.Where(y => y.Value == true).Count();
                     itemsSelectedTV.Text = count.ToString() + " of " + adapter.Count.ToString() + " selected";
                 },350);
 
