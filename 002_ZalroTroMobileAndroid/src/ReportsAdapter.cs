@@ -74,7 +74,11 @@ namespace ZalroTro.Mobile.Android
             var viewHolder = holder as ReportsViewHolder;
             viewHolder.supervisorMenutxtTitle.Text = item.Title;
             viewHolder.supervisorMenutxtTitle.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
-            viewHolder.supervisorLayout.Click += delegate {
+            if (viewHolder.clickHandler != null)
+            {
+                viewHolder.supervisorLayout.Click -= viewHolder.clickHandler;
+            }
+            viewHolder.clickHandler = delegate {
                 // Wrapped in Helper.Debounce so a quick double tap does not run the item's Event
                 // twice.
                 Helper.Debounce(() =>
@@ -82,6 +86,7 @@ namespace ZalroTro.Mobile.Android
                     item.Event();
                 });
             };
+            viewHolder.supervisorLayout.Click += viewHolder.clickHandler;
             // The switch matches the raw Title keys. Some cases then replace the shown text with a
             // friendlier label.
             switch (item.Title) {
@@ -151,6 +156,7 @@ namespace ZalroTro.Mobile.Android
             public ImageView imageIcon;
             public RelativeLayout supervisorLayout;
             public LinearLayout itemLinearLayout;
+            public System.EventHandler clickHandler;
 
             public ReportsViewHolder(View itemView) : base(itemView)
             {
