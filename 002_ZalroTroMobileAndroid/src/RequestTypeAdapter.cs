@@ -151,6 +151,7 @@ namespace ZalroTro.Mobile.Android
                 // The tag is set on every bind so a recycled checkbox reports the id of the
                 // request it now shows.
                 holder.ck1.SetTag(Resource.Id.chkSubmitted,item.EmployeeRequestId);
+                holder.ck1.Checked = _selected.ContainsKey(item.EmployeeRequestId) && _selected[item.EmployeeRequestId];
 
                 var cellIcon = convertView.FindViewById<ImageView>(Resource.Id.icon);
                 cellIcon.Visibility = ViewStates.Gone;
