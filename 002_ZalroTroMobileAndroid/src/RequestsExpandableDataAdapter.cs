@@ -55,10 +55,10 @@ namespace ZalroTro.Mobile.Android
         /// </summary>
         public void Refresh(Dictionary<int, List<EmployeeRequest>> employeeRequest)
         {
-            // Only the dictionary is swapped; _lstGroupID keeps the old keys, so the new
-            // dictionary must hold the same keys or lookups by group position throw or show the
-            // wrong group.
+            // The dictionary, its key order and the cached group views are all replaced.
             _dictGroup = employeeRequest;
+            _lstGroupID = employeeRequest.Keys.ToList();
+            groupIndicator.Clear();
             NotifyDataSetChanged();
         }
         class ViewHolder : Java.Lang.Object
@@ -155,8 +155,8 @@ namespace ZalroTro.Mobile.Android
         {
             View v = convertView;
             // Group views are cached by position and returned as is, ignoring convertView; title,
-            // count and chevron keep the values from first build until a new adapter clears the
-            // cache.
+            // count and chevron keep the values from first build until the cache is cleared by a
+            // new adapter or a refill/refresh.
             if (!groupIndicator.ContainsKey(groupPosition))
             {
                 v = _context.LayoutInflater.Inflate(Resource.Layout.groupRowRequest, null);
@@ -272,6 +272,7 @@ namespace ZalroTro.Mobile.Android
             _dictGroup = newList;
             _context = activity;
             _lstGroupID = newList.Keys.ToList();
+            groupIndicator.Clear();
             NotifyDataSetChanged();
         }
 
