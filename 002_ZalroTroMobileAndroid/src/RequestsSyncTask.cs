@@ -140,7 +140,7 @@ namespace ZalroTro.Mobile.Android
             var syncObjet = DataContext.GetSystemModule(SystemModuleType.EmployeeRequests);
             // A null LastUpdate means no request sync has completed yet; only the dialog text
             // differs.
-            if (syncObjet.LastUpdate == null)
+            if (syncObjet == null || syncObjet.LastUpdate == null)
             {
                 ShowProgress = true;
                 _progressDialog = new CustomProgressDialog(_context, "Loading Data First Time In Progress...");
