@@ -377,7 +377,7 @@ namespace ZalroTro.Mobile.Android
                         }
 
                         var textview = SearchByListAdapter.searchByDictionary[e.Position].FindViewById<TextView>(Resource.Id.text1);
-                        textview.SetTextColor(global::Android.Graphics.Color.ParseColor(this.Resources.GetResourceName(Resource.Color.barcode_overlay_color)));
+                        textview.SetTextColor(global::Android.Graphics.Color.ParseColor(this.Resources.GetString(Resource.Color.barcode_overlay_color)));
 
                         _btnSearchBy.Text = _searchByValue;
 
