@@ -135,9 +135,9 @@ namespace ZalroTro.Mobile.Android
             string employeeName = "";
             byte[] data = _timeCardService.GetPayStub(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, GlobalContext.PresentationManager.SelectedEmployeeID, _check.CheckDate, _check.CheckHeaderID, out employeeName);
 
-            // From API 29 the file goes to the app's own external files directory. Below that it
-            // goes to the external storage root.
-            string path = DeviceHelper.API29andHigher() ? Application.Context.GetExternalFilesDir("").AbsolutePath : global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
+            // The file goes to the app's own external files directory on every version, not to
+            // the storage root; before API 29 apps with storage permission can still read it.
+            string path = Application.Context.GetExternalFilesDir("").AbsolutePath;
 
             // The name comes from the server's employeeName. A later stub for the same name
             // overwrites this file, since WriteAllBytes replaces existing files.

@@ -180,10 +180,10 @@ namespace ZalroTro.Mobile.Android
             try
             {
                 data = this._timeCardService.GetPayStub(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, GlobalContext.PresentationManager.SelectedEmployeeID, _check.CheckDate, this._check.CheckHeaderID, out fileName);
-                // From API 29 the file goes to the app's own external files folder, and on older
-                // versions to the root of shared external storage. A file with the same name is
-                // overwritten.
-                string folder = DeviceHelper.API29andHigher() ? global::Android.App.Application.Context.GetExternalFilesDir("").AbsolutePath : global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath; 
+                // The file goes to the app's own external files folder on every version, not to
+                // the storage root (before API 29 apps with storage permission can still read it).
+                // A file with the same name is overwritten.
+                string folder = global::Android.App.Application.Context.GetExternalFilesDir("").AbsolutePath;
                 string filePathAndName = $"{fileName}.pdf";
                 localPath = System.IO.Path.Combine(folder, filePathAndName);
                 System.IO.File.WriteAllBytes(localPath, data);

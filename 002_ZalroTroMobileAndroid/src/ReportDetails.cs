@@ -135,9 +135,9 @@ namespace ZalroTro.Mobile.Android
             // the file bytes and, through filename, the base name to save under.
             byte[] result = _timeCardService.GetReportExport (GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, startDate, endDate, GetSelectedEmployees (), _reportID, out filename);
 
-            // From API 29, files go in the app-specific external folder; older devices write to
-            // the external storage root.
-            var PdfPath = DeviceHelper.API29andHigher() ? Application.Context.GetExternalFilesDir ("").AbsolutePath : global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
+            // Files go in the app-specific external folder on every version, not the storage
+            // root; before API 29 apps with storage permission can still read it.
+            var PdfPath = Application.Context.GetExternalFilesDir ("").AbsolutePath;
             // The extension is the enum member name as written. For example, ExportType.PDF with
             // filename "Hours" gives "Hours.PDF". An _exportType outside the enum gives a null
             // name and the file ends with a bare ".".

@@ -358,12 +358,9 @@ namespace ZalroTro.Mobile.Android
 
                         if (pdfData.Any())
                         {
-                            // From API 29 the app-specific external directory is used, which needs
-                            // no storage permission. Older versions write to the shared external
-                            // storage root.
-                            var path = DeviceHelper.API29andHigher()
-                                  ? global::Android.App.Application.Context.GetExternalFilesDir("").AbsolutePath
-                                  : global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
+                            // The app-specific external directory is used on every version, not the
+                            // storage root; before API 29 apps with storage permission can still read it.
+                            var path = global::Android.App.Application.Context.GetExternalFilesDir("").AbsolutePath;
 
                             // The name depends only on the check date, so a second preview of the
                             // same payroll overwrites the earlier file. CheckDate must have a

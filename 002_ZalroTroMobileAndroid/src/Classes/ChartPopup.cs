@@ -192,7 +192,7 @@ namespace ZalroTro.Mobile.Android.Classes
                     GlobalContext.UserType, GlobalContext.PresentationManager.SelectedEmployeeID, lastCheck.CheckDate,
                     lastCheck.CheckHeaderID, out ext);
                 //writes byte array to file, so we can open it
-                var dataDirectory = DeviceHelper.API29andHigher() ? Application.Context.GetExternalFilesDir("").AbsolutePath : global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
+                var dataDirectory = Application.Context.GetExternalFilesDir("").AbsolutePath;
                 // The service's out value becomes the file's base name. WriteAllBytes overwrites
                 // any earlier file with the same name.
                 string filename = ext + ".pdf";

@@ -311,9 +311,9 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                 var fileName = $"zalrotrofile";
                 var type = "";
                 var dataType = "";
-                // On API 29 and higher the app-specific external files directory is used, and on
-                // older versions the shared external storage root.
-                var documentspath = DeviceHelper.API29andHigher() ? global::Android.App.Application.Context.GetExternalFilesDir("").AbsolutePath : global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
+                // The app-specific external files directory is used on every version, not the
+                // storage root; before API 29 apps with storage permission can still read it.
+                var documentspath = global::Android.App.Application.Context.GetExternalFilesDir("").AbsolutePath;
 
                 // Only exact subtypes are mapped, so "plain" becomes zalrotrofile.txt and "csv"
                 // becomes zalrotrofile.csv opened as Excel data. A loosely matched subtype such as
