@@ -39,8 +39,11 @@ namespace ZalroTro.Mobile.Android
 
             ThreadPool.QueueUserWorkItem(delegate
             {
+                string message;
+                try
+                {
                 var service = new WebService.ZalroTroMobileService.ClockService();
-                string message = service.SupervisorPunchWithNote(
+                message = service.SupervisorPunchWithNote(
                 ZalroTro.Mobile.Shared.GlobalContext.UserName,
                 ZalroTro.Mobile.Shared.GlobalContext.Password,
                 ZalroTro.Mobile.Shared.GlobalContext.UserType,
@@ -60,6 +63,21 @@ namespace ZalroTro.Mobile.Android
                 details,
                 note
             );
+                }
+                catch (Exception ex)
+                {
+                    RunOnUiThread(() =>
+                    {
+                        ZalroTro.Mobile.Android.UI.Tools.UITools.SafelyDismissDialog(this, _progressDialog);
+                        CustomMessageBox errorbox = null;
+                        errorbox = new CustomMessageBox(this, "Punch Confirmation", ex.Message, CustomMessageBox.MessageType.Error, showCancelButton: false, okEvent: () =>
+                        {
+                            errorbox.Close();
+                        });
+                        errorbox.Show();
+                    });
+                    return;
+                }
                 // Dialogs may only be touched on the UI thread, so the dismiss and the
                 // confirmation are marshalled back here.
                 RunOnUiThread(() =>
