@@ -826,7 +826,7 @@ namespace ZalroTro.Mobile.Android
 
 				Helper.ActionWrapper(this, () =>
 				{
-					if (scheduleFull != null)
+					if (sf != null || weekAdapter.tempScheduleDayItem.Any())
 					{
 						// Unsaved edits held in the adapter take precedence over fetched data, so
 						// they survive moving between days of the week.
@@ -958,6 +958,7 @@ namespace ZalroTro.Mobile.Android
 			// date.
 			if (weekAdapter.SelectedDate.Date < StartTime.Date)
 			{
+				_progressDialog?.Dismiss();
 				messageBox = new Classes.CustomMessageBox(this, "Error", "The Start Time's date is farther into the future than this schedule's date. Please make appropriate adjustments and re-submit.", Classes.CustomMessageBox.MessageType.Error, false, true, false, "", "OK", false, () =>
 				{
 					messageBox.Close();
@@ -1013,7 +1014,29 @@ namespace ZalroTro.Mobile.Android
 
 					}).ToList();
 
-					await Task.WhenAll(tasks).ConfigureAwait(false);
+					try
+					{
+						await Task.WhenAll(tasks).ConfigureAwait(false);
+					}
+					catch (Exception)
+					{
+						// Days that were saved are no longer flagged, so a retry sends only the rest.
+						for (int i = 0; i < tasks.Count; i++)
+							if (tasks[i].Status == TaskStatus.RanToCompletion) weekAdapter.tempScheduleDayItemChanges[i] = false;
+						RunOnUiThread(() =>
+						{
+							_progressDialog?.Dismiss();
+							messageBox = new Classes.CustomMessageBox(this, "Error", "Employee Schedule could not be updated. Please try again.", Classes.CustomMessageBox.MessageType.Error, false, true, false, "", "OK", false, () =>
+							{
+								messageBox.Close();
+							}, () =>
+							{
+								messageBox.Close();
+							});
+							messageBox.Show();
+						});
+						return;
+					}
 
 					Helper.ActionWrapper(this, () =>
 					{
