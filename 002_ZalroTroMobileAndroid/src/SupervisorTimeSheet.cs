@@ -295,10 +295,16 @@ namespace ZalroTro.Mobile.Android
                             SupervisorRecalculateTask supervisorRecalculateTask = new SupervisorRecalculateTask(this, _timeCardService);
                             // The period description is split on '-' into a start and an end date.
                             // For "A-B" this sends "A" and "B". The description must contain at
-                            // least one '-'. The payroll is looked up when the dialog opens, not
+                            // least one '-', otherwise nothing is sent. The payroll is looked up when the dialog opens, not
                             // when OK is pressed.
-                            supervisorRecalculateTask.Execute(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, currentPayroll.Description.Split('-')[0],
-                                                    currentPayroll.Description.Split('-')[1], GlobalContext.PresentationManager.SelectedEmployeeID); //date start, date end
+                            var dates = currentPayroll?.Description?.Split('-');
+                            if (dates == null || dates.Length < 2)
+                            {
+                                messagebox.Close();
+                                return;
+                            }
+                            supervisorRecalculateTask.Execute(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, dates[0],
+                                                    dates[1], GlobalContext.PresentationManager.SelectedEmployeeID); //date start, date end
 
                             messagebox.Close();
                         });
