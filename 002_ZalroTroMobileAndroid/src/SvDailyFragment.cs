@@ -140,7 +140,8 @@ namespace ZalroTro.Mobile.Android
         /// </summary>
         private int positionClicked;
         /// <summary>
-        /// Snapshot of the selected IDs, taken when the filter button is pressed.
+        /// Snapshot of the positions of the selected entries, counted across all titles in
+        /// FullsetOfCCs order, taken when the filter button is pressed.
         /// FilterCancelButton_OnClick restores the selections from it.
         /// </summary>
         private IEnumerable<int> selectCCs;
@@ -450,7 +451,7 @@ namespace ZalroTro.Mobile.Android
                 SetupGroupByOptions();
             }
 
-            // Order matters. filterByOptionCCList rebuilds the -1 group that
+            // Order matters. filterByOptionCCList rebuilds the filtered list that
             // UpdatePunchStatusCount reads, so the counts must come after it.
             if (isDateChange)
             {
@@ -996,7 +997,7 @@ namespace ZalroTro.Mobile.Android
             var clearFilter = mView.FindViewById<RelativeLayout>(Resource.Id.filterLayout);
 
             // Taken before the popup opens, so Cancel can restore exactly this selection.
-            selectCCs = FullsetOfCCs.SelectMany(z => z.Value.SelectedCC.Where(y => y.Value.CCSelected).Select(y => y.Value.CCId)).ToList();
+            selectCCs = FullsetOfCCs.SelectMany(z => z.Value.SelectedCC.Values).Select((y, i) => y.CCSelected ? i : -1).Where(i => i >= 0).ToList();
 
             if (filterPopup != null && filterPopup.IsShowing)
             {
@@ -1180,7 +1181,8 @@ namespace ZalroTro.Mobile.Android
         }
 
         /// <summary>
-        /// Toggles the search-by popup. The popup view and its adapter are created once and reused.
+        /// Toggles the search-by popup. The popup, its view, adapter and handler are built on the
+        /// first open and again when the shared popup field holds another popup.
         /// </summary>
         private void BtnSearchBy_OnClick()
         {
@@ -1190,7 +1192,7 @@ namespace ZalroTro.Mobile.Android
             }
             else if (popup == null || !popup.IsShowing)
             {
-                if (popupView == null)
+                if (popupView == null || popup.ContentView != popupView)
                 {
                     popupView = mActivity.LayoutInflater.Inflate(Resource.Layout.CustomSearchByList, null);
 
@@ -1202,7 +1204,6 @@ namespace ZalroTro.Mobile.Android
                     searchByListView = popup.ContentView.FindViewById<ListView>(Resource.Id.lvSearchBy);
                     searchByListView.Adapter = new SearchByListAdapter(mActivity, Helper.RetrieveSettings(mActivity, Constants.EmployeeListSearchBy), true);
                     searchByListView.ItemsCanFocus = false;
-                }
 
                 searchByListView.ItemClick += (sender, e) => Helper.Debounce(() =>
                 {
@@ -1225,7 +1226,7 @@ namespace ZalroTro.Mobile.Android
                     SearchEmployee(true);
                     popup.Dismiss();
                 });
-
+                }
 
                 // The negative y offset lifts the popup by the search button's height plus 15
                 // pixels, so it overlaps the button row.
@@ -1567,6 +1568,7 @@ namespace ZalroTro.Mobile.Android
 
             lookupEntityListView.Adapter = lookUpEntityAdapter;
 
+            lookupEntityListView.ItemClick -= ListView_ItemClick;
             lookupEntityListView.ItemClick += ListView_ItemClick;
         }
 
@@ -1677,7 +1679,7 @@ namespace ZalroTro.Mobile.Android
         private void FilterCancelButton_OnClick(RelativeLayout layout)
         {
             //Reset all selected cc into before
-            FullsetOfCCs.ToList().ForEach(fs => fs.Value.SelectedCC.ToList().ForEach(cc => cc.Value.CCSelected = selectCCs.Contains(cc.Value.CCId)));
+            FullsetOfCCs.SelectMany(fs => fs.Value.SelectedCC.Values).Select((cc, i) => new { cc, i }).ToList().ForEach(p => p.cc.CCSelected = selectCCs.Contains(p.i));
 
             filterPopup.Dismiss();
             layout.SetBackgroundResource(Resource.Drawable.filter_layout_border);
@@ -2520,7 +2522,6 @@ namespace ZalroTro.Mobile.Android
                             groupByAdapter = new SearchByListAdapter(mActivity, costCenterList);
                             groupByListView.Adapter = groupByAdapter;
                             groupByListView.ItemsCanFocus = false;
-                        }
 
                         groupByListView.ItemClick += (s, ev) =>
                         {
@@ -2558,6 +2559,7 @@ namespace ZalroTro.Mobile.Android
                                 }, null, null);
                             });
                         };
+                        }
                         groupByPopup.ShowAsDropDown(groupByButton, 0, -(groupByButton.Height + 15));
                     }
                 });
@@ -2672,16 +2674,14 @@ namespace ZalroTro.Mobile.Android
         }
 
         /// <summary>
-        /// Counts come from the first entry of originalEmployeesGroupedToAssignedCC. The rebuild
-        /// paths set that entry to the single -1 group holding the whole filtered list.
-        /// ElementAt(0) throws on an empty dictionary, and a null dictionary throws too, so this
-        /// must not run before the first list is built.
+        /// Counts come from EmployeeListModel, the whole filtered list, whatever the grouping. A
+        /// null list throws, so this must not run before the first list is built.
         /// </summary>
         private void UpdatePunchStatusCount()
         {
-            var notPunchedCount = originalEmployeesGroupedToAssignedCC.ElementAt(0).Value.Where(x => x.Status.Equals("No Punch")).Count();
-            var punchInCount = originalEmployeesGroupedToAssignedCC.ElementAt(0).Value.Where(x => x.Status.Equals("In")).Count();
-            var punchOutCount = originalEmployeesGroupedToAssignedCC.ElementAt(0).Value.Where(x => x.Status.Equals("Out")).Count();
+            var notPunchedCount = EmployeeListModel.Where(x => x.Status.Equals("No Punch")).Count();
+            var punchInCount = EmployeeListModel.Where(x => x.Status.Equals("In")).Count();
+            var punchOutCount = EmployeeListModel.Where(x => x.Status.Equals("Out")).Count();
 
             // The trailing space is part of the button text.
             btnInStatus.Text = punchInCount.ToString() + " ";

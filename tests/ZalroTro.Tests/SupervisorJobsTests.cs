@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 using static ZalroTro.Tests.HostLoginTests;
 
@@ -36,6 +37,23 @@ namespace ZalroTro.Tests
                 Assert.DoesNotContain("app exception", host.Errors);
             }
         }
+
+        [Fact]
+        public void DailyDetailsCountsStayForEveryoneWhenGroupedAndFiltered()
+        {
+            using (var host = new AppHost(_server))
+            {
+                var counts = StatusCounts(OpenSupervisorJob(host, "DAILY DETAILS"));
+
+                // A status picked, the list grouped by job and the filter confirmed: the counts still cover every employee.
+                Do(host, "tap btnInStatus", "tap groupByBtn", "item lvSearchBy Job", "tap btnFilterby", "tap filterOkBtn");
+
+                Assert.Equal(counts, StatusCounts(host.Ask("screen")));
+            }
+        }
+
+        private static string StatusCounts(string screen) => string.Join(",", new[] { "btnInStatus", "btnOutStatus", "btnNoPunchStatus" }
+            .Select(id => System.Text.RegularExpressions.Regex.Match(screen, id + @" Button ""(\d+) """).Groups[1].Value));
 
         [Fact]
         public void ReviewTimesheetsListsTheTeamTimeCards()
