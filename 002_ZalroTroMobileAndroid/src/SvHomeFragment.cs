@@ -1094,7 +1094,7 @@ namespace ZalroTro.Mobile.Android
                     {
                         weatherPopup.Dismiss();
                     }
-                    else
+                    else if (weekForecast != null)
                     {
                         if (popupView == null)
                         {
