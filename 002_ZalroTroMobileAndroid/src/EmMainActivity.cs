@@ -171,13 +171,13 @@ namespace ZalroTro.Mobile.Android
                     m_DrawerList.SetItemChecked(0, true);
                     m_DrawerList.SetSelection(0);
                 }
-                else
+                else if (intexxx >= 0)
                 {
                     m_DrawerList.SetItemChecked(intexxx, true);
                     m_DrawerList.SetSelection(intexxx);
                 }
 
-                Title = navMenuTitles[intexxx];
+                Title = title;
                 m_Drawer.CloseDrawer(m_DrawerList);
             }
             else

@@ -152,12 +152,12 @@ namespace ZalroTro.Mobile.Android
                     this.m_DrawerList.SetItemChecked(0, true);
                     this.m_DrawerList.SetSelection(0);
                 }
-                else
+                else if (i >= 0)
                 {
                     this.m_DrawerList.SetItemChecked(i, true);
                     this.m_DrawerList.SetSelection(i);
                 }
-                this.Title = navMenuTitles[i];
+                this.Title = title;
                 m_Drawer.CloseDrawer(m_DrawerList);
             }
             else
