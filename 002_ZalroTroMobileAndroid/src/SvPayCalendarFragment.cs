@@ -252,6 +252,10 @@ namespace ZalroTro.Mobile.Android
 
         void RestartPayrollAction()
         {
+            if (_mostRecentPayroll == null)
+            {
+                return;
+            }
             _messageBox = new CustomMessageBox(_mActivity,
                 "Restart Payroll",
                 string.Format("Would you like to restart payroll for the pay period of <b>{0} - {1}</b> with check date of <b>{2}</b>?", this._mostRecentPayroll.PeriodBegin.ToString().Split(' ')[0], this._mostRecentPayroll.PeriodEnd.ToString().Split(' ')[0], this._mostRecentPayroll.CheckDate.ToString().Split(' ')[0]),
@@ -285,6 +289,10 @@ namespace ZalroTro.Mobile.Android
 
         void RunPayrollAction()
         {
+            if (_mostRecentPayroll == null)
+            {
+                return;
+            }
             var activity1 = new Intent();
             activity1.SetClass(this._mActivity, typeof(RunPayroll_Step1));
             // "ResumePayroll" carries the raw PayrollStatus value, not a flag.
@@ -348,8 +356,7 @@ namespace ZalroTro.Mobile.Android
             if (payrollList.Count > 0)
             {
                 // This is the earliest pending check date, not the latest. When the list is empty
-                // this field keeps its previous value, which is null before any row has been
-                // loaded.
+                // this field is set to null.
                 _mostRecentPayroll = payrollList[0];
                 // Status 1 is the only value shown as resumable, and it is the same value
                 // RestartPayrollAction requires.
@@ -366,10 +373,20 @@ namespace ZalroTro.Mobile.Android
                 _startPayPeriodTV.Text = _mostRecentPayroll.PeriodBegin.Value.ToString("ddd, MM/dd/yyyy");
                 _endPayPeriodTV.Text = _mostRecentPayroll.PeriodEnd.Value.ToString("ddd, MM/dd/yyyy");
             }
+            else
+            {
+                _mostRecentPayroll = null;
+                _startPayPeriodTV.Text = string.Empty;
+                _endPayPeriodTV.Text = string.Empty;
+            }
         }
 
         void SkipPayrollAction()
         {
+            if (_mostRecentPayroll == null)
+            {
+                return;
+            }
             _messageBox = new CustomMessageBox(_mActivity,
                 "Skip Payroll",
                 string.Format("Would you like to skip payroll for the pay period of <b>{0} - {1}</b> with check date of <b>{2}</b>?", this._mostRecentPayroll.PeriodBegin.ToString().Split(' ')[0], this._mostRecentPayroll.PeriodEnd.ToString().Split(' ')[0], this._mostRecentPayroll.CheckDate.ToString().Split(' ')[0]),
