@@ -335,19 +335,39 @@ namespace ZalroTro.Mobile.Android
                             var publishCount = _schedule?.Where(a => a.Published == false || a.Published == null)
                                 .Count();
 
-                            _totalHours = 0;
+                            var totalHours = 0.0;
 
                             foreach (var item in _schedule)
                             {
-                                // Only the whole-hours component of each duration is added. For
-                                // example, a 7:45 shift adds 7 and a 2:30 shift adds 2, giving 9
-                                // and not 10.25.
-                                _totalHours += item.EndTime.Subtract(item.StartTime)
-                                    .Hours;
+                                // The full duration of each shift is added, minutes included. For
+                                // example, a 7:45 shift and a 2:30 shift give 10.25.
+                                totalHours += item.EndTime.Subtract(item.StartTime)
+                                    .TotalHours;
                             }
 
+                            _totalHours = (int)totalHours;
+
                             _publishCountTV.Text = publishCount.ToString();
-                            _hoursTV.Text = _totalHours.ToString("#.##") + " hrs";
+                            _hoursTV.Text = totalHours.ToString("#.##") + " hrs";
+
+                            // The employee filter is rebuilt from the newly loaded shifts, so it
+                            // follows the selected day.
+                            if (_filteredEmployeeScheds != null && _employeeListView?.Adapter is EmployeeListAdapter empAdapter)
+                            {
+                                var selectedIDs = empAdapter._selected.Where(y => y.Value).Select(y => y.Key).ToList();
+
+                                _filteredEmployeeScheds = new Dictionary<int, List<TimeClockSchedule>>();
+
+                                foreach (var id in selectedIDs)
+                                {
+                                    var empScheds = _schedule.Where(x => x.EmployeeID == id).ToList();
+
+                                    if (empScheds.Any())
+                                    {
+                                        _filteredEmployeeScheds[id] = empScheds;
+                                    }
+                                }
+                            }
 
                             // _groupByValue exists only after the sort/group popup has been opened
                             // once. Until then the ungrouped A-Z list is shown.
@@ -697,6 +717,7 @@ namespace ZalroTro.Mobile.Android
 
                         tempSearchBox = txtSearch.Text;
                         SearchEmployee(txtSearch);
+                        adapter = (EmployeeListAdapter)_employeeListView.Adapter;
                     }
                 }));
             };
@@ -738,6 +759,7 @@ namespace ZalroTro.Mobile.Android
                                 btnSearchBy.Text = val;
 
                                 SearchEmployee(txtSearch);
+                                adapter = (EmployeeListAdapter)_employeeListView.Adapter;
 
                                 _popup.Dismiss();
                             });
@@ -764,7 +786,7 @@ namespace ZalroTro.Mobile.Android
             {
                 Helper.Debounce(() =>
                 {
-                    // adapter is a captured variable that the select-all handler reassigns. This
+                    // adapter is a captured variable that the select-all and search handlers reassign. This
                     // therefore reads the selection of whichever list is currently shown.
                     var selectedUsers = adapter._selected.Where(y => y.Value).ToDictionary(x => x.Key, x => x.Value);
 
@@ -1076,7 +1098,7 @@ namespace ZalroTro.Mobile.Android
 
         /// <summary>
         /// Each search rebuilds the adapter with all rows unselected. Earlier checks are dropped
-        /// from the shown list, but not from the adapter the OK handler captured.
+        /// from the shown list, and the popup's handlers then use the new adapter.
         /// </summary>
         private void SearchEmployee(EditText txtSearch)
         {

@@ -63,6 +63,26 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void ScheduleTotalCountsTheMinutesOfEachShift()
+        {
+            // Sam and Emma get a 9:00 to 10:15 shift today: the day's total grows by 2.5 hours, not 2; they go again afterwards.
+            double hoursBefore;
+            using (var host = new AppHost(_server))
+                hoursBefore = Hours(OpenSupervisorJob(host, "SCHEDULE"));
+            var shifts = new[] { 1002, 1003 }.Select(e => new ScheduleDetail { TimeClockScheduleID = 990300 + e, EmployeeID = e, Date = DateTime.Today, TimeIn = DateTime.Today.AddHours(9), TimeOut = DateTime.Today.AddHours(10.25), IsAdd = true }).ToList();
+            shifts.ForEach(s => new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", s.EmployeeID, s.Serialize()));
+            try
+            {
+                using (var host = new AppHost(_server))
+                    Assert.Equal(hoursBefore + 2.5, Hours(OpenSupervisorJob(host, "SCHEDULE")));
+            }
+            finally
+            {
+                shifts.ForEach(s => { s.IsDelete = true; new TimeCardService().SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", s.EmployeeID, s.Serialize()); });
+            }
+        }
+
+        [Fact]
         public void ShiftRequestsShowCoverTradeAndOpenShiftTabs()
         {
             using (var host = new AppHost(_server))
@@ -217,6 +237,6 @@ namespace ZalroTro.Tests
         }
 
         /// <summary>The day's total hours; a day without shifts shows " hrs".</summary>
-        private static int Hours(string screen) => int.TryParse(Regex.Match(screen, @"hoursTextView TextView ""(\d*) hrs""").Groups[1].Value, out var hours) ? hours : 0;
+        private static double Hours(string screen) => double.TryParse(Regex.Match(screen, @"hoursTextView TextView ""([\d.]*) hrs""").Groups[1].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var hours) ? hours : 0;
     }
 }
