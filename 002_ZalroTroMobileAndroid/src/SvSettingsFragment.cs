@@ -270,7 +270,7 @@ namespace ZalroTro.Mobile.Android
             {
                 LoadPhoneNumber();
             }
-            else
+            else if (requestCode == RC_SIGN_IN)
             {
                 UpdteGoogleSwitchAfterError();
             }
@@ -282,6 +282,7 @@ namespace ZalroTro.Mobile.Android
 
             if (mGoogleApiClient != null)
             {
+                mGoogleApiClient.Connect();
                 Auth.GoogleSignInApi.SilentSignIn(mGoogleApiClient);
 
             }
