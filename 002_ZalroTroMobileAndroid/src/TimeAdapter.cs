@@ -22,6 +22,7 @@ namespace ZalroTro.Mobile.Android
         Activity context;
         bool fromSchedule;
         List<Punch> items;
+        bool editWasSet;
 
         public TimeAdapter(Activity context, List<Punch> items, bool _fromSchedule = false)
         {
@@ -76,7 +77,7 @@ namespace ZalroTro.Mobile.Android
         {
             if (items.FirstOrDefault(a => a.ID == p.ID) != null)
             {
-                items.FirstOrDefault(a => a.ID == p.ID).IsEdit = false;
+                items.FirstOrDefault(a => a.ID == p.ID).IsEdit = editWasSet;
             }
         }
 
@@ -173,8 +174,9 @@ namespace ZalroTro.Mobile.Android
                     view.FindViewById<Button>(Resource.Id.buttonEdit).Click += delegate
                     {
                         Helper.Debounce(new Action(() => {
-                            // IsEdit is set before the editor opens. CancelEdit clears it if the
-                            // edit is abandoned.
+                            // IsEdit is set before the editor opens. CancelEdit restores its
+                            // earlier value if the edit is abandoned.
+                            editWasSet = item.IsEdit;
                             item.IsEdit = true;
                             ShowDialog(item);
                         }), 350);
@@ -222,6 +224,7 @@ namespace ZalroTro.Mobile.Android
                     view.FindViewById<Button>(Resource.Id.buttonEditStart).Click += delegate
                     {
                         Helper.Debounce(new Action(() => {
+                            editWasSet = item.IsEdit;
                             item.IsEdit = true;
                             ShowDialog(item);
                         }), 350);
@@ -280,6 +283,11 @@ namespace ZalroTro.Mobile.Android
 
             // Uses the hour format saved in settings.
             view.FindViewById<TextView>(Resource.Id.journalMessage).Text = GetTimeFormat(item.TimePunch);
+
+            if (item.IsDelete)
+            {
+                view.Visibility = ViewStates.Invisible;
+            }
 
             return view;
         }
