@@ -54,6 +54,7 @@ namespace ZalroTro.Mobile.Android
         string balance;
         string policyDesc;
         int policyId;
+        int balanceLookup;
 
         /// <summary>
         /// Static, so the value is shared by every instance. Any non-empty value makes the next
@@ -150,22 +151,29 @@ namespace ZalroTro.Mobile.Android
                         btnPolicyType.Text = "Select";
                         absenceSelectedTitleTV.Visibility = ViewStates.Gone;
                         vacationBalanceLL.Visibility = ViewStates.Gone;
+                        balanceLookup++;
                     }
                     else
                     {
                         policyDesc = data.GetStringExtra("Description");
                         btnPolicyType.Text = policyDesc;
+                        // A missing "ID" extra gives policy 0.
+                        policyId = Convert.ToInt32(data.GetIntExtra("ID",0));
+                        balance = "";
+                        var selectedPolicyId = policyId;
+                        var lookup = ++balanceLookup;
                         // The balance lookup runs on a pool thread, and ConfigureAwait(false)
                         // means the code after the await need not return to the UI thread. Every
                         // view change therefore goes through RunOnUiThread.
                         ThreadPool.QueueUserWorkItem(async o =>
                         {
-                            // A missing "ID" extra gives policy 0.
-                            policyId = Convert.ToInt32(data.GetIntExtra("ID",0));
-                            var results = await AbsenceRequestsTasks.GetEmployeePTOAccrualBalance(GlobalContext.PresentationManager.SelectedEmployeeID, policyId)
+                            var results = await OrDefaultOnError(() => AbsenceRequestsTasks.GetEmployeePTOAccrualBalance(GlobalContext.PresentationManager.SelectedEmployeeID, selectedPolicyId))
                                 .ConfigureAwait(false);
                             RunOnUiThread(() =>
                             {
+                                // Only the result of the latest choice is applied.
+                                if (lookup != balanceLookup)
+                                    return;
                                 // With no result or no balance, the balance block is hidden and
                                 // balance is emptied, so the next step receives an empty string.
                                 if (results == null || results.Balance == null)
@@ -312,6 +320,18 @@ namespace ZalroTro.Mobile.Android
             {
                 var inputMethodManager = (InputMethodManager)GetSystemService(Activity.InputMethodService);
                 inputMethodManager.HideSoftInputFromWindow(view.WindowToken, HideSoftInputFlags.NotAlways);
+            }
+        }
+
+        private static async Task<T> OrDefaultOnError<T>(Func<Task<T>> call)
+        {
+            try
+            {
+                return await call().ConfigureAwait(false);
+            }
+            catch (Exception)
+            {
+                return default(T);
             }
         }
 
