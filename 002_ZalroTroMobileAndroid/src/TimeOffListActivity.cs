@@ -56,15 +56,29 @@ namespace ZalroTro.Mobile.Android {
             }
         }
 
+        private static void RemoveChartViews(ViewGroup container)
+        {
+            for (int i = container.ChildCount - 1; i >= 0; i--)
+            {
+                if (container.GetChildAt(i) is RadPieChartView)
+                {
+                    container.RemoveViewAt(i);
+                }
+            }
+        }
+
         /// <summary>
-        /// Builds one two-slice doughnut per figure and appends it to its container; each call adds
-        /// a new chart view, so calling this again stacks more charts in the same layouts.
+        /// Builds one two-slice doughnut per figure and appends it to its container; chart views
+        /// from an earlier call are removed first, so each container holds one chart.
         /// </summary>
         private void SetupDonutCharts(EmployeeAccrual accrual)
         {
             var redDonut = FindViewById<LinearLayout>(Resource.Id.AccrualListItem_Used_Chart);
             var greenDonut = FindViewById<LinearLayout>(Resource.Id.AccrualListItem_Allowed_Chart);
             var blueDonut = FindViewById<LinearLayout>(Resource.Id.AccrualListItem_Balance_Chart);
+            RemoveChartViews(redDonut);
+            RemoveChartViews(greenDonut);
+            RemoveChartViews(blueDonut);
 
             SliceStyle greenSlice = new SliceStyle
             {
@@ -483,13 +497,17 @@ namespace ZalroTro.Mobile.Android {
                             deletableList.Visibility = ViewStates.Gone;
                         }
 
-                        // The empty message is only ever made visible here; it stays shown after
-                        // later loads that do have items.
-                        if (deletableList.LayoutParameters.Height + nonDeletableListView.LayoutParameters.Height <= 0)
+                        // The empty message is shown when no requests are listed and hidden
+                        // otherwise.
+                        TextView noTimeOffAvailableMessage = FindViewById<TextView>(Resource.Id.AbsenceListBody_Main_NoTimeOffMessage);
+                        if (tot_rows == 0 && !deletableDataset.Any())
                         {
-                            TextView noTimeOffAvailableMessage = FindViewById<TextView>(Resource.Id.AbsenceListBody_Main_NoTimeOffMessage);
                             noTimeOffAvailableMessage.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Bold);
                             noTimeOffAvailableMessage.Visibility = global::Android.Views.ViewStates.Visible;
+                        }
+                        else
+                        {
+                            noTimeOffAvailableMessage.Visibility = global::Android.Views.ViewStates.Gone;
                         }
 
                         Display display = WindowManager.DefaultDisplay;
