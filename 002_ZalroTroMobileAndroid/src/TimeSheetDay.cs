@@ -295,9 +295,9 @@ namespace ZalroTro.Mobile.Android
 
             if (items.Any())
             {
-                // First() requires a Normal entry whenever any totals exist. That entry is shown
-                // in txtHours and removed so the list holds only the other types.
-                ListItem listItem = items.Where(x => x.Title.Equals(Enum.GetName(typeof(HourType), HourType.Normal))).First();
+                // The Normal entry, when present, is shown in txtHours and removed so the list
+                // holds only the other types.
+                ListItem listItem = items.Where(x => x.Title.Equals(Enum.GetName(typeof(HourType), HourType.Normal))).FirstOrDefault();
                 items.Remove(listItem);
 
                 listView.Visibility = ViewStates.Visible;
@@ -484,7 +484,7 @@ namespace ZalroTro.Mobile.Android
                 {
                     // Maps the stored id to the description shown in the dialog.
                     var index = Array.FindIndex(GlobalContext.PresentationManager.CostCenter1Lookup.ToArray(), w => w.Id == punch.CostCenter1);
-                    overlayParams.CostCenter1 = GlobalContext.PresentationManager.CostCenter1Lookup[index].Description;
+                    overlayParams.CostCenter1 = index >= 0 ? GlobalContext.PresentationManager.CostCenter1Lookup[index].Description : "";
                 }
                 else
                 {
@@ -498,7 +498,7 @@ namespace ZalroTro.Mobile.Android
                 if (punch.CostCenter2 != null)
                 {
                     var index = Array.FindIndex(GlobalContext.PresentationManager.CostCenter2Lookup.ToArray(), w => w.Id == punch.CostCenter2);
-                    overlayParams.CostCenter2 = GlobalContext.PresentationManager.CostCenter2Lookup[index].Description;
+                    overlayParams.CostCenter2 = index >= 0 ? GlobalContext.PresentationManager.CostCenter2Lookup[index].Description : "";
                 }
                 else
                 {
@@ -512,7 +512,7 @@ namespace ZalroTro.Mobile.Android
                 if (punch.CostCenter3 != null)
                 {
                     var index = Array.FindIndex(GlobalContext.PresentationManager.CostCenter3Lookup.ToArray(), w => w.Id == punch.CostCenter3);
-                    overlayParams.CostCenter3 = GlobalContext.PresentationManager.CostCenter3Lookup[index].Description;
+                    overlayParams.CostCenter3 = index >= 0 ? GlobalContext.PresentationManager.CostCenter3Lookup[index].Description : "";
                 }
                 else
                 {
@@ -526,7 +526,7 @@ namespace ZalroTro.Mobile.Android
                 if (punch.CostCenter4 != null)
                 {
                     var index = Array.FindIndex(GlobalContext.PresentationManager.CostCenter4Lookup.ToArray(), w => w.Id == punch.CostCenter4);
-                    overlayParams.CostCenter4 = GlobalContext.PresentationManager.CostCenter4Lookup[index].Description;
+                    overlayParams.CostCenter4 = index >= 0 ? GlobalContext.PresentationManager.CostCenter4Lookup[index].Description : "";
                 }
                 else
                 {
@@ -540,7 +540,7 @@ namespace ZalroTro.Mobile.Android
                 if (punch.CostCenter5 != null)
                 {
                     var index = Array.FindIndex(GlobalContext.PresentationManager.CostCenter5Lookup.ToArray(), w => w.Id == punch.CostCenter5);
-                    overlayParams.CostCenter5 = GlobalContext.PresentationManager.CostCenter5Lookup[index].Description;
+                    overlayParams.CostCenter5 = index >= 0 ? GlobalContext.PresentationManager.CostCenter5Lookup[index].Description : "";
                 }
                 else
                 {
@@ -554,7 +554,7 @@ namespace ZalroTro.Mobile.Android
                 if (punch.Job != null)
                 {
                     var index = Array.FindIndex(GlobalContext.PresentationManager.JobLookup.ToArray(), w => w.Id == punch.Job);
-                    overlayParams.Job = GlobalContext.PresentationManager.JobLookup[index].Description;
+                    overlayParams.Job = index >= 0 ? GlobalContext.PresentationManager.JobLookup[index].Description : "";
                 }
                 else
                 {
@@ -568,7 +568,7 @@ namespace ZalroTro.Mobile.Android
                 if (punch.Task != null)
                 {
                     var index = Array.FindIndex(GlobalContext.PresentationManager.TaskLookup.ToArray(), w => w.Id == punch.Task);
-                    overlayParams.Task = GlobalContext.PresentationManager.TaskLookup[index].Description;
+                    overlayParams.Task = index >= 0 ? GlobalContext.PresentationManager.TaskLookup[index].Description : "";
                 }
                 else
                 {
