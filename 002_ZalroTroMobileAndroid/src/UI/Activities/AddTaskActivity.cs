@@ -124,7 +124,30 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 // RunOnUiThread.
                 ThreadPool.QueueUserWorkItem(async o =>
                 {
-                    _userTask = await UserTasks.GetUserTask(_userTaskID).ConfigureAwait(false);
+                    try
+                    {
+                        _userTask = await UserTasks.GetUserTask(_userTaskID).ConfigureAwait(false);
+                    }
+                    catch (Exception)
+                    {
+                        _userTask = null;
+                    }
+
+                    if (_userTask == null)
+                    {
+                        RunOnUiThread(() =>
+                        {
+                            this.SafelyDismissDialog(_progressDialog);
+                            CustomMessageBox overlay = null;
+                            overlay = new CustomMessageBox(this, "Error",
+                                 "The task could not be loaded.",
+                                 CustomMessageBox.MessageType.Error, false, true,
+                                     false, null, "OK", false, null,
+                                     () => { overlay.Close(); Finish(); }, null);
+                            overlay.Show();
+                        });
+                        return;
+                    }
 
                     RunOnUiThread(() =>
                     {
@@ -132,7 +155,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                         _descriptionET.Text = _userTask.Description;
                         // DueDate is nullable. A task without one leaves the field empty, which
                         // UserTaskValues and ShowDate treat as having no date.
-                        _dueDateET.Text = _userTask.DueDate?.ToString("ddd MM/dd/yyyy");
+                        _dueDateET.Text = _userTask.DueDate?.ToString("d");
                         _completeTaskSwitch.Checked = _userTask.Completed;
                         //hide the edit pencil and save buttons..                    
                         if (_isView && _userTask.Completed)
