@@ -185,7 +185,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
 
                 // Newest start first. This order is also what gets serialized into the intents for
                 // the next screen.
-                _swaggerAvailabilities = _swaggerAvailabilities.OrderByDescending(x => x.StartDate).ToList();
+                _swaggerAvailabilities = (_swaggerAvailabilities ?? new List<ZalroTro.Mobile.Shared.SwagProxy.EmployeeScheduleAvailability>()).OrderByDescending(x => x.StartDate).ToList();
                 var javaListAvailabilities = ZalroTro.Mobile.Android.UI.Tools.EmployeeScheduleAvailability.SwaggerToJavaAvailability(_swaggerAvailabilities);
 
                 // Grouping only runs when periods exist. Otherwise the UI step below shows the
