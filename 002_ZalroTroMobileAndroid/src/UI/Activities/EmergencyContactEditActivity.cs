@@ -574,7 +574,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     {
                         // Lookup entities carry a non-int Id, which is cast before comparing with
                         // the contact's RelationshipID.
-                        relationshipText = relationshipList.FirstOrDefault(y => (int)y.Id == existingEmergencyContact.RelationshipID).Description;
+                        relationshipText = relationshipList.FirstOrDefault(y => (int)y.Id == existingEmergencyContact.RelationshipID)?.Description;
                     }
                 }
                 else
@@ -679,8 +679,8 @@ namespace ZalroTro.Mobile.Android.UI.Activities
 
         /// <summary>
         /// Looks for relationship names in order: first the list carried by the first cached
-        /// contact, then the JSON kept in the EmergencyContactRelationship table, and finally an
-        /// empty array. As a side effect it sets relationshipsDictionary, which Save_Invoked uses
+        /// contact when it has entries, then the JSON kept in the EmergencyContactRelationship
+        /// table, and finally an empty array. As a side effect it sets relationshipsDictionary, which Save_Invoked uses
         /// to map the chosen name back to its id.
         /// </summary>
         string[] GetRelationshipsForNewContact()
@@ -694,7 +694,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     var listOfContacts = conn.Table<EmployeeContactModel>().Select(a => a).ToList();
 
                     // Using updated new field data
-                    if (listOfContacts.Any())
+                    if (listOfContacts.Any() && listOfContacts[0].GetRelationShipList().Any())
                     {
                         // The first cached contact's list is taken to stand for the whole company.
                         relationshipsDictionary = listOfContacts[0].GetRelationShipList();
@@ -789,6 +789,16 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             else if (emergencyContactViewType == EmergencyContactViewType.Update && existingEmergencyContact != null)
             {
                 Dictionary<int, string> listOfDict = existingEmergencyContact.GetRelationShipList();
+                if (!listOfDict.Any())
+                {
+                    // The contact carries no list, so the table filled by the server sync is used.
+                    var records = DataContext.GetEmergencyContactRelationshipsTable();
+                    if (records.Any())
+                    {
+                        relationshipsDictionary = JsonConvert.DeserializeObject<Dictionary<int, string>>(records[0].AvailableRelationshipsString);
+                        return relationshipsDictionary.Values.ToArray();
+                    }
+                }
                 return listOfDict.Values.ToArray();
             }
 
@@ -932,6 +942,8 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     var relationshipIDint = 0;
 
                     Dictionary<int, string> listOfDict = existingEmergencyContact.GetRelationShipList();
+                    if (!listOfDict.Any() && relationshipsDictionary != null)
+                        listOfDict = relationshipsDictionary;
                     if (listOfDict.Any())
                     {
                         // The same default-pair rule applies here: text that matches no entry
@@ -1002,7 +1014,12 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                         // Otherwise the activity stays open.
                         if (!result.ToString().StartsWith("Error"))
                         {
+                            RunOnUiThread(() => progressDialog.Dismiss());
                             PostSave();
+                        }
+                        else
+                        {
+                            throw new Exception(result.ToString());
                         }
                     }
                     catch (Exception ex)
