@@ -186,7 +186,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 var totalHeight = 0;
                 for (var i = 0; i < _oneClickPayroll.Item2.Count; i++)
                 {
-                    count += _oneClickPayroll.Item2.Count;
+                    count++;
                 }
                 var listItem = adapter.GetView(1, null, _validationListView);
                 if (listItem != null)
@@ -206,27 +206,29 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             // thread while the animation plays.
             System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(async s =>
             {
+                Action onResult = null;
                 _oneClickPayroll = await OneClickPayrollTask.OneClickPayroll(_payrollID, forceWarnings,
                     () =>
                     {
-                        RunOnUiThread(() =>
+                        onResult = () => RunOnUiThread(() =>
                         {
                             // "C" formats with the current culture's currency, e.g. 1234.5 shows
                             // as $1,234.50 under en-US.
                             _cashTV.Text = _oneClickPayroll.Item5.ToString("C");
                             ShowSucessScreen();
                         });
-                    }, ShowWarningScreen, () =>
+                    }, () => { onResult = ShowWarningScreen; }, () =>
                     {
                         // The retry offered on a server error resubmits with the same
                         // forceWarnings value as the failed run.
                         RunOnUiThread(() => { Helper.ServerErrorMessage(this, () => { RunInstantPayrollTask(forceWarnings); }); });
                     }).ConfigureAwait(false);
+                onResult?.Invoke();
                 // This block runs once the task returns, whichever callback fired, so the button
                 // and padding are reset after success and server errors too.
                 RunOnUiThread(() =>
                 {
-                    var isErrorSeverity = _oneClickPayroll.Item2.Select(x => x.Severity == 4).FirstOrDefault();
+                    var isErrorSeverity = _oneClickPayroll?.Item2?.Any(x => x.Severity == 4) == true;
                     _continueAnywayButton.Visibility = ViewStates.Visible;
                     if (isErrorSeverity)
                     {
