@@ -464,7 +464,15 @@ namespace ZalroTro.Mobile.Android.UI.Activities
     {
       if (_header.Text.ToLower().Contains("cover"))
       {
+        var previousSelected = _adapter?._selected;
         _adapter = new EmployeeAvatarAdapter(this, _employeeSearchET.Text, _empList, _selectAll);
+        if (previousSelected != null)
+        {
+          foreach (var entry in previousSelected)
+          {
+            _adapter._selected[entry.Key] = entry.Value;
+          }
+        }
         _employeeSelectionLV.Adapter = _adapter;
       }
       else
