@@ -161,7 +161,10 @@ namespace ZalroTro.Tests
                     OpenMenuItem(host, "john", "John#2026", "SCHEDULE");
                     Run(host, "tap EmSchedule_ivRequests", "wait", "tap scheduleReqTeamRequestButtonTV", "wait", "tap scheduleReqtradeButton", "wait");
                     Assert.Contains("scheduleReqTradeBubble Button \"1\"", host.Ask("screen"));
-                    Run(host, "item scheduleReqTeamTradeLV Emma Worker", "wait");
+                    // Back on the team's covers, the team's trades are no longer shown beside them.
+                    Run(host, "tap scheduleReqcoverButton", "wait");
+                    Assert.DoesNotContain("scheduleReqTeamTradeLV", host.Ask("screen"));
+                    Run(host, "tap scheduleReqtradeButton", "wait", "item scheduleReqTeamTradeLV Emma Worker", "wait");
                     Assert.Contains("acceptRequestPageLabelTV TextView \"Trade Request\"", host.Ask("screen"));
                     Run(host, "tap coverRequestAcceptButton", "wait");
                     Assert.Contains("custMsgBox_Message TextView \"Successfully accepted the trade request\"", host.Ask("screen"));

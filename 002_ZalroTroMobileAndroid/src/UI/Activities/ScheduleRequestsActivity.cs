@@ -412,6 +412,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 // The network call runs off the UI thread, so the adapter and list views must be
                 // touched only inside RunOnUiThread.
                 ThreadPool.QueueUserWorkItem(async _ => {
+                    try {
                     var tuple = await ScheduleRequestCoverTask
                         .FetchScheduleCoverRequests(GlobalContext.PresentationManager.SelectedEmployeeID);
 
@@ -433,6 +434,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
 
                         this.EmptyStateCoverRequests();
                     });
+                    }
+                    catch (Exception)
+                    {
+                        RunOnUiThread(() => this.EmptyStateCoverRequests());
+                    }
                 });
             }
             else
@@ -474,6 +480,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             {
                 ThreadPool.QueueUserWorkItem(async o =>
                 {
+                    try {
                     _openShifts = await ScheduleOpenShiftTask
                         .GetScheduleOpenShifts(GlobalContext.PresentationManager.SelectedEmployeeID)
                         .ConfigureAwait(false);
@@ -500,11 +507,21 @@ namespace ZalroTro.Mobile.Android.UI.Activities
 
                             this._myOpenShiftsLV.Adapter = this._myOpenShiftsAdapter;
                         }
+                        else
+                        {
+                            _myOpenShiftsAdapter = null;
+                            this._myOpenShiftsLV.Adapter = null;
+                        }
 
                         // This counts the schedules returned, not the filtered requests.
                         this._openShiftsBubbleButton.Text = _openShifts.Scheds.Count().ToString();
                         this.EmptyStateOpenShiftsRequests();
                     });
+                    }
+                    catch (Exception)
+                    {
+                        RunOnUiThread(() => this.EmptyStateOpenShiftsRequests());
+                    }
                 });
             }
             else
@@ -539,6 +556,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             if (_tradesAdapter is null || _forceSync)
             {
                 ThreadPool.QueueUserWorkItem(async _ => {
+                    try {
                     var res = await ScheduleRequestTradeTask
                     .FetchScheduleTradeRequests(GlobalContext.PresentationManager.SelectedEmployeeID, null);
 
@@ -558,6 +576,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                         this._tradesLV.Adapter = this._tradesAdapter;
                         this.EmptyStateTradeRequests();
                     });
+                    }
+                    catch (Exception)
+                    {
+                        RunOnUiThread(() => this.EmptyStateTradeRequests());
+                    }
                 });
             }
             else
@@ -591,6 +614,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             if (_teamRequestTradesAdapter is null || _forceSync)
             {
                 ThreadPool.QueueUserWorkItem(async _ => {
+                    try {
                     var tuple = await ScheduleTeamRequestsTask
                         .GetTeamRequestTrades(GlobalContext.PresentationManager.SelectedEmployeeID, null);
 
@@ -630,11 +654,21 @@ namespace ZalroTro.Mobile.Android.UI.Activities
 
                             this._teamTradesLV.Adapter = _teamRequestTradesAdapter;
                         }
+                        else
+                        {
+                            _teamRequestTradesAdapter = null;
+                            this._teamTradesLV.Adapter = null;
+                        }
 
                         this._coverBubbleButton.Text = _requestsByEmpId.CoverRequests.ToString();
                         this._tradeBubbleButton.Text = _requestsByEmpId.TradeRequests.ToString();
                         this.EmptyStateTeamTradeRequests();
                     });
+                    }
+                    catch (Exception)
+                    {
+                        RunOnUiThread(() => this.EmptyStateTeamTradeRequests());
+                    }
                 });
             }
             else
@@ -667,6 +701,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             if (_teamRequestCoversAdapter is null || _forceSync)
             {
                 ThreadPool.QueueUserWorkItem(async _ => {
+                    try {
                     var tuple = await ScheduleTeamRequestsTask
                          .GetTeamRequestCovers(GlobalContext.PresentationManager.SelectedEmployeeID, null);
 
@@ -689,11 +724,21 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                             _teamRequestCoversAdapter = new TeamRequestCoversAdapter(this, _teamCoverRequestsList, schedulesForEmpId, employees);
                             _teamCoversLV.Adapter = this._teamRequestCoversAdapter;
                         }
+                        else
+                        {
+                            _teamRequestCoversAdapter = null;
+                            _teamCoversLV.Adapter = null;
+                        }
 
                         this._coverBubbleButton.Text = _requestsByEmpId.CoverRequests.ToString();
                         this._tradeBubbleButton.Text = _requestsByEmpId.TradeRequests.ToString();
                         this.EmptyStateTeamCoverRequests();
                     });
+                    }
+                    catch (Exception)
+                    {
+                        RunOnUiThread(() => this.EmptyStateTeamCoverRequests());
+                    }
                 });
             }
             else
@@ -858,6 +903,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     this._teamCoversLV.Visibility = ViewStates.Gone;
                 }
                 this._tradesLV.Visibility = ViewStates.Gone;
+                this._teamTradesLV.Visibility = ViewStates.Gone;
                 this._myOpenShiftsLV.Visibility = ViewStates.Gone;
                 this._coverLL.SetBackgroundResource(selectLineFromResources);
                 this._tradeRL.SetBackgroundColor(Color.White);
