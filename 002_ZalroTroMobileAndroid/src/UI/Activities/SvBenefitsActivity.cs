@@ -192,7 +192,6 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                         _typeListView = _popup.ContentView.FindViewById<ListView>(Resource.Id.elv_benefit_types);
                         _typeListView.Adapter = new BenefitTypeListAdapter(this);
                         _typeListView.ItemsCanFocus = false;
-                    }
                     _typeListView.ItemClick += (sender, e) => Helper.Debounce(() =>
                     {
                         var lv = this._popup.ContentView.FindViewById<ListView>(Resource.Id.elv_benefit_types);
@@ -222,6 +221,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                             (BenefitPlansViewType)e.Position);
                         _popup.Dismiss();
                     }, 350);
+                    }
                     // Opens the list as a drop-down anchored to the type selector. The y offset of
                     // minus (anchor height + 15) lifts it so it sits over the selector instead of
                     // below it; the x offset of 20 indents it slightly.
