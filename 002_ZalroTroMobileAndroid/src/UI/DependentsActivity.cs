@@ -429,7 +429,8 @@ namespace ZalroTro.Mobile.Android.UI
                 // for SV module
                 // call async call to get the results of dependents
                 var offset = new DateTime(2000, 01, 01);
-                results = await Android.BackgroundTasks.DependentsTasks.GetDependents(SVSelectedEmployeeId, offset, didSucceed: this.DidSucceed, didFail: this.DidFail).ConfigureAwait(false);
+                var succeeded = false;
+                results = await Android.BackgroundTasks.DependentsTasks.GetDependents(SVSelectedEmployeeId, offset, didSucceed: () => { succeeded = true; }, didFail: this.DidFail).ConfigureAwait(false);
 
 
 
@@ -441,6 +442,10 @@ namespace ZalroTro.Mobile.Android.UI
                     swagDependentList = results.Dependents;
 
                 }
+
+                // The UI is refreshed only after the fetched list has been stored.
+                if (succeeded)
+                    this.DidSucceed();
             }
                 
         }
