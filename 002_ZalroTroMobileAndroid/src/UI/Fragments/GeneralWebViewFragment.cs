@@ -136,31 +136,42 @@ namespace ZalroTro.Mobile.Android.UI.Fragments
         /// </summary>
         private async Task SetUrl()
         {
-            var password = GlobalContext.Password;
-            var username = GlobalContext.UserName;
-            var userType = GlobalContext.UserType;
-
-            var api = new ApiProxy();
-            // Enum.Parse throws if the stored user type is null or not a UserType name. Because of
-            // ConfigureAwait(false), the code after this await may run off the UI thread, which is
-            // why the WebView work below goes through RunOnUiThread.
-            var pl = await api.MobileAppJwt_PostLoginAsync(new JwtCredentials { UserName = username, UserType = (UserType)Enum.Parse(typeof(UserType), userType), Password = password }).ConfigureAwait(false);
-
-            var finalURL = $"{Prefix}/Login.aspx?jwt={pl.JwtToken}{"&ReturnURL="}{WebUtility.UrlEncode(ReturnUrl)}";
-
-            mActivity.RunOnUiThread(() =>
+            try
             {
-                webView.Settings.JavaScriptEnabled = true;
-                webView.Settings.DomStorageEnabled = true;
-                webView.Settings.AllowFileAccessFromFileURLs = true;
-                webView.Settings.JavaScriptCanOpenWindowsAutomatically = true;
+                var password = GlobalContext.Password;
+                var username = GlobalContext.UserName;
+                var userType = GlobalContext.UserType;
 
-                // The client is handed a callback that clears the pull-to-refresh spinner, so a
-                // swipe refresh can end once the page reports back.
-                webView.SetWebViewClient(new GeneralWebClient(this, mActivity, progress, () => swipeRefreshLayout.Refreshing = false));
+                var api = new ApiProxy();
+                // Enum.Parse throws if the stored user type is null or not a UserType name. Because of
+                // ConfigureAwait(false), the code after this await may run off the UI thread, which is
+                // why the WebView work below goes through RunOnUiThread.
+                var pl = await api.MobileAppJwt_PostLoginAsync(new JwtCredentials { UserName = username, UserType = (UserType)Enum.Parse(typeof(UserType), userType), Password = password }).ConfigureAwait(false);
 
-                webView.LoadUrl(finalURL);
-            });
+                var finalURL = $"{Prefix}/Login.aspx?jwt={pl.JwtToken}{"&ReturnURL="}{WebUtility.UrlEncode(ReturnUrl)}";
+
+                mActivity.RunOnUiThread(() =>
+                {
+                    webView.Settings.JavaScriptEnabled = true;
+                    webView.Settings.DomStorageEnabled = true;
+                    webView.Settings.AllowFileAccessFromFileURLs = true;
+                    webView.Settings.JavaScriptCanOpenWindowsAutomatically = true;
+
+                    // The client is handed a callback that clears the pull-to-refresh spinner, so a
+                    // swipe refresh can end once the page reports back.
+                    webView.SetWebViewClient(new GeneralWebClient(this, mActivity, progress, () => swipeRefreshLayout.Refreshing = false));
+
+                    webView.LoadUrl(finalURL);
+                });
+            }
+            catch (Exception)
+            {
+                mActivity?.RunOnUiThread(() =>
+                {
+                    swipeRefreshLayout.Refreshing = false;
+                    progress.Dismiss();
+                });
+            }
         }
     }
 }
