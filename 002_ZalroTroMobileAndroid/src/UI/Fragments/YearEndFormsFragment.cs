@@ -195,8 +195,10 @@ namespace ZalroTro.Mobile.Android.UI.Fragments
                         // The callback runs only on a communication failure; it offers a retry
                         // that goes back through the item click handler, so the permission check
                         // and debounce apply again.
+                        bool communicationFailed = false;
                         var attachmentTuple = await YearEndFormsTasks.GetFormAttachment(form.EmployeeID, form.EmployeePayrollFormID, () =>
                         {
+                            communicationFailed = true;
                             mActivity.RunOnUiThread(() =>
                             {
                                 progressDialog.Dismiss();
@@ -212,9 +214,12 @@ namespace ZalroTro.Mobile.Android.UI.Fragments
                                 _overlay.Show();
                             });
                         });
-                        // DisplayPDF is still called after a failure; if the tuple itself can be
-                        // null here, Item2 would not be reachable.
-                        DisplayPDF(attachmentTuple);
+                        // DisplayPDF is skipped after a communication failure, since the retry box
+                        // already covers that case.
+                        if (!communicationFailed)
+                        {
+                            DisplayPDF(attachmentTuple);
+                        }
                     }));
             });
         }
@@ -334,7 +339,7 @@ namespace ZalroTro.Mobile.Android.UI.Fragments
             // dialogs.
             Helper.Debounce(() =>
             {
-                if (ContextCompat.CheckSelfPermission(
+                if (!DeviceHelper.API29andHigher() && ContextCompat.CheckSelfPermission(
                     mActivity, global::Android.Manifest.Permission.WriteExternalStorage) != Permission.Granted)
                 {
                     CustomMessageBox messageBox = null;
