@@ -157,16 +157,15 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                     {
                         _deleteItem = new DeleteSchedulesParameter()
                         {
-                            EmployeeIDs = new List<int> { _schedule.EmployeeID.Value },
+                            EmployeeIDs = _schedule.EmployeeID.HasValue ? new List<int> { _schedule.EmployeeID.Value } : null,
                             OverideDefaults = false,
                             OverrideStartDate = _schedule.StartTime,
                             OverrideEndDate = _schedule.EndTime,
                             OnlyDeleteThisID = _schedule.TimeClockScheduleID
                         };
-                        // A fresh schedule replaces the edited one. SetupValues then refills the
-                        // form from it, and the date texts are kept because _employeeWasChanged is
-                        // now true. SaveAndClose uses that same flag to delete the old shift.
-                        _schedule = new TimeClockSchedule();
+                        // The edited schedule is kept. SetupValues then refills the form from it,
+                        // and the date texts are kept because _employeeWasChanged is now true.
+                        // SaveAndClose uses that same flag to delete the old shift.
                         _selectedEmps = IntentHelper.Serializable(data.GetBundleExtra("SelectedEmps"));
                         _employeeWasChanged = true;
                         SetupValues();
@@ -335,8 +334,10 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                         if (_deleteItem != null && _employeeWasChanged)
                         {
                             await ScheduleSyncTask.DeleteSchedule(_deleteItem, null, null).ConfigureAwait(false);
+                            _deleteItem = null;
                         }
                         var schedules = new List<TimeClockSchedule>();
+                        var scheduleKeys = new List<string>();
                         // An empty selection becomes a single open shift under key "-1", which the
                         // loop maps to a null EmployeeID. The entry stays in _selectedEmps, so on
                         // a retry the count is 1 and this step is skipped.
@@ -352,7 +353,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                         {
                             var schedule = new TimeClockSchedule();
                             schedule.Published = _schedule.Published;
-                            schedule.TimeClockScheduleID = _schedule.TimeClockScheduleID;
+                            schedule.TimeClockScheduleID = _employeeWasChanged ? 0 : _schedule.TimeClockScheduleID;
                             schedule.StartTime = _schedule.StartTime;
                             schedule.EndTime = _schedule.EndTime;
                             schedule.Notes = _schedule.Notes;
@@ -383,8 +384,10 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                             schedule.JobID = _schedule.JobID;
                             schedule.TaskID = _schedule.TaskID;
                             schedules.Add(schedule);
+                            scheduleKeys.Add(item.Key);
                         }
                         var fail = false;
+                        var savedCount = 0;
                         // Saves run one at a time and stop at the first failure, which the third
                         // argument reports by setting the flag.
                         foreach (var schedule in schedules)
@@ -394,6 +397,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                             {
                                 break;
                             }
+                            _selectedEmps.Remove(scheduleKeys[savedCount++]);
                         }
                         if (!fail)
                         {
@@ -415,7 +419,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                         else
                         {
                             // A retry calls SaveAndClose again with the same publish flag, so the
-                            // form is read again and the whole list is rebuilt and sent again.
+                            // form is read again and the schedules not yet saved are rebuilt and sent again.
                             Helper.Failed(this, "Unfortunately the schedule did not successfully saved. Would you like to try again?", _progressDialog, () =>
                             {
                                 SaveAndClose(publish);
@@ -425,6 +429,10 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                     catch (Exception ex)
                     {
                         DataContext.SaveException("SvAddScheduleActivity.SaveAndClose", ex);
+                        Helper.Failed(this, "Unfortunately the schedule did not successfully saved. Would you like to try again?", _progressDialog, () =>
+                        {
+                            SaveAndClose(publish);
+                        });
                     }
                 });
             });
@@ -517,7 +525,10 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                         {
                             lp.LeftMargin += Helper.ConvertDpToPixel(this, 40);
                         }
-                        outerLr.LayoutParameters = lp;
+                        var bubbleLp = new RelativeLayout.LayoutParams(height, height);
+                        bubbleLp.AddRule(LayoutRules.CenterInParent);
+                        bubbleLp.LeftMargin = lp.LeftMargin;
+                        outerLr.LayoutParameters = bubbleLp;
                         if (bitmap != null)
                         {
                             outerLr.Background = GetDrawable(Resource.Drawable.primaryCircularBG);
@@ -949,7 +960,10 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                         if (_schedule.TimeClockProfileID.HasValue)
                         {
                             var scheduleProfile = _scheduleProfiles.Where(x => Convert.ToInt32(x.Id) == _schedule.TimeClockProfileID).FirstOrDefault();
-                            _scheduleProfileValueET.Text = scheduleProfile.Code + " - " + scheduleProfile.Description;
+                            if (scheduleProfile != null)
+                            {
+                                _scheduleProfileValueET.Text = scheduleProfile.Code + " - " + scheduleProfile.Description;
+                            }
                         }
                     });
                 }));
