@@ -118,11 +118,13 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                     var endDateWC = startDateWC.AddDays(6);
                     copyScheduleValueTV.Text = startDateWC.ToString("d MMMM, yyyy") + " - " + endDateWC.ToString("d MMMM, yyyy");
                     calendar.WeekNumbersDisplayMode = WeekNumbersDisplayMode.Block;
+                    weekCellLL.RemoveAllViews();
                     CreateWeekCells();            
                     break;
                 case "MonthCopy":
                     copyScheduleValueTV.Text = Convert.ToDateTime(weekAdapterSelectedDate).ToString("MMMM, yyyy");
                     calendar.WeekNumbersDisplayMode = WeekNumbersDisplayMode.Block;
+                    weekCellLL.RemoveAllViews();
                     CreateWeekCells();
                     break;
             }
@@ -195,13 +197,13 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                     int weekOfTheYear = 0;
 
                     // The extra last cell has no entry of its own. Its date is the previous
-                    // entry's start plus six days. For example, a start on the 29th gives the
-                    // 35th, which falls in the next month.
+                    // entry's start plus seven days. For example, a start on the 29th gives the
+                    // 36th, which falls in the next month.
                     if (i == weeksInMonth - 1)
                     {
-                        var startDate = weeks[i - 1].ToString().Split("-")[0];
-                        var endDate = weeks[i - 1].ToString().Split("-")[1];
-                        firstDateDT = Convert.ToDateTime(startDate).AddDays(6);
+                        var startDate = weeks[i - 1].ToString().Split(" - ")[0];
+                        var endDate = weeks[i - 1].ToString().Split(" - ")[1];
+                        firstDateDT = Convert.ToDateTime(startDate).AddDays(7);
 
                         DateTime secondDateDT = Convert.ToDateTime(endDate);
                         // Week numbers use first-four-day weeks starting on Monday, the same rule
@@ -214,8 +216,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                     }
                     else
                     {
-                        var startDate = weeks[i].ToString().Split("-")[0];
-                        var endDate = weeks[i].ToString().Split("-")[1];
+                        var startDate = weeks[i].ToString().Split(" - ")[0];
+                        var endDate = weeks[i].ToString().Split(" - ")[1];
                         firstDateDT = Convert.ToDateTime(startDate);
                         DateTime secondDateDT = Convert.ToDateTime(endDate);
                         weekOfTheYear = ci.Calendar.GetWeekOfYear(firstDateDT,
@@ -329,7 +331,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
         /// <summary>
         /// Returns "start - end" strings in the short date format of the current culture, one per
         /// seven-day step from day 1. Each end is start plus 7 days. For example, a 30-day month
-        /// gives steps at 1, 8, 15, 22 and 29. Callers split these strings on "-" and parse them
+        /// gives steps at 1, 8, 15, 22 and 29. Callers split these strings on " - " and parse them
         /// back with the current culture.
         /// </summary>
         ArrayList GetWeeks(int iYear, int iMonth)
@@ -340,9 +342,9 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 
             for (int i = 1; i <= iTotalDaysInMonth; i += 7)
             {
-                // The string is built as month/day/year and then parsed with the current culture.
+                // The string is built as month/day/year and then parsed with the invariant culture.
                 string sWeek = iMonth.ToString() + "/" + i.ToString() + "/" + iYear.ToString();
-                DateTime dtFrom = DateTime.Parse(sWeek);
+                DateTime dtFrom = DateTime.Parse(sWeek, CultureInfo.InvariantCulture);
                 DateTime dtTo = dtFrom.AddDays(7);
                 string s = dtFrom.ToShortDateString() + " - " + dtTo.ToShortDateString();
                 arrWeeks.Add(s);
