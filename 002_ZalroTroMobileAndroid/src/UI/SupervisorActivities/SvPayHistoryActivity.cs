@@ -184,16 +184,26 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                     }
                     catch (Exception exception)
                     {
-                        // A failure while converting or showing the result is only written to the
-                        // console.
+                        // A failure while converting or showing the result is written to the
+                        // console, the progress dialog is dismissed and a short message is shown.
                         Console.WriteLine(exception.ToString());
+                        RunOnUiThread(() =>
+                        {
+                            this.SafelyDismissDialog(_progressDialog);
+                            Toast.MakeText(this, "Unable to load pay history.", ToastLength.Long).Show();
+                        });
                     }
                 }
                 catch (Exception ex)
                 {
-                    // A failure of the request is only written to the console, and LoadView is
-                    // never reached, so this path has no call that dismisses the progress dialog.
+                    // A failure of the request is written to the console, the progress dialog is
+                    // dismissed and a short message is shown.
                     Console.WriteLine(ex.ToString());
+                    RunOnUiThread(() =>
+                    {
+                        this.SafelyDismissDialog(_progressDialog);
+                        Toast.MakeText(this, "Unable to load pay history.", ToastLength.Long).Show();
+                    });
                 }
             }));
         }
