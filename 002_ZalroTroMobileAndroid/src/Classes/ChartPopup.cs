@@ -110,9 +110,10 @@ namespace ZalroTro.Mobile.Android.Classes
             {
                 pdfImageView.Visibility = ViewStates.Visible;
                 pdfImageView.Click += (o, e) => {
-                    // Nothing is downloaded without the write-storage permission. The user only
-                    // gets a message and is not prompted.
-                    if (ContextCompat.CheckSelfPermission(context, global::Android.Manifest.Permission.WriteExternalStorage) == Permission.Granted)
+                    // From API 29 the file goes to the app's own directory, which needs no
+                    // permission; older devices need the write-storage permission, else the
+                    // user only gets a message and is not prompted.
+                    if (DeviceHelper.API29andHigher() || ContextCompat.CheckSelfPermission(context, global::Android.Manifest.Permission.WriteExternalStorage) == Permission.Granted)
                     {
                         if (lastCheck != null)
                         {

@@ -272,10 +272,15 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                         // to the preview.
                         if (export == "pdf" || export.Contains("csv") || export.Contains("excel") || export.Contains("plain") || export == "msword")
                         {
-                            // The file is written only when WriteExternalStorage is granted.
-                            if (ContextCompat.CheckSelfPermission(this, global::Android.Manifest.Permission.WriteExternalStorage) == Permission.Granted)
+                            // The file is written on API 29 and higher, where the app-specific directory
+                            // is used, or when WriteExternalStorage is granted.
+                            if (DeviceHelper.API29andHigher() || ContextCompat.CheckSelfPermission(this, global::Android.Manifest.Permission.WriteExternalStorage) == Permission.Granted)
                             {
                                 DownloadPDF(result.Item1, _progressDialog, export);
+                            }
+                            else
+                            {
+                                RunOnUiThread(() => UITools.SafelyDismissDialog(this, _progressDialog));
                             }
                             return;
                         }
@@ -296,6 +301,12 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                 }
                 catch (System.Exception ex)
                 {
+                    global::Android.Util.Log.Error("SvPayrollNoticeDetailsActivity", ex.ToString());
+                    RunOnUiThread(() =>
+                    {
+                        UITools.SafelyDismissDialog(this, _progressDialog);
+                        Toast.MakeText(this, "Download failed", ToastLength.Short).Show();
+                    });
                 }
             });
         }
