@@ -80,6 +80,22 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void NoticeFileWithADotInItsNameIsTakenByItsLastExtension()
+        {
+            var pdf = Path.Combine(Path.GetTempPath(), "q2.notice.pdf");
+            File.WriteAllText(pdf, "%PDF-1.4\n%%EOF\n");
+            using (var host = new AppHost(_server))
+            {
+                OpenSupervisorJob(host, "NOTICES");
+                Do(host, "tap uploadButton", "tap uploadFileRL", "file " + pdf);
+                var screen = host.Ask("screen");
+                Assert.DoesNotContain("Please select a pdf or image to upload", screen);
+                Assert.Contains("continueButton Button \"\"", screen);
+                Assert.DoesNotContain("continueButton Button \"\" (disabled)", screen);
+            }
+        }
+
+        [Fact]
         public void UploadedTaxNoticeShowsInTheListAndItsDetails()
         {
             var pdf = Path.Combine(Path.GetTempPath(), "notice.pdf");

@@ -161,10 +161,10 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 						{
 							File fileFromTemp = new File(tempFileName);
 							imageUri = global::Android.Net.Uri.FromFile(fileFromTemp);
-							// FileName is the text before the first dot. FileExtention keeps the
+							// FileName is the file's name without its extension. FileExtention keeps the
 							// dot from the last one, e.g. ".png". The upload path below stores it
 							// without a dot.
-							item.FileName = tempFileName.Split(".")[0];
+							item.FileName = System.IO.Path.GetFileNameWithoutExtension(tempFileName);
 							item.FileExtention = tempFileName.Substring(tempFileName.LastIndexOf("."));
 							bitmap = MediaStore.Images.Media.GetBitmap(ContentResolver, imageUri);
 							photoOrientation = RotationForImage(this, imageUri);
@@ -189,10 +189,11 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 						cursor.Close();
 
 						// check if file name has no dots, or has the correct format
-						var fileSplit = filename.Split(".");
+						int lastDot = filename.LastIndexOf('.');
+						var fileSplit = lastDot >= 0 ? new[] { filename.Substring(0, lastDot), filename.Substring(lastDot + 1) } : new[] { filename };
 						item.FileName = fileSplit[0];
-						// The extension is the text between the first and second dot, e.g.
-						// "scan.pdf" gives "pdf". A name with no dot shows an error and returns,
+						// The extension is the text after the last dot, e.g.
+						// "my.scan.pdf" gives "pdf". A name with no dot shows an error and returns,
 						// leaving the chosen file unset.
 						if (fileSplit.Length > 1)
 							item.FileExtention = fileSplit[1];
@@ -273,7 +274,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 					}
 
 					// delete temp file after we use it (only if our device is not in the list of devices with problems)
-					if (requestCode == CAPTURE_PHOTO &&
+					if (requestCode == CAPTURE_PHOTO && imageUri != null &&
 						!DeviceHelper.IsGalaxyS4AndRunningLollipop())
 						System.IO.File.Delete(imageUri.Path);
 				}
