@@ -189,6 +189,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 					// The list is fetched off the UI thread, and the dialog is built back on it.
 					System.Threading.ThreadPool.QueueUserWorkItem(async _ =>
 					{
+						try
+						{
 						var results = await TaxNoticeTask.GetAgencyTypes();
 						RunOnUiThread(() =>
 						{
@@ -203,6 +205,11 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 
 							dialog.Show();
 						});
+						}
+						catch (Exception ex)
+						{
+							global::Android.Util.Log.Error(nameof(SvPayrollNoticeStep2and3Activity), ex.ToString());
+						}
 					});
 				});
 			};
@@ -213,6 +220,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 				{
 					System.Threading.ThreadPool.QueueUserWorkItem(async _ =>
 					{
+						try
+						{
 						var results = await TaxNoticeTask.GetTaxCodes();
 						RunOnUiThread(() =>
 						{
@@ -225,6 +234,11 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 
 							dialog.Show();
 						});
+						}
+						catch (Exception ex)
+						{
+							global::Android.Util.Log.Error(nameof(SvPayrollNoticeStep2and3Activity), ex.ToString());
+						}
 					});
 				});
 			};
@@ -252,9 +266,17 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 			// is then posted.
 			System.Threading.ThreadPool.QueueUserWorkItem(async _ =>
 			{
-				var postImg = await TaxNoticeTask.PostFormAsync(tuple);
-				taxNotice.FileID = postImg.ToString();
-				var results = await TaxNoticeTask.PostTaxNotice(taxNotice, Success, Failed);
+				try
+				{
+					var postImg = await TaxNoticeTask.PostFormAsync(tuple);
+					taxNotice.FileID = postImg.ToString();
+					var results = await TaxNoticeTask.PostTaxNotice(taxNotice, Success, Failed);
+				}
+				catch (Exception ex)
+				{
+					global::Android.Util.Log.Error(nameof(SvPayrollNoticeStep2and3Activity), ex.ToString());
+					Failed();
+				}
 			});
 		}
 
