@@ -116,7 +116,7 @@ namespace ZalroTro.Tests
                     ScreenHolding(host, "EmployeeListView ListView  1 rows");
                     Run(host, "tap SelectNoneAllButton", "wait", "check checkBox1", "wait", "tap ContinueButton", "wait",
                         "tap startDatePickerIB", "wait", "type timePicker 08:00", "tap okButton", "wait", "tap endDatePickerIB", "wait", "type timePicker 12:30", "tap okButton", "wait",
-                        "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait");
+                        "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait", "tap okButton", "wait");
                     // Saved unpublished, then edited twice without a change; on a weekday others have shifts too, so only John's show.
                     Run(host, "tap employeeFilterButton", "wait", "tap selectAllButton", "wait", "item employeeListView John", "wait", "tap okButton", "wait");
                     for (var i = 0; i < 2; i++)
@@ -161,7 +161,7 @@ namespace ZalroTro.Tests
                     ScreenHolding(host, "EmployeeListView ListView  1 rows");
                     Run(host, "tap SelectNoneAllButton", "wait", "check checkBox1", "wait", "tap ContinueButton", "wait",
                         "tap startDatePickerIB", "wait", "type timePicker 05:00", "tap okButton", "wait", "tap endDatePickerIB", "wait", "type timePicker 06:00", "tap okButton", "wait",
-                        "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait");
+                        "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait", "tap okButton", "wait");
                     Assert.Contains("Alice Admin | 5:00 AM | 6:00 AM | 1 | AA | [off]", host.Ask("screen"));
                     Run(host, "tap toggleMenu", "wait", "tap quickViewButton", "wait", "check quickViewPublishedSwitch", "wait");
                     Assert.Contains("custMsgBox_Message TextView \"Schedule published successfully!\"", host.Ask("screen"));

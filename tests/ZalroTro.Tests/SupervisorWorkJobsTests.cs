@@ -54,6 +54,9 @@ namespace ZalroTro.Tests
                 Run(host, "type notesValueET Inventory count", "tap saveIB", "wait", "dialog Publish", "wait");
                 Assert.Contains("Schedule saved successfully!", host.Ask("screen"));
                 Run(host, "dialog OK", "wait");
+                // The schedule confirms the added shift with its employee and times.
+                Assert.Matches(@"recyclerView RecyclerView  1 rows\s+\[1\] \d+:\d\d [AP]M - \d+:\d\d [AP]M \| Alice Admin", host.Ask("screen"));
+                Run(host, "tap okButton", "wait");
 
                 var screen = host.Ask("screen");
                 Assert.Contains("fragment SvScheduleFragment", screen);

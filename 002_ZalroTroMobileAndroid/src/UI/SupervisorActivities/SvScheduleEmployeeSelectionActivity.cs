@@ -67,7 +67,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
         string weekAdapterSelectedDate;
         private LinearLayout listViewLL;
         private const int CopyRequestCode = 100;
-        private const int AddRequestCode = 100;
+        private const int AddRequestCode = 101;
         private RelativeLayout scheduleAddRL;
         public static TextView itemsSelectedTV;
         #endregion
