@@ -103,6 +103,24 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void SearchOnTheEmptyTradeTabKeepsTheScreen()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenSupervisorJob(host, "SCHEDULE");
+                Run(host, "tap requestsIconButton", "wait", "tap tradeButton", "wait");
+                Assert.Contains("No Trade Requests", host.Ask("screen"));
+
+                // The search runs on a one-second throttle.
+                Run(host, "type employeeSearchET Emma", "wait");
+                System.Threading.Thread.Sleep(1500);
+                Run(host, "wait");
+                Assert.DoesNotContain("app exception", host.Errors);
+                Assert.Contains("activity SvScheduledRequestsActivity", host.Ask("screen"));
+            }
+        }
+
+        [Fact]
         public void ApprovedCoverRequestLeavesThePendingList()
         {
             // Emma asks John to cover her shift five Mondays on and John offers; the request goes again afterwards.

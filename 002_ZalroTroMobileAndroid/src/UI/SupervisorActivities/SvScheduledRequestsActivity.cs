@@ -480,6 +480,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 
         private void SetUpTradesAdaptersSearchFilter(string tempSearchBox)
         {
+            if (_javaTradeArchiveRequest == null)
+                return;
             var archivedList = _javaTradeArchiveRequest.Items.Where(x => x.Status > 1).ToList();
             var scheds = new List<TimeClockSchedule>();
             foreach (var item in archivedList)
@@ -506,6 +508,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                 var employeeIDs = Helper.GetEmployeeDirectoryList();
                 // Name, employee number, last and first name are lowercased before the Contains
                 // check against the typed text.
+                tempSearchBox = tempSearchBox.ToLower();
                 employeeIDs = employeeIDs.Where(x => x.Name.ToLower().Contains(tempSearchBox) || x.EmployeeNumber.ToLower().Contains(tempSearchBox)
                 || x.LastName.ToLower().Contains(tempSearchBox) || x.FirstName.ToLower().Contains(tempSearchBox)).ToList();
 
@@ -561,6 +564,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 
         private void SetUpOpenShiftsAdaptersSearchFilter(string tempSearchBox)
         {
+            if (_javaOpenShiftArchiveRequest == null || _openShiftRequests == null)
+                return;
             List<TimeClockScheduleOpenShiftRequest> archivedList = _javaOpenShiftArchiveRequest.Items.Where(x => x.Status > 1).ToList();
             List<Shared.SwagProxy.TimeClockScheduleOpenShiftRequest> TakeAvailableItems =
                 _openShiftRequests.Items.Where(x => x.Status == 1).ToList();
@@ -580,6 +585,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
             else
             {
                 var employeeIDs = Helper.GetEmployeeDirectoryList();
+                tempSearchBox = tempSearchBox.ToLower();
                 employeeIDs = employeeIDs.Where(x => x.Name.ToLower().Contains(tempSearchBox) || x.EmployeeNumber.ToLower().Contains(tempSearchBox) ||
                 x.LastName.ToLower().Contains(tempSearchBox) || x.FirstName.ToLower().Contains(tempSearchBox)).ToList();
 
@@ -639,6 +645,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 
         private void SetupCoversAdaptersSearchFilter(string tempSearchBox)
         {
+            if (_javaCoverArchiveRequest == null)
+                return;
             var archivedList = _javaCoverArchiveRequest.Items.Where(x => x.Status > 1).ToList();
             var scheds = new List<TimeClockSchedule>();
             foreach (var item in archivedList)
@@ -657,6 +665,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
             else
             {
                 var employeeIDs = Helper.GetEmployeeDirectoryList();
+                tempSearchBox = tempSearchBox.ToLower();
                 employeeIDs = employeeIDs.Where(x => x.Name.ToLower().Contains(tempSearchBox) || x.EmployeeNumber.ToLower().Contains(tempSearchBox) || 
                 x.LastName.ToLower().Contains(tempSearchBox) || x.FirstName.ToLower().Contains(tempSearchBox)).ToList();
 
@@ -735,23 +744,31 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                 {
                     System.Threading.ThreadPool.QueueUserWorkItem(async (o) =>
                     {
-                        bool result = await ScheduleRequestStatusChangeTask.UpdateCoverRequestStatus(item, status, () => count--).ConfigureAwait(false);
-                        RunOnUiThread(() =>
+                        try
                         {
-                            if (count == 0)
+                            bool result = await ScheduleRequestStatusChangeTask.UpdateCoverRequestStatus(item, status).ConfigureAwait(false);
+                            // count is changed only here on the UI thread. A failure shows the error
+                            // once and pushes count below zero, so no success follows.
+                            RunOnUiThread(() =>
                             {
-                                Helper.Success(this, "Successfully updated status for cover requests", _progressDialog, () =>
+                                if (!result)
                                 {
-                                    _forcedSync = true;
-                                    LoadTheVisibleRequestScreen();
-                                    UpdateSyncUI();
-                                });
-                                // This pushes count below zero, so later UI callbacks on other
-                                // items no longer see zero. The success dialog and reload
-                                // therefore run only once.
-                                count--;
-                            }
-                        });
+                                    if (count >= 0)
+                                        Helper.Failed(this, "There was an error updating the status for the cover requests", _progressDialog);
+                                    count = -1;
+                                }
+                                else if (--count == 0)
+                                {
+                                    Helper.Success(this, "Successfully updated status for cover requests", _progressDialog, () =>
+                                    {
+                                        _forcedSync = true;
+                                        LoadTheVisibleRequestScreen();
+                                        UpdateSyncUI();
+                                    });
+                                }
+                            });
+                        }
+                        catch (Exception) { RunOnUiThread(() => Helper.Failed(this, "There was an error updating the status for the cover requests", _progressDialog)); }
                     });
                 }
                 catch (Exception) { Helper.Failed(this, "There was an error updating the status for the cover requests", _progressDialog); }
@@ -769,10 +786,17 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                 {
                     System.Threading.ThreadPool.QueueUserWorkItem(async (o) =>
                     {
-                        bool result = await ScheduleRequestStatusChangeTask.UpdateTradeRequestStatus(item, status, () => { count--; }).ConfigureAwait(false);
+                        bool result = await ScheduleRequestStatusChangeTask.UpdateTradeRequestStatus(item, status).ConfigureAwait(false);
+                        // count is changed only here on the UI thread, as for cover requests.
                         RunOnUiThread(() =>
                         {
-                            if (count == 0)
+                            if (!result)
+                            {
+                                if (count >= 0)
+                                    Helper.Failed(this, "There was an error updating the status for the trade requests", _progressDialog);
+                                count = -1;
+                            }
+                            else if (--count == 0)
                             {
                                 Helper.Success(this, "Successfully updated status for trade requests", _progressDialog, () =>
                                 {
@@ -805,6 +829,9 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                         bool result = await ScheduleRequestStatusChangeTask.UpdateOpenShiftRequestStatus(item, status).ConfigureAwait(false);
                         RunOnUiThread(()=>
                         {
+                            if (!result)
+                                Helper.Failed(this, "There was an error updating the status for the open shift requests", _progressDialog);
+                            else
                             Helper.Success(this, "Successfully updated status for open shift requests", _progressDialog, () =>
                             {
                                 _forcedSync = true;
@@ -976,7 +1003,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 
                         // The open-shifts bubble shows the schedule count from the raw proxy list,
                         // not the number of request items.
-                        _openShiftsBubbleButton.Text = _openShiftRequests.Scheds.Count().ToString();
+                        if (_openShiftRequests != null)
+                            _openShiftsBubbleButton.Text = _openShiftRequests.Scheds.Count().ToString();
                         UpdateSyncUI();
                     });
                 });
@@ -1082,9 +1110,9 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                     _tradeRequestsAdapter = new SvTradeRequestsAdapter(this, _javaTradeRequest?.Items, _javaTradeRequest?.Scheds, _javaTradeRequest?.OtherScheds);
                     _tradesLV.SetAdapter(_tradeRequestsAdapter);
 
-                    // The cached path keeps only status 2 trade items, whereas the fresh fetch
-                    // path also adds statuses above 2.
-                    List<TimeClockScheduleTradeRequest> tradeArchiveItems = _javaTradeArchiveRequest.Items.Where(x => x.Status == 2).ToList();
+                    // The cached path keeps status 2 trade items first, then statuses above 2,
+                    // like the fresh fetch path.
+                    List<TimeClockScheduleTradeRequest> tradeArchiveItems = _javaTradeArchiveRequest.Items.Where(x => x.Status == 2).Concat(_javaTradeArchiveRequest.Items.Where(x => x.Status > 2)).ToList();
                     var scheds = new List<TimeClockSchedule>();
                     foreach (var item in tradeArchiveItems)
                     {

@@ -424,7 +424,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
 
             // To set the first schedule information to the view holder
-            GradientDrawable drawable = (GradientDrawable)holder.ColorSchedView.Background;
+            GradientDrawable drawable = (GradientDrawable)holder.ColorSchedView.Background.Mutate();
             // Same default-blue fallback as for the coworkers' shifts.
             string colorCodee = string.IsNullOrEmpty(item.ColorCode) ? "#0288D2" : "#" + item.ColorCode;
             drawable.SetColor(global::Android.Graphics.Color.ParseColor(colorCodee));
