@@ -57,6 +57,18 @@ namespace ZalroTro.Mobile.Android.UI.Tools
             // that value without any error.
             var json = JsonConvert.SerializeObject(benefitPlanEmployee);
             var result = JsonConvert.DeserializeObject<List<BenefitPlanEmployeeJavaObj>>(json);
+            // The beneficiary lists are spelled differently on the service type, so they are copied by hand.
+            if (result != null)
+            {
+                for (int i = 0; i < result.Count; i++)
+                {
+                    var source = benefitPlanEmployee[i];
+                    if (result[i] == null || source == null)
+                        continue;
+                    result[i].BenefitBeneficiaries = JsonConvert.DeserializeObject<List<BenefitBeneficiary>>(JsonConvert.SerializeObject(source.BenefitBeneficiries));
+                    result[i].BenefitBeneficiaryObjects = JsonConvert.DeserializeObject<List<TimeClockEmployeeBeneficiary>>(JsonConvert.SerializeObject(source.BenefitBeneficiryObjects));
+                }
+            }
             return result;
         }
         /// <summary>
