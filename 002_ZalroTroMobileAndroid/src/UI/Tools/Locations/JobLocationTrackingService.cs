@@ -33,6 +33,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
 
         protected static FenceLogger Catcher { get; } = new FenceLogger("JobLocationTrackingService");
         private Handler _handler;
+        private PowerManager.WakeLock _wakeLock;
         private bool _needsToTrackJobLocation;
         private readonly LeadingThrottle _addressChangedThrottle = new LeadingThrottle(450);
         /// <summary>
@@ -120,6 +121,10 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
         public override void OnDestroy()
         {
             Catcher.DebugLog(nameof(OnDestroy));
+            if (_wakeLock != null && _wakeLock.IsHeld)
+            {
+                _wakeLock.Release();
+            }
             base.OnDestroy();
         }
 
@@ -128,9 +133,12 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
         {
             Catcher.CatchAndLog(nameof(OnStartCommand), new { intent = IntentHelper.Serializable(intent), flags, startId }, async () =>
             {
-                var powerManager = (PowerManager)GetSystemService(PowerService);
-                var wakeLock = powerManager.NewWakeLock(WakeLockFlags.Partial, nameof(JobLocationTrackingService));
-                wakeLock.Acquire();
+                if (_wakeLock == null)
+                {
+                    var powerManager = (PowerManager)GetSystemService(PowerService);
+                    _wakeLock = powerManager.NewWakeLock(WakeLockFlags.Partial, nameof(JobLocationTrackingService));
+                    _wakeLock.Acquire();
+                }
 
                 // Foreground state with an ongoing notification keeps the system from treating the
                 // service as idle background work.
