@@ -399,7 +399,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
             {
                 // The pause is capped at one second. For example, with 45000 ms and 2000 ms
                 // elapsed, Math.Min(1000, 43000) gives a 1000 ms pause.
-                var remaining = TimeSpan.FromMilliseconds(Math.Min(1000, currentInterval - sw.ElapsedMilliseconds));
+                var remaining = TimeSpan.FromMilliseconds(Math.Max(0, Math.Min(1000, currentInterval - sw.ElapsedMilliseconds)));
                 await Task.Delay(remaining, currentToken.Token).ConfigureAwait(false);
             }
 
@@ -480,6 +480,13 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
                         {
                             var listener = new RunOnceListener(callback);
                             _locMgr.RequestSingleUpdate(pro, listener, Looper.MainLooper);
+                            // A request that timed out without a fix is taken back, so unanswered
+                            // requests do not pile up cycle after cycle.
+                            tcs.Task.ContinueWith(_ =>
+                            {
+                                if (timerToken?.IsCancellationRequested ?? false)
+                                    catchAndIgnore.CatchAndLog(nameof(RequestSingleUpdate) + ".remove", () => _locMgr.RemoveUpdates(listener));
+                            });
                         }
                         catch (Exception ex)
                         {
