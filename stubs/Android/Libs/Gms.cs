@@ -257,6 +257,8 @@ namespace Android.Gms.Maps.Model
         public LatLng Position { get; set; }
         public string Title { get; set; }
         public string Snippet { get; set; }
+        public bool IsInfoWindowShown { get; private set; }
+        public void ShowInfoWindow() => IsInfoWindowShown = true;
     }
 
     public class CameraPosition : Java.Lang.Object

@@ -22,6 +22,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools
         private Activity mActivity;
 
         private System.Guid? imageGUID;
+        private readonly Dictionary<System.Guid, Bitmap> imageCache = new Dictionary<System.Guid, Bitmap>();
 
         public MarkerPopupAdapter(Activity mActivity, LayoutInflater layout, Dictionary<string, LiveStatusEntry> pinData)
         {
@@ -51,13 +52,31 @@ namespace ZalroTro.Mobile.Android.UI.Tools
                     // Shared field read by GetImageAsync, so it must be set before that call.
                     imageGUID = selected.Value.CapturedPhoto;
 
-                    // Result blocks until the download ends. The photo must be ready before the
-                    // view is returned and rendered.
-                    var imageResponse = GetImageAsync();
-
-                    if (imageResponse.Result != null)
+                    // The photo must be ready before the view is returned and rendered, so it is
+                    // loaded in the background and the info window is shown again once it arrives.
+                    Bitmap cachedImage = null;
+                    if (imageGUID != null && !imageCache.TryGetValue((System.Guid)imageGUID, out cachedImage))
                     {
-                        var dr = RoundedBitmapDrawableFactory.Create(mActivity.Resources,imageResponse.Result);
+                        var guid = (System.Guid)imageGUID;
+                        GetImageAsync().ContinueWith(t =>
+                        {
+                            if (t.Status == TaskStatus.RanToCompletion && t.Result != null)
+                            {
+                                mActivity.RunOnUiThread(() =>
+                                {
+                                    imageCache[guid] = t.Result;
+                                    if (marker.IsInfoWindowShown)
+                                    {
+                                        marker.ShowInfoWindow();
+                                    }
+                                });
+                            }
+                        });
+                    }
+
+                    if (cachedImage != null)
+                    {
+                        var dr = RoundedBitmapDrawableFactory.Create(mActivity.Resources,cachedImage);
                         dr.Circular = true;
 
                         punchImage.Visibility = ViewStates.Visible;
