@@ -23,7 +23,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
         GoogleMap map;
         readonly JobAndCoords coordinates;
         GmapReady gmap;
-        MapFragment mapFrag;
+        volatile MapFragment mapFrag;
 
         bool isShowing { get; set; }
 
@@ -45,8 +45,8 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
                 tvAddress.SetTypeface(ZalroTroFonts.Cera(), global::Android.Graphics.TypefaceStyle.Normal);
                 gmapLayout.Click += (a, b) => Helper.Debounce(() =>
                 {
-                    var lat = coordinates.Latitude.ToString();
-                    var lng = coordinates.Longitude.ToString();
+                    var lat = coordinates.Latitude?.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    var lng = coordinates.Longitude?.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
                     // Builds a geo: URI from the coordinates, e.g. latitude 40.5 and longitude
                     // -74.25 give "geo:40.5,-74.25".
@@ -121,7 +121,8 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
             isShowing = false;
             FragmentManager fm = context.FragmentManager;
             if(gmap!=null)gmap.Dispose();
-            fm.BeginTransaction().Remove(mapFrag).Commit();
+            MapFragment frag = mapFrag;
+            if (frag != null) fm.BeginTransaction().Remove(frag).Commit();
         }
 
         public void Show()
