@@ -173,7 +173,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.PushNotification
             contentView.SetTextViewText(Resource.Id.notificationDesc, messageText);
             
             // setting launch activity after click on notification
-            PendingIntent pResultIntent = PendingIntent.GetActivity(Application.Context, NOTIFY_ID, resultIntent, 0);
+            PendingIntent pResultIntent = PendingIntent.GetActivity(Application.Context, notificationID, resultIntent, PendingIntentFlags.UpdateCurrent);
             contentView.SetOnClickPendingIntent(Resource.Id.notificationDesc, pResultIntent);
 
             // BigContentView is set only on API 16 and above, the same custom layout used as the
