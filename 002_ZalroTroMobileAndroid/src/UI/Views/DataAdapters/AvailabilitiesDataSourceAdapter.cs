@@ -111,6 +111,10 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 holder.DeleteIB.Visibility = ViewStates.Visible;
             }
 
+            // Click handlers are attached once per holder; they read the currently bound availability.
+            if (!holder.ClickHandlersAttached)
+            {
+            holder.ClickHandlersAttached = true;
             holder.DeleteIB.Click += (a, b) =>
             {
                 Helper.Debounce(() =>
@@ -161,6 +165,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 }, 350);
 
             };
+            }
             holder.AvailabilityDateTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
         }
 
@@ -284,6 +289,12 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             /// </summary>
             /// <value>The employee schedule availability json.</value>
             public string EmployeeScheduleAvailabilityJson { get; set; }
+
+            /// <summary>
+            /// Gets or sets a value indicating whether the click handlers have been attached.
+            /// </summary>
+            /// <value><c>true</c> if the click handlers are attached; otherwise, <c>false</c>.</value>
+            public bool ClickHandlersAttached { get; set; }
 
             /// <summary>
             /// Initializes a new instance of the <see cref="AvailabilityViewHolder"/> class.
