@@ -178,7 +178,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
             // The row's colour strip must have a GradientDrawable background, or this cast throws.
             // Mutating it recolours the drawable shared with the popup.
-            GradientDrawable sd = (GradientDrawable)_holder.ColorSchedView.Background;
+            GradientDrawable sd = (GradientDrawable)_holder.ColorSchedView.Background.Mutate();
 
             // ColorCode is stored without '#'; ParseColor needs six or eight hex digits after it
             // and throws otherwise.
@@ -279,11 +279,11 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             quickViewJobCodeRecyclerView.SetAdapter(costCenterAdapter);
 
             // Toggling the switch writes Published straight onto the schedule object the row
-            // holds; Selected starts false, so the first click sets Published to false.
+            // holds; Published follows the switch's checked state.
             quickViewPublishedSwitch.Click += (sender, args) =>
             {
                 quickViewPublishedSwitch.Selected = !quickViewPublishedSwitch.Selected;
-                parentOrAddSchedule.Published = quickViewPublishedSwitch.Selected ? false : true;
+                parentOrAddSchedule.Published = quickViewPublishedSwitch.Checked;
             };
 
             closeBtn.Click += delegate
