@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Android.App;
 using Android.OS;
@@ -66,9 +67,12 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 holder.ArrowIV.Visibility = ViewStates.Gone;
             }
 
+            if (holder.ClickHandler != null)
+                holder.LL.Click -= holder.ClickHandler;
+            holder.ClickHandler = null;
             if (!isViewMode)
             {
-                holder.LL.Click += (sender, args) =>
+                holder.ClickHandler = (sender, args) =>
                 {
                     Helper.Debounce(() =>
                     {
@@ -85,6 +89,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                         mActivity.StartActivityForResult(intent, 0);
                     }, 350);                    
                 };
+                holder.LL.Click += holder.ClickHandler;
             }
             // The holder is recorded after the click wiring, so every bound position appears here,
             // view mode or not.
@@ -107,6 +112,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
         public TextView DepartmentValueET;
         public LinearLayout LL;
         public ImageView ArrowIV;
+        public EventHandler ClickHandler;
         public CostCenterAdapterViewHolder(View itemView) : base(itemView)
         {
             LL = itemView.FindViewById<LinearLayout>(Resource.Id.mainLinearLayout);
