@@ -16,6 +16,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
         private string _selected;
         private global::Android.App.Activity context;
         private List<string> items;
+        private global::Android.Content.Res.ColorStateList _defaultTextColors;
 
         public CostCenterSearchByListAdapter(global::Android.App.Activity context)
         {
@@ -44,14 +45,23 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                 view = context.LayoutInflater.Inflate(
                     Resource.Layout.simple_list_item_from_list, null);
-                var text = view.FindViewById<TextView>(Resource.Id.item_from_list_simple_text_view);
-                text.Text = item;
-                // Equals is ordinal and case-sensitive, so the highlight depends on the literal
-                // added in the constructor. Renaming one means renaming the other.
-                if (item.Equals("All"))
+                if (_defaultTextColors == null)
                 {
-                    text.SetTextColor(Color.ParseColor("#0288D2"));
+                    _defaultTextColors = view.FindViewById<TextView>(Resource.Id.item_from_list_simple_text_view).TextColors;
                 }
+            }
+
+            var text = view.FindViewById<TextView>(Resource.Id.item_from_list_simple_text_view);
+            text.Text = item;
+            // Equals is ordinal and case-sensitive, so the highlight depends on the literal
+            // added in the constructor. Renaming one means renaming the other.
+            if (item.Equals("All"))
+            {
+                text.SetTextColor(Color.ParseColor("#0288D2"));
+            }
+            else if (_defaultTextColors != null)
+            {
+                text.SetTextColor(_defaultTextColors);
             }
 
             return view;
