@@ -94,6 +94,18 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 holder.HoursValueTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
                 holder.HourTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
 
+                // Added once when the row view is created; the holder's fields are refreshed on
+                // every bind.
+                holder.QuickViewIV.Click += delegate
+                {
+                    Helper.Debounce(() =>
+                    {
+                        _scheduleRequestDetailsPopup = new ScheduleRequestPopup(_context, holder, holder.StartTimeTV.Text,
+                            holder.EndTimeTV.Text, holder.DateTV.Text);
+                        _scheduleRequestDetailsPopup.Show();
+                    });
+                };
+
                 view.Tag = holder;
                 _views[position] = view;
             }
@@ -105,7 +117,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             // Read from the tag on both paths, because a cached view gets no new holder.
             holder = (CoverTradeOpenShiftRequestsAdapterViewHolder)view.Tag;
 
-            var sd = (GradientDrawable)holder.ColorSchedView.Background;
+            var sd = (GradientDrawable)holder.ColorSchedView.Background.Mutate();
 
             var hexColor = string.IsNullOrEmpty(schedule.ColorCode) ? "#0288D2" : "#" + schedule.ColorCode;
             sd.SetColor(Color.ParseColor(hexColor));
@@ -123,18 +135,6 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             var hoursValue = endDate.Subtract(startDate);
             // Same "#.##" rule as the trade list: 7.5 hours shows "7.5", 0.5 hours shows ".5".
             holder.HoursValueTV.Text = hoursValue.TotalHours.ToString(format: "#.##");
-
-            // Added on every GetView call for the row, so after N binds one click runs N handlers
-            // and opens N popups.
-            holder.QuickViewIV.Click += delegate
-            {
-                Helper.Debounce(() =>
-                {
-                    _scheduleRequestDetailsPopup = new ScheduleRequestPopup(_context, holder, holder.StartTimeTV.Text,
-                        holder.EndTimeTV.Text, holder.DateTV.Text);
-                    _scheduleRequestDetailsPopup.Show();
-                });
-            };
 
             return view;
         }

@@ -82,6 +82,18 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 holder.StatusTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
                 holder.HoursValueTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
                 holder.HourTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
+                holder.QuickViewIV.Click += delegate (object sender, System.EventArgs e)
+                {
+                    System.Action myAction = delegate ()
+                    {
+                        // The popup reads the date and times from the holder when the debounced action
+                        // runs, not when the tap happens.
+                        _scheduleRequestDetailsPopup = new ScheduleRequestPopup(_context, holder, holder.StartTimeTV.Text, holder.EndTimeTV.Text, holder.DateTV.Text);
+                        _scheduleRequestDetailsPopup.Show();
+                    };
+
+                    Helper.Debounce(myAction, 350); // 350ms delay
+                };
 
                 view.Tag = holder;
                 // Once a row is stored here, later calls for this position take the else branch
@@ -98,7 +110,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             // inflated.
             var holder2 = (CoverTradeOpenShiftRequestsAdapterViewHolder)view.Tag;
 
-            GradientDrawable shape = (GradientDrawable)holder2.ColorSchedView.Background;
+            GradientDrawable shape = (GradientDrawable)holder2.ColorSchedView.Background.Mutate();
             if (scheduleDetail.ColorCode == null)
             {
                 // The default is written back into the shared schedule object, so later reads of
@@ -120,20 +132,6 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             // "#.##" keeps at most two decimals and drops trailing zeros: 9:00 to 17:30 gives
             // "8.5", 20 minutes gives ".33", and a zero-length shift gives an empty string.
             holder2.HoursValueTV.Text = totalTime.TotalHours.ToString("#.##");
-
-
-            holder2.QuickViewIV.Click += delegate (object sender, System.EventArgs e)
-            {
-                System.Action myAction = delegate ()
-                {
-                    // The popup reads the date and times from the holder when the debounced action
-                    // runs, not when the tap happens.
-                    _scheduleRequestDetailsPopup = new ScheduleRequestPopup(_context, holder2, holder2.StartTimeTV.Text, holder2.EndTimeTV.Text, holder2.DateTV.Text);
-                    _scheduleRequestDetailsPopup.Show();
-                };
-
-                Helper.Debounce(myAction, 350); // 350ms delay
-            };
 
 
             return view;

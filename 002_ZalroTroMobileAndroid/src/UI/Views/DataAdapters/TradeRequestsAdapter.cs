@@ -102,6 +102,15 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 holder.StatusTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
                 holder.HoursValueTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
                 holder.HourTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
+                holder.QuickViewIV.Click += delegate
+                {
+                    // The popup opens through Helper.Debounce with a 350 ms interval.
+                    Helper.Debounce(() =>
+                    {
+                    _scheduleRequestDetailsPopup = new ScheduleRequestPopup(_context, holder, holder.StartTimeTV.Text, holder.EndTimeTV.Text, holder.DateTV.Text);
+                    _scheduleRequestDetailsPopup.Show();
+                    }, 350);
+                };
                 view.Tag = holder;
                 _views[position] = view;
             }
@@ -112,7 +121,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
             holder = (CoverTradeOpenShiftRequestsAdapterViewHolder)view.Tag;
             // The background must be a GradientDrawable, or this cast throws.
-            var sched_color = (GradientDrawable)holder.ColorSchedView.Background;
+            var sched_color = (GradientDrawable)holder.ColorSchedView.Background.Mutate();
             // ColorCode is stored without the leading '#'. For example, "FF5722" becomes
             // "#FF5722". Null or empty falls back to the fixed default. ParseColor throws on any
             // other malformed value.
@@ -139,16 +148,6 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             TimeSpan span = scheduleIn.Subtract(scheduleOut);
 
             holder.HoursValueTV.Text = span.TotalHours.ToString("#.##");
-
-            holder.QuickViewIV.Click += delegate
-            {
-                // The popup opens through Helper.Debounce with a 350 ms interval.
-                Helper.Debounce(() =>
-                {
-                _scheduleRequestDetailsPopup = new ScheduleRequestPopup(_context, holder, holder.StartTimeTV.Text, holder.EndTimeTV.Text, holder.DateTV.Text);
-                _scheduleRequestDetailsPopup.Show();
-                }, 350);
-            };
 
             return view;
         }
