@@ -79,7 +79,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 holder.AbsenceHours.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
                 holder.BottomLabel.Text = entityObj.Date.ToLongDateString();
                 holder.PolicyName.Text = DataContext.GetAbsenceDisplay(entityObj.AbsencePolicyId);
-                // The hours text is written only when hours are above zero.
+                // The hours text is written only when hours are above zero, and cleared otherwise.
                 if (entityObj.Hours > 0)
                 {
                     // In Hours_and_Minutes format the text comes from TimeTools. Otherwise the
@@ -93,6 +93,10 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     {
                         holder.AbsenceHours.Text = entityObj.Hours.ToString() + " Hours";
                     }
+                }
+                else
+                {
+                    holder.AbsenceHours.Text = string.Empty;
                 }
             }
         }
