@@ -108,6 +108,11 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     holder.EmployerCostTV.Visibility = ViewStates.Gone;
                     holder.EmployerCostValueLL.Visibility = ViewStates.Gone;
                 }
+                else
+                {
+                    holder.EmployerCostTV.Visibility = ViewStates.Visible;
+                    holder.EmployerCostValueLL.Visibility = ViewStates.Visible;
+                }
 
                 // When no logo has a matching Id, or the match has no Image bytes, the image view
                 // is left as it was.
