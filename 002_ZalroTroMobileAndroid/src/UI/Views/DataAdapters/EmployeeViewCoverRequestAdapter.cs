@@ -84,6 +84,12 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             
             // Avatar holds encoded image bytes; when it is null the employee's initials are drawn
             // instead.
+            if (holder.InitialsRL != null)
+            {
+                holder.EmployeeImageFL.RemoveView(holder.InitialsRL);
+                holder.InitialsRL = null;
+            }
+
             var avatar = employee.Avatar;
             if (avatar != null)
             {
@@ -98,6 +104,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             }
             else
             {
+                holder.EmployeeIV.SetImageDrawable(null);
                 // The initials view is centred in the avatar frame at the fixed size computed in
                 // the constructor.
                 var layoutParams = new RelativeLayout.LayoutParams(_heightAndWidthRL, _heightAndWidthRL);
@@ -115,9 +122,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                 UITools.SetEmployeeInitials(_activity, employeeName, relativeLayout);
 
-                // A new initials view is added on every bind, and nothing here removes the one
-                // from the row's previous use.
+                // The initials view is remembered on the holder so the next bind removes it.
                 holder.EmployeeImageFL.AddView(relativeLayout);
+                holder.InitialsRL = relativeLayout;
             }
 
             // Gives, for example, "Monday, March 04, 2024" then a tab, then "9:05 AM"; the day and
@@ -164,9 +171,12 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     break;
             }
 
-            // Handlers are added with += on every bind and never removed, so a recycled row gains
-            // one more handler each time it is rebound.
-            holder.DeleteIV.Click += (a, b) =>
+            // The handler from the row's previous bind is removed before the new one is added.
+            if (holder.DeleteClickHandler != null)
+            {
+                holder.DeleteIV.Click -= holder.DeleteClickHandler;
+            }
+            holder.DeleteClickHandler = (a, b) =>
             {
                 _progressDialog = new CustomProgressDialog(_activity, "Removing selected employee from cover request....");
                 CustomMessageBox messageBox = null;
@@ -200,6 +210,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                 messageBox.Show();
             };
+            holder.DeleteIV.Click += holder.DeleteClickHandler;
 
             holder.EmployeeName.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
         }
@@ -275,6 +286,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
         public string TotalHours { get; set; }
 
         public int coverID { get; set; }
+
+        public RelativeLayout InitialsRL { get; set; }
+        public EventHandler DeleteClickHandler { get; set; }
 
         public EmployeeViewCoverRequestAdapterViewHolder(View itemView) : base(itemView)
         {
