@@ -34,6 +34,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
         private List<EmployeeAvatar> _employees;
         private ScheduleRequestPopup _scheduleRequestDetailsPopup;
         private List<TimeClockSchedule> _schedulesOfRequestees;
+        private HashSet<EmployeeViewTradeRequestAdapterViewHolder> _holdersWithClickHandlers = new HashSet<EmployeeViewTradeRequestAdapterViewHolder>();
 
         CustomProgressDialog _progressDialog;
 
@@ -84,6 +85,13 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                 // Avatar holds encoded image bytes; when it is null the employee's initials are
                 // drawn instead.
+                var previousInitials = holder.EmployeeImageFL.Tag as View;
+                if (previousInitials != null)
+                {
+                    holder.EmployeeImageFL.RemoveView(previousInitials);
+                    holder.EmployeeImageFL.Tag = null;
+                }
+
                 var avatar = employee.Avatar;
                 if (avatar != null)
                 {
@@ -111,14 +119,16 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                     UITools.SetEmployeeInitials(_activity, employeeName, relativeLayout);
 
-                    // A new initials view is added on every bind, and nothing here removes the one
-                    // from the row's previous use.
+                    // A new initials view is added on every bind; the one from the row's previous
+                    // use is removed above.
+                    holder.EmployeeIV.SetImageDrawable(null);
                     holder.EmployeeImageFL.AddView(relativeLayout);
+                    holder.EmployeeImageFL.Tag = relativeLayout;
                 }
 
                 // The cast needs the colour view's background to be a GradientDrawable in the
                 // layout.
-                var drawableColorSched = (GradientDrawable)holder.ColorSchedView.Background;
+                var drawableColorSched = (GradientDrawable)holder.ColorSchedView.Background.Mutate();
 
                 // A stored colour code has no leading '#', so one is added; when the code is empty
                 // the fixed blue is used.
@@ -179,8 +189,10 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                         break;
                 }
 
-                // Click handlers are added with += on every bind and never removed, so a recycled
-                // row gains one more each time it is rebound.
+                // Click handlers are added only on a holder's first bind; they read the holder's
+                // current state when clicked.
+                var firstBind = _holdersWithClickHandlers.Add(holder);
+                if (firstBind)
                 holder.QuickViewIV.Click += (a, b) =>
                 {
                     // The popup reads the schedule and time texts that are on the holder when it
@@ -189,6 +201,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     _scheduleRequestDetailsPopup.Show();
                 };
 
+                if (firstBind)
                 holder.DeleteIV.Click += (a, b) =>
                 {
                     _progressDialog = new CustomProgressDialog(_activity, "Removing selected employee from trade request....");
