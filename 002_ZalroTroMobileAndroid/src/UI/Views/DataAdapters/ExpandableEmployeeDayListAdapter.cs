@@ -54,8 +54,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             this.ShowCheckMark = showCheckMark;
             this.SetItems(filterValue, searchBy, list);
             itemsFiltered = new Dictionary<int, List<DayStatusDetailModel>>();
-            // The whole list becomes a single group under key 0.
-            itemsFiltered[0] = list;
+            // The filtered list becomes a single group under key 0.
+            itemsFiltered[0] = items;
+            _dayStatusDetailModelGroupId = itemsFiltered.Keys.ToList();
             views = new Dictionary<int, View>();
 
             employeeDirectory = EmployeeDayListAdapter.GetList();
@@ -301,8 +302,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
         #region selection support for expandableview
         public object GetItemAtPosition(int groupPosition, int childPosition)
         {
-            // Indexes the employee directory by child position alone.
-            return employeeDirectory.ElementAt(childPosition);
+            // Looks up the directory entry for the employee at this group and child position.
+            var item = itemsFiltered[_dayStatusDetailModelGroupId[groupPosition]][childPosition];
+            return employeeDirectory.FirstOrDefault(e => e.EmployeeID.Equals(item.Employee.EmployeeID));
         }
 
         public int[] GetSelected()
