@@ -306,9 +306,9 @@ namespace ZalroTro.Mobile.Android
             {
                 var d = cur.AddDays(-i);
 
-                var day = d.ToString("dddd");
+                var day = d.DayOfWeek;
 
-                if (day == "Sunday")
+                if (day == DayOfWeek.Sunday)
                 {
                     diff = i;
                     break;

@@ -51,15 +51,11 @@ namespace ZalroTro.Mobile.Android
 
 					// Counts back to the most recent Sunday: a Wednesday gives 3, a Sunday gives
 					// 0. The day-strip child at that index is this day in a Sunday-first week.
-					// ToString("dddd") uses the current culture, so when no name equals "Sunday",
-					// diff stays -1 and the strip is left unchanged.
 					int diff = -1;
 					for (int i = 0; i < 7; i++)
 					{
 						var x = weekAdapter.SelectedDate.AddDays(-i);
-						var dayText = x.ToString("dddd");
-
-						if (dayText == "Sunday")
+						if (x.DayOfWeek == DayOfWeek.Sunday)
 						{
 							diff = i;
 							break;
@@ -236,9 +232,7 @@ namespace ZalroTro.Mobile.Android
 				for (int i = 0; i < 7; i++)
 				{
 					var x = ShowTime.AddDays(-i);
-					var dayText = x.ToString("dddd");
-
-					if (dayText == "Sunday")
+					if (x.DayOfWeek == DayOfWeek.Sunday)
 					{
 						dif = i;
 						break;

@@ -219,8 +219,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             var passedDays = 0;
             for (int i = 0; i < 7; i++)
             {
-                var day = date.AddDays(-i).ToString("dddd");
-                if (day == "Sunday")
+                var day = date.AddDays(-i).DayOfWeek;
+                if (day == DayOfWeek.Sunday)
                 {
                     passedDays = i;
                     break;

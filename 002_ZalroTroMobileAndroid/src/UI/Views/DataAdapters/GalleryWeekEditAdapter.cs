@@ -20,7 +20,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
     {
         /// <summary>
         /// The gallery offers 156 positions, one per week. GetView maps each position to a date
-        /// counted back from originalWeek.
+        /// counted forward from originalWeek.
         /// </summary>
         public override int Count => 156;
         private Activity activity;
@@ -61,10 +61,11 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                         if (item != null)
                         {
                             var weekLayout = item.FindViewById<LinearLayout>(Resource.Id.weekLayout);
-                            // The offset is measured from ShowTime, so only dates 0 to 6 days
-                            // after it fall inside the shown week. For example, ShowTime plus 3
-                            // days gives index 3. Anything else leaves the highlight untouched.
-                            TimeSpan date = (m_selectedDate - ShowTime);
+                            // The offset is measured from the Sunday starting the shown week, so
+                            // only dates 0 to 6 days after it fall inside the shown week. For
+                            // example, that Sunday plus 3 days gives index 3. Anything else leaves
+                            // the highlight untouched.
+                            TimeSpan date = (m_selectedDate.Date - WeekStartForPosition(GetCurrentPosition()).Date);
                             var difInDays = (int)date.Days;
                             if (difInDays >= 0 && difInDays < 7)
                             {
@@ -110,8 +111,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
         public Dictionary<int, View> daysItem = new Dictionary<int, View>();
         /// <summary>
-        /// Keyed by day of month, not by full date. Reads by ElementAt rely on entries keeping the
-        /// order in which the seven days were added.
+        /// Keyed by day of month, not by full date. Reads look entries up by the day of month of
+        /// the wanted date.
         /// </summary>
         public Dictionary<int, ScheduleDetail> tempScheduleDayItem = new Dictionary<int, ScheduleDetail>();
         public List<bool> tempScheduleDayItemChanges = new List<bool>();
@@ -138,6 +139,12 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             return weekGallery.SelectedItemPosition;
         }
 
+        private DateTime WeekStartForPosition(int position)
+        {
+            var shownDate = originalWeek.AddDays(position * 7);
+            return shownDate.AddDays(-(int)shownDate.DayOfWeek);
+        }
+
         public override Java.Lang.Object GetItem(int position)
         {
             return position;
@@ -155,9 +162,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             {
                 view = activity.LayoutInflater.Inflate(Resource.Layout.item_schedule_schema_week, parent, false);
                 LinearLayout weekLayout = view.FindViewById<LinearLayout>(Resource.Id.weekLayout);
-                // position - position * 7 equals -6 * position days. For example, position 2 gives
-                // originalWeek minus 12 days.
-                var date = originalWeek.AddDays(position - (position * 7));
+                // Each position is one week after the previous one. For example, position 2 gives
+                // originalWeek plus 14 days.
+                var date = originalWeek.AddDays(position * 7);
                 SetWeekDays(date, view, holder, position);
                 daysItem[position] = view;
             });
@@ -205,8 +212,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             int passedDays = 0;
             for (int i = 0; i < 7; i++)
             {
-                string dayOfWeek = date.AddDays(-i).ToString("dddd");
-                if (dayOfWeek == "Sunday")
+                var dayOfWeek = date.AddDays(-i).DayOfWeek;
+                if (dayOfWeek == DayOfWeek.Sunday)
                 {
                     passedDays = i;
                     break;
@@ -216,7 +223,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             // passedDays is how many days back that Sunday lies. It is 0 when the date is itself a
             // Sunday.
             StartingWeekDay = date.AddDays(-passedDays);
-            var WeekLayout = daysItem[positionGetView].FindViewById<LinearLayout>(Resource.Id.weekLayout);
+            var WeekLayout = mView.FindViewById<LinearLayout>(Resource.Id.weekLayout);
             List<ScheduleDayItemView> day = new List<ScheduleDayItemView>();
             // The schedule task is awaited off the UI thread so building the view does not block
             // on it.
@@ -262,23 +269,25 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 if (SystemClock.ElapsedRealtime() - mLastClickTime < 300)
                     return;
                 mLastClickTime = SystemClock.ElapsedRealtime();
-                // The child index doubles as the day offset from ShowTime and as the position in
-                // tempScheduleDayItem.
+                // The child index is the day offset from the Sunday starting the tapped week.
                 int indexView = WeekLayout.IndexOfChild(DayView);
+                var weekPosition = daysItem.FirstOrDefault(kv => kv.Value.FindViewById<LinearLayout>(Resource.Id.weekLayout) == WeekLayout).Key;
+                var weekStart = WeekStartForPosition(weekPosition);
+                var tappedDate = weekStart.AddDays(indexView);
                 if (tempScheduleDayItem.Any())
                 {
-                    var selectedGivenSchedule = tempScheduleDayItem.ElementAt(indexView).Value;
+                    var selectedGivenSchedule = tempScheduleDayItem.GetValueOrDefault(tappedDate.Day);
                     if (selectedGivenSchedule != null)
                     {
                         // Every day is first reset to its plain type colour, so the previous
                         // highlight disappears before the new one is applied.
                         for (int i = 0; i < 7; ++i)
                         {
-                            var sfDetail = tempScheduleDayItem.ElementAt(i).Value;
+                            var sfDetail = tempScheduleDayItem[weekStart.AddDays(i).Day];
                             var itemView = (ScheduleDayItemView)WeekLayout.GetChildAt(i);
                             ItemScheduleTypeColor(itemView, sfDetail);
 
-                            if (ShowTime.AddDays(indexView) == selectedGivenSchedule.Date)
+                            if (tappedDate == selectedGivenSchedule.Date)
                             {
                                 if (selectedGivenSchedule.ScheudleType == 0)
                                 {
@@ -298,7 +307,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 }
                 // Assigning the property, rather than the field, triggers the header update and
                 // the highlight.
-                SelectedDate = ShowTime.AddDays(indexView);
+                SelectedDate = tappedDate;
                 SearchSchedule();
             }, 350);
         }
