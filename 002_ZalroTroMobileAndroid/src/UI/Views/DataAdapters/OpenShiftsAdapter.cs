@@ -77,10 +77,12 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             // this, the delete handler's null check never sees null for rows built here.
             openShiftItem.EmployeeID = -1; //-1 is used as a something to indicate that this schedule is just a open shift and not assigned to a employee
 
-            // Only a view that carries a holder in its Tag is reused. Anything else is inflated
-            // fresh below.
+            // Only a view whose Tag holds a holder bound to this same schedule is reused. Anything
+            // else is inflated fresh below.
             if (view != null)
                 holder = view.Tag as OpenShiftsAdapterViewHolder;
+            if (holder != null && !object.ReferenceEquals(holder.Schedule, openShiftItem))
+                holder = null;
 
             if (holder == null)
             {
@@ -127,7 +129,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 // shows 2.
                 holder.HoursValueTV.Text = openShiftItem.EndTime.Subtract(openShiftItem.StartTime).Hours.ToString();
 
-                var d = (GradientDrawable)holder.ColorSchedView.Background;
+                var d = (GradientDrawable)holder.ColorSchedView.Background.Mutate();
 
                 //Scheduled color strip
                 if (!string.IsNullOrEmpty(openShiftItem.ColorCode))
@@ -494,9 +496,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             publishSwitch.Click += (s, e) =>
             {
                 publishSwitch.Selected = !publishSwitch.Selected;
-                // Selected is flipped first, and Published is then set to its inverse. For
-                // example, the first click sets Selected to true and Published to false.
-                parentOrAddSchedule.Published = !publishSwitch.Selected;
+                // Selected is flipped first, and Published then follows the switch's checked
+                // state. For example, switching it on sets Published to true.
+                parentOrAddSchedule.Published = publishSwitch.Checked;
                 Publish(parentOrAddSchedule);
             };
 
