@@ -138,6 +138,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             if (!item.Year.HasValue)
             {
                 holder.YearValueTV.Visibility = ViewStates.Gone;
+                holder.YearValueTV.Text = string.Empty;
             }
             else
             {
