@@ -84,6 +84,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             public int ScheduleID;
             public RelativeLayout shiftOptionsRL;
             public RelativeLayout absenceAndLocationRL;
+            public global::Android.Content.Res.ColorStateList[] defaultTimeColors;
 
             public ScheduleViewHolder(View itemView) : base(itemView)
             {
@@ -115,6 +116,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 shiftOptionsRL = itemView.FindViewById<RelativeLayout>(Resource.Id.shiftOptionsRL);
                 shiftOptionsDivider = itemView.FindViewById<View>(Resource.Id.shiftOptionsDivider);
                 absenceAndLocationRL = itemView.FindViewById<RelativeLayout>(Resource.Id.absenceAndLocationRL);
+                defaultTimeColors = new[] { totalHoursTV.TextColors, tvStartTime.TextColors, amTV.TextColors, tvEndTime.TextColors, pmTV.TextColors, hrsTV.TextColors };
             }
         }
         /// <summary>
@@ -174,25 +176,33 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 // description yields an empty code and skips the location lookup.
                 vh.jobCode = allMenuList.Where(job => job.Title.Equals("Job")).Select(jobC => jobC.Description).FirstOrDefault();
 
+                // The location row stays hidden until this shift's own location arrives.
+                vh.jobAndCoords = null;
+                vh.locationLL.Visibility = ViewStates.Gone;
                 if (!String.IsNullOrEmpty(vh.jobCode))
                 {
                     // The location list is fetched off the UI thread and the views are updated
                     // through RunOnUiThread. By the time the callback runs, the holder may already
-                    // be bound to another row, and the result is written to whichever row it then
-                    // shows.
+                    // be bound to another row, so the result is applied only if it still shows the
+                    // same schedule.
+                    var boundScheduleID = item.TimeClockScheduleID;
                     System.Threading.ThreadPool.QueueUserWorkItem(async _ =>
                     {
                         List<JobAndCoords> jobAndCoordsList = await JobLocationTask.GetJobLocationList().ConfigureAwait(false);
+                        JobAndCoords match = null;
                         if(jobID.HasValue)
                         {
-                            // If jobID is null, vh.jobAndCoords keeps its earlier value: a fresh
-                            // JobAndCoords for a new holder, or the previous row's match for a
-                            // recycled one.
-                            vh.jobAndCoords = jobAndCoordsList.Where(x => x.DivisionJobID == jobID).FirstOrDefault();
+                            // If jobID is null, no location is matched.
+                            match = jobAndCoordsList.Where(x => x.DivisionJobID == jobID).FirstOrDefault();
                         }
                         
                         _mActivity.RunOnUiThread(() =>
                         {
+                            if (vh.ScheduleID != boundScheduleID)
+                            {
+                                return;
+                            }
+                            vh.jobAndCoords = match;
                             if (vh.jobAndCoords != null){
                                 // A match at 0,0 is treated as having no coordinates, so the map
                                 // row stays hidden.
@@ -211,8 +221,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     });
                 }
 
-                // When this is false the list keeps its old adapter and visibility from a recycled
-                // row. The absence/location block further down relies only on hasCostCenters to
+                // When this is false the list is hidden, though it keeps its old adapter from a
+                // recycled row. The absence/location block further down relies only on hasCostCenters to
                 // hide it.
                 if (vh.costCentersDataList.Any()) // CostCenters count
                 {
@@ -237,6 +247,10 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     }
 
                     vh.costCentersLV.LayoutParameters.Height = Helper.GetListHeightReMastered(vh.costCentersDataList.Count, 0, height, vh.costCentersLV.DividerHeight);
+                }
+                else
+                {
+                    vh.costCentersLV.Visibility = ViewStates.Gone;
                 }
 
 
@@ -288,8 +302,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 }
 
                 // ScheduleType 1 marks an absence: the label is shown and the time texts turn red.
-                // The else branch does not reset those colours, so a recycled holder can keep red
-                // text.
+                // The else branch restores the colours the views were inflated with.
                 if (item.ScheduleType == 1)
                 {
                     var color = Color.ParseColor("#DE2424");
@@ -306,6 +319,12 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 else
                 {
                     vh.absenceTV.Visibility = ViewStates.Gone;
+                    vh.totalHoursTV.SetTextColor(vh.defaultTimeColors[0]);
+                    vh.tvStartTime.SetTextColor(vh.defaultTimeColors[1]);
+                    vh.amTV.SetTextColor(vh.defaultTimeColors[2]);
+                    vh.tvEndTime.SetTextColor(vh.defaultTimeColors[3]);
+                    vh.pmTV.SetTextColor(vh.defaultTimeColors[4]);
+                    vh.hrsTV.SetTextColor(vh.defaultTimeColors[5]);
                 }
                 
                 // This test reads locationLL's visibility as it is now. The async location lookup
@@ -326,11 +345,14 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     
                     vh.absenceAndLocationRL.Visibility = ViewStates.Gone;
                 }
+                else
+                {
+                    vh.absenceAndLocationRL.Visibility = ViewStates.Visible;
+                }
                 
-                // The cast assumes the colour view's background is a GradientDrawable. Because
-                // SetColor changes that drawable, rows that share the same drawable state would
-                // all change colour together.
-                GradientDrawable bgShape = (GradientDrawable)vh.colorView.Background;
+                // The cast assumes the colour view's background is a GradientDrawable. Mutate
+                // gives this drawable its own state, so SetColor changes only this row.
+                GradientDrawable bgShape = (GradientDrawable)vh.colorView.Background.Mutate();
 
                 if (!String.IsNullOrEmpty(item.ColorCode))
                 {
@@ -362,10 +384,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 }
                 
 
-                // SetupActions adds handlers with +=. Each rebind of a holder adds another set, so
-                // a single click runs once for every time the holder was bound, with each Debounce
-                // call being separate.
-                SetupActions(vh);
+                // SetupActions adds handlers with +=, so it is called once per holder in
+                // OnCreateViewHolder rather than on every bind.
                 FontSetup(vh);
             }, null, null);
         }
@@ -375,7 +395,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             // Inflating with a null parent means the root's layout params from the XML are
             // ignored.
             var itemView = _mActivity.LayoutInflater.Inflate(Resource.Layout.schedule_list_item, null);
-            return new ScheduleViewHolder(itemView);
+            var vh = new ScheduleViewHolder(itemView);
+            SetupActions(vh);
+            return vh;
         }
 
         private static void FontSetup(ScheduleViewHolder vh)
