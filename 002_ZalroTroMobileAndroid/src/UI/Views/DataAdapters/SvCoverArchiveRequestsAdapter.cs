@@ -68,9 +68,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
         {
             var item = (TimeClockSchedule)entity;
             var requests = _coverRequests.Where(x => x.TimeClockScheduleID == item.TimeClockScheduleID).ToList();
-            // requests[0] throws when the schedule has no cover request, and First throws when the
-            // requester is absent from the employee directory.
-            var requester = _empDirectory.Where(x => x.EmployeeID == requests[0].RequesterEmployeeID).First();
+            // requests[0] throws when the schedule has no cover request, and requester is null when
+            // the requester is absent from the employee directory.
+            var requester = _empDirectory.Where(x => x.EmployeeID == requests[0].RequesterEmployeeID).FirstOrDefault();
 
             var holder = (SvCoverArchiveRequestsAdapterViewHolder)viewHolder;
 
@@ -81,15 +81,15 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             {
                 // Keyed by cover request ID, with duplicate employees skipped, so one employee
                 // asked twice appears once.
-                var employee = _empDirectory.Where(x => x.EmployeeID == requestItem.EmployeeID).First();
-                if (!_employees.Values.Contains(employee))
+                var employee = _empDirectory.Where(x => x.EmployeeID == requestItem.EmployeeID).FirstOrDefault();
+                if (employee != null && !_employees.Values.Contains(employee))
                 {
                     _employees.Add(requestItem.TimeClockScheduleCoverRequestID, employee);
                 }
             }
             holder.Schedule = item;
 
-            var drawable = (GradientDrawable)holder.ColorSchedView.Background;
+            var drawable = (GradientDrawable)holder.ColorSchedView.Background.Mutate();
             // ColorCode is stored without the leading '#'; an empty code falls back to the default
             // blue.
             var color = string.IsNullOrEmpty(item.ColorCode) ? "#0288D2" : "#"+item.ColorCode;
@@ -100,14 +100,18 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             holder.EndTimeTV.Text = TimeTools.GetTimeFormat(item.EndTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat));
 
 
-            // Without an image the requester view keeps whatever a recycled holder showed before.
-            if (requester.Image != null)
+            // Without an image the requester view is cleared.
+            if (requester?.Image != null)
             {
                 Bitmap src = BitmapFactory.DecodeByteArray(requester.Image, 0, requester.Image.Length);
                 RoundedBitmapDrawable dr = RoundedBitmapDrawableFactory.Create(_context.Resources, src);
                 dr.Circular = true;
                 holder.RequesterIV.SetImageDrawable(dr);
                 holder.RequesterIV.SetScaleType(ImageView.ScaleType.FitXy);
+            }
+            else
+            {
+                holder.RequesterIV.SetImageDrawable(null);
             }
 
             var startTime = item.StartTime.DateTime;
@@ -164,6 +168,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             var ocl = new RelativeLayout.LayoutParams(maxCount, maxCount);
 
             ocl.AddRule(LayoutRules.CenterInParent);
+
+            holder.EmployeeImagesFL.RemoveAllViews();
+            holder.AdditionalEmpBubble.Visibility = ViewStates.Gone;
 
             foreach (var item in selectedEmployees)
             {
