@@ -112,6 +112,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                 var viewHolders = new Dictionary<int, View>();
                 int count = 0;
+                schedAdapterHolder.EmployeesLL.RemoveAllViews();
                 if (null != _employees)
                 {
                     foreach (var emp in _employees)
@@ -140,14 +141,12 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                                 int pos = (int)cb.GetTag(Resource.String.holder_position);
                                 int key = (int)cb.GetTag(Resource.String.p_key);
 
-                                // Toggles membership instead of reading cb.Checked, so the list
-                                // and the checkbox stay in step only if nothing else changes
-                                // either.
-                                if (_selectedCoverRequest.Contains(key))
+                                // Follows cb.Checked, so the list and the checkbox stay in step.
+                                if (!cb.Checked)
                                 {
                                     _selectedCoverRequest.Remove(key);
                                 }
-                                else
+                                else if (!_selectedCoverRequest.Contains(key))
                                 {
                                     _selectedCoverRequest.Add(key);
                                 }
@@ -224,17 +223,23 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                         // If two entries shared an EmployeeID the later view would overwrite the
                         // earlier, but the duplicate check above already prevents that.
                         viewHolders[emp.Value.EmployeeID] = (View)empView;
-                        // Rows are appended to EmployeesLL without clearing it first, so a
-                        // recycled holder that is bound again keeps the rows added before.
+                        // Rows are appended to EmployeesLL, which is cleared above before
+                        // each bind.
                         schedAdapterHolder.EmployeesLL.AddView(empView);
                         count++;
                     }
                 }
                 schedAdapterHolder.ParentLL.SetBackgroundResource(Resource.Drawable.rect_box);
+                var oldPos = schedAdapterHolder.ParentLL.GetTag(Resource.String.holder_position);
+                if (null != oldPos)
+                {
+                    _employeeCheckBoxViews.Remove((int)oldPos);
+                }
+                schedAdapterHolder.ParentLL.SetTag(Resource.String.holder_position, _position);
                 _employeeCheckBoxViews[_position] = viewHolders;
 
                 schedAdapterHolder.Schedule = schedule;
-                GradientDrawable colorPriorityCriteria = (GradientDrawable)schedAdapterHolder.ColorSchedView.Background;
+                GradientDrawable colorPriorityCriteria = (GradientDrawable)schedAdapterHolder.ColorSchedView.Background.Mutate();
                 // ColorCode is stored without the leading '#'; a missing code falls back to the
                 // default blue.
                 var colorCode = string.IsNullOrEmpty(schedule.ColorCode) ? "#0288D2" : "#" + schedule.ColorCode;
@@ -250,6 +255,13 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     schedAdapterHolder.EmpName.Text = reqEmp.LastName + ", " + reqEmp.FirstName;
                     schedAdapterHolder.EmpNumber.Text = reqEmp.EmployeeNumber;
                     schedAdapterHolder.CheckBox.Visibility = ViewStates.Gone;
+
+                    var oldBadge = schedAdapterHolder.EmployeeImageFL.GetTag(Resource.String.p_key) as View;
+                    if (null != oldBadge)
+                    {
+                        schedAdapterHolder.EmployeeImageFL.RemoveView(oldBadge);
+                        schedAdapterHolder.EmployeeImageFL.SetTag(Resource.String.p_key, null);
+                    }
 
                     if (null != reqEmp.Image)
                     {
@@ -269,9 +281,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                         UITools.SetEmployeeInitials(_context, reqEmp, initialsLayout);
 
-                        // Like EmployeesLL, the requester's badge frame is added to on every bind
-                        // and is never cleared.
+                        // The badge from the previous bind is removed above before this one is added.
                         schedAdapterHolder.EmployeeImageFL.AddView(initialsLayout);
+                        schedAdapterHolder.EmployeeImageFL.SetTag(Resource.String.p_key, initialsLayout);
                     }
                 }
 
