@@ -211,6 +211,36 @@ namespace ZalroTro.Tests
             }
         }
 
+        /// <summary>Closing an open shift whose request the supervisor has already ticked closes it.</summary>
+        [Fact]
+        public void SupervisorClosesAnOpenShiftWithAPickedRequest()
+        {
+            ApiLoginTask.DoApiLogin("sam@demo", "Super#2026", "Supervisor").GetAwaiter().GetResult();
+            ZalroTro.Mobile.Shared.GlobalContext.SelectedDivisionId = 1;
+            var shiftId = ScheduleSyncTask.SaveSchedule(new TimeClockSchedule { StartTime = Day.AddHours(21), EndTime = Day.AddHours(23), JobID = 21 }).GetAwaiter().GetResult();
+            try
+            {
+                ApiLoginTask.DoApiLogin("john@demo", "John#2026", "Employee").GetAwaiter().GetResult();
+                new ApiProxy().ScheduleOpenShifts_PutAsync(new TimeClockScheduleOpenShiftRequest { TimeClockScheduleID = shiftId, EmployeeID = 1004 }, null).GetAwaiter().GetResult();
+                using (var host = new AppHost(_server))
+                {
+                    SignIn(host, "sam", "Super#2026", "btnSupervisor");
+                    Run(host, "tap btnToggle", "wait", "item list_drawer SCHEDULE", "wait", "tap requestsIconButton", "wait", "tap opensShiftsButton", "wait",
+                        "check checkBoxOne", "wait", "tap closeShiftLL", "wait", "dialog Yes", "wait");
+                    Assert.Contains("custMsgBox_Message TextView \"Successfully updated status for open shift requests\"", host.Ask("screen"));
+                }
+                ApiLoginTask.DoApiLogin("sam@demo", "Super#2026", "Supervisor").GetAwaiter().GetResult();
+                Assert.Equal(5, new ApiProxy().ScheduleOpenShifts_GetOpenShiftRequestsForScheduleAsync(shiftId, null).GetAwaiter().GetResult().Items.Single().Status);
+            }
+            finally
+            {
+                ApiLoginTask.DoApiLogin("sam@demo", "Super#2026", "Supervisor").GetAwaiter().GetResult();
+                var requests = new ApiProxy().ScheduleOpenShifts_GetOpenShiftRequestsForScheduleAsync(shiftId, null).GetAwaiter().GetResult();
+                new ApiProxy().ScheduleOpenShifts_DeleteAsync(requests.Items.Select(r => r.TimeClockScheduleOpenShiftRequestID), 1).GetAwaiter().GetResult();
+                new ApiProxy().Schedule_DeleteSchedulesAsync(new DeleteSchedulesParameter { OnlyDeleteThisID = shiftId }, 1).GetAwaiter().GetResult();
+            }
+        }
+
         /// <summary>
         /// The shift requests' day: the next Saturday or Sunday after today, when neither John nor Emma has a seeded
         /// shift, in the week the employee's schedule loads (its Sunday to six days on), and never already begun.

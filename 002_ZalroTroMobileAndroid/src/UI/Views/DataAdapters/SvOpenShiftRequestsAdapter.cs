@@ -103,7 +103,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 holder.OpenShiftRequests = relatedOpenShifts;
                 holder.Schedule = item;
 
-                GradientDrawable background = (GradientDrawable)holder.ColorSchedView.Background;
+                GradientDrawable background = (GradientDrawable)holder.ColorSchedView.Background.Mutate();
                 // ColorCode is stored without the leading '#'. The fallback applies when it is
                 // null or empty.
                 string productivityColor = String.IsNullOrEmpty(item.ColorCode) ? "#0288D2" : "#" + item.ColorCode;
@@ -141,10 +141,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                         }, () => {
                             // All requests on a card share one schedule ID, so the first request
                             // supplies the key. Closing is recorded as a selection of that
-                            // schedule. Dictionary.Add throws if the schedule already has a
-                            // selected request.
+                            // schedule, replacing any request already selected for it.
                             var removeOpenShift = holder.OpenShiftRequests.ElementAt(0);
-                            _selectedOpenShiftRequests.Add(removeOpenShift.TimeClockScheduleID, removeOpenShift.TimeClockScheduleOpenShiftRequestID);
+                            _selectedOpenShiftRequests[removeOpenShift.TimeClockScheduleID] = removeOpenShift.TimeClockScheduleOpenShiftRequestID;
                             // The caller decides what the argument 5 means and reloads the list
                             // from the selections.
                             _updateAndRefresh(5);
@@ -154,6 +153,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     });
                 };
 
+                holder.EmployeesLL.RemoveAllViews();
                 _employees = new Dictionary<int, EmployeeDirectory>();
                 foreach (var requestItem in relatedOpenShifts)
                 {
@@ -247,6 +247,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                             foreach (var c in addedBoxes)
                             {
                                 var openShiftTag = (int)c.GetTag(Resource.Id.openShiftTag);
+                                _unselectedOpenShiftRequests.Remove(openShiftTag);
 
                                 //if checked box was already added, uncheck and remove from list
                                 if (_selectedOpenShiftRequests.Any() && _selectedOpenShiftRequests.ContainsKey(scheduleTag) && _selectedOpenShiftRequests[scheduleTag] == openShiftTag)
@@ -268,7 +269,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                             //for each unchecked box, add it to the unselected list
                             var deselectedCheckBox = new List<CheckBox>();
-                            // When a box is checked, every other box on the card toggles in the
+                            // When a box is checked, every other box on the card is put in the
                             // unselected list. When none is checked, the card's request IDs are
                             // cleared from it.
                             if (addedBoxes.Any())
@@ -293,12 +294,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                             {
                                 var openShiftTag = (int)unCheckedBox.GetTag(Resource.Id.openShiftTag);
 
-                                //if unchecked box was already added, uncheck and remove from list
-                                if (_unselectedOpenShiftRequests.Contains(openShiftTag))
-                                {
-                                    _unselectedOpenShiftRequests.Remove(openShiftTag);
-                                }
-                                else
+                                //add the unchecked box unless it is already in the list
+                                if (!_unselectedOpenShiftRequests.Contains(openShiftTag))
                                 {
                                     _unselectedOpenShiftRequests.Add(openShiftTag);
                                 }
