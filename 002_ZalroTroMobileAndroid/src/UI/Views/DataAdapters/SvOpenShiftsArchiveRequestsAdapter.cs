@@ -89,7 +89,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 _employeeCheckBoxViews[_position] = dictionary;
                 holder.Schedule = schedule;
 
-                var drawable = (GradientDrawable)holder.ColorSchedView.Background;
+                var drawable = (GradientDrawable)holder.ColorSchedView.Background.Mutate();
                 // Schedule colour codes are stored without the leading "#"; an empty code falls
                 // back to the app's default blue. A malformed code makes ParseColor throw.
                 var colorCode = string.IsNullOrEmpty(schedule.ColorCode) ? "#0288D2" : "#" + schedule.ColorCode;
@@ -108,6 +108,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 }
                 else if (requester.Image != null)
                 {
+                    holder.StatusIV.SetImageDrawable(null);
+                    holder.EmployeeImageRL.Visibility = ViewStates.Gone;
+                    holder.RequesterIV.Visibility = ViewStates.Visible;
                     var bitmap = BitmapFactory.DecodeByteArray(requester.Image, 0, requester.Image.Length);
                     var circularBitmapDrawable = global::Android.Support.V4.Graphics.Drawable.RoundedBitmapDrawableFactory.Create(_context.Resources, bitmap);
                     circularBitmapDrawable.Circular = true;
@@ -116,8 +119,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 }
                 else
                 {
-                    // Visibility set here is never reset in the other branches, so a recycled
-                    // holder can keep the initials bubble or hidden photo from an earlier row.
+                    // Visibility set here is reset by the photo branch; the archived branch leaves
+                    // the initials bubble as it was.
+                    holder.StatusIV.SetImageDrawable(null);
                     holder.EmployeeImageRL.Visibility = ViewStates.Visible;
                     holder.RequesterIV.Visibility = ViewStates.Gone;
                     SetEmployeeInitials(requester, holder.EmployeeImageRL);
