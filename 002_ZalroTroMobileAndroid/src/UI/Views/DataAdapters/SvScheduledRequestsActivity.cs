@@ -227,6 +227,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     }
                 }
 
+                holder.EmployeesLL.RemoveAllViews();
                 var employeeViews = new Dictionary<int, View>();
                 var cnt = 0;
 
@@ -266,7 +267,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     // box. The position tag is the key under which this card's blocks are stored
                     // in _employeeCheckBoxViews further down.
                     checkBox.SetTag(Resource.String.checkBoxEid, emp.EmployeeID);
-                    checkBox.SetTag(Resource.String.checkBoxPos, _position);
+                    checkBox.SetTag(Resource.String.checkBoxPos, item.TimeClockScheduleID);
                     checkBox.SetTag(Resource.String.checkBoxrid, employeeRequest.TimeClockScheduleTradeRequestID);
 
                     checkBox.Click += (e, a) =>
@@ -278,11 +279,11 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                         // A click toggles the request in or out of the selection. Selections from
                         // different cards share the one list.
-                        if (_selectedTradeRequest.Contains(tradeRequestId))
+                        if (!_checkBox.Checked)
                         {
                             _selectedTradeRequest.Remove(tradeRequestId);
                         }
-                        else
+                        else if (!_selectedTradeRequest.Contains(tradeRequestId))
                         {
                             _selectedTradeRequest.Add(tradeRequestId);
                         }
@@ -369,7 +370,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                     // The colour is set on the background drawable itself, so the layout's
                     // background must be a GradientDrawable or this cast throws.
-                    var d = (GradientDrawable)colorSchedView.Background;
+                    var d = (GradientDrawable)colorSchedView.Background.Mutate();
                     // The stored code has no leading "#". An empty or null code falls back to a
                     // default blue.
                     var colorCode = string.IsNullOrEmpty(tradeWithItemTcs.ColorCode) ? "#0288D2" : "#" + tradeWithItemTcs.ColorCode;
@@ -417,9 +418,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     holder.EmployeesLL.AddView(employeeDetailsView);
                     cnt++;
                 }
-                // All blocks of this card are saved under the current position, so the click
+                // All blocks of this card are saved under the schedule id, so the click
                 // handler can find them by the position tag.
-                _employeeCheckBoxViews[this._position] = employeeViews;
+                _employeeCheckBoxViews[item.TimeClockScheduleID] = employeeViews;
             }
 
 
@@ -441,6 +442,10 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             holder.Divider.Visibility = ViewStates.Gone;
 
             var emplo = _empDirectory.Where(x => x.EmployeeID == item.EmployeeID).First();
+            holder.EmpIV.SetImageDrawable(null);
+            View oldInitials;
+            while ((oldInitials = holder.EmployeeImageFL.FindViewWithTag("employeeInitials")) != null)
+                holder.EmployeeImageFL.RemoveView(oldInitials);
             if (emplo.Image != null)
             {
                 var convertedImage = global::Android.Graphics.BitmapFactory.DecodeByteArray(emplo.Image, 0, emplo.Image.Length);
@@ -460,6 +465,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 employeeInitialLayout.LayoutParameters = textViewDetails;
 
                 UITools.SetEmployeeInitials(_context, emplo, employeeInitialLayout);
+                employeeInitialLayout.Tag = "employeeInitials";
                 holder.EmployeeImageFL.AddView(employeeInitialLayout);
             }
 
@@ -482,8 +488,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 }, 350);
             };
 
-            // _position counts bind calls and is the value shared by the checkbox tags and the
-            // dictionary key for this card.
+            // _position counts bind calls.
             _position++;
         }
     }
