@@ -76,7 +76,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             _employeeCheckBoxViews[_position] = dictionary;
             holder.Schedule = item;
 
-            var drawable = (GradientDrawable)holder.ColorSchedView.Background;
+            var drawable = (GradientDrawable)holder.ColorSchedView.Background.Mutate();
             // Stored codes omit the "#"; empty falls back to the default blue.
             var colorCode = string.IsNullOrEmpty(item.ColorCode) ? "#0288D2" : "#" + item.ColorCode;
             drawable.SetColor(Color.ParseColor(colorCode));
@@ -94,6 +94,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             if (requester.Image != null)
             {
                 SetUserImage(requester, holder.RequesterIV);
+                holder.RequesterEmployeeInitialsRL.RemoveAllViews();
+                holder.RequesterIV.Visibility = ViewStates.Visible;
             }
             else
             {
@@ -113,6 +115,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             }
             else
             {
+                holder.SecondScheduleRL.Visibility = ViewStates.Visible;
+                holder.DeclinedEmployeeParentLL.Visibility = ViewStates.Gone;
                 holder.SecondScheduleDateTV.Text = otherSched.StartTime.Date.ToString("dddd, MMMM dd, yyyy");
                 holder.SecondScheduleStartTimeText.Text = TimeTools.GetTimeFormat(otherSched.StartTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat));
                 holder.SecondScheduleEndTimeText.Text = TimeTools.GetTimeFormat(otherSched.EndTime.DateTime, Helper.RetrieveSettings(_context, Constants.SettingHourFormat));
@@ -120,6 +124,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 if (tradee.Image != null)
                 {
                     SetUserImage(tradee, holder.SecondScheduleRequesterIV);
+                    holder.RequesteeEmployeeInitialsRL.RemoveAllViews();
+                    holder.SecondScheduleRequesterIV.Visibility = ViewStates.Visible;
                 }
                 else
                 {
@@ -165,8 +171,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     swapWithEmployees.Add(employee);
             }
 
-            // Views are only added to EmployeeImagesFL, never cleared, so rebinding a recycled
-            // holder stacks extra bubbles.
+            // EmployeeImagesFL is emptied first, so a recycled holder shows only this row's
+            // bubbles.
+            holder.EmployeeImagesFL.RemoveAllViews();
             holder.StatusIV.Visibility = ViewStates.Gone;
             int imageSize = Helper.ConvertDpToPixel(_context, 52f);
             int displayedImageSize = Helper.ConvertDpToPixel(_context, 50f);
