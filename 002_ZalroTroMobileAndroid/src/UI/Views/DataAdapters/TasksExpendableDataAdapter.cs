@@ -102,7 +102,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 holder.IncompletedTaskRL.Visibility = ViewStates.Visible;
                 holder.CompletedTaskRL.Visibility = ViewStates.Gone;
 
-                holder.EditListTaskIB.Click += (a, b) =>
+                if (holder.EditClick != null)
+                    holder.EditListTaskIB.Click -= holder.EditClick;
+                holder.EditClick = (a, b) =>
                 {
                     Helper.Debounce(() =>
                     {
@@ -115,8 +117,11 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                         context.StartActivity(i);
                     }, 350);
                 };
+                holder.EditListTaskIB.Click += holder.EditClick;
 
-                holder.Checkbox.Click += (a, b) =>
+                if (holder.CheckClick != null)
+                    holder.Checkbox.Click -= holder.CheckClick;
+                holder.CheckClick = (a, b) =>
                 {
                     Helper.Debounce(() =>
                     {
@@ -128,6 +133,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                         UpdateUserTask(completedTask);
                     }, 350);
                 };
+                holder.Checkbox.Click += holder.CheckClick;
 
                 if (string.IsNullOrEmpty(task.Description))
                 {
@@ -147,6 +153,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             if (!task.Completed)
             {
                 holder.EditListTaskIB.Visibility = isEdit ? ViewStates.Visible : ViewStates.Gone;
+                holder.IncDateTV.Visibility = ViewStates.Visible;
 
                 // With no due date, both the status and date texts are hidden.
                 if (task.DueDate == null)
@@ -486,6 +493,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
         public TextView IncStatusTV { get; set; }
         public TextView IncDateTV { get; set; }
         public TextView IncDescriptionTV { get; set; }
+
+        public EventHandler EditClick { get; set; }
+        public EventHandler CheckClick { get; set; }
 
         public TasksViewHolder(View view) : base(view)
         {
