@@ -129,6 +129,16 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 // Tag.
                 view.Tag = holder;
                 _views[position] = view;
+
+                holder.QuickViewIV.Click += (sender, args) => {
+                    // Debounced with a 350 ms window so that quick repeated taps open a single popup.
+                    Helper.Debounce(() => {
+                        // The popup is built from the text already bound to the row, so it shows the
+                        // same formatted times and date as the list.
+                        _scheduleRequestDetailsPopup = new ScheduleRequestPopup(_context, holder, holder.StartTimeTV.Text, holder.EndTimeTV.Text, holder.DateTV.Text);
+                        _scheduleRequestDetailsPopup.Show();
+                    }, 350);
+                };
             }
             else
             {
@@ -139,7 +149,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
             
             // Individuals color
-            var colorSched = (GradientDrawable)holder.ColorSchedView.Background;
+            var colorSched = (GradientDrawable)holder.ColorSchedView.Background.Mutate();
             // The default is written back into the shared schedule object, so later readers of
             // ColorCode see it too. Only null is replaced here.
             if (requestedSchedule.ColorCode == null) {
@@ -182,9 +192,15 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 // image frame.
                 var layoutInitialParams = new RelativeLayout.LayoutParams(_heightAndWidthRL, _heightAndWidthRL);
                 layoutInitialParams.AddRule(LayoutRules.CenterInParent);
+                var oldInitialLayout = holder.EmployeeImageFL.FindViewWithTag("initials");
+                if (oldInitialLayout != null)
+                {
+                    holder.EmployeeImageFL.RemoveView(oldInitialLayout);
+                }
                 var initialLayout = new RelativeLayout(_context)
                 {
-                    LayoutParameters = layoutInitialParams
+                    LayoutParameters = layoutInitialParams,
+                    Tag = "initials"
                 };
                 var employeeDir = new EmployeeDirectory {FirstName = requestedBy.FirstName, LastName = requestedBy.LastName};
                 UITools.SetEmployeeInitials(_context, employeeDir, initialLayout);
@@ -200,17 +216,6 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             // shows "8.5", 7.75 shows "7.75" and 8 shows "8". A zero-length shift shows an empty
             // string.
             holder.HoursValueTV.Text = difference.TotalHours.ToString("#.##");
-
-
-            holder.QuickViewIV.Click += (sender, args) => {
-                // Debounced with a 350 ms window so that quick repeated taps open a single popup.
-                Helper.Debounce(() => {
-                    // The popup is built from the text already bound to the row, so it shows the
-                    // same formatted times and date as the list.
-                    _scheduleRequestDetailsPopup = new ScheduleRequestPopup(_context, holder, holder.StartTimeTV.Text, holder.EndTimeTV.Text, holder.DateTV.Text);
-                    _scheduleRequestDetailsPopup.Show();
-                }, 350);
-            };
 
             return view;
         }
