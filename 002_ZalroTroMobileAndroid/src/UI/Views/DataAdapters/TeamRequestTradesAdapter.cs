@@ -129,6 +129,23 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 holder.YoursEndTimeTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
                 holder.YoursHoursValueTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
                 holder.YoursHourTV.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
+                holder.YoursQuickViewIV.Click += (sender, args) => {
+                    // The 350 ms debounce keeps fast repeated taps from stacking popups.
+                    Helper.Debounce(() => {
+                        // The popup receives the hours text and the stored schedule along with the
+                        // times and date, so it matches what the row shows.
+                        _scheduleRequestDetailsPopup = new ScheduleRequestPopup(_context, holder.YoursHoursValueTV.Text, holder.YoursStartTimeTV.Text, holder.YoursEndTimeTV.Text, holder.YoursDateTV.Text, holder.YoursSchedule);
+                        _scheduleRequestDetailsPopup.Show();
+                    }, 350);
+                };
+                holder.TheirsQuickViewIV.Click += (sender, args) => {
+                    Helper.Debounce(() => {
+                        // Reads from the holder when tapped, so the popup uses whatever this row was
+                        // last bound to.
+                        _scheduleRequestDetailsPopup = new ScheduleRequestPopup(_context, holder.TheirsHoursValueTV.Text, holder.TheirsStartTimeTV.Text, holder.TheirsEndTimeTV.Text, holder.TheirsDateTV.Text, holder.TheirsSchedule);
+                        _scheduleRequestDetailsPopup.Show();
+                    }, 350);
+                };
                 view.Tag = holder;
                 _views[position] = view;
             }
@@ -142,7 +159,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
             // Yours
             //Your schedule color
-            var yourSchedColor = (GradientDrawable)holder.YoursColorSchedView.Background;
+            var yourSchedColor = (GradientDrawable)holder.YoursColorSchedView.Background.Mutate();
             // Null or empty ColorCode falls back to "#0288D2". Unlike the covers adapter, the
             // schedule object is left unchanged.
             var yourColor = !string.IsNullOrEmpty(requestedSchedule.ColorCode) ? "#" + requestedSchedule.ColorCode : "#0288D2";
@@ -182,19 +199,9 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             // shows "8.5".
             holder.YoursHoursValueTV.Text = yoursDifference.TotalHours.ToString("#.##");
 
-            holder.YoursQuickViewIV.Click += (sender, args) => {
-                // The 350 ms debounce keeps fast repeated taps from stacking popups.
-                Helper.Debounce(() => {
-                    // The popup receives the hours text and the stored schedule along with the
-                    // times and date, so it matches what the row shows.
-                    _scheduleRequestDetailsPopup = new ScheduleRequestPopup(_context, holder.YoursHoursValueTV.Text, holder.YoursStartTimeTV.Text, holder.YoursEndTimeTV.Text, holder.YoursDateTV.Text, holder.YoursSchedule);
-                    _scheduleRequestDetailsPopup.Show();
-                }, 350);
-            };
-
             //Theirs
             // theirs color
-            var theirsSchedColor = (GradientDrawable)holder.TheirsColorSchedView.Background;
+            var theirsSchedColor = (GradientDrawable)holder.TheirsColorSchedView.Background.Mutate();
             // Uses the same fallback as the Yours block, so both blocks show the same default
             // colour when no code is set.
             var theirsColor = !string.IsNullOrEmpty(selectedTheirSchedule.ColorCode) ? "#" + selectedTheirSchedule.ColorCode : "#0288D2";
@@ -212,15 +219,6 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             // Formatted the same way as Yours, so the two hour values can be compared side by
             // side.
             holder.TheirsHoursValueTV.Text = difference.TotalHours.ToString("#.##");
-
-            holder.TheirsQuickViewIV.Click += (sender, args) => {
-                Helper.Debounce(() => {
-                    // Reads from the holder when tapped, so the popup uses whatever this row was
-                    // last bound to.
-                    _scheduleRequestDetailsPopup = new ScheduleRequestPopup(_context, holder.TheirsHoursValueTV.Text, holder.TheirsStartTimeTV.Text, holder.TheirsEndTimeTV.Text, holder.TheirsDateTV.Text, holder.TheirsSchedule);
-                    _scheduleRequestDetailsPopup.Show();
-                }, 350);
-            };
 
             return view;
         }
