@@ -254,6 +254,23 @@ namespace ZalroTro.Tests
             }
         }
 
+        [Fact]
+        public void PartialDayOffInDecimalHoursTotalsTheHoursBetweenThePickedTimes()
+        {
+            var day = DateTime.Today.AddDays(41);
+            using (var host = new AppHost(_server))
+            {
+                SignIn(host, "lisa", "Lisa#2026", "login_button");
+                OpenHeaderDropdown(host);
+                Run(host, "tap preferencesButton", "wait", "tap radioDecimal", "wait", "back", "wait", "tap btnToggle", "wait", "item left_drawer TIME OFF", "wait",
+                    "tap btnAdd", "wait", "tap btnPolicyType", "wait", "item listdailyCCs Vacation", "wait", "tap continue_buttonTA", "wait",
+                    "item formCalendar " + day.ToString("yyyy-MM-dd"), "tap continueButton", "wait", "check hoursSwitch", "wait",
+                    "tap startTimeRL", "wait", "type timePicker 09:00", "tap doneBtn", "wait",
+                    "tap endTimeRl", "wait", "type timePicker 13:20", "tap doneBtn", "wait");
+                Assert.Contains("totalHours TextView \"4.33 Hours\"", host.Ask("screen"));
+            }
+        }
+
         /// <summary>Opens the side menu and taps its header, which drops down profile, preferences, switch and logout.</summary>
         private static void OpenHeaderDropdown(AppHost host)
         {

@@ -353,10 +353,11 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                             }
                             else
                             {
-                                // Adds the span in minutes. For example, 9:00 to 17:30 adds 510.
+                                // Adds the span in minutes with format 0, otherwise in decimal hours. For
+                                // example, 9:00 to 17:30 adds 510 or 8.5.
                                 var difference = Convert.ToDateTime(endTime).Subtract(Convert.ToDateTime(startTime));
                                 var differenceInMinutes = (int)(difference.TotalMinutes);
-                                totalHours = totalHours + differenceInMinutes;
+                                totalHours = totalHours + (TimeTools.GetHourFormat() == 0 ? differenceInMinutes : Math.Round(differenceInMinutes / 60m, 2));
                             }
                         }
                     }
