@@ -134,8 +134,12 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             {
                 if (TimeTools.GetHourFormat() == 0)
                 {
-                    // split[1] exists only if the text holds a colon.
+                    // Text without a colon is read as whole hours with empty minutes.
                     string[] split = hoursTimeTextView.Text.Split(":");
+                    if (split.Length < 2)
+                    {
+                        split = new[] { split[0], "" };
+                    }
                     // Minutes are padded: "8:" becomes "8:00" and "7:5" becomes "7:05". Leading
                     // zeros of the hour are dropped, so "08:30" becomes "8:30".
                     if (split[1].Length == 0)
