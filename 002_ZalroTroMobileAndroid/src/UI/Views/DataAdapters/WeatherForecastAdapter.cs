@@ -82,6 +82,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             {
                 // This is for apart from today
                 holder.DayMessageTV.Text = forecastRecords.ElementAt(0).startTime.ToString("MMM dd");
+                holder.DayOfWeekTV.Visibility = ViewStates.Visible;
             }
 
             // The first daytime period supplies the top temperature and the first night period the
