@@ -177,6 +177,10 @@ namespace ZalroTro.Mobile.Android
             {
                 var grpView = groupIndicator[groupPosition];
                 var txvCount = grpView.FindViewById<TextView>(Resource.Id.txvCount);
+                var status = grpView.FindViewById<TextView>(Resource.Id.txvStatus);
+                status.Text = Enum.GetName(typeof(AbsenceRequestStatus), _lstGroupID[groupPosition]);
+                if (status.Text.Equals("Decline"))
+                    status.Text = "Declined";
                 txvCount.Text = _dictGroup[_lstGroupID[groupPosition]].Count.ToString() + " Days";
                 v = grpView;
             }
