@@ -29,12 +29,12 @@ namespace com.custom.schedule
         private GestureDetector mGestureDetector;
 
         /// <summary>
-        /// Only inflates the layout. The property setters need mDayButton and mWeekdayTextView,
-        /// which only Initialize assigns.
+        /// Sets up the view with default attribute values. The property setters need mDayButton and
+        /// mWeekdayTextView, which Initialize assigns.
         /// </summary>
         public ScheduleDayItemView(Context context) : base(context) {
             this.context = context;
-            Inflate(context, Resource.Layout.MonthDayCell, this);
+            Initialize(context, null);
         }
         public ScheduleDayItemView(Context context, IAttributeSet attrs) : base(context, attrs) {
             this.context = context;
