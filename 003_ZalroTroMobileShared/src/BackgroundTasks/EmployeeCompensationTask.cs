@@ -107,9 +107,9 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
 					else
 						DataContext.DeleteAllEmployeeCompensationRecords();
 
-					// Refresh is stamped with lastUpdate, the date requested, not the server time
-					// read above.
-					DataContext.RefreshSwagProxyEmployeeCompensationTable(DataContext.SwagToMobileJobEmployeeDirectDepositList(response?.DirectDeposits), lastUpdate);
+					// Refresh is stamped with lastUpdated, the server time read above, not the date
+					// requested.
+					DataContext.RefreshSwagProxyEmployeeCompensationTable(DataContext.SwagToMobileJobEmployeeDirectDepositList(response?.DirectDeposits), lastUpdated);
 				}
 
 				// A null response still counts as success, because GetEmployeeCompensation has
