@@ -112,11 +112,7 @@ namespace ZalroTro.Tests
                 using (var host = new AppHost(_server))
                 {
                     OpenSupervisorJob(host, "SCHEDULE");
-                    Run(host, "tap addImageView", "wait", "type EmployeeSearch John", "wait");
-                    ScreenHolding(host, "EmployeeListView ListView  1 rows");
-                    Run(host, "tap SelectNoneAllButton", "wait", "check checkBox1", "wait", "tap ContinueButton", "wait",
-                        "tap startDatePickerIB", "wait", "type timePicker 08:00", "tap okButton", "wait", "tap endDatePickerIB", "wait", "type timePicker 12:30", "tap okButton", "wait",
-                        "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait", "tap okButton", "wait");
+                    AddShift(host, "John", "08:00", "12:30");
                     // Saved unpublished, then edited twice without a change; on a weekday others have shifts too, so only John's show.
                     Run(host, "tap employeeFilterButton", "wait", "tap selectAllButton", "wait", "item employeeListView John", "wait", "tap okButton", "wait");
                     for (var i = 0; i < 2; i++)
@@ -138,13 +134,29 @@ namespace ZalroTro.Tests
             }
             finally
             {
-                var service = new TimeCardService();
-                foreach (var shift in Presentation.Mobile.ScheduleFull.GetInstance(service.GetScheduleDetailsFull("sam@demo", "Super#2026", "Supervisor", DateTime.Today, DateTime.Today, 1004)).ScheduleDetials
-                    .Where(s => s.TimeIn == DateTime.Today.AddHours(8) && s.TimeOut == DateTime.Today.AddHours(12.5)))
-                {
-                    shift.IsDelete = true;
-                    service.SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1004, shift.Serialize());
-                }
+                DeleteTodaysShifts(1004, 8, 12.5);
+            }
+        }
+
+        /// <summary>Adds a shift from and to the typed times for the one employee the search finds, saved unpublished; closes the confirmation.</summary>
+        private static void AddShift(AppHost host, string employee, string from, string to)
+        {
+            Run(host, "tap addImageView", "wait", "type EmployeeSearch " + employee, "wait");
+            ScreenHolding(host, "EmployeeListView ListView  1 rows");
+            Run(host, "tap SelectNoneAllButton", "wait", "check checkBox1", "wait", "tap ContinueButton", "wait",
+                "tap startDatePickerIB", "wait", "type timePicker " + from, "tap okButton", "wait", "tap endDatePickerIB", "wait", "type timePicker " + to, "tap okButton", "wait",
+                "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait", "tap okButton", "wait");
+        }
+
+        /// <summary>Deletes the employee's shifts today that run from one hour to the other.</summary>
+        private static void DeleteTodaysShifts(int employeeID, double fromHour, double toHour)
+        {
+            var service = new TimeCardService();
+            foreach (var shift in Presentation.Mobile.ScheduleFull.GetInstance(service.GetScheduleDetailsFull("sam@demo", "Super#2026", "Supervisor", DateTime.Today, DateTime.Today, employeeID)).ScheduleDetials
+                .Where(s => s.TimeIn == DateTime.Today.AddHours(fromHour) && s.TimeOut == DateTime.Today.AddHours(toHour)))
+            {
+                shift.IsDelete = true;
+                service.SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", employeeID, shift.Serialize());
             }
         }
 
@@ -157,11 +169,7 @@ namespace ZalroTro.Tests
                 {
                     // An early shift for Alice is saved unpublished: the first card's first shift. Its quick view switch publishes it.
                     OpenSupervisorJob(host, "SCHEDULE");
-                    Run(host, "tap addImageView", "wait", "type EmployeeSearch Alice", "wait");
-                    ScreenHolding(host, "EmployeeListView ListView  1 rows");
-                    Run(host, "tap SelectNoneAllButton", "wait", "check checkBox1", "wait", "tap ContinueButton", "wait",
-                        "tap startDatePickerIB", "wait", "type timePicker 05:00", "tap okButton", "wait", "tap endDatePickerIB", "wait", "type timePicker 06:00", "tap okButton", "wait",
-                        "tap saveIB", "wait", "tap saveandclose", "wait", "dialog OK", "wait", "tap okButton", "wait");
+                    AddShift(host, "Alice", "05:00", "06:00");
                     Assert.Contains("Alice Admin | 5:00 AM | 6:00 AM | 1 | AA | [off]", host.Ask("screen"));
                     Run(host, "tap toggleMenu", "wait", "tap quickViewButton", "wait", "check quickViewPublishedSwitch", "wait");
                     Assert.Contains("custMsgBox_Message TextView \"Schedule published successfully!\"", host.Ask("screen"));
@@ -169,13 +177,7 @@ namespace ZalroTro.Tests
             }
             finally
             {
-                var service = new TimeCardService();
-                foreach (var shift in Presentation.Mobile.ScheduleFull.GetInstance(service.GetScheduleDetailsFull("sam@demo", "Super#2026", "Supervisor", DateTime.Today, DateTime.Today, 1001)).ScheduleDetials
-                    .Where(s => s.TimeIn == DateTime.Today.AddHours(5) && s.TimeOut == DateTime.Today.AddHours(6)))
-                {
-                    shift.IsDelete = true;
-                    service.SupervisorUpdateSchedule("sam@demo", "Super#2026", "Supervisor", 1001, shift.Serialize());
-                }
+                DeleteTodaysShifts(1001, 5, 6);
             }
         }
 
