@@ -198,9 +198,11 @@ namespace ZalroTro.Mobile.Android
             if (this._timeCardService == null)
                 this._timeCardService = new MyTimeCardService();
 
-            _timeCardService.UpdateEmployeeInfo(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, _employee.Serialize());
+            // A false reply goes to the caller's catch, which shows "Update failed" and keeps the screen.
+            if (!_timeCardService.UpdateEmployeeInfo(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, _employee.Serialize()))
+                throw new InvalidOperationException("UpdateEmployeeInfo returned false");
 
-            // Result.Ok is reported only after UpdateEmployeeInfo has returned.
+            // Result.Ok is reported only after UpdateEmployeeInfo has returned true.
             SetResult(Result.Ok);
             Finish();
         }

@@ -319,8 +319,8 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
 
         /// <summary>
         /// Unlike UpdateEmergencyContact, the local row is rebuilt from the argument, not from a
-        /// server response. The result is returned, but the local update and the success callback
-        /// happen even when it is false.
+        /// server response. The result is returned, and the local update and the success callback
+        /// happen only when it is true.
         /// </summary>
         public static async Task<bool> UpdateEmployeeInfo(EmployeeDirectory employeeDirectory, Action didSucceed = null, Action didFailed = null)
         {
@@ -328,6 +328,11 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
             {
                 var serverTime = await ServerTask.GetServerDateTime().ConfigureAwait(false);
                 var result = await new ApiProxy().Employee_UpdateEmployeeInfoAsync(employeeDirectory).ConfigureAwait(false);
+                if (!result)
+                {
+                    didFailed?.Invoke();
+                    return false;
+                }
                 //Local refresh section.
                 DataContext.DeleteEmployeeDirectoryRecords(new int[] { employeeDirectory.EmployeeID });
                 DataContext.RefreshEmployeeDirecotryTable(new List<Presentation.Mobile.EmployeeDirectory>() { DataContext.SwagToMobileEmployeeDirectory(employeeDirectory) }, serverTime.DateTime);
