@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Mobile.Shared.DataAccess;
+using ZalroTro.Mobile.Shared.InternalApiProxy;
 using ZalroTro.Mobile.Shared.Enums;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Presentation.Mobile;
@@ -108,6 +109,22 @@ namespace ZalroTro.Tests
 
             DataContext.DeletePunchStatusRecord();
             Assert.Null(DataContext.GetPunchStatusRecord());
+        }
+
+        [Fact]
+        public void PunchStatusIsNeitherKnownNorCachedWhenTheServerCannotBeReached()
+        {
+            var before = Environment.GetEnvironmentVariable(ApiProxy.ServerSetting);
+            try
+            {
+                Environment.SetEnvironmentVariable(ApiProxy.ServerSetting, "http://127.0.0.1:1/ZalroTro/");
+                Assert.Equal(PunchStatusEnum.None, LiveStatusTask.IsCurrentlyPunchedIn(7, true).Result);
+                Assert.Null(DataContext.GetPunchStatusRecord());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(ApiProxy.ServerSetting, before);
+            }
         }
 
         [Fact]

@@ -29,8 +29,8 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
                 DataContext.SaveException("LiveStatusTask.GetLiveStatusForEmloyeeDirectory", e);
             }
 
-            // Null after a logged exception; IsCurrentlyPunchedIn treats that as clocked out,
-            // because null is neither NotValidCredentials nor Clocked_In.
+            // Null after a logged exception; IsCurrentlyPunchedIn treats that as None
+            // and does not cache it.
             return null;
         }
 
@@ -90,7 +90,7 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
 
                     // Invalid credentials are neither cached nor mapped, so the result stays None
                     // and the next call asks the server again.
-                    if (results != Constants.NotValidCredentials)
+                    if (results != null && results != Constants.NotValidCredentials)
                     {
                         punchStatus = results == Constants.Clocked_In ? PunchStatusEnum.ClockedIn : PunchStatusEnum.ClockedOut;
 
