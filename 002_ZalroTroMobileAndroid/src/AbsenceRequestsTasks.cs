@@ -19,10 +19,12 @@ namespace ZalroTro.Mobile.Android
             try
             {
                 // The local records are removed only after the server delete returns without
-                // error. If the server call fails, the local copy is kept and didFail runs.
+                // error or an "Error" reply. If the server call fails, the local copy is kept and didFail runs.
                 using (var timeCardService = new TimeCardService())
                 {
-                    await Task.Run(() => timeCardService.DeleteAbsenceRequest(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, absenceRequestId)).ConfigureAwait(false);
+                    string response = await Task.Run(() => timeCardService.DeleteAbsenceRequest(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, absenceRequestId)).ConfigureAwait(false);
+                    if (response != null && response.StartsWith("Error"))
+                        throw new InvalidOperationException(response);
                     DataContext.DeleteAbsenceRecords(new[] { absenceRequestId });
                 }
 

@@ -33,11 +33,13 @@ namespace ZalroTro.Mobile.Android
                     // The service call runs on a thread-pool thread, and with
                     // ConfigureAwait(false) didSucceed or didFail may also run off the UI thread,
                     // so callbacks that touch views must marshal back.
-                    await Task.Run(() => timeCardService.DeleteGeneralRequest(GlobalContext.UserName, GlobalContext.Password,
+                    string response = await Task.Run(() => timeCardService.DeleteGeneralRequest(GlobalContext.UserName, GlobalContext.Password,
                                                                               GlobalContext.UserType, generalRequestId)).ConfigureAwait(false);
+                    if (response != null && response.StartsWith("Error"))
+                        throw new InvalidOperationException(response);
 
                     // The local row is removed only after the server call returned without
-                    // throwing, so a failed delete leaves the local record in place.
+                    // throwing or an "Error" reply, so a failed delete leaves the local record in place.
                     DataContext.DeleteRequestRecords(new int[] { generalRequestId });
                 }
 

@@ -142,6 +142,31 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void GeneralRequestApprovedMeanwhileIsNotDeleted()
+        {
+            var day = DateTime.Today.AddDays(21);
+            var service = new TimeCardService();
+            var request = EmployeeRequest.GetInstance(service.UpdateEmployeeRequest(User, Password, "Employee", new EmployeeRequest { RequestTypeId = 61, Date = day, Reason = "Early finish" }.Serialize()));
+            try
+            {
+                using (var host = new AppHost(_server))
+                {
+                    OpenMenuItem(host, "lisa", Password, "REQUESTS");
+                    Run(host, "item del_list_view " + day.ToLongDateString(), "wait");
+                    // Approved on the server while the app still shows it pending: the server keeps it.
+                    request.Status = (int)Enums.EmployeeRequestStatus.Approved;
+                    service.SupervisorUpdateEmployeeRequest("alice@demo", "Admin#2026", "Administrator", request.Serialize());
+                    Run(host, "tap deleteButton", "wait", "dialog Yes", "wait");
+                    Assert.Contains("custMsgBox_Message TextView \"Unfortunately there was a server communication error while deleting your request", host.Ask("screen"));
+                }
+            }
+            finally
+            {
+                service.DeleteGeneralRequest("alice@demo", "Admin#2026", "Administrator", request.EmployeeRequestId);
+            }
+        }
+
+        [Fact]
         public void LifeEventIsChangedThenDeleted()
         {
             ApiLoginTask.DoApiLogin(User, Password, "Employee").GetAwaiter().GetResult();

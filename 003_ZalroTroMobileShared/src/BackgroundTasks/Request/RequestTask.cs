@@ -93,8 +93,14 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Request
 
                 var deletedRequestIDs = await GetSupervisortDeleteRequestForEmplyeeByDate(lastUpdate).ConfigureAwait(false);
 
-                // A null result means that fetch failed; that step is skipped and the method still
-                // reports success.
+                // A null result means that fetch failed; the sync then stops and reports failure,
+                // so the last-update time is not moved.
+                if (deletedRequestIDs == null)
+                {
+                    didFail?.Invoke();
+                    return false;
+                }
+
                 if (deletedRequestIDs != null)
                 {
                     // Deletions are applied before the refresh, so a request that was deleted and
@@ -123,7 +129,12 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Request
         {
             try
             {
-                await new ApiProxy().EmployeeRequest_DeleteGeneralRequestAsync(requestID, divisionID: GlobalContext.IsSupervisor ? GlobalContext.SelectedDivisionId : (int?)null).ConfigureAwait(false);
+                var deleted = await new ApiProxy().EmployeeRequest_DeleteGeneralRequestAsync(requestID, divisionID: GlobalContext.IsSupervisor ? GlobalContext.SelectedDivisionId : (int?)null).ConfigureAwait(false);
+                if (!deleted)
+                {
+                    didFail?.Invoke();
+                    return false;
+                }
                 // The local row is removed only after the server delete has succeeded.
                 DataContext.DeleteRequestRecords(requestID);
 
