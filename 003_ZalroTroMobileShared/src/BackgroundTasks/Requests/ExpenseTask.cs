@@ -165,10 +165,17 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Requests
                     lastUpdate = sysModule.LastUpdate;
 
                 // Uses the supervisor list call with no date or status filter, only the
-                // last-update mark. A null result from either fetch just skips that step and still
-                // reports success.
+                // last-update mark. A null list just skips the refresh; a null deletion result
+                // stops the sync and reports failure, so the last-update mark is not moved.
                 var emExpenseList = await GetSupervisorEmployeeExpensesListWithoutAttachments(null, null, null, lastUpdate).ConfigureAwait(false);
                 var delEmExpenses = await GetDeleteExpensesForEmplyeeByDate(lastUpdate).ConfigureAwait(false);
+                if (delEmExpenses == null)
+                {
+                    didFail?.Invoke();
+
+                    return false;
+                }
+
                 // Deletions are applied before the refresh so that ids the server removed are not
                 // written back.
                 if (delEmExpenses != null)
@@ -264,7 +271,14 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Requests
             {
                 var response = await new ApiProxy().EmployeeExpense_DeleteEmployeeExpenseAsync(employeeExpense, GlobalContext.IsSupervisor ? GlobalContext.SelectedDivisionId : (int?)null).ConfigureAwait(false);
 
-                // The local record is removed whatever the server returned, even a false result.
+                // The local record is removed only when the server reports the delete succeeded.
+                if (!response)
+                {
+                    didFail?.Invoke();
+
+                    return false;
+                }
+
                 DataContext.DeleteExpenseRecords(employeeExpense);
 
                 didSucceed?.Invoke();
