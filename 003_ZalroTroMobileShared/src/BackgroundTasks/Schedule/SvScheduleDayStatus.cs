@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using ZalroTro.Mobile.Shared.DataAccess;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
@@ -29,7 +30,7 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Schedule
             try
             {
                 // The date goes as a string in a fixed local format with no time zone part.
-                var results = await new ApiProxy().StatusDetailFull_GetDayStatusFullV1ImprovedAsync(dateTime.ToString("yyyy-MM-ddTHH:mm:ss"), divisionID: GlobalContext.SelectedDivisionId).ConfigureAwait(false);
+                var results = await new ApiProxy().StatusDetailFull_GetDayStatusFullV1ImprovedAsync(dateTime.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture), divisionID: GlobalContext.SelectedDivisionId).ConfigureAwait(false);
 
                 success?.Invoke(results);
                 return results;
