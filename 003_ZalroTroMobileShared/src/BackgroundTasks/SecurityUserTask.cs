@@ -144,10 +144,10 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
                         require2fa = true;
                     else if (response?.StatusCode == 401 && (response?.ValidateUserError?.ErrorType == ValidateUserErrorType.UserLockedOut || response?.ValidateUserError?.ErrorType == ValidateUserErrorType.CompanyLockedOut))
                     {
-                        // Unlike the earlier lockout checks this one falls through, so stop comes
-                        // back false.
+                        // Like the earlier lockout checks this one stops sign-in.
                         require2fa = false;
                         lockedOut?.Invoke(true, response?.ValidateUserError?.ErrorType);
+                        return new Tuple<bool, bool>(require2fa, true);
                     }
                     else
                     {
