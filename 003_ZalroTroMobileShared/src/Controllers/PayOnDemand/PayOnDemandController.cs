@@ -184,7 +184,7 @@ namespace ZalroTro.Mobile.Shared.Controllers.PayOnDemand
                     var resp = await GetPayOnDemandEmployeeApplications().ConfigureAwait(false);
                     // With pendingOnly set, only enrollments whose Status is 0 are kept. Otherwise
                     // the full server list replaces the cache.
-                    _enrollments = pendingOnly ? resp.FindAll(x => x.Status == 0) : resp;
+                    _enrollments = pendingOnly ? resp?.FindAll(x => x.Status == 0) : resp;
                     finishLoad?.Invoke();
                 });
             }
