@@ -227,7 +227,8 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
         }
 
 		/// <summary>
-		/// The char initial is sent as a one-character string, which SwagToMobile parses back.
+		/// The char initial is sent as a one-character string, or left null (not sent) when no
+		/// initial is set, which SwagToMobile parses back.
 		/// </summary>
 		private static SwagProxy.EmployeeDependent ModelToSwag(Presentation.Mobile.EmployeeDependent item)
         {
@@ -245,7 +246,7 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
 				swag.Address1 = item.Address1;
 				swag.Email = item.Email;
 				swag.LastName = item.LastName;
-				swag.MiddleInitial = item.MiddleInitial.ToString();
+				swag.MiddleInitial = item.MiddleInitial == '\0' ? null : item.MiddleInitial.ToString();
 				swag.FirstName = item.FirstName;
 				swag.EmployeeDependedID = item.EmployeeDependedID;
 				swag.EmployeeID = item.EmployeeID;

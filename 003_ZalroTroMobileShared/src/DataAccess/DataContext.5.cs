@@ -623,7 +623,8 @@ namespace ZalroTro.Mobile.Shared.DataAccess
 
         /// <summary>
         /// Converts a local dependent to the server shape. MiddleInitial is a char locally and a
-        /// string on the server, so it is turned into a one-character string.
+        /// string on the server, so it is turned into a one-character string, or left null (not
+        /// sent) when no initial is set.
         /// </summary>
         public static EmployeeDependent MobileToSwagEmployeeDependent(Presentation.Mobile.EmployeeDependent presMobileDependent)
         {
@@ -632,7 +633,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                 EmployeeID = presMobileDependent.EmployeeID,
                 EmployeeDependedID = presMobileDependent.EmployeeDependedID,
                 FirstName = presMobileDependent.FirstName,
-                MiddleInitial = presMobileDependent.MiddleInitial.ToString(),
+                MiddleInitial = presMobileDependent.MiddleInitial == '\0' ? null : presMobileDependent.MiddleInitial.ToString(),
                 LastName = presMobileDependent.LastName,
                 Email = presMobileDependent.Email,
                 Address1 = presMobileDependent.Address1,
