@@ -180,5 +180,18 @@ namespace ZalroTro.Tests
             Assert.Null(DataContext.GetAppProgressRecord("Home"));
             Assert.NotNull(DataContext.GetAppProgressRecord("Punch"));
         }
+
+        [Fact]
+        public void EmergencyContactsAreCachedWhenTheReplyHasNoRelationshipList()
+        {
+            var reply = new Mobile.Shared.SwagProxy.EmployeeEmergencyContactGetResponse
+            {
+                EmergencyContacts = new List<Mobile.Shared.SwagProxy.EmployeeContact> { new Mobile.Shared.SwagProxy.EmployeeContact { EmployeeID = 1004, EmployeeContactID = 7, FirstName = "Ruth" } }
+            };
+            DataContext.SVRefreshEmployeeContactTable(reply, DateTime.Now);
+
+            using (var conn = new DataContext().GetDataContextConnection())
+                Assert.Equal("Ruth", conn.Table<EmployeeContactModel>().Single().FirstName);
+        }
     }
 }

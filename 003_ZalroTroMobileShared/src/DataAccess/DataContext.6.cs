@@ -131,13 +131,11 @@ namespace ZalroTro.Mobile.Shared.DataAccess
 
         
         /// <summary>
-        /// Returns null whenever relationships is null, even if contact is not null. Callers must
-        /// be ready for a null entry in that case.
+        /// A null relationships list leaves RelationshipDictionarySerialized null, so readers fall
+        /// back to the contact's own AvailableRelationship pairs.
         /// </summary>
         public static EmployeeContactModel SwagToMobileContact(SwagProxy.EmployeeContact contact, List<SwagProxy.LookupEntity2> relationships)
         {
-            if (relationships == null) return null;
-
             return new EmployeeContactModel()
             {
                 Address1 = contact.Address1,
@@ -161,7 +159,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                 WorkPhoneExt = contact.WorkPhoneExt,
                 Zip = contact.Zip,
 
-                RelationshipDictionarySerialized = JsonConvert.SerializeObject(relationships)
+                RelationshipDictionarySerialized = relationships == null ? null : JsonConvert.SerializeObject(relationships)
             };
         }
 
