@@ -13,9 +13,9 @@ namespace ZalroTro.Mobile.Shared.Tools
 
             var tmpOthers = new List<EmployeeExpense>();
             int previous = -1;
-            // Groups appear in the order Pending, Incomplete, Approved, then everything else;
-            // within a group the newest date comes first, ties broken by ID.
-            foreach (var item in values.OrderBy(a => (a.Status == (int)Constants2.Statuses.Pending) ? 1 : (a.Status == (int)Constants2.Statuses.Incomplete) ? 2 : (a.Status == (int)Constants2.Statuses.Approved)? 3 : 4).ThenByDescending(b => b.Date).ThenBy(a => a.EmployeeExpenseId).ToList())
+            // Groups appear in the order Pending, Incomplete, Approved, then the other statuses by
+            // value; within a group the newest date comes first, ties broken by ID.
+            foreach (var item in values.OrderBy(a => (a.Status == (int)Constants2.Statuses.Pending) ? 1 : (a.Status == (int)Constants2.Statuses.Incomplete) ? 2 : (a.Status == (int)Constants2.Statuses.Approved)? 3 : 4).ThenBy(a => a.Status).ThenByDescending(b => b.Date).ThenBy(a => a.EmployeeExpenseId).ToList())
             {
                 // A new group starts whenever the status changes; since the sort keeps equal
                 // statuses together, each status key is added once.
