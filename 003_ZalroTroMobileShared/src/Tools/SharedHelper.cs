@@ -49,8 +49,8 @@ namespace ZalroTro.Mobile.Shared.Tools
 
             // Combine first two sections.
             string part1 = s[0];
-            string part2 = s[1];
-            return decimal.Parse(part1 + "." + part2);
+            string part2 = s.Length > 1 ? s[1] : "0";
+            return decimal.Parse(part1 + "." + part2, System.Globalization.CultureInfo.InvariantCulture);
         }
 
 
