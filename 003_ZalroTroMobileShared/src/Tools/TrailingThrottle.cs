@@ -22,9 +22,14 @@ namespace ZalroTro.Mobile.Shared.Tools
         {
             await Task.Delay(delay).ConfigureAwait(false);
 
-            await func().ConfigureAwait(false);
-
-            slimLock.Lock(() => isRunning = false);
+            try
+            {
+                await func().ConfigureAwait(false);
+            }
+            finally
+            {
+                slimLock.Lock(() => isRunning = false);
+            }
         }
 
         /// <summary>
