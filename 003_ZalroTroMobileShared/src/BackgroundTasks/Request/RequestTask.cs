@@ -101,12 +101,9 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Request
                     return false;
                 }
 
-                if (deletedRequestIDs != null)
-                {
-                    // Deletions are applied before the refresh, so a request that was deleted and
-                    // then returned in the list stays in the cache.
-                    DataContext.DeleteRequestRecords(deletedRequestIDs.ToArray());
-                }
+                // Deletions are applied before the refresh, so a request that was deleted and
+                // then returned in the list stays in the cache.
+                DataContext.DeleteRequestRecords(deletedRequestIDs.ToArray());
 
                 if (requestsString != null)
                 {

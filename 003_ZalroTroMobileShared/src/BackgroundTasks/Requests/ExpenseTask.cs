@@ -178,8 +178,7 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Requests
 
                 // Deletions are applied before the refresh so that ids the server removed are not
                 // written back.
-                if (delEmExpenses != null)
-                    DataContext.DeleteExpenseRecords(delEmExpenses.ToArray());
+                DataContext.DeleteExpenseRecords(delEmExpenses.ToArray());
 
                 if (emExpenseList != null)
                     DataContext.RefreshExpensesTable(emExpenseList, serverTime);
