@@ -137,7 +137,7 @@ namespace ZalroTro.Host
         {
             for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                var path = Path.Combine(dir.FullName, "002_ZalroTroMobileAndroid", "Resources");
+                var path = Path.Combine(dir.FullName, "ZalroTro.Mobile.Android", "Resources");
                 if (Directory.Exists(path)) return path;
             }
             return null;

@@ -1,7 +1,7 @@
 #!/bin/sh
 # Regenerates Resources/Resource.designer.cs from Properties/AndroidManifest.xml and Resources/ with
 # Debian's aapt (packages aapt, android-framework-res, python3). Run after any resource change:
-#   sh 002_ZalroTroMobileAndroid/Resources/generate-resource-class.sh
+#   sh ZalroTro.Mobile.Android/Resources/generate-resource-class.sh
 # File names keep their case, as in Xamarin.Android: aapt is given lower-cased copies and the class
 # gets the names back from the files (files named alike but for case are one resource; keep them
 # identical). Ids fixed in values/public.xml keep the numbers the code writes.
