@@ -292,9 +292,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
             {
                 if (location != null)
                 {
-                    var lka = LastKnownAddress;
-                    var nka = BestLocation.Best(BestLocation.Location.FromAndroidLocation(location), lka, out Boolean chgd);
-                    LastKnownAddress = nka;
+                    LastKnownAddress = BestLocation.Best(BestLocation.Location.FromAndroidLocation(location), LastKnownAddress, out Boolean chgd);
                     if (chgd)
                     {
                         chgd = true;

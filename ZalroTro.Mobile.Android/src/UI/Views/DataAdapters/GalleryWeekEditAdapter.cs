@@ -66,7 +66,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                             // example, that Sunday plus 3 days gives index 3. Anything else leaves
                             // the highlight untouched.
                             TimeSpan date = (m_selectedDate.Date - WeekStartForPosition(GetCurrentPosition()).Date);
-                            var difInDays = (int)date.Days;
+                            var difInDays = date.Days;
                             if (difInDays >= 0 && difInDays < 7)
                             {
                                 if (key == GetCurrentPosition())
@@ -233,8 +233,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 Exception ex = null;
                 try
                 {
-                    var asf = await SupervisorScheduleEdit.scheduleFull.ConfigureAwait(false);
-                    sf = asf;
+                    sf = await SupervisorScheduleEdit.scheduleFull.ConfigureAwait(false);
                 }
                 catch (Exception ex1)
                 {
