@@ -161,10 +161,10 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     holder.PublishSwitch.Checked = holder.Schedule.Published.HasValue && holder.Schedule.Published.Value;
                     holder.PublishSwitch.CheckedChange += (s, e) =>
                     {
-                        var _var = (SwitchCompat)s;
+                        var publishSwitch = (SwitchCompat)s;
                         // Published must be updated before Publish and ChangeColorViewWidth run,
                         // because both read it.
-                        holder.Schedule.Published = _var.Checked;
+                        holder.Schedule.Published = publishSwitch.Checked;
                         Publish(holder.Schedule);
                         ChangeColorViewWidth(holder);
                     };
