@@ -110,7 +110,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                     // Devices above API 19 get the ios_switch drawables; older ones get the plain
                     // switch drawables.
-                    if (sdkVersion > 19)
+                    if (sdkVersion > (int)BuildVersionCodes.Kitkat)
                     {
                         holder.HoursSwitch.ThumbDrawable = ContextCompat.GetDrawable(context, Resource.Drawable.ios_switch_thumb);
                         holder.HoursSwitch.TrackDrawable = ContextCompat.GetDrawable(context, Resource.Drawable.ios_switch_track);
