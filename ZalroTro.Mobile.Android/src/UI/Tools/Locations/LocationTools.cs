@@ -63,7 +63,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
                 // A null distance means the calculation failed, and it counts as outside. The
                 // comparison is strict, so with a perimeter of 0.5, a distance of exactly 0.5
                 // miles is not tracked.
-                var shouldTrack = milesAwayFromLoc != null && milesAwayFromLoc < (double)shouldStartTrackingTuple.Item2.Perimeter;
+                var shouldTrack = milesAwayFromLoc != null && milesAwayFromLoc < shouldStartTrackingTuple.Item2.Perimeter;
                 if (!shouldTrack)
                 {
                     DataContext.DeleteJobLocationTrackingModel(new
