@@ -618,10 +618,10 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             }
         }
         /// <summary>
-        /// Despite its name, this converts dp to pixels, rounding to the nearest pixel. For
+        /// Converts dp to pixels, rounding to the nearest pixel. For
         /// example, 10 dp at density 2.75 gives (int)(27.5 + 0.5), which is 28 px.
         /// </summary>
-        int PixelsToDp(int sizeInDp)
+        int DpToPixels(int sizeInDp)
         {
             float scale = global::Android.Content.Res.Resources.System.DisplayMetrics.Density;
             int dpAsPixels = (int)(sizeInDp * scale + 0.5f);
@@ -911,13 +911,13 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 if (_displaySpecialExemptions)
                 {
                     LinearLayout.LayoutParams layoutParams = (LinearLayout.LayoutParams)_specialExemptionsRelativeLayout.LayoutParameters;
-                    layoutParams.BottomMargin = PixelsToDp(10);
+                    layoutParams.BottomMargin = DpToPixels(10);
                     _specialExemptionsRelativeLayout.LayoutParameters = layoutParams;
                 }
                 else
                 {
                     LinearLayout.LayoutParams layoutParams = (LinearLayout.LayoutParams)_exemptionsRelativeLayout.LayoutParameters;
-                    layoutParams.BottomMargin = PixelsToDp(10);
+                    layoutParams.BottomMargin = DpToPixels(10);
                     _exemptionsRelativeLayout.LayoutParameters = layoutParams;
                 }
             }

@@ -119,7 +119,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
                         // The padding check keeps left padding from being applied twice when the
                         // same mode is picked again.
                         if (this.AdditionalWithholdingAmount.PaddingLeft == 0)
-                            this.AdditionalWithholdingAmount.SetPadding(PixelsToDp(20), 0, 0, 0);
+                            this.AdditionalWithholdingAmount.SetPadding(DpToPixels(20), 0, 0, 0);
                     }
                 }
                 else if (text.Equals("None") && !this.fromSchedule)
@@ -130,7 +130,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
                         this.AdditionalWithholdingAmount.Text = "";
                         employeeTax.AdditionalWitholdingType = (int)ZalroTro.Presentation.Mobile.Enums.AdditionalTaxType.None;
                         if (this.AdditionalWithholdingAmount.PaddingLeft != 0)
-                            this.AdditionalWithholdingAmount.SetPadding(PixelsToDp(0), 0, 0, 0);
+                            this.AdditionalWithholdingAmount.SetPadding(DpToPixels(0), 0, 0, 0);
                     }
                 }
                 else if (text.Equals("Amount") && percent != null)
@@ -146,7 +146,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
                         this.AdditionalWithholdingAmount.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(6) });
                         employeeTax.AdditionalWitholdingType = (int)ZalroTro.Presentation.Mobile.Enums.AdditionalTaxType.Amount;
                         if (this.AdditionalWithholdingAmount.PaddingLeft == 0)
-                            this.AdditionalWithholdingAmount.SetPadding(PixelsToDp(20), 0, 0, 0);
+                            this.AdditionalWithholdingAmount.SetPadding(DpToPixels(20), 0, 0, 0);
                     }
                 }
                 else if (text.Equals("Flat") || text.Equals("Remain On Check"))
@@ -193,14 +193,14 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Overlays
         }
 
         /// <summary>
-        /// Despite the name this turns dp into pixels: 20 dp at density 2.0 gives (int)(40 + 0.5) =
+        /// Turns dp into pixels: 20 dp at density 2.0 gives (int)(40 + 0.5) =
         /// 40 px.
         /// </summary>
-        private int PixelsToDp(int sizeInDp)
+        private int DpToPixels(int sizeInDp)
         {
-            var px = global::Android.Content.Res.Resources.System.DisplayMetrics.Density;
-            var dp = (int)(sizeInDp * px + 0.5f);
-            return dp;
+            var density = global::Android.Content.Res.Resources.System.DisplayMetrics.Density;
+            var px = (int)(sizeInDp * density + 0.5f);
+            return px;
         }
 
         public void Close()
