@@ -247,25 +247,24 @@ namespace ZalroTro.Mobile.Android.UI.Tools
         {
             var javaCover = new List<TimeClockScheduleCoverRequest>();
 
-            foreach (var swaggerOSR in swaggerCover)
+            foreach (var swaggerReq in swaggerCover)
             {
-                // Despite its name, this variable holds the app-side object.
-                var swagCover = new TimeClockScheduleCoverRequest();
+                var javaReq = new TimeClockScheduleCoverRequest();
 
-                swagCover.TimeClockScheduleCoverRequestID = swaggerOSR.TimeClockScheduleCoverRequestID;
-                swagCover.TimeClockScheduleID = swaggerOSR.TimeClockScheduleID;
-                swagCover.Status = swaggerOSR.Status;
-                swagCover.ModifiedOn = swaggerOSR.ModifiedOn;
-                swagCover.ApprovedBySupervisorID = swaggerOSR.ApprovedBySupervisorID;
-                swagCover.EmployeeID = swaggerOSR.EmployeeID;
-                swagCover.Notes = swaggerOSR.Notes;
-                swagCover.RequestTimeStamp = swaggerOSR.RequestTimeStamp;
-                swagCover.ApprovedTimeStamp = swaggerOSR.ApprovedTimeStamp;
-                swagCover.PendingTimeStamp = swaggerOSR.PendingTimeStamp;
+                javaReq.TimeClockScheduleCoverRequestID = swaggerReq.TimeClockScheduleCoverRequestID;
+                javaReq.TimeClockScheduleID = swaggerReq.TimeClockScheduleID;
+                javaReq.Status = swaggerReq.Status;
+                javaReq.ModifiedOn = swaggerReq.ModifiedOn;
+                javaReq.ApprovedBySupervisorID = swaggerReq.ApprovedBySupervisorID;
+                javaReq.EmployeeID = swaggerReq.EmployeeID;
+                javaReq.Notes = swaggerReq.Notes;
+                javaReq.RequestTimeStamp = swaggerReq.RequestTimeStamp;
+                javaReq.ApprovedTimeStamp = swaggerReq.ApprovedTimeStamp;
+                javaReq.PendingTimeStamp = swaggerReq.PendingTimeStamp;
                 // This is the only field that cover requests have and open-shift requests lack.
-                swagCover.RequesterEmployeeID = swaggerOSR.RequesterEmployeeID;
+                javaReq.RequesterEmployeeID = swaggerReq.RequesterEmployeeID;
 
-                javaCover.Add(swagCover);
+                javaCover.Add(javaReq);
             }
 
             return javaCover;
@@ -279,26 +278,26 @@ namespace ZalroTro.Mobile.Android.UI.Tools
         {
             var javaTrade = new List<TimeClockScheduleTradeRequest>();
 
-            foreach (var swaggerOSR in swaggerTrade)
+            foreach (var swaggerReq in swaggerTrade)
             {
-                var swagTrade = new TimeClockScheduleTradeRequest();
+                var javaReq = new TimeClockScheduleTradeRequest();
 
-                swagTrade.TimeClockScheduleTradeRequestID = swaggerOSR.TimeClockScheduleTradeRequestID;
-                swagTrade.TimeClockScheduleID = swaggerOSR.TimeClockScheduleID;
-                swagTrade.Status = swaggerOSR.Status;
-                swagTrade.ModifiedOn = swaggerOSR.ModifiedOn;
-                swagTrade.ApprovedBySupervisorID = swaggerOSR.ApprovedBySupervisorID;
+                javaReq.TimeClockScheduleTradeRequestID = swaggerReq.TimeClockScheduleTradeRequestID;
+                javaReq.TimeClockScheduleID = swaggerReq.TimeClockScheduleID;
+                javaReq.Status = swaggerReq.Status;
+                javaReq.ModifiedOn = swaggerReq.ModifiedOn;
+                javaReq.ApprovedBySupervisorID = swaggerReq.ApprovedBySupervisorID;
                 // This refers to the schedule offered in exchange, which is separate from
                 // TimeClockScheduleID, the schedule being given away.
-                swagTrade.TradeWithTimeClockScheduleID = swaggerOSR.TradeWithTimeClockScheduleID;
-                swagTrade.Notes = swaggerOSR.Notes;
-                swagTrade.RequestTimeStamp = swaggerOSR.RequestTimeStamp;
-                swagTrade.ApprovedTimeStamp = swaggerOSR.ApprovedTimeStamp;
-                swagTrade.PendingTimeStamp = swaggerOSR.PendingTimeStamp;
-                swagTrade.RequesterEmployeeID = swaggerOSR.RequesterEmployeeID;
-                swagTrade.TradeWithEmployeeID = swaggerOSR.TradeWithEmployeeID;
+                javaReq.TradeWithTimeClockScheduleID = swaggerReq.TradeWithTimeClockScheduleID;
+                javaReq.Notes = swaggerReq.Notes;
+                javaReq.RequestTimeStamp = swaggerReq.RequestTimeStamp;
+                javaReq.ApprovedTimeStamp = swaggerReq.ApprovedTimeStamp;
+                javaReq.PendingTimeStamp = swaggerReq.PendingTimeStamp;
+                javaReq.RequesterEmployeeID = swaggerReq.RequesterEmployeeID;
+                javaReq.TradeWithEmployeeID = swaggerReq.TradeWithEmployeeID;
 
-                javaTrade.Add(swagTrade);
+                javaTrade.Add(javaReq);
             }
 
             return javaTrade;
@@ -312,21 +311,21 @@ namespace ZalroTro.Mobile.Android.UI.Tools
         {
             var swagCover = new List<SwaggersAlias.TimeClockScheduleCoverRequest>();
 
-            foreach (var javaOSR in javaCover)
+            foreach (var javaReq in javaCover)
             {
                 var swagReq = new SwaggersAlias.TimeClockScheduleCoverRequest();
 
-                swagReq.TimeClockScheduleCoverRequestID = javaOSR.TimeClockScheduleCoverRequestID;
-                swagReq.TimeClockScheduleID = javaOSR.TimeClockScheduleID;
-                swagReq.Status = javaOSR.Status;
-                swagReq.ModifiedOn = javaOSR.ModifiedOn.DateTime;
-                swagReq.ApprovedBySupervisorID = javaOSR.ApprovedBySupervisorID;
-                swagReq.EmployeeID = javaOSR.EmployeeID;
-                swagReq.Notes = javaOSR.Notes;
-                swagReq.RequestTimeStamp = javaOSR.RequestTimeStamp.DateTime;
-                swagReq.ApprovedTimeStamp = javaOSR.ApprovedTimeStamp?.DateTime;
-                swagReq.PendingTimeStamp = javaOSR.PendingTimeStamp?.DateTime;
-                swagReq.RequesterEmployeeID = javaOSR.RequesterEmployeeID;
+                swagReq.TimeClockScheduleCoverRequestID = javaReq.TimeClockScheduleCoverRequestID;
+                swagReq.TimeClockScheduleID = javaReq.TimeClockScheduleID;
+                swagReq.Status = javaReq.Status;
+                swagReq.ModifiedOn = javaReq.ModifiedOn.DateTime;
+                swagReq.ApprovedBySupervisorID = javaReq.ApprovedBySupervisorID;
+                swagReq.EmployeeID = javaReq.EmployeeID;
+                swagReq.Notes = javaReq.Notes;
+                swagReq.RequestTimeStamp = javaReq.RequestTimeStamp.DateTime;
+                swagReq.ApprovedTimeStamp = javaReq.ApprovedTimeStamp?.DateTime;
+                swagReq.PendingTimeStamp = javaReq.PendingTimeStamp?.DateTime;
+                swagReq.RequesterEmployeeID = javaReq.RequesterEmployeeID;
 
                 swagCover.Add(swagReq);
             }
@@ -342,22 +341,22 @@ namespace ZalroTro.Mobile.Android.UI.Tools
         {
             var swagTrade = new List<SwaggersAlias.TimeClockScheduleTradeRequest>();
 
-            foreach (var javaOSR in javaTrade)
+            foreach (var javaReq in javaTrade)
             {
                 var swagReq = new SwaggersAlias.TimeClockScheduleTradeRequest();
 
-                swagReq.TimeClockScheduleTradeRequestID = javaOSR.TimeClockScheduleTradeRequestID;
-                swagReq.TimeClockScheduleID = javaOSR.TimeClockScheduleID;
-                swagReq.Status = javaOSR.Status;
-                swagReq.ModifiedOn = javaOSR.ModifiedOn;
-                swagReq.ApprovedBySupervisorID = javaOSR.ApprovedBySupervisorID;
-                swagReq.TradeWithTimeClockScheduleID = javaOSR.TradeWithTimeClockScheduleID;
-                swagReq.Notes = javaOSR.Notes;
-                swagReq.RequestTimeStamp = javaOSR.RequestTimeStamp;
-                swagReq.ApprovedTimeStamp = javaOSR.ApprovedTimeStamp;
-                swagReq.PendingTimeStamp = javaOSR.PendingTimeStamp;
-                swagReq.RequesterEmployeeID = javaOSR.RequesterEmployeeID;
-                swagReq.TradeWithEmployeeID = javaOSR.TradeWithEmployeeID;
+                swagReq.TimeClockScheduleTradeRequestID = javaReq.TimeClockScheduleTradeRequestID;
+                swagReq.TimeClockScheduleID = javaReq.TimeClockScheduleID;
+                swagReq.Status = javaReq.Status;
+                swagReq.ModifiedOn = javaReq.ModifiedOn;
+                swagReq.ApprovedBySupervisorID = javaReq.ApprovedBySupervisorID;
+                swagReq.TradeWithTimeClockScheduleID = javaReq.TradeWithTimeClockScheduleID;
+                swagReq.Notes = javaReq.Notes;
+                swagReq.RequestTimeStamp = javaReq.RequestTimeStamp;
+                swagReq.ApprovedTimeStamp = javaReq.ApprovedTimeStamp;
+                swagReq.PendingTimeStamp = javaReq.PendingTimeStamp;
+                swagReq.RequesterEmployeeID = javaReq.RequesterEmployeeID;
+                swagReq.TradeWithEmployeeID = javaReq.TradeWithEmployeeID;
 
                 swagTrade.Add(swagReq);
             }
