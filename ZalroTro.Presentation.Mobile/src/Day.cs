@@ -53,7 +53,7 @@ namespace ZalroTro.Presentation.Mobile {
 		
 			decimal hours = Hours.Sum (x => x.Hours);
 			string hoursString;
-			if (hourFormat == 0) {
+			if (hourFormat == (int)Enums.HourFormat.Minutes) {
 				hoursString = GetHoursAndMinutesFromDecimalHours (hours);
 			} else {
 				// Math.Round uses banker's rounding by default, so 2.345 becomes 2.34.
@@ -95,8 +95,8 @@ namespace ZalroTro.Presentation.Mobile {
 				
 			// The worked total leaves out rows of type 9 and rows flagged ExcludeFromTotalHours,
 			// so it can be less than the sum of the per-type entries.
-			totalHoursWorked = totalHoursWorked + Hours.Where (a => a.HourType != 9 && a.ExcludeFromTotalHours == false).Sum (b => b.Hours);
-			totalHoursList.Add (new SumHour () { HourType = 4, Hours = totalHoursWorked });
+			totalHoursWorked = totalHoursWorked + Hours.Where (a => a.HourType != (int)Enums.HourType.VirtualCheck && a.ExcludeFromTotalHours == false).Sum (b => b.Hours);
+			totalHoursList.Add (new SumHour () { HourType = (int)Enums.HourType.TotalNoCheckHours, Hours = totalHoursWorked });
 
 			return totalHoursList;
 		}
