@@ -159,10 +159,10 @@ namespace ZalroTro.Presentation.Mobile
             date = LastQuarterEnd(date);
             // The quarter's first month is quarter × 3 − 2. An end of 30 Sep is quarter 3, so the
             // start is 1 Jul.
-            return new DateTime(date.Year, (GetQuarterName(date) * 3) - 2, 1);
+            return new DateTime(date.Year, (GetQuarterNumber(date) * 3) - 2, 1);
         }
 
-        public static int GetQuarterName(DateTime myDate)
+        public static int GetQuarterNumber(DateTime myDate)
         {
             // Dividing by 3.0 keeps the fraction so the ceiling works. May is 5 / 3.0 = 1.67,
             // which gives quarter 2.
