@@ -64,13 +64,13 @@ namespace ZalroTro.Presentation.Mobile
 		/// A null or empty string gives a new Check with an empty detail list. Malformed XML throws
 		/// from Deserialize.
 		/// </summary>
-		public static Check GetInstance (string dayString)
+		public static Check GetInstance (string checkString)
 		{
-			if (string.IsNullOrEmpty (dayString)) {
+			if (string.IsNullOrEmpty (checkString)) {
 				return new Check ();
 			} else {
 				StringReader stringReader = null;
-				stringReader = new StringReader (dayString);
+				stringReader = new StringReader (checkString);
 				return (Check)_bdbReportSerializer.Deserialize (stringReader);
 			}
 		}

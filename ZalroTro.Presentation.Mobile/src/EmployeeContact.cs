@@ -40,13 +40,13 @@ namespace ZalroTro.Presentation.Mobile
 
 		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(EmployeeContact));
 
-		public static EmployeeContact GetInstance (string absenceString)
+		public static EmployeeContact GetInstance (string contactString)
 		{
-			if (string.IsNullOrEmpty (absenceString)) {
+			if (string.IsNullOrEmpty (contactString)) {
 				return new EmployeeContact ();
 			} else {
 				StringReader stringReader = null;
-				stringReader = new StringReader (absenceString);
+				stringReader = new StringReader (contactString);
 				return (EmployeeContact)_bdbReportSerializer.Deserialize (stringReader);
 			}
 		}

@@ -37,13 +37,13 @@ namespace ZalroTro.Presentation.Mobile
 		/// A null or empty string gives a default dependent with null Relationship, Gender and
 		/// DateOfBirth. Malformed XML throws from Deserialize.
 		/// </summary>
-		public static EmployeeDependent GetInstance (string absenceString)
+		public static EmployeeDependent GetInstance (string dependentString)
 		{
-			if (string.IsNullOrEmpty (absenceString)) {
+			if (string.IsNullOrEmpty (dependentString)) {
 				return new EmployeeDependent ();
 			} else {
 				StringReader stringReader = null;
-				stringReader = new StringReader (absenceString);
+				stringReader = new StringReader (dependentString);
 				return (EmployeeDependent)_bdbReportSerializer.Deserialize (stringReader);
 			}
 		}

@@ -25,13 +25,13 @@ namespace ZalroTro.Presentation.Mobile
 		/// A null or empty string gives a default deposit with Amount 0, Sequence 0 and ModifiedOn
 		/// set to DateTime.MinValue.
 		/// </summary>
-		public static EmployeeDirectDeposit GetInstance (string absenceString)
+		public static EmployeeDirectDeposit GetInstance (string directDepositString)
 		{
-			if (string.IsNullOrEmpty (absenceString)) {
+			if (string.IsNullOrEmpty (directDepositString)) {
 				return new EmployeeDirectDeposit ();
 			} else {
 				StringReader stringReader = null;
-				stringReader = new StringReader (absenceString);
+				stringReader = new StringReader (directDepositString);
 				return (EmployeeDirectDeposit)_bdbReportSerializer.Deserialize (stringReader);
 			}
 		}

@@ -38,14 +38,14 @@ namespace ZalroTro.Presentation.Mobile
         /// Null or empty text gives a blank expense with Date at DateTime.MinValue and all ids
         /// zero. Text that is not valid XML for this type makes Deserialize throw.
         /// </summary>
-        public static EmployeeExpense GetInstance(string absenceString)
+        public static EmployeeExpense GetInstance(string expenseString)
         {
-            if (string.IsNullOrEmpty(absenceString))
+            if (string.IsNullOrEmpty(expenseString))
             {
                 return new EmployeeExpense();
             }
             StringReader stringReader = null;
-            stringReader = new StringReader(absenceString);
+            stringReader = new StringReader(expenseString);
             return (EmployeeExpense)_bdbReportSerializer.Deserialize(stringReader);
         }
         public string Serialize()

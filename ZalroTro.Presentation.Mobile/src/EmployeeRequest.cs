@@ -25,14 +25,14 @@ namespace ZalroTro.Presentation.Mobile
         /// Null or empty text returns a blank request, never null. Malformed XML throws from
         /// Deserialize.
         /// </summary>
-        public static EmployeeRequest GetInstance(string absenceString)
+        public static EmployeeRequest GetInstance(string requestString)
         {
-            if (string.IsNullOrEmpty(absenceString))
+            if (string.IsNullOrEmpty(requestString))
             {
                 return new EmployeeRequest();
             }
             StringReader stringReader = null;
-            stringReader = new StringReader(absenceString);
+            stringReader = new StringReader(requestString);
             return (EmployeeRequest)_bdbReportSerializer.Deserialize(stringReader);
         }
         public string Serialize()

@@ -59,14 +59,14 @@ namespace ZalroTro.Presentation.Mobile
         public bool UseSpecialExemtions { get; set; }
         public bool UseStateTaxTable { get; set; }
 
-        public static EmployeeTax GetInstance(string absenceString)
+        public static EmployeeTax GetInstance(string taxString)
         {
-            if (string.IsNullOrEmpty(absenceString))
+            if (string.IsNullOrEmpty(taxString))
             {
                 return new EmployeeTax();
             }
             StringReader stringReader = null;
-            stringReader = new StringReader(absenceString);
+            stringReader = new StringReader(taxString);
             return (EmployeeTax)_bdbReportSerializer.Deserialize(stringReader);
         }
         public string Serialize()

@@ -56,14 +56,14 @@ namespace ZalroTro.Presentation.Mobile
         /// <summary>
         /// Null or empty text returns a blank calendar with an empty Details list.
         /// </summary>
-        public static PayCalendar GetInstance(string dayString)
+        public static PayCalendar GetInstance(string payCalendarString)
         {
-            if (string.IsNullOrEmpty(dayString))
+            if (string.IsNullOrEmpty(payCalendarString))
             {
                 return new PayCalendar();
             }
             StringReader stringReader = null;
-            stringReader = new StringReader(dayString);
+            stringReader = new StringReader(payCalendarString);
             return (PayCalendar)_bdbReportSerializer.Deserialize(stringReader);
         }
 

@@ -59,24 +59,22 @@ namespace ZalroTro.Presentation.Mobile
         {
             int hour = value / 60;
             int minutes = value % 60;
-            // minutesString holds the hours and hoursString the minutes. The output is still
-            // hours, a colon, then minutes padded to two digits.
-            string minutesString = hour.ToString();
-            string hoursString = minutes.ToString();
-            return minutesString + ":" + hoursString.PadLeft(2, '0');
+            string hoursString = hour.ToString();
+            string minutesString = minutes.ToString();
+            return hoursString + ":" + minutesString.PadLeft(2, '0');
         }
 
         protected static readonly XmlSerializer _bdbReportSerializer =
            new XmlSerializer(typeof(PayEntryHeader));  // serializer instance
 
-        public static PayEntryHeader GetInstance(string dayString)
+        public static PayEntryHeader GetInstance(string payEntryString)
         {
-            if (string.IsNullOrEmpty(dayString))
+            if (string.IsNullOrEmpty(payEntryString))
             {
                 return new PayEntryHeader();
             }
             StringReader stringReader = null;
-            stringReader = new StringReader(dayString);
+            stringReader = new StringReader(payEntryString);
             return (PayEntryHeader)_bdbReportSerializer.Deserialize(stringReader);
         }
 

@@ -34,17 +34,17 @@ namespace ZalroTro.Presentation.Mobile
        /// Null or empty input yields an empty preview with empty lists; other text must be valid
        /// PayrollPreview XML.
        /// </summary>
-       public static PayrollPreview GetInstance(string dayString)
+       public static PayrollPreview GetInstance(string previewString)
         {
             StringReader sreader = null;
 
-            if (String.IsNullOrEmpty(dayString))
+            if (String.IsNullOrEmpty(previewString))
             {
                 return new PayrollPreview();
             }
             else
             {
-                sreader = new StringReader(dayString);
+                sreader = new StringReader(previewString);
                 return (PayrollPreview)_bdbReportSerializer.Deserialize(sreader);
             }
         }

@@ -22,17 +22,17 @@ namespace ZalroTro.Presentation.Mobile
        /// <summary>
        /// Null or empty input yields a default result, with Sucess false and no message.
        /// </summary>
-       public static PayrollProcess GetInstance(string dayString)
+       public static PayrollProcess GetInstance(string processString)
         {
             StringReader sreader = null;
 
-            if (String.IsNullOrEmpty(dayString))
+            if (String.IsNullOrEmpty(processString))
             {
                 return new PayrollProcess();
             }
             else
             {
-                sreader = new StringReader(dayString);
+                sreader = new StringReader(processString);
                 return (PayrollProcess)_bdbReportSerializer.Deserialize(sreader);
             }
         }

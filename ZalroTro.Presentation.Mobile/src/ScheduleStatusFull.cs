@@ -25,10 +25,10 @@ namespace ZalroTro.Presentation.Mobile
         [Ignore]
         public List<ScheduleStatusDetail> Details { get; set; }
 
-        public static ScheduleStatusFull GetInstance(string dayStatusString)
+        public static ScheduleStatusFull GetInstance(string scheduleStatusString)
         {
             // Null or empty input returns an empty Details list, not null.
-            if (String.IsNullOrEmpty(dayStatusString))
+            if (String.IsNullOrEmpty(scheduleStatusString))
             {
                 return new ScheduleStatusFull();
             }
@@ -36,7 +36,7 @@ namespace ZalroTro.Presentation.Mobile
             {
                 StringReader rdr = null;
                 ScheduleStatusFull _tbdSchedule1;
-                rdr = new StringReader(dayStatusString);
+                rdr = new StringReader(scheduleStatusString);
                 _tbdSchedule1 = (ScheduleStatusFull)_bdbReportSerializer.Deserialize(rdr);
                 return _tbdSchedule1;
             }
