@@ -58,7 +58,7 @@ namespace ZalroTro.Presentation.Mobile
 		/// Built once per type and shared by every instance, because building an XmlSerializer is
 		/// costly.
 		/// </summary>
-		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(Check));
+		protected static readonly XmlSerializer _serializer = new XmlSerializer (typeof(Check));
 
 		/// <summary>
 		/// A null or empty string gives a new Check with an empty detail list. Malformed XML throws
@@ -71,14 +71,14 @@ namespace ZalroTro.Presentation.Mobile
 			} else {
 				StringReader stringReader = null;
 				stringReader = new StringReader (checkString);
-				return (Check)_bdbReportSerializer.Deserialize (stringReader);
+				return (Check)_serializer.Deserialize (stringReader);
 			}
 		}
 
 		public string Serialize ()
 		{
 			var stringWriter = new StringWriter ();
-			_bdbReportSerializer.Serialize (stringWriter, this);
+			_serializer.Serialize (stringWriter, this);
 			return stringWriter.ToString ();
 		}
 

@@ -101,7 +101,7 @@ namespace ZalroTro.Presentation.Mobile {
 			return totalHoursList;
 		}
 			
-		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(Day));
+		protected static readonly XmlSerializer _serializer = new XmlSerializer (typeof(Day));
 			
 		public static Day GetInstance (string dayString) {
 			if (string.IsNullOrEmpty (dayString)) {
@@ -109,14 +109,14 @@ namespace ZalroTro.Presentation.Mobile {
 			} else {
 				StringReader stringReader = null;
 				stringReader = new StringReader (dayString);
-				return (Day)_bdbReportSerializer.Deserialize (stringReader);
+				return (Day)_serializer.Deserialize (stringReader);
 			}
 		}
 
 		public string Serialize()
 		{
 			var stringWriter = new StringWriter ();
-			_bdbReportSerializer.Serialize(stringWriter, this);
+			_serializer.Serialize(stringWriter, this);
 			return stringWriter.ToString();
 		}
 	}

@@ -12,7 +12,7 @@ namespace ZalroTro.Presentation.Mobile
 		public int OutCount { get; set; }
 		public int AbsenceCount { get; set; }
 
-		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(DayStatus));
+		protected static readonly XmlSerializer _serializer = new XmlSerializer (typeof(DayStatus));
 
 
 		public static DayStatus GetInstance (string dayStatusString)
@@ -22,14 +22,14 @@ namespace ZalroTro.Presentation.Mobile
 			} else {
 				StringReader stringReader = null;
 				stringReader = new StringReader (dayStatusString);
-				return (DayStatus)_bdbReportSerializer.Deserialize (stringReader);
+				return (DayStatus)_serializer.Deserialize (stringReader);
 			}
 		}
 
 		public string Serialize ()
 		{
 			var stringWriter = new StringWriter ();
-			_bdbReportSerializer.Serialize (stringWriter, this);
+			_serializer.Serialize (stringWriter, this);
 			return stringWriter.ToString ();
 		}
 

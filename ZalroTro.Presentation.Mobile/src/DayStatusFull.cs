@@ -43,7 +43,7 @@ namespace ZalroTro.Presentation.Mobile
 			return Details.Where (h => h.Status == type).Select (h => h.Employee).ToList ();
 		}
 
-		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(DayStatusFull));
+		protected static readonly XmlSerializer _serializer = new XmlSerializer (typeof(DayStatusFull));
 
 		public static DayStatusFull GetInstance (string dayStatusString)
 		{
@@ -52,14 +52,14 @@ namespace ZalroTro.Presentation.Mobile
 			} else {
 				StringReader stringReader = null;
 				stringReader = new StringReader (dayStatusString);
-				return (DayStatusFull)_bdbReportSerializer.Deserialize (stringReader);
+				return (DayStatusFull)_serializer.Deserialize (stringReader);
 			}
 		}
 
 		public string Serialize ()
 		{
 			var stringWriter = new StringWriter ();
-			_bdbReportSerializer.Serialize (stringWriter, this);
+			_serializer.Serialize (stringWriter, this);
 			return stringWriter.ToString ();
 		}
 

@@ -19,7 +19,7 @@ namespace ZalroTro.Presentation.Mobile
 		public string Reason { get; set; }		
 		public DateTime? LastModifiedDate { get; set; }
 
-		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(EmployeeAbsence));
+		protected static readonly XmlSerializer _serializer = new XmlSerializer (typeof(EmployeeAbsence));
 
 		/// <summary>
 		/// A null or empty string gives an absence with Date set to DateTime.MinValue, null
@@ -32,14 +32,14 @@ namespace ZalroTro.Presentation.Mobile
 			} else {
 				StringReader stringReader = null;
 				stringReader = new StringReader (absenceString);
-				return (EmployeeAbsence)_bdbReportSerializer.Deserialize (stringReader);
+				return (EmployeeAbsence)_serializer.Deserialize (stringReader);
 			}
 		}
 
 		public string Serialize ()
 		{
 			var stringWriter = new StringWriter ();
-			_bdbReportSerializer.Serialize (stringWriter, this);
+			_serializer.Serialize (stringWriter, this);
 			return stringWriter.ToString ();
 		}
 	}

@@ -19,7 +19,7 @@ namespace ZalroTro.Presentation.Mobile
 		[Ignore] //Ignore this property during DB intialization
 		public List<Employee> Employees { get; set; }
 
-		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(EmployeeCollection));
+		protected static readonly XmlSerializer _serializer = new XmlSerializer (typeof(EmployeeCollection));
 
 		/// <summary>
 		/// Empty input gives an empty list, not null.
@@ -31,14 +31,14 @@ namespace ZalroTro.Presentation.Mobile
 			} else {
 				StringReader stringReader = null;
 				stringReader = new StringReader (employeeString);
-				return (EmployeeCollection)_bdbReportSerializer.Deserialize (stringReader);
+				return (EmployeeCollection)_serializer.Deserialize (stringReader);
 			}
 		}
 
 		public string Serialize ()
 		{
 			var stringWriter = new StringWriter ();
-			_bdbReportSerializer.Serialize (stringWriter, this);
+			_serializer.Serialize (stringWriter, this);
 			return stringWriter.ToString ();
 		}
 

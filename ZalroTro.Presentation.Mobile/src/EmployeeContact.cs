@@ -38,7 +38,7 @@ namespace ZalroTro.Presentation.Mobile
 		public string AvalibleRelationShips{ get; set;}
 
 
-		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(EmployeeContact));
+		protected static readonly XmlSerializer _serializer = new XmlSerializer (typeof(EmployeeContact));
 
 		public static EmployeeContact GetInstance (string contactString)
 		{
@@ -47,14 +47,14 @@ namespace ZalroTro.Presentation.Mobile
 			} else {
 				StringReader stringReader = null;
 				stringReader = new StringReader (contactString);
-				return (EmployeeContact)_bdbReportSerializer.Deserialize (stringReader);
+				return (EmployeeContact)_serializer.Deserialize (stringReader);
 			}
 		}
 
 		public string Serialize ()
 		{
 			var stringWriter = new StringWriter ();
-			_bdbReportSerializer.Serialize (stringWriter, this);
+			_serializer.Serialize (stringWriter, this);
 			return stringWriter.ToString ();
 		}
 

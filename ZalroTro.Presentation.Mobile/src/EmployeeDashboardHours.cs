@@ -23,7 +23,7 @@ namespace ZalroTro.Presentation.Mobile
 	
 		public string Title { get; set; }
 
-		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(EmployeeDashboardHours));
+		protected static readonly XmlSerializer _serializer = new XmlSerializer (typeof(EmployeeDashboardHours));
 
 		/// <summary>
 		/// Empty input gives a null Title and an empty Hours list.
@@ -35,14 +35,14 @@ namespace ZalroTro.Presentation.Mobile
 			} else {
 				StringReader stringReader = null;
 				stringReader = new StringReader (employeeString);
-				return (EmployeeDashboardHours)_bdbReportSerializer.Deserialize (stringReader);
+				return (EmployeeDashboardHours)_serializer.Deserialize (stringReader);
 			}
 		}
 
 		public string Serialize ()
 		{
 			var stringWriter = new StringWriter ();
-			_bdbReportSerializer.Serialize (stringWriter, this);
+			_serializer.Serialize (stringWriter, this);
 			return stringWriter.ToString ();
 		}
 

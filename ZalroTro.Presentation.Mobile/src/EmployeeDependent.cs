@@ -31,7 +31,7 @@ namespace ZalroTro.Presentation.Mobile
 		public DateTime? DateOfBirth { get; set; }
 
 
-		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(EmployeeDependent));
+		protected static readonly XmlSerializer _serializer = new XmlSerializer (typeof(EmployeeDependent));
 
 		/// <summary>
 		/// A null or empty string gives a default dependent with null Relationship, Gender and
@@ -44,14 +44,14 @@ namespace ZalroTro.Presentation.Mobile
 			} else {
 				StringReader stringReader = null;
 				stringReader = new StringReader (dependentString);
-				return (EmployeeDependent)_bdbReportSerializer.Deserialize (stringReader);
+				return (EmployeeDependent)_serializer.Deserialize (stringReader);
 			}
 		}
 
 		public string Serialize ()
 		{
 			var stringWriter = new StringWriter ();
-			_bdbReportSerializer.Serialize (stringWriter, this);
+			_serializer.Serialize (stringWriter, this);
 			return stringWriter.ToString ();
 		}
 

@@ -19,7 +19,7 @@ namespace ZalroTro.Presentation.Mobile
 		public DateTime ModifiedOn { get; set; }
 
 
-		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(EmployeeDirectDeposit));
+		protected static readonly XmlSerializer _serializer = new XmlSerializer (typeof(EmployeeDirectDeposit));
 
 		/// <summary>
 		/// A null or empty string gives a default deposit with Amount 0, Sequence 0 and ModifiedOn
@@ -32,14 +32,14 @@ namespace ZalroTro.Presentation.Mobile
 			} else {
 				StringReader stringReader = null;
 				stringReader = new StringReader (directDepositString);
-				return (EmployeeDirectDeposit)_bdbReportSerializer.Deserialize (stringReader);
+				return (EmployeeDirectDeposit)_serializer.Deserialize (stringReader);
 			}
 		}
 
 		public string Serialize ()
 		{
 			var stringWriter = new StringWriter ();
-			_bdbReportSerializer.Serialize (stringWriter, this);
+			_serializer.Serialize (stringWriter, this);
 			return stringWriter.ToString ();
 		}
 	}

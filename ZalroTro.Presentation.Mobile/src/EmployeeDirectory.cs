@@ -39,7 +39,7 @@ namespace ZalroTro.Presentation.Mobile
 		public bool UseNewW4 { get; set; }
 		public byte[] Image { get; set; }
 
-		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(EmployeeDirectory));
+		protected static readonly XmlSerializer _serializer = new XmlSerializer (typeof(EmployeeDirectory));
 
 		public static EmployeeDirectory GetInstance (string employeeString)
 		{
@@ -48,14 +48,14 @@ namespace ZalroTro.Presentation.Mobile
 			} else {
 				StringReader stringReader = null;
 				stringReader = new StringReader (employeeString);
-				return (EmployeeDirectory)_bdbReportSerializer.Deserialize (stringReader);
+				return (EmployeeDirectory)_serializer.Deserialize (stringReader);
 			}
 		}
 
 		public string Serialize ()
 		{
 			var stringWriter = new StringWriter ();
-			_bdbReportSerializer.Serialize (stringWriter, this);
+			_serializer.Serialize (stringWriter, this);
 			return stringWriter.ToString ();
 		}
 	}

@@ -18,7 +18,7 @@ namespace ZalroTro.Presentation.Mobile
 		[Ignore] //Ignore this property during DB intialization
 			public List<EmployeeDirectory> Employees { get; set; }
 
-		protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer (typeof(EmployeeDirectoryCollection));
+		protected static readonly XmlSerializer _serializer = new XmlSerializer (typeof(EmployeeDirectoryCollection));
 
 		/// <summary>
 		/// Empty input gives an empty list, not null. Malformed XML throws from Deserialize.
@@ -30,14 +30,14 @@ namespace ZalroTro.Presentation.Mobile
 			} else {
 				StringReader stringReader = null;
 				stringReader = new StringReader (employeeString);
-				return (EmployeeDirectoryCollection)_bdbReportSerializer.Deserialize (stringReader);
+				return (EmployeeDirectoryCollection)_serializer.Deserialize (stringReader);
 			}
 		}
 
 		public string Serialize ()
 		{
 			var stringWriter = new StringWriter ();
-			_bdbReportSerializer.Serialize (stringWriter, this);
+			_serializer.Serialize (stringWriter, this);
 			return stringWriter.ToString ();
 		}
 

@@ -10,7 +10,7 @@ namespace ZalroTro.Presentation.Mobile
 	/// </summary>
 	public class EmployeeExpense
     {
-        protected static readonly XmlSerializer _bdbReportSerializer =
+        protected static readonly XmlSerializer _serializer =
        new XmlSerializer(typeof(EmployeeExpense));
         public decimal? Amount { get; set; }
         public byte[] Attachment { get; set; }
@@ -46,14 +46,14 @@ namespace ZalroTro.Presentation.Mobile
             }
             StringReader stringReader = null;
             stringReader = new StringReader(expenseString);
-            return (EmployeeExpense)_bdbReportSerializer.Deserialize(stringReader);
+            return (EmployeeExpense)_serializer.Deserialize(stringReader);
         }
         public string Serialize()
         {
             StringWriter writer = new StringWriter();
             // Attachment is written as base64 text, so the XML grows by about a third of the
             // attachment size.
-            _bdbReportSerializer.Serialize(writer, this);
+            _serializer.Serialize(writer, this);
             return writer.ToString();
         }
     }

@@ -9,7 +9,7 @@ namespace ZalroTro.Presentation.Mobile
     {
 
 
-        protected static readonly XmlSerializer _bdbReportSerializer =
+        protected static readonly XmlSerializer _serializer =
        new XmlSerializer(typeof(EmployeeRequest));
         public int EmployeeRequestId { get; set; }
         public int EmployeeId { get; set; }
@@ -33,14 +33,14 @@ namespace ZalroTro.Presentation.Mobile
             }
             StringReader stringReader = null;
             stringReader = new StringReader(requestString);
-            return (EmployeeRequest)_bdbReportSerializer.Deserialize(stringReader);
+            return (EmployeeRequest)_serializer.Deserialize(stringReader);
         }
         public string Serialize()
         {
             // StringWriter reports UTF-16, so the XML declaration says utf-16 even though the
             // result is a .NET string.
             StringWriter writer = new StringWriter();
-            _bdbReportSerializer.Serialize(writer, this);
+            _serializer.Serialize(writer, this);
             return writer.ToString();
         }
 

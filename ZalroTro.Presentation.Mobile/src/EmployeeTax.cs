@@ -12,7 +12,7 @@ namespace ZalroTro.Presentation.Mobile
 	public class EmployeeTax
     {
 
-        protected static readonly XmlSerializer _bdbReportSerializer =
+        protected static readonly XmlSerializer _serializer =
        new XmlSerializer(typeof(EmployeeTax));
         public decimal AdditionalAmount { get; set; }
         public int AdditionalWitholdingType { get; set; }
@@ -67,12 +67,12 @@ namespace ZalroTro.Presentation.Mobile
             }
             StringReader stringReader = null;
             stringReader = new StringReader(taxString);
-            return (EmployeeTax)_bdbReportSerializer.Deserialize(stringReader);
+            return (EmployeeTax)_serializer.Deserialize(stringReader);
         }
         public string Serialize()
         {
             StringWriter writer = new StringWriter();
-            _bdbReportSerializer.Serialize(writer, this);
+            _serializer.Serialize(writer, this);
             return writer.ToString();
         }
 

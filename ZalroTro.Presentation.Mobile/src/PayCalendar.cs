@@ -50,7 +50,7 @@ namespace ZalroTro.Presentation.Mobile
 
         public int RunNumber { get; set; }
 
-        protected static readonly XmlSerializer _bdbReportSerializer =
+        protected static readonly XmlSerializer _serializer =
              new XmlSerializer(typeof(PayCalendar));  // serializer instance
 
         /// <summary>
@@ -64,13 +64,13 @@ namespace ZalroTro.Presentation.Mobile
             }
             StringReader stringReader = null;
             stringReader = new StringReader(payCalendarString);
-            return (PayCalendar)_bdbReportSerializer.Deserialize(stringReader);
+            return (PayCalendar)_serializer.Deserialize(stringReader);
         }
 
         public string Serialize()
         {
             StringWriter writer = new StringWriter();
-            _bdbReportSerializer.Serialize(writer, this);
+            _serializer.Serialize(writer, this);
             return writer.ToString();
         }
     }

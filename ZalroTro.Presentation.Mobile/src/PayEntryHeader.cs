@@ -64,7 +64,7 @@ namespace ZalroTro.Presentation.Mobile
             return hoursString + ":" + minutesString.PadLeft(2, '0');
         }
 
-        protected static readonly XmlSerializer _bdbReportSerializer =
+        protected static readonly XmlSerializer _serializer =
            new XmlSerializer(typeof(PayEntryHeader));  // serializer instance
 
         public static PayEntryHeader GetInstance(string payEntryString)
@@ -75,13 +75,13 @@ namespace ZalroTro.Presentation.Mobile
             }
             StringReader stringReader = null;
             stringReader = new StringReader(payEntryString);
-            return (PayEntryHeader)_bdbReportSerializer.Deserialize(stringReader);
+            return (PayEntryHeader)_serializer.Deserialize(stringReader);
         }
 
         public string Serialize()
         {
             StringWriter writer = new StringWriter();
-            _bdbReportSerializer.Serialize(writer, this);
+            _serializer.Serialize(writer, this);
             return writer.ToString();
         }
     }

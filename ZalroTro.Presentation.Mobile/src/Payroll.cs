@@ -32,7 +32,7 @@ namespace ZalroTro.Presentation.Mobile
             this.Days = new List<Day>();
         }
 
-        protected static readonly System.Xml.Serialization.XmlSerializer _bdbReportSerializer = new System.Xml.Serialization.XmlSerializer(typeof(Payroll));
+        protected static readonly System.Xml.Serialization.XmlSerializer _serializer = new System.Xml.Serialization.XmlSerializer(typeof(Payroll));
 
 
         /// <summary>
@@ -106,14 +106,14 @@ namespace ZalroTro.Presentation.Mobile
             else
             {
                 sreader = new StringReader(payrollString);
-                return (Payroll)_bdbReportSerializer.Deserialize(sreader);
+                return (Payroll)_serializer.Deserialize(sreader);
             }
         }
 
         public string Serialize()
         {
             StringWriter sw = new StringWriter();
-            _bdbReportSerializer.Serialize(sw, this);
+            _serializer.Serialize(sw, this);
             return sw.ToString();
         }
     }

@@ -18,7 +18,7 @@ namespace ZalroTro.Presentation.Mobile
 
         [SQLite.Ignore]
         public List<PayrollValidationMessageRecord> ValidationMessages { get; set; }
-        protected static readonly System.Xml.Serialization.XmlSerializer _bdbReportSerializer = new System.Xml.Serialization.XmlSerializer(typeof(PayrollPreview));
+        protected static readonly System.Xml.Serialization.XmlSerializer _serializer = new System.Xml.Serialization.XmlSerializer(typeof(PayrollPreview));
 
         /// <summary>
         /// Both lists start empty so callers can enumerate them without null checks on a fresh
@@ -45,14 +45,14 @@ namespace ZalroTro.Presentation.Mobile
             else
             {
                 sreader = new StringReader(previewString);
-                return (PayrollPreview)_bdbReportSerializer.Deserialize(sreader);
+                return (PayrollPreview)_serializer.Deserialize(sreader);
             }
         }
 
         public string Serialize()
         {
             StringWriter sw = new StringWriter();
-            _bdbReportSerializer.Serialize(sw, this);
+            _serializer.Serialize(sw, this);
             return sw.ToString();
         }
     }

@@ -13,7 +13,7 @@ namespace ZalroTro.Presentation.Mobile
         public bool Sucess { get; set; }
         public string ResultsMessage { get; set; }
 
-        protected static readonly System.Xml.Serialization.XmlSerializer _bdbReportSerializer = new System.Xml.Serialization.XmlSerializer(typeof(PayrollProcess));
+        protected static readonly System.Xml.Serialization.XmlSerializer _serializer = new System.Xml.Serialization.XmlSerializer(typeof(PayrollProcess));
 
         public PayrollProcess()
         {
@@ -33,14 +33,14 @@ namespace ZalroTro.Presentation.Mobile
             else
             {
                 sreader = new StringReader(processString);
-                return (PayrollProcess)_bdbReportSerializer.Deserialize(sreader);
+                return (PayrollProcess)_serializer.Deserialize(sreader);
             }
         }
 
         public string Serialize()
         {
             StringWriter sw = new StringWriter();
-            _bdbReportSerializer.Serialize(sw, this);
+            _serializer.Serialize(sw, this);
             return sw.ToString();
         }
     }

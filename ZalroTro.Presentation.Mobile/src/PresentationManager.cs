@@ -10,7 +10,7 @@ namespace ZalroTro.Presentation.Mobile
     /// </summary>
     public class PresentationManager
     {
-        protected static readonly System.Xml.Serialization.XmlSerializer _bdbReportSerializer = new System.Xml.Serialization.XmlSerializer(typeof(PresentationManager));
+        protected static readonly System.Xml.Serialization.XmlSerializer _serializer = new System.Xml.Serialization.XmlSerializer(typeof(PresentationManager));
 
         public PresentationManager()
         {
@@ -139,14 +139,14 @@ namespace ZalroTro.Presentation.Mobile
             else
             {
                 sreader = new StringReader(metaData);
-                return (PresentationManager)_bdbReportSerializer.Deserialize(sreader);
+                return (PresentationManager)_serializer.Deserialize(sreader);
             }
         }
 
         public string Serialize()
         {
             StringWriter sw = new StringWriter();
-            _bdbReportSerializer.Serialize(sw, this);
+            _serializer.Serialize(sw, this);
             return sw.ToString();
         }
 

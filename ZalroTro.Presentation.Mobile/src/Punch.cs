@@ -9,7 +9,7 @@ namespace ZalroTro.Presentation.Mobile
     /// </summary>
     public class Punch
     {
-        protected static readonly System.Xml.Serialization.XmlSerializer _bdbReportSerializer = new System.Xml.Serialization.XmlSerializer(typeof(Punch));
+        protected static readonly System.Xml.Serialization.XmlSerializer _serializer = new System.Xml.Serialization.XmlSerializer(typeof(Punch));
 
         public Guid ID { get; set; }
 
@@ -87,14 +87,14 @@ namespace ZalroTro.Presentation.Mobile
             else
             {
                 sreader = new StringReader(punchString);
-                return (Punch) _bdbReportSerializer.Deserialize(sreader);
+                return (Punch) _serializer.Deserialize(sreader);
             }
         }
 
         public string Serialize()
         {
             StringWriter sw = new StringWriter();
-            _bdbReportSerializer.Serialize(sw, this);
+            _serializer.Serialize(sw, this);
             return sw.ToString();
         }
 

@@ -10,7 +10,7 @@ namespace ZalroTro.Presentation.Mobile
         /// Built once per type and shared by every call, because creating an XmlSerializer is
         /// costly.
         /// </summary>
-        protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer(typeof(ScheduleDetail));
+        protected static readonly XmlSerializer _serializer = new XmlSerializer(typeof(ScheduleDetail));
 
         public int TimeClockScheduleID { get; set; }
 
@@ -75,7 +75,7 @@ namespace ZalroTro.Presentation.Mobile
                 rdr = new StringReader(scheudleString);
                 // Malformed XML, or a root element other than ScheduleDetail, makes Deserialize
                 // throw InvalidOperationException.
-                _tbdSchedule = (ScheduleDetail)_bdbReportSerializer.Deserialize(rdr);
+                _tbdSchedule = (ScheduleDetail)_serializer.Deserialize(rdr);
                 return _tbdSchedule;
             }
         }
@@ -83,7 +83,7 @@ namespace ZalroTro.Presentation.Mobile
         public string Serialize()
         {
             StringWriter writer = new StringWriter();
-            _bdbReportSerializer.Serialize(writer, this);
+            _serializer.Serialize(writer, this);
             return writer.ToString();
         }
     }

@@ -8,7 +8,7 @@ namespace ZalroTro.Presentation.Mobile
 {
     public class ScheduleFull
     {
-        protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer(typeof(ScheduleFull));
+        protected static readonly XmlSerializer _serializer = new XmlSerializer(typeof(ScheduleFull));
 
         /// <summary>
         /// XmlSerializer also calls this constructor, so the list is never null, whether new or
@@ -37,7 +37,7 @@ namespace ZalroTro.Presentation.Mobile
                 StringReader rdr = null;
                 ScheduleFull _tbdSchedule1;
                 rdr = new StringReader(scheduleString);
-                _tbdSchedule1 = (ScheduleFull)_bdbReportSerializer.Deserialize(rdr);
+                _tbdSchedule1 = (ScheduleFull)_serializer.Deserialize(rdr);
                 return _tbdSchedule1;
             }
 
@@ -46,7 +46,7 @@ namespace ZalroTro.Presentation.Mobile
         public string Serialize()
         {
             StringWriter writer = new StringWriter();
-            _bdbReportSerializer.Serialize(writer, this);
+            _serializer.Serialize(writer, this);
             return writer.ToString();
         }
     }

@@ -12,7 +12,7 @@ namespace ZalroTro.Presentation.Mobile
         /// This root type needs its own serializer; the other schedule serializers cannot read this
         /// XML.
         /// </summary>
-        protected static readonly XmlSerializer _bdbReportSerializer = new XmlSerializer(typeof(ScheduleStatusFull));
+        protected static readonly XmlSerializer _serializer = new XmlSerializer(typeof(ScheduleStatusFull));
 
         public ScheduleStatusFull() 
         {
@@ -37,7 +37,7 @@ namespace ZalroTro.Presentation.Mobile
                 StringReader rdr = null;
                 ScheduleStatusFull _tbdSchedule1;
                 rdr = new StringReader(scheduleStatusString);
-                _tbdSchedule1 = (ScheduleStatusFull)_bdbReportSerializer.Deserialize(rdr);
+                _tbdSchedule1 = (ScheduleStatusFull)_serializer.Deserialize(rdr);
                 return _tbdSchedule1;
             }
         }
@@ -45,7 +45,7 @@ namespace ZalroTro.Presentation.Mobile
         public string Serialize()
         {
             StringWriter writer = new StringWriter();
-            _bdbReportSerializer.Serialize(writer, this);
+            _serializer.Serialize(writer, this);
             return writer.ToString();
         }
     }
