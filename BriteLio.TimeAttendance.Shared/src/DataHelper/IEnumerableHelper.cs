@@ -31,18 +31,18 @@ namespace BriteLio.TimeAttendance.Shared.DataHelper
                 {
                     foreach (var property in info)
                     {
-                        var type2 = property.PropertyType;
+                        var columnType = property.PropertyType;
 
                         // nullable columns
-                        if (type2.IsGenericType)
-                            type2 = type2.GetGenericArguments()[0];
+                        if (columnType.IsGenericType)
+                            columnType = columnType.GetGenericArguments()[0];
 
                         // Properties typed in the entities namespace get no column. The row loop
                         // below must apply the same test, or assigning by property name fails on a
                         // missing column.
-                        if (type2.Namespace == "BriteLio.TimeAttendance.Entities") { } //datacontext main key so just skip
+                        if (columnType.Namespace == "BriteLio.TimeAttendance.Entities") { } //datacontext main key so just skip
                         else
-                            table.Columns.Add(new DataColumn(property.Name, type2));
+                            table.Columns.Add(new DataColumn(property.Name, columnType));
                     }
                 }
 
@@ -50,18 +50,18 @@ namespace BriteLio.TimeAttendance.Shared.DataHelper
                 var newRow = table.NewRow();
                 foreach (var property in info)
                 {
-                    var type3 = property.PropertyType;
-                    if (type3.IsGenericType)
-                        type3 = type3.GetGenericArguments()[0];
+                    var valueType = property.PropertyType;
+                    if (valueType.IsGenericType)
+                        valueType = valueType.GetGenericArguments()[0];
 
-                    if (type3.Namespace == "BriteLio.TimeAttendance.Entities") { } //datacontext main key so just skip
+                    if (valueType.Namespace == "BriteLio.TimeAttendance.Entities") { } //datacontext main key so just skip
                     else
                     {
-                        var obj2 = property.GetValue(obj, null);
+                        var cellValue = property.GetValue(obj, null);
                         // A DataRow needs DBNull.Value rather than null to store an empty value.
-                        if (obj2 == null)
-                            obj2 = System.DBNull.Value;
-                        newRow[property.Name] = obj2;
+                        if (cellValue == null)
+                            cellValue = System.DBNull.Value;
+                        newRow[property.Name] = cellValue;
                     }
                 }
                 table.Rows.Add(newRow);
