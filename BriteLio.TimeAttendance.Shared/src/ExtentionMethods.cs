@@ -23,9 +23,7 @@ namespace BriteLio.TimeAttendance.Shared
         /// </summary>
         public static T Clone<T>(this T source)
         {
-            Type type = typeof(T);
-
-            DataContractSerializer serializer = new DataContractSerializer(type);
+            DataContractSerializer serializer = new DataContractSerializer(typeof(T));
             using (MemoryStream stream = new MemoryStream())
             {
                 serializer.WriteObject(stream, source);

@@ -259,8 +259,8 @@ namespace BriteLio.TimeAttendance.Shared
         /// </summary>
         public static DateTime GetFirstDayOfWeek(DateTime sourceDateTime)
         {
-            DayOfWeek day = (DayOfWeek)(sourceDateTime.DayOfWeek - DayOfWeek.Sunday);
-            sourceDateTime = sourceDateTime.AddDays(-(int)day);
+            int day = sourceDateTime.DayOfWeek - DayOfWeek.Sunday;
+            sourceDateTime = sourceDateTime.AddDays(-day);
               
             return sourceDateTime;
         }
@@ -271,8 +271,8 @@ namespace BriteLio.TimeAttendance.Shared
         /// </summary>
         public static DateTime GetLastDayOfWeek(DateTime sourceDateTime)
         {
-            DayOfWeek day = (DayOfWeek)(DayOfWeek.Saturday - sourceDateTime.DayOfWeek);
-            sourceDateTime = sourceDateTime.AddDays(+ (int)day);
+            int day = DayOfWeek.Saturday - sourceDateTime.DayOfWeek;
+            sourceDateTime = sourceDateTime.AddDays(+ day);
               
             return sourceDateTime;
         }
@@ -284,8 +284,8 @@ namespace BriteLio.TimeAttendance.Shared
         /// </summary>
         public static DateTime GetFirstDayOfLastWeek(DateTime sourceDateTime)
         {
-            DayOfWeek day = (DayOfWeek)(sourceDateTime.DayOfWeek - DayOfWeek.Sunday);
-            sourceDateTime = sourceDateTime.AddDays(-(int)day);
+            int day = sourceDateTime.DayOfWeek - DayOfWeek.Sunday;
+            sourceDateTime = sourceDateTime.AddDays(-day);
             return sourceDateTime.AddDays(-7);
       
         }
@@ -296,8 +296,8 @@ namespace BriteLio.TimeAttendance.Shared
         /// </summary>
         public static DateTime GetLastDayOfLastWeek(DateTime sourceDateTime)
         {
-            DayOfWeek day = (DayOfWeek)(DayOfWeek.Saturday - sourceDateTime.DayOfWeek);
-            sourceDateTime = sourceDateTime.AddDays(+ (int)day);
+            int day = DayOfWeek.Saturday - sourceDateTime.DayOfWeek;
+            sourceDateTime = sourceDateTime.AddDays(+ day);
             return sourceDateTime.AddDays(-7);
         }
 
