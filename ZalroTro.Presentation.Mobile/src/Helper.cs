@@ -242,11 +242,7 @@ namespace ZalroTro.Presentation.Mobile
         {
             // TimeSpan.Days truncates toward zero, so 1 day 23 hours gives 1. The result is
             // negative when date2 is earlier.
-            TimeSpan diff = date2 - date1;
-            int days = diff.Days;
-
-
-            return days;
+            return (date2 - date1).Days;
         }
     }
 }

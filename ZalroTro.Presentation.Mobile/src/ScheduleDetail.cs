@@ -71,12 +71,10 @@ namespace ZalroTro.Presentation.Mobile
             else
             {
                 StringReader rdr = null;
-                ScheduleDetail _tbdSchedule;
                 rdr = new StringReader(scheudleString);
                 // Malformed XML, or a root element other than ScheduleDetail, makes Deserialize
                 // throw InvalidOperationException.
-                _tbdSchedule = (ScheduleDetail)_serializer.Deserialize(rdr);
-                return _tbdSchedule;
+                return (ScheduleDetail)_serializer.Deserialize(rdr);
             }
         }
 

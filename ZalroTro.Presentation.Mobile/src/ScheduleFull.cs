@@ -35,10 +35,8 @@ namespace ZalroTro.Presentation.Mobile
             else
             {
                 StringReader rdr = null;
-                ScheduleFull _tbdSchedule1;
                 rdr = new StringReader(scheduleString);
-                _tbdSchedule1 = (ScheduleFull)_serializer.Deserialize(rdr);
-                return _tbdSchedule1;
+                return (ScheduleFull)_serializer.Deserialize(rdr);
             }
 
         }

@@ -35,10 +35,8 @@ namespace ZalroTro.Presentation.Mobile
             else
             {
                 StringReader rdr = null;
-                ScheduleStatusFull _tbdSchedule1;
                 rdr = new StringReader(scheduleStatusString);
-                _tbdSchedule1 = (ScheduleStatusFull)_serializer.Deserialize(rdr);
-                return _tbdSchedule1;
+                return (ScheduleStatusFull)_serializer.Deserialize(rdr);
             }
         }
 
