@@ -1,6 +1,6 @@
-// Plays Android's part in starting and driving the app: creates 002's [Application] and MainLauncher activity, runs the UI queue, and takes typed commands.
+// Plays Android's part in starting and driving the app: creates the app's [Application] and MainLauncher activity, runs the UI queue, and takes typed commands.
 //
-// Usage: mono AndroidHost.exe [--server http://127.0.0.1:PORT/] [--data <folder>] [--resources <002 Resources folder>]
+// Usage: mono AndroidHost.exe [--server http://127.0.0.1:PORT/] [--data <folder>] [--resources <ZalroTro.Mobile.Android/Resources folder>]
 //   --server sets ZALROTRO_SERVER, ZALROTRO_WEATHER (the weather service) to its origin + "weather/" and ZALROTRO_MAPS (the address lookup) to its origin + "maps/"
 // Commands (one per line on standard input; every answer ends with a line "ok" or "error: ..."):
 //   screen                       current activity, fragments, toasts, running services, new notifications, open dialogs/popups, then every visible view

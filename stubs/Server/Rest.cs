@@ -338,7 +338,7 @@ namespace ZalroTro.Server
             acc.Used += sign * a.Hours; acc.Balance = acc.Allowed - acc.Used; acc.LastModifiedDate = DateTime.Now;
         }
 
-        /// <summary>The REST status codes (003 AbsenceRequestStatusTS: 0 approved, 1 requested, 2 declined) as stored statuses.</summary>
+        /// <summary>The REST status codes (ZalroTro.Mobile.Shared's AbsenceRequestStatusTS: 0 approved, 1 requested, 2 declined) as stored statuses.</summary>
         static readonly int[] RestAbsenceStatus = { (int)Enums.AbsenceRequestStatus.Scheduled, (int)Enums.AbsenceRequestStatus.Pending, (int)Enums.AbsenceRequestStatus.Decline };
 
         static object SwagAbsence(EmployeeAbsence a) => new

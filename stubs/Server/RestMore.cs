@@ -32,7 +32,7 @@ namespace ZalroTro.Server
         static readonly TimeZoneInfo NewYork = TimeZoneInfo.FindSystemTimeZoneById("America/New_York");
 
         /// <summary>
-        /// The time typed on the phone: 003 ScheduleSyncTask.SaveSchedule sends it moved by the New York offset of the typed
+        /// The time typed on the phone: ZalroTro.Mobile.Shared's ScheduleSyncTask.SaveSchedule sends it moved by the New York offset of the typed
         /// time (-5 h, -4 h in daylight saving), and the schedule screens show the times as they are read, so the shift is kept as typed.
         /// </summary>
         static DateTime Typed(DateTime sent) => sent - NewYork.BaseUtcOffset - TimeSpan.FromHours(NewYork.IsDaylightSavingTime(sent - NewYork.BaseUtcOffset) ? 1 : 0);

@@ -161,7 +161,7 @@ namespace ZalroTro.Server
             return Envelope(new XElement(soap + "Fault", new XElement("faultcode", code), new XElement("faultstring", message), new XElement("detail")));
         }
 
-        /// <summary>The 004 model's XML, as its own Serialize() writes it.</summary>
+        /// <summary>The ZalroTro.Presentation.Mobile model's XML, as its own Serialize() writes it.</summary>
         public static string X(object model)
         {
             var sw = new StringWriter();

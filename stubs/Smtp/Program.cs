@@ -1,4 +1,4 @@
-// Stand-in for the SMTP submission server (port 587, STARTTLS, AUTH) that 001's EmailHelper sends through, on
+// Stand-in for the SMTP submission server (port 587, STARTTLS, AUTH) that BriteLio.TimeAttendance.Shared's EmailHelper sends through, on
 // 127.0.0.1: it takes what System.Net.Mail.SmtpClient sends and writes each message whole to a mailbox folder.
 using System;
 using System.Collections.Generic;

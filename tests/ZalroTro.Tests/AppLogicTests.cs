@@ -14,7 +14,7 @@ using Constants = ZalroTro.Mobile.Shared.Constants;
 
 namespace ZalroTro.Tests
 {
-    // 002's own logic that runs without the UI: hour and time text, role rights and the tap
+    // The app's own logic that runs without the UI: hour and time text, role rights and the tap
     // debounce.
     public class AppLogicTests
     {
@@ -72,7 +72,7 @@ namespace ZalroTro.Tests
         }
     }
 
-    // 002 presenters (namespace ZalroTro.Mobile.Android.Presenters) over the local database: the
+    // The app's presenters (namespace ZalroTro.Mobile.Android.Presenters) over the local database: the
     // policy/type picked by its "Code - Description" text, the server status codes and the form rules.
     [Collection("DataContext")]
     public class RequestPresenterTests : IDisposable

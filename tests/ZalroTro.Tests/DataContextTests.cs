@@ -12,7 +12,7 @@ using Xunit;
 
 namespace ZalroTro.Tests
 {
-    // 003: the local SQLite cache the screens read: sync bookkeeping, punch status, alerts and
+    // ZalroTro.Mobile.Shared: the local SQLite cache the screens read: sync bookkeeping, punch status, alerts and
     // pending counts. Each test gets its own database folder; DataContext.FolderPath is static, so
     // every test class that opens the database belongs to this one collection.
     [Collection("DataContext")]

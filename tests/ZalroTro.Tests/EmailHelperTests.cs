@@ -66,7 +66,7 @@ namespace ZalroTro.Tests
             Directory.GetFiles(Mailbox, "*.eml").Select(File.ReadAllText).Where(m => m.Contains("\r\nSubject: " + subject + "\r\n")).ToArray();
     }
 
-    // 001's e-mail job, EmailHelper, sent through the SMTP stand-in (STARTTLS and AUTH as on port 587).
+    // BriteLio.TimeAttendance.Shared's e-mail job, EmailHelper, sent through the SMTP stand-in (STARTTLS and AUTH as on port 587).
     public class EmailHelperTests : IClassFixture<SmtpFixture>
     {
         private readonly SmtpFixture _smtp;

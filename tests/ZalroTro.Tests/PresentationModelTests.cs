@@ -6,7 +6,7 @@ using ZalroTro.Presentation.Mobile;
 
 namespace ZalroTro.Tests
 {
-    // 004: the SOAP payloads are read through GetInstance and written back through Serialize.
+    // ZalroTro.Presentation.Mobile: the SOAP payloads are read through GetInstance and written back through Serialize.
     public class PresentationModelTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ZalroTro.Tests
 {
-    // 001: the date, time-zone and hour-format helpers, Clone and ToDataSet.
+    // BriteLio.TimeAttendance.Shared: the date, time-zone and hour-format helpers, Clone and ToDataSet.
     public class SharedHelperTests
     {
         [Fact]

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace ZalroTro.Tests
 {
-    // 003 Tools: the rules the jobs rest on for user names, forced updates, number and date text,
+    // ZalroTro.Mobile.Shared's Tools: the rules the jobs rest on for user names, forced updates, number and date text,
     // punch locations, merged log data, server time and the locally kept secrets.
     public class SharedToolsTests
     {
@@ -131,7 +131,7 @@ namespace ZalroTro.Tests
         }
     }
 
-    // 003 ApiProxy/JwtHandler and the 005 SOAP proxies against the back-end stand-in: the one
+    // ZalroTro.Mobile.Shared's ApiProxy/JwtHandler and the WebService SOAP proxies against the back-end stand-in: the one
     // server setting and the end of a session the server no longer accepts.
     [Collection("Server")]
     public class ServerSettingTests
