@@ -45,7 +45,7 @@ namespace Android.Content
         static readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object>();
 
         public virtual Resources Resources => Resources.Instance;
-        public virtual Context ApplicationContext => AndroidHost.Application ?? (Context)AndroidHost.Context;
+        public virtual Context ApplicationContext => AndroidHost.Application ?? AndroidHost.Context;
         public virtual string PackageName => AndroidHost.PackageName;
         public virtual PackageManager PackageManager => PackageManager.Instance;
         public virtual ContentResolver ContentResolver => ContentResolver.Instance;

@@ -49,7 +49,7 @@ namespace Android.Widget
 
         public virtual void ApplyXml(XmlAttributes a)
         {
-            if (a.GetAttributeValue("text") is string t) text = a.Text("text");
+            if (a.GetAttributeValue("text") is string) text = a.Text("text");
             if (a.GetAttributeValue("hint") is string) Hint = a.Text("hint");
             if (a.GetAttributeValue("inputType") is string it && it.Contains("number")) InputType = InputTypes.ClassNumber;
             if (a.GetAttributeValue("inputType") is string pw && pw.Contains("Password")) InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
