@@ -74,7 +74,7 @@ namespace ZalroTro.Server
         }
 
         static T Read<T>(JToken t) => t == null ? default(T) : t.ToObject<T>(Serializer);
-        static int UserTypeOf(JToken t) => t == null ? 2 : t.Type == JTokenType.Integer ? (int)t : (int)Enum.Parse(typeof(Enums.UserType), (string)t, true);
+        static int UserTypeOf(JToken t) => t == null ? (int)Enums.UserType.Employee : t.Type == JTokenType.Integer ? (int)t : (int)Enum.Parse(typeof(Enums.UserType), (string)t, true);
 
         // ---------- login ----------
 
@@ -112,7 +112,7 @@ namespace ZalroTro.Server
             On("GET", "GetLastLogin", c =>
             {
                 var last = c.C.Employee == null ? null : _s.LastPunch(c.Co, c.C.Employee.Id);
-                return new { item1 = last?.Time, item2 = last == null ? null : last.Type == 1 ? "Out" : "In" };
+                return new { item1 = last?.Time, item2 = last == null ? null : last.Type == (int)Enums.PunchType.Out ? "Out" : "In" };
             });
             On("POST", "Logout", c =>
             {

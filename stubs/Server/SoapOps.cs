@@ -22,7 +22,7 @@ namespace ZalroTro.Server
             Val("LoginAdminSupervisor", "userName,password", a =>
             {
                 var c = _s.AuthenticateSupervisor(a.S(0), a.S(1));
-                return new LoginResult { Success = c != null, UserType = c == null ? (int)Enums.UserType.Employee : c.Type == "Administrator" ? 0 : 1 };
+                return new LoginResult { Success = c != null, UserType = c == null ? (int)Enums.UserType.Employee : c.Type == "Administrator" ? (int)Enums.UserType.Administrator : (int)Enums.UserType.Supervisor };
             });
             Str("Send2FactorCode", Cred, a => _s.SendCode(a.C));
             Str("ResetPassword", "userName,companyCode", a =>
@@ -108,7 +108,7 @@ namespace ZalroTro.Server
             Val("GetLastLogin", Cred, a =>
             {
                 var last = a.C.Employee == null ? null : _s.LastPunch(a.Co, a.C.Employee.Id);
-                return new Out { Result = last?.Time, Name = "status", Value = last == null ? null : last.Type == 1 ? "Out" : "In" };
+                return new Out { Result = last?.Time, Name = "status", Value = last == null ? null : last.Type == (int)Enums.PunchType.Out ? "Out" : "In" };
             });
             Str("GetPaidHoursCurrentPay", Cred, a =>
             {
@@ -469,7 +469,7 @@ namespace ZalroTro.Server
                 var punches = _s.PunchesOn(a.Co, e.Id, date);
                 var last = punches.LastOrDefault();
                 var absent = a.Co.Absences.Any(x => x.EmployeeId == e.Id && x.Date.Date == date.Date && x.Status != (int)Enums.AbsenceRequestStatus.Decline && x.Status != (int)Enums.AbsenceRequestStatus.Pending);
-                var status = last != null ? (last.Type == 1 ? "Out" : "In") : absent ? "Absence" : "No Punch";
+                var status = last != null ? (last.Type == (int)Enums.PunchType.Out ? "Out" : "In") : absent ? "Absence" : "No Punch";
                 // The dashboard shows AbsenceCount as "No Punch", the count DAILY DETAILS makes of that status.
                 if (status == "In") full.InCount++; else if (status == "Out") full.OutCount++; else if (status == "No Punch") full.AbsenceCount++;
                 full.Details.Add(new DayStatusDetail
