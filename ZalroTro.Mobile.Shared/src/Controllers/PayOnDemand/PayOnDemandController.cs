@@ -2,6 +2,7 @@
 using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Mobile.Shared.BackgroundTasks.PayOnDemand;
 using ZalroTro.Mobile.Shared.DataAccess;
+using ZalroTro.Mobile.Shared.Enums;
 using ZalroTro.Mobile.Shared.Extensions;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
 using ZalroTro.Mobile.Shared.Interfaces;
@@ -70,7 +71,7 @@ namespace ZalroTro.Mobile.Shared.Controllers.PayOnDemand
             // With no active application, the status stays -1, the date is the current local time,
             // and agreed is false. The DateTime converts implicitly to a DateTimeOffset with the
             // local offset.
-            var status = -1;
+            var status = (int)AdvancePayEmployeeApplicationStatus.ApplyNow;
             var dateApplied = DateTime.Now;
             var agreed = false;
             if (_isSupervisor)
@@ -182,9 +183,9 @@ namespace ZalroTro.Mobile.Shared.Controllers.PayOnDemand
                 ThreadPool.QueueUserWorkItem(async o =>
                 {
                     var resp = await GetPayOnDemandEmployeeApplications().ConfigureAwait(false);
-                    // With pendingOnly set, only enrollments whose Status is 0 are kept. Otherwise
-                    // the full server list replaces the cache.
-                    _enrollments = pendingOnly ? resp?.FindAll(x => x.Status == 0) : resp;
+                    // With pendingOnly set, only enrollments whose Status is PendingApproval are kept.
+                    // Otherwise the full server list replaces the cache.
+                    _enrollments = pendingOnly ? resp?.FindAll(x => x.Status == (int)AdvanceEmployeeStatus.PendingApproval) : resp;
                     finishLoad?.Invoke();
                 });
             }
