@@ -282,8 +282,7 @@ namespace ZalroTro.Mobile.Shared.Controllers.Benefits
             // An empty plan list skips the fetch and returns the earlier cache, which may be null.
             if (logos.Any())
             {
-                List<BenefitLogoFileResponse> logosResponse = await BenefitsTask.GetLogoFiles(logos).ConfigureAwait(continueOnCapturedContext: false);
-                _allEmployeeBenefitPlansLogos = logosResponse;
+                _allEmployeeBenefitPlansLogos = await BenefitsTask.GetLogoFiles(logos).ConfigureAwait(continueOnCapturedContext: false);
             }
 
             return _allEmployeeBenefitPlansLogos;
@@ -294,8 +293,7 @@ namespace ZalroTro.Mobile.Shared.Controllers.Benefits
             // The cache is filled once. Later calls reuse it even for other plans.
             if (_allEmployeeBenefitPlansLogos == null)
             {
-                List<BenefitLogoFileResponse> allEmployeeBenefitPlansLogos = await GetAllBenefitPlansLogos(new List<BenefitPlanEmployee>() { benefitPlanEmployee }).ConfigureAwait(continueOnCapturedContext: false);
-                _allEmployeeBenefitPlansLogos = allEmployeeBenefitPlansLogos;
+                _allEmployeeBenefitPlansLogos = await GetAllBenefitPlansLogos(new List<BenefitPlanEmployee>() { benefitPlanEmployee }).ConfigureAwait(continueOnCapturedContext: false);
             }
             // Always returns the first cached logo, not one matched to the given plan. An empty or
             // null list throws here.

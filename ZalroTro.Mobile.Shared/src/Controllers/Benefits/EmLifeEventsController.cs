@@ -110,8 +110,7 @@ namespace ZalroTro.Mobile.Shared.Controllers.Benefits
         public T GetAttribute<T>(BenefitType e) where T : Attribute
         {
             MemberInfo memInfo = e.GetType().GetMember(Enum.GetName(e.GetType(), e))[0];
-            T attribute = memInfo.GetCustomAttributes(typeof(T), false)[0] as T;
-            return attribute;
+            return memInfo.GetCustomAttributes(typeof(T), false)[0] as T;
         }
 
         private void GetLifeEventsData()
