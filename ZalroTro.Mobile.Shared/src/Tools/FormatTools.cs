@@ -29,11 +29,11 @@ namespace ZalroTro.Mobile.Shared.Tools
         public static string FormatISO8601(string str)
         {
             // The string is parsed with en-US rules, so month/day order follows that culture.
-            var dateTimeOffset = Convert.ToDateTime(str, new CultureInfo(Constants.en_US));
+            var dateTime = Convert.ToDateTime(str, new CultureInfo(Constants.en_US));
 
             // zzz writes the offset from the DateTime's Kind, with the local offset for Local or
             // Unspecified values.
-            return dateTimeOffset.ToString("yyyy-MM-ddTHH:mm:sszzz");
+            return dateTime.ToString("yyyy-MM-ddTHH:mm:sszzz");
         }
 
         public static string FormatISO8601(DateTime date)

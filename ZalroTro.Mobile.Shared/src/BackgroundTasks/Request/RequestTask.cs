@@ -13,11 +13,11 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Request
     /// </summary>
     public class RequestTask
     {
-        public static async Task<List<int>> GetDeleteRequestForEmplyeeByDate(DateTime? dateTimeOffset)
+        public static async Task<List<int>> GetDeleteRequestForEmplyeeByDate(DateTime? lastUpdated)
         {
             try
             {
-                return await new ApiProxy().EmployeeRequest_GetDeleteRequestForEmplyeeByDateAsync(dateTimeOffset).ConfigureAwait(false);
+                return await new ApiProxy().EmployeeRequest_GetDeleteRequestForEmplyeeByDateAsync(lastUpdated).ConfigureAwait(false);
 
             }
             catch (Exception e)
@@ -27,11 +27,11 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Request
             }
         }
 
-        public static async Task<List<EmployeeRequest>> GetEmployeeRequestList(DateTime? dateTimeOffset)
+        public static async Task<List<EmployeeRequest>> GetEmployeeRequestList(DateTime? lastUpdated)
         {
             try
             {
-                return await new ApiProxy().EmployeeRequest_GetEmployeeRequestListAsync(dateTimeOffset).ConfigureAwait(false);
+                return await new ApiProxy().EmployeeRequest_GetEmployeeRequestListAsync(lastUpdated).ConfigureAwait(false);
 
             }
             catch (Exception e)

@@ -17,12 +17,12 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Requests
         /// Returns the ids of absences deleted since the given date, or null if the call fails. The
         /// error is logged and not rethrown, so callers must check for null.
         /// </summary>
-        public static async Task<List<int>> GetDeleteAbsenceForEmplyeeByDate(DateTime? dateTimeOffset)
+        public static async Task<List<int>> GetDeleteAbsenceForEmplyeeByDate(DateTime? lastUpdated)
         {
             try
             {
-                var deleteScheduleList = await new ApiProxy().Absence_GetDeleteAbsenceForEmplyeeByDateAsync(dateTimeOffset).ConfigureAwait(false);
-                return deleteScheduleList;
+                var deletedAbsenceIds = await new ApiProxy().Absence_GetDeleteAbsenceForEmplyeeByDateAsync(lastUpdated).ConfigureAwait(false);
+                return deletedAbsenceIds;
             }
             catch (Exception ex)
             {
@@ -34,11 +34,11 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Requests
         /// <summary>
         /// Returns null if the call fails. The exception is logged, not rethrown.
         /// </summary>
-        public static async Task<List<Swag.EmployeeAbsence>> GetEmployeeAbsenceList(IEnumerable<int> accrualids, DateTime? dateTimeOffset)
+        public static async Task<List<Swag.EmployeeAbsence>> GetEmployeeAbsenceList(IEnumerable<int> accrualids, DateTime? lastUpdated)
         {
             try
             {
-                var employeeAbsences = await new ApiProxy().Absence_GetEmployeeAbsenceListAsync(accrualids, dateTimeOffset).ConfigureAwait(false);
+                var employeeAbsences = await new ApiProxy().Absence_GetEmployeeAbsenceListAsync(accrualids, lastUpdated).ConfigureAwait(false);
                 return employeeAbsences;
             }
             catch (Exception ex)

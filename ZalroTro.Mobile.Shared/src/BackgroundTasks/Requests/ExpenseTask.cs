@@ -23,11 +23,11 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Requests
         /// Returns ids of expenses deleted since the given time, or null on any failure.
         /// Supervisors pass their selected division; other users pass null.
         /// </summary>
-        public static async Task<List<int>> GetDeleteExpensesForEmplyeeByDate(DateTime? dateTimeOffset)
+        public static async Task<List<int>> GetDeleteExpensesForEmplyeeByDate(DateTime? lastUpdated)
         {
             try
             {
-                var response = await new ApiProxy().EmployeeExpense_GetDeleteExpensesForEmplyeeByDateAsync(dateTimeOffset, GlobalContext.IsSupervisor ? GlobalContext.SelectedDivisionId : (int?)null).ConfigureAwait(false);
+                var response = await new ApiProxy().EmployeeExpense_GetDeleteExpensesForEmplyeeByDateAsync(lastUpdated, GlobalContext.IsSupervisor ? GlobalContext.SelectedDivisionId : (int?)null).ConfigureAwait(false);
 
                 return response;
             }
@@ -39,11 +39,11 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Requests
             }
         }
 
-        public static async Task<List<EmployeeExpense>> GetEmployeeExpenseListWithoutAttachments(DateTime? dateTimeOffset)
+        public static async Task<List<EmployeeExpense>> GetEmployeeExpenseListWithoutAttachments(DateTime? lastUpdated)
         {
             try
             {
-                var result = await new ApiProxy().EmployeeExpense_GetEmployeeExpenseListWithoutAttachmentsAsync(dateTimeOffset).ConfigureAwait(false);
+                var result = await new ApiProxy().EmployeeExpense_GetEmployeeExpenseListWithoutAttachmentsAsync(lastUpdated).ConfigureAwait(false);
 
                 return result;
             }
