@@ -74,8 +74,7 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
                         var idList = pendingForThisSchedule.Select(x => x.EmployeeID).ToList();
 
                         // Removing ids keeps the server's order for the ids that remain.
-                        List<int> tempList = All.Items.Where(y => !idList.Contains(y)).ToList();
-                        All.Items = tempList;
+                        All.Items = All.Items.Where(y => !idList.Contains(y)).ToList();
                     }
                 }
 

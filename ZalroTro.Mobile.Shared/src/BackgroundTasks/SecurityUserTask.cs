@@ -110,7 +110,7 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
                             var response = await UserTask.MFAValidateCode(mfaValidation).ConfigureAwait(false);
                             // Same outcome handling as the trusted-device branch, read through an
                             // int status.
-                            var status = (int)response.StatusCode;
+                            var status = response.StatusCode;
                             require2fa = status != 200;
                             if (status == 403)
                                 require2fa = true;
