@@ -39,9 +39,8 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
             try
             {
                 var api = new ApiProxy();
-                var not = notice;
                 var divId = GlobalContext.IsSupervisor ? GlobalContext.SelectedDivisionId : (int?)null;
-                results = await api.TaxNotices_PostAsync(not, divId).ConfigureAwait(false);
+                results = await api.TaxNotices_PostAsync(notice, divId).ConfigureAwait(false);
                 success?.Invoke();
             }
             catch (Exception e)
@@ -110,9 +109,8 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
             try
             {
                 var api = new ApiProxy();
-                var fid = fileId;
                 var divId = GlobalContext.IsSupervisor ? GlobalContext.SelectedDivisionId : (int?)null;
-                results = await api.TaxNoticesForm_GetFormAsync(fid, divId).ConfigureAwait(false);
+                results = await api.TaxNoticesForm_GetFormAsync(fileId, divId).ConfigureAwait(false);
             }
             catch (Exception e)
             {
@@ -128,9 +126,8 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
             try
             {
                 var api = new ApiProxy();
-                var d = data;
                 var divId = GlobalContext.IsSupervisor ? GlobalContext.SelectedDivisionId : (int?)null;
-                results = await api.TaxNoticesForm_PostFormAsync(d, divId).ConfigureAwait(false);
+                results = await api.TaxNoticesForm_PostFormAsync(data, divId).ConfigureAwait(false);
             }
             catch (Exception e)
             {
