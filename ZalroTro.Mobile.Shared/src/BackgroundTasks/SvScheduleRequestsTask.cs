@@ -22,7 +22,7 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
                 var retval = await (new ApiProxy().SvScheduleRequests_GetCoverRequestsForDivisionAsync(null,
                     fromArchive, GlobalContext.SelectedDivisionId)).ConfigureAwait(false);
                 var contID = retval.ContId;
-                var maintrade = retval;
+                var mainCover = retval;
                 // Paging stops only when a page comes back empty. A server that keeps returning
                 // items will keep this looping.
                 while (retval.Items.Count > 0)
@@ -30,15 +30,15 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
                     retval = await new ApiProxy().SvScheduleRequests_GetCoverRequestsForDivisionAsync(
                         contID, fromArchive, GlobalContext.SelectedDivisionId).ConfigureAwait(false);
                     contID = retval.ContId;
-                    maintrade.Items = maintrade.Items.Concat(retval.Items).ToList();
+                    mainCover.Items = mainCover.Items.Concat(retval.Items).ToList();
                     // Schedules can repeat across pages and are de-duplicated after the loop.
                     // Items are not de-duplicated.
-                    maintrade.Scheds = maintrade.Scheds.Concat(retval.Scheds).ToList();
+                    mainCover.Scheds = mainCover.Scheds.Concat(retval.Scheds).ToList();
                 }
                 // Keeps the first schedule per TimeClockScheduleID. For example, IDs 3, 3, 9
                 // become 3, 9.
-                maintrade.Scheds = maintrade.Scheds.GroupBy(x => x.TimeClockScheduleID).Select(i => i.FirstOrDefault()).ToList();
-                return maintrade;
+                mainCover.Scheds = mainCover.Scheds.GroupBy(x => x.TimeClockScheduleID).Select(i => i.FirstOrDefault()).ToList();
+                return mainCover;
             }
             catch (Exception ex)
             {
@@ -88,19 +88,19 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
                 var retval = await (new ApiProxy().SvScheduleRequests_GetOpenShiftRequestsForDivisionAsync(null,
                     fromArchive, GlobalContext.SelectedDivisionId)).ConfigureAwait(false);
                 var contID = retval.ContId;
-                var maintrade = retval;
+                var mainOpenShift = retval;
                 while (retval.Items.Count > 0)
                 {
                     retval = await new ApiProxy().SvScheduleRequests_GetOpenShiftRequestsForDivisionAsync(
                         contID, fromArchive, GlobalContext.SelectedDivisionId).ConfigureAwait(false);
                     contID = retval.ContId;
-                    maintrade.Items = maintrade.Items.Concat(retval.Items).ToList();
-                    maintrade.Scheds = maintrade.Scheds.Concat(retval.Scheds).ToList();
+                    mainOpenShift.Items = mainOpenShift.Items.Concat(retval.Items).ToList();
+                    mainOpenShift.Scheds = mainOpenShift.Scheds.Concat(retval.Scheds).ToList();
                 }
                 // Keeps the first schedule per TimeClockScheduleID. Items keep every entry from
                 // every page.
-                maintrade.Scheds = maintrade.Scheds.GroupBy(x => x.TimeClockScheduleID).Select(i => i.FirstOrDefault()).ToList();
-                return maintrade;
+                mainOpenShift.Scheds = mainOpenShift.Scheds.GroupBy(x => x.TimeClockScheduleID).Select(i => i.FirstOrDefault()).ToList();
+                return mainOpenShift;
             }
             catch (Exception ex)
             {
