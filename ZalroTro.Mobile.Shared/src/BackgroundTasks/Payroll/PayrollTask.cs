@@ -413,8 +413,8 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks.Payroll
                 }
 
                 // This call lacks ConfigureAwait(false), so the continuation may resume on the
-                // captured context. GetPayrollList also writes the calendar table itself, so line
-                // 374 repeats that write.
+                // captured context. GetPayrollList also writes the calendar table itself, so the
+                // RefreshPayCalendarsTable call below repeats that write.
                 var payrollObject = await GetPayrollList(lastUpdate);
                 var payrollDetailObject = await GetPayrollEarningsAndDeductionList(lastUpdate).ConfigureAwait(false);
 
