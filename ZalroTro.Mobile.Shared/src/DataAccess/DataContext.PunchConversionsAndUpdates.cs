@@ -234,7 +234,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                 FileID = y.FileID,
                 FileName = y.FileName,
                 FormType = y.FormType,
-                ModifiedOn = y.ModifiedOn == null ? (DateTime?)null : y.ModifiedOn,
+                ModifiedOn = y.ModifiedOn,
                 Quarter = y.Quarter,
                 Year = y.Year
             };
@@ -453,7 +453,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
             return new ZalroTro.Presentation.Mobile.Punch
             {
                 Date = SharedHelper.SetDateTimeKindUnspecified(h.Date),
-                ActualTimePunch = (h.ActualTimePunch == null) ? (DateTime?)null : h.ActualTimePunch,
+                ActualTimePunch = h.ActualTimePunch,
                 IsAdd = h.IsAdd,
                 Details = h.Details,
                 CapturedPhoto = h.CapturedPhoto,

@@ -237,7 +237,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                 // In SQLite, max(id) on an empty table is NULL, which ExecuteScalar<int> reads as
                 // 0, so 0 is returned as null. This also assumes no alert is ever stored with id
                 // 0.
-                return id == 0 ? (int?)null : (int?)id;
+                return id == 0 ? (int?)null : id;
             }
         }
 

@@ -292,7 +292,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                     string cmd = string.Format("delete from \"{0}\" where \"{1}\" = ? and  \"{2}\" = ?", Constants.PayCalendarDetail, Constants.PayCalendarDetailRecordType, "CodeID");
                     // The record type is bound as its string form, so the stored column is
                     // compared as text.
-                    conn.Execute(cmd, Convert.ToString((object)item.PayCalendarDetailRecordType), item.CodeID);
+                    conn.Execute(cmd, Convert.ToString(item.PayCalendarDetailRecordType), item.CodeID);
                 }
                 // No sync time is recorded for pay calendar details here.
                 conn.InsertAll(payrollDetails, true);
