@@ -129,8 +129,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
         {
             using (var dbConnection = new DataContext().GetDataContextConnection())
             {
-                var EmployeeDirectoryList = dbConnection.Table<EmployeeDirectory>().Where(a => a.EmployeeID == employeeID).FirstOrDefault();
-                return EmployeeDirectoryList;
+                return dbConnection.Table<EmployeeDirectory>().Where(a => a.EmployeeID == employeeID).FirstOrDefault();
             }
         }
         public static List<EmployeeDirectory> GetEmployeeDirectoryList()
@@ -257,8 +256,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
         {
             using (var dbConnection = new DataContext().GetDataContextConnection())
             {
-                var payCalendarList = dbConnection.Table<PayCalendar>().Where(a => a.PayrollID == payrollID).FirstOrDefault();
-                return payCalendarList;
+                return dbConnection.Table<PayCalendar>().Where(a => a.PayrollID == payrollID).FirstOrDefault();
             }
         }
 
@@ -281,8 +279,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
         {
             using (var dbConnection = new DataContext().GetDataContextConnection())
             {
-                var payEntryList = dbConnection.Table<ZalroTro.Presentation.Mobile.PayEntryHeader>().Where(e => e.PayEntryID == payEntryID).FirstOrDefault();
-                return payEntryList;
+                return dbConnection.Table<ZalroTro.Presentation.Mobile.PayEntryHeader>().Where(e => e.PayEntryID == payEntryID).FirstOrDefault();
             }
         }
 

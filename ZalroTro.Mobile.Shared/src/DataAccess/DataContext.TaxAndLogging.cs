@@ -462,8 +462,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
             {
                 if (File.Exists(LogDbPath))
                 {
-                    var length = new FileInfo(LogDbPath).Length;
-                    return length;
+                    return new FileInfo(LogDbPath).Length;
                 }
 
                 return 0L;

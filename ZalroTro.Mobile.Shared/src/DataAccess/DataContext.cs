@@ -501,8 +501,7 @@ namespace ZalroTro.Mobile.Shared.DataAccess
             using (var conn = new DataContext().GetDataContextConnection())
             {
                 var tracking = conn.Table<JobLocationTrackingModel>().FirstOrDefault();
-                var anony = new { message = "deleting", tracking, extra };
-                AddDebugRecord("DataContext", "JobLocationTrackingModel", anony, false);
+                AddDebugRecord("DataContext", "JobLocationTrackingModel", new { message = "deleting", tracking, extra }, false);
                 conn.DeleteAll<JobLocationTrackingModel>();
             }
         }
