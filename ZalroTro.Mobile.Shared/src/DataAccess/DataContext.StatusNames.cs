@@ -64,10 +64,10 @@ namespace ZalroTro.Mobile.Shared.DataAccess
         {
             using (SQLiteConnection dbConnection = new DataContext().GetDataContextConnection())
             {
-                // Lookup type 8 restricts the search to accrual entries, so an id from another
-                // lookup type will not match.
+                // The PTO policy lookup type restricts the search to accrual entries, so an id from
+                // another lookup type will not match.
                 LookupEntity item = dbConnection.Table<LookupEntity>()
-                    .Where(l => l.LookupType == 8 && l.Id == divisionPTOAccrualID).FirstOrDefault();
+                    .Where(l => l.LookupType == (int)LookupType.PTOPolicies && l.Id == divisionPTOAccrualID).FirstOrDefault();
 
                 if (item != null)
                 {
