@@ -125,7 +125,7 @@ namespace ZalroTro.Mobile.Shared
 			// throws here.
 			if (searchBy.Equals(CommonStrings.Name_Full))
 				f = e => e.Name.ToLower().Contains(filterValue.ToLower());
-			else if (searchBy.Equals("Employee #"))
+			else if (searchBy.Equals(Constants.SupervisorSearchEmployeeNumber))
 				f = e => e.EmployeeNumer.ToLower().Contains(filterValue.ToLower());
 			else if (searchBy.Equals(CommonStrings.Last))
 				f = e => e.Name.Split(',')[0].Replace(" ", "").ToLower().StartsWith(filterValue.ToLower());
