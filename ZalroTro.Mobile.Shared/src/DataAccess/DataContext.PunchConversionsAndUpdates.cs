@@ -736,18 +736,18 @@ namespace ZalroTro.Mobile.Shared.DataAccess
         /// </summary>
         public static Dictionary<Guid, Tuple<byte[], string>> SwagToMobileExpenseDict(Dictionary<string, ZalroTro.Mobile.Shared.SwagProxy.TupleOfByteOfAndString> dictionary)
         {
-            Dictionary<Guid, Tuple<byte[], string>> mobileDictionaryList = new Dictionary<Guid, Tuple<byte[], string>>();
+            Dictionary<Guid, Tuple<byte[], string>> mobileDictionary = new Dictionary<Guid, Tuple<byte[], string>>();
             if (dictionary != null)
             {
                 foreach (var item in dictionary)
                 {
                     // Dictionary.Add throws if two string keys parse to the same Guid, for example
                     // the same GUID written in upper and lower case.
-                    mobileDictionaryList.Add(new Guid(item.Key), new Tuple<byte[], string>(item.Value.Item1, item.Value.Item2));
+                    mobileDictionary.Add(new Guid(item.Key), new Tuple<byte[], string>(item.Value.Item1, item.Value.Item2));
                 }
             }
 
-            return mobileDictionaryList;
+            return mobileDictionary;
         }
 
 

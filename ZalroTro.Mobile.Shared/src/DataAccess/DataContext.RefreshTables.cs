@@ -71,20 +71,20 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                 var ids = checks.Select(a => a.CheckHeaderID);
                 // Only checks whose CheckHeaderID appears in the incoming list are replaced;
                 // stored checks the server did not send stay untouched.
-                var allCehcktobeDeleted = conn.Table<ZalroTro.Presentation.Mobile.Check>()
+                var checksToBeDeleted = conn.Table<ZalroTro.Presentation.Mobile.Check>()
                                     .Where(e => ids.Contains(e.CheckHeaderID))
                                            .ToList();
-                foreach (var ot in allCehcktobeDeleted)
+                foreach (var ot in checksToBeDeleted)
                 {
-                    var delPayrollId = ot.CheckHeaderID;
+                    var delCheckHeaderId = ot.CheckHeaderID;
                     // Details are removed before their header for each check already stored with
                     // an incoming CheckHeaderID, so no detail row is left pointing at a missing
                     // header.
                     string cmdDetail = string.Format("delete from \"{0}\" where \"{1}\" = ?", Constants.CheckDetail, Constants.CheckHeaderID);
                     string cmdHeader = string.Format("delete from \"{0}\" where \"{1}\" = ?", Constants.Check, Constants.CheckHeaderID);
 
-                    conn.Execute(cmdDetail, delPayrollId);
-                    conn.Execute(cmdHeader, delPayrollId);
+                    conn.Execute(cmdDetail, delCheckHeaderId);
+                    conn.Execute(cmdHeader, delCheckHeaderId);
                 }
 
                 //Insert the pay entryies- header and details.
@@ -330,14 +330,14 @@ namespace ZalroTro.Mobile.Shared.DataAccess
             using (var conn = new DataContext().GetDataContextConnection())
             {
                 //Delete pay detail and pay header.
-                var delPayrollId = payEntry.PayEntryID;
+                var delPayEntryId = payEntry.PayEntryID;
                 string cmdDetail = string.Format("delete from \"{0}\" where \"{1}\" = ?", Constants.PayEntryDetail, Constants.PayEntryID);
                 string cmdHeader = string.Format("delete from \"{0}\" where \"{1}\" = ?", Constants.PayEntryHeader, Constants.PayEntryID);
 
                 // Details are deleted before the header so no detail row is left without its
                 // header.
-                conn.Execute(cmdDetail, delPayrollId);
-                conn.Execute(cmdHeader, delPayrollId);
+                conn.Execute(cmdDetail, delPayEntryId);
+                conn.Execute(cmdHeader, delPayEntryId);
 
                 //Insert the pay entryies- header and details.
                 conn.Insert(payEntry);
@@ -364,12 +364,12 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                                            .ToList();
                 foreach (var ot in allPayEntriesToBeDeleted)
                 {
-                    var delPayrollId = ot.PayEntryID;
+                    var delPayEntryId = ot.PayEntryID;
                     string cmdDetail = string.Format("delete from \"{0}\" where \"{1}\" = ?", Constants.PayEntryDetail, Constants.PayEntryID);
                     string cmdHeader = string.Format("delete from \"{0}\" where \"{1}\" = ?", Constants.PayEntryHeader, Constants.PayEntryID);
 
-                    conn.Execute(cmdDetail, delPayrollId);
-                    conn.Execute(cmdHeader, delPayrollId);
+                    conn.Execute(cmdDetail, delPayEntryId);
+                    conn.Execute(cmdHeader, delPayEntryId);
                 }
 
                 //Insert the pay entryies- header and details.
@@ -467,10 +467,10 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                 
                 foreach (var ot in allEmployeeTaxToBeDeleted)
                 {
-                    var delPayrollId = ot.EmployeeTaxID;
+                    var delEmployeeTaxId = ot.EmployeeTaxID;
                     string cmdEmployeeTax = string.Format("delete from \"{0}\" where \"{1}\" = ?", Constants.EmployeeTax, Constants.EmployeeTaxID);
 
-                    conn.Execute(cmdEmployeeTax, delPayrollId);
+                    conn.Execute(cmdEmployeeTax, delEmployeeTaxId);
                 }
                 // Conversion happens here, after the deletes, so the ids used for deleting are the
                 // server ids.

@@ -502,8 +502,8 @@ namespace ZalroTro.Mobile.Shared.DataAccess
         /// </summary>
         public static void TrackAppCenterEvent(string category, string key, object extras = null)
         {
-            string extrasList = extras != null ? JsonConvert.SerializeObject(extras) : string.Empty;
-            TrackAppCenterEvent(category, key, extrasList);
+            string extrasJson = extras != null ? JsonConvert.SerializeObject(extras) : string.Empty;
+            TrackAppCenterEvent(category, key, extrasJson);
         }
         /// <summary>
         /// Category, key and extras are each cut to 125 characters before the event is sent. For
