@@ -176,8 +176,8 @@ namespace ZalroTro.Mobile.Shared.DataAccess
             {
                 // Lookup ids are unique only within a lookup type, so the type is part of the
                 // filter. A missing policy gives the NotFound text, not null.
-                var recordList = dbConnection.Table<LookupEntity>().Where(l => l.LookupType == (int)LookupType.LookupExpensesPolicy && l.Id == expensePolicyId).FirstOrDefault();
-                return recordList != null ? recordList.Description : CommonStrings.NotFound;
+                var record = dbConnection.Table<LookupEntity>().Where(l => l.LookupType == (int)LookupType.LookupExpensesPolicy && l.Id == expensePolicyId).FirstOrDefault();
+                return record != null ? record.Description : CommonStrings.NotFound;
             }
         }
 
@@ -373,8 +373,8 @@ namespace ZalroTro.Mobile.Shared.DataAccess
             {
                 // The id is looked up among the request-type lookups. A missing entry gives the
                 // NotFound text.
-                var recordList = dbConnection.Table<LookupEntity>().Where(l => l.LookupType == (int)LookupType.RequestTypes && l.Id == absenceRequestID).FirstOrDefault();
-                return recordList != null ? recordList.Description : CommonStrings.NotFound;
+                var record = dbConnection.Table<LookupEntity>().Where(l => l.LookupType == (int)LookupType.RequestTypes && l.Id == absenceRequestID).FirstOrDefault();
+                return record != null ? record.Description : CommonStrings.NotFound;
             }
         }
         public static List<ZalroTro.Mobile.Shared.SwagProxy.EmployeeDependent> GetSwagProxyEmployeeDependentsList()

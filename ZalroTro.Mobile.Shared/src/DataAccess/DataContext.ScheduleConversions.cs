@@ -638,15 +638,15 @@ namespace ZalroTro.Mobile.Shared.DataAccess
                 // Both conditions are needed because ids are only unique within one lookup type.
                 // Matching on Id alone could return a job, task or cost-center entry that has the
                 // same number.
-                var list = conn.Table<Presentation.Mobile.LookupEntity>()
+                var lookup = conn.Table<Presentation.Mobile.LookupEntity>()
                         .Where(l => l.LookupType == (int)Mobile.Shared.Enums.LookupEntityType.AbsencePolicy && l.Id == absencePolicyID)
                         .FirstOrDefault();
                 // A missing policy yields the localized "not found" string, never null. Callers
                 // can show the result directly, but they cannot tell a missing policy from one
                 // whose description reads the same.
-                if (list != null)
+                if (lookup != null)
                 {
-                    return list.Description;
+                    return lookup.Description;
                 }
                 else
                 {
