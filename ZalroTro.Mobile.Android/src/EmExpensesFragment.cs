@@ -120,9 +120,9 @@ namespace ZalroTro.Mobile.Android
         public override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
-            // -1 is Android's RESULT_OK. Only a successful return from the expense screen forces a
+            // Only a successful return from the expense screen forces a
             // sync, and the request code is not checked.
-            if ((int)resultCode == -1)
+            if (resultCode == Result.Ok)
             {
                 SyncExpenses(true);
             }

@@ -137,7 +137,7 @@ namespace ZalroTro.Mobile.Android
                 _progressDialog.Dismiss();
                 // The progress dialog opened before the punch screen is closed first, so cancelled
                 // or failed results still remove it.
-                if ((int)resultCode != (int)Result.Ok)
+                if (resultCode != Result.Ok)
                     return;
                 if (requestCode == SchedulePunch)
                 {

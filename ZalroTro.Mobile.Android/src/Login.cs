@@ -121,7 +121,7 @@ namespace ZalroTro.Mobile.Android
 
             var googleUsers = Helper.RetrieveGoogleUser(this); //List of accounts connected to Google
 
-            if ((int)resultCode == (int)Result.Ok)
+            if (resultCode == Result.Ok)
             {
                 if (requestCode == RC_SIGN_IN)
                 {

@@ -327,7 +327,7 @@ namespace ZalroTro.Mobile.Android
 
             // Only an Ok result carrying an ID above zero adds a line. A cancelled lookup changes
             // nothing.
-            if ((int)resultCode == (int)Result.Ok && data.GetIntExtra("ID", -1) > 0)
+            if (resultCode == Result.Ok && data.GetIntExtra("ID", -1) > 0)
             {
                 var createNew = false;
                 // requestCode is the CheckDetailRecordType that AddDetail passed as the request

@@ -75,9 +75,9 @@ namespace ZalroTro.Mobile.Android
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
-            // -1 is Android's RESULT_OK. A cancelled child, such as one left with the back button,
+            // A cancelled child, such as one left with the back button,
             // leaves this screen as it is.
-            if ((int)resultCode == -1)
+            if (resultCode == Result.Ok)
             {
                 var finish = data == null ? false : data.GetBooleanExtra("finishProcess", false);
                 // Request code 100 is the instant run started by RunInstantPayroll. If it returns

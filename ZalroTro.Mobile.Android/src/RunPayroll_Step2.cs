@@ -129,7 +129,7 @@ namespace ZalroTro.Mobile.Android
             // Every return lands here, including from the detail view and preview, which both use
             // request code 0. Only an OK result from the employee lookup adds entries; the list
             // refill at the end runs for every result.
-            if ((int)resultCode == (int)Result.Ok)
+            if (resultCode == Result.Ok)
             {
                 if (requestCode == SelecteEmployee)
                 {
