@@ -36,7 +36,7 @@ namespace ZalroTro.Mobile.Android
             {
                 global::Android.OS.PowerManager powerManager = (global::Android.OS.PowerManager)global::Android.App.Application.Context.GetSystemService(global::Android.Content.Context.PowerService);
                 // The SDK check comes first, so IsPowerSaveMode is only read on API 21 and later.
-                if ((int)global::Android.OS.Build.VERSION.SdkInt >= 21 && powerManager.IsPowerSaveMode)
+                if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.Lollipop && powerManager.IsPowerSaveMode)
                 {
                     return true;
                 }

@@ -306,9 +306,7 @@ namespace ZalroTro.Mobile.Android
 
         void FingerprintSignIn()
         {
-            BuildVersionCodes sdkInt = Build.VERSION.SdkInt;
-
-            if ((int)sdkInt < 23)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 using (var fingerprintManager = FingerprintManagerCompat.From(this))
                 {

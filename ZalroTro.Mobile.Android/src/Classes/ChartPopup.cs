@@ -377,12 +377,12 @@ namespace ZalroTro.Mobile.Android.Classes
                 // On API 24 and later, stable device densities up to 480 (xxhdpi) get smaller
                 // text. DensityDeviceStable does not exist before API 24, so older devices fall
                 // back to the pixel width and also shrink the dot and padding.
-                if ((int)Build.VERSION.SdkInt >= 24 && DisplayMetrics.DensityDeviceStable <= 480)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.N && DisplayMetrics.DensityDeviceStable <= 480)
                 {
                     textViewName.TextSize = 14f;
                     textViewValue.TextSize = 14f;
                 }
-                else if ((int)Build.VERSION.SdkInt < 24 && screenWidth < 600)
+                else if (Build.VERSION.SdkInt < BuildVersionCodes.N && screenWidth < 600)
                 {
                     textViewName.TextSize = 14f;
                     textViewValue.TextSize = 14f;
