@@ -150,7 +150,7 @@ namespace ZalroTro.Mobile.Android
 
             // Index within the filtered menu list, not the raw resource array. It is -1 when the
             // title was filtered out for this user.
-            var intexxx = navDrawerItems.FindIndex(i => i.getTitle() == title);
+            var menuIndex = navDrawerItems.FindIndex(i => i.getTitle() == title);
             // update the main content by replacing fragments
             if (fragment != null)
             {
@@ -171,10 +171,10 @@ namespace ZalroTro.Mobile.Android
                     m_DrawerList.SetItemChecked(0, true);
                     m_DrawerList.SetSelection(0);
                 }
-                else if (intexxx >= 0)
+                else if (menuIndex >= 0)
                 {
-                    m_DrawerList.SetItemChecked(intexxx, true);
-                    m_DrawerList.SetSelection(intexxx);
+                    m_DrawerList.SetItemChecked(menuIndex, true);
+                    m_DrawerList.SetSelection(menuIndex);
                 }
 
                 Title = title;
@@ -360,9 +360,9 @@ namespace ZalroTro.Mobile.Android
                 navDrawerItems = new List<LeftMenuItem>();
 
                 //check for different roles
-                for (var intyy = 0; intyy < navMenuTitles.Count(); intyy++)
+                for (var titleIndex = 0; titleIndex < navMenuTitles.Count(); titleIndex++)
                 {
-                    var title = navMenuTitles[intyy];
+                    var title = navMenuTitles[titleIndex];
 
                     var celltype = CellType.TYPE_ITEM;
                     // "Action" and "Logo" entries become separator cells, not tappable screens.
@@ -439,10 +439,10 @@ namespace ZalroTro.Mobile.Android
                     if (!Helper.IsAuthorizedWithActionAndControl(Constants.EmployeeExpenseAddress, "View", "ExpenseRequests",
                         PresentationManager.RoleRights) &&
                         title == "EXPENSES") continue;
-                    // intyy indexes the unfiltered arrays, so each kept title keeps its own icon
+                    // titleIndex indexes the unfiltered arrays, so each kept title keeps its own icon
                     // even after earlier titles were skipped. GetResourceId returns -1 when no
                     // icon resource is at that position.
-                    navDrawerItems.Add(new LeftMenuItem(navMenuTitles[intyy], navMenuIcons.GetResourceId(intyy, -1),
+                    navDrawerItems.Add(new LeftMenuItem(navMenuTitles[titleIndex], navMenuIcons.GetResourceId(titleIndex, -1),
                         (int) celltype));
                 }
 
@@ -585,7 +585,7 @@ namespace ZalroTro.Mobile.Android
             }
             else
             {
-                var incal = navDrawerItems[itemClickEventArgs.Position];
+                var clickedItem = navDrawerItems[itemClickEventArgs.Position];
 
                 var imageView = itemClickEventArgs.View.FindViewById<ImageView>(Resource.Id.leftMenuIcon);
                 // Only rows whose layout contains leftMenuIcon highlight and navigate. Other rows
@@ -598,7 +598,7 @@ namespace ZalroTro.Mobile.Android
                     imageView.Alpha = 1f;
                     layout.SetBackgroundColor(Color.ParseColor("#45C3F4"));
                     arrow.Visibility = ViewStates.Visible;
-                    DisplayView(incal.getTitle());
+                    DisplayView(clickedItem.getTitle());
                 }
             }
         }

@@ -104,9 +104,9 @@ namespace ZalroTro.Mobile.Android
                         // Every employee key in group 0 must have a matching entry in
                         // internalEmps, because First throws when none is found. The exception is
                         // caught by the handler below, which logs it.
-                        var internalEmpx = internalEmps.Where(x => x.EmployeeID == item.Key).First();
-                        if (internalEmpx != null)
-                            schedules.Add(internalEmpx);
+                        var matchingEmployee = internalEmps.Where(x => x.EmployeeID == item.Key).First();
+                        if (matchingEmployee != null)
+                            schedules.Add(matchingEmployee);
                     }
                     if (sortBy.Equals("A-Z"))
                         schedules = schedules.OrderBy(x => x.FirstName).ToList();

@@ -57,7 +57,7 @@ namespace ZalroTro.Mobile.Android
 
                 string payrolls = _timeCardService.GetPayrollList(@params[0].ToString(), @params[1].ToString(), @params[2].ToString(), lastUpdate);
 
-                string payrollDetail12 = _timeCardService.GetPayrolEarningsAndDeductionlList(@params[0].ToString(), @params[1].ToString(), @params[2].ToString(), lastUpdate);
+                string payrollDetailJson = _timeCardService.GetPayrolEarningsAndDeductionlList(@params[0].ToString(), @params[1].ToString(), @params[2].ToString(), lastUpdate);
 
                 // Deleted IDs are fetched with the stored user credentials, not with the task
                 // parameters.
@@ -81,7 +81,7 @@ namespace ZalroTro.Mobile.Android
 
                 DataContext.RefreshPayCalendarsTable(Helper.DeSerializeGenericList<PayCalendar>(payrolls), serverDateTime);
 
-              DataContext.RefreshPayCalendarsDetailTable(Helper.DeSerializeGenericList<PayCalendarDetail>(payrollDetail12), serverDateTime);
+              DataContext.RefreshPayCalendarsDetailTable(Helper.DeSerializeGenericList<PayCalendarDetail>(payrollDetailJson), serverDateTime);
 
                 return "";
             }

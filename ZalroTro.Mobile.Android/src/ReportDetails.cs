@@ -522,10 +522,10 @@ namespace ZalroTro.Mobile.Android
                         };
 
                         // this is just dp to pixel convert so it works on all screens
-                        int xx = Helper.ConvertDpToPixel(this, 10);
+                        int xOffset = Helper.ConvertDpToPixel(this, 10);
                         // A negative y offset lifts the popup over the button row: the search
                         // button height plus 15 px.
-                        popup.ShowAsDropDown(btnSearchBy, xx, -(btnSearch.Height + 15));
+                        popup.ShowAsDropDown(btnSearchBy, xOffset, -(btnSearch.Height + 15));
                     }
                 },350);
             };

@@ -47,12 +47,12 @@ namespace ZalroTro.Mobile.Android
                 // Server time is read before the lists are downloaded. Changes made on the server
                 // during the download then fall after this stamp and are fetched again next time.
                 var serverTime = _timeCardService.GetServerDateTime();
-                var syncObjet = DataContext.GetSystemModule(SystemModuleType.EmployeeRequests);
+                var systemModule = DataContext.GetSystemModule(SystemModuleType.EmployeeRequests);
                 // Stays null when no sync record exists, and both server calls then get null.
                 DateTime? yearMonth = null;
-                if (syncObjet != null)
+                if (systemModule != null)
                 {
-                    yearMonth = syncObjet.LastUpdate;
+                    yearMonth = systemModule.LastUpdate;
                 }
 
 
@@ -137,10 +137,10 @@ namespace ZalroTro.Mobile.Android
         {
             base.OnPreExecute();
 
-            var syncObjet = DataContext.GetSystemModule(SystemModuleType.EmployeeRequests);
+            var systemModule = DataContext.GetSystemModule(SystemModuleType.EmployeeRequests);
             // A null LastUpdate means no request sync has completed yet; only the dialog text
             // differs.
-            if (syncObjet == null || syncObjet.LastUpdate == null)
+            if (systemModule == null || systemModule.LastUpdate == null)
             {
                 ShowProgress = true;
                 _progressDialog = new CustomProgressDialog(_context, "Loading Data First Time In Progress...");

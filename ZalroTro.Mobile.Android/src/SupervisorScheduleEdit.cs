@@ -1613,8 +1613,8 @@ namespace ZalroTro.Mobile.Android
 					{
 						try
 						{
-							var enf = ScheduleFull.GetInstance(_timeCardService.GetScheduleDetailsFull(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, estStartDate, estEndDate, GlobalContext.PresentationManager.SelectedEmployeeID));
-							tcs.TrySetResult(enf);
+							var fullSchedule = ScheduleFull.GetInstance(_timeCardService.GetScheduleDetailsFull(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, estStartDate, estEndDate, GlobalContext.PresentationManager.SelectedEmployeeID));
+							tcs.TrySetResult(fullSchedule);
 
 							// Cleared only on success, so a failed fetch is tried again on the
 							// next search.

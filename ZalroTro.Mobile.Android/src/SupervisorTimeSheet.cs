@@ -241,8 +241,8 @@ namespace ZalroTro.Mobile.Android
 
             // The arrow buttons and these background layouts both trigger the same navigation, so
             // either can be tapped.
-            var downreucrrent = FindViewById<RelativeLayout>(Resource.Id.btnDown);
-            var nextreucrrent = FindViewById<RelativeLayout>(Resource.Id.BtnNextBG);
+            var previousPayrollLayout = FindViewById<RelativeLayout>(Resource.Id.btnDown);
+            var nextPayrollLayout = FindViewById<RelativeLayout>(Resource.Id.BtnNextBG);
 
             btnBack.Click +=
                 delegate
@@ -251,7 +251,7 @@ namespace ZalroTro.Mobile.Android
                     Helper.Debounce(() => Finish(), 350);
                 };
 
-            downreucrrent.Click +=
+            previousPayrollLayout.Click +=
                 delegate
                 {
                     Helper.Debounce(() => PreviousPayroll(), 350);
@@ -263,7 +263,7 @@ namespace ZalroTro.Mobile.Android
                     Helper.Debounce(() => PreviousPayroll(), 350);
                 };
 
-            nextreucrrent.Click +=
+            nextPayrollLayout.Click +=
                delegate
                {
                    Helper.Debounce(() => NextPayroll(), 350);

@@ -565,12 +565,12 @@ namespace ZalroTro.Mobile.Android
         #region Activity Actions
         void listView_ItemClick(AdapterView.ItemClickEventArgs e)
         {
-            var testItem = adapter.GetItemAtPosition(e.Position);
+            var selectedItem = adapter.GetItemAtPosition(e.Position);
 
             var _intent = new Intent();
             _intent.SetClass(this, typeof(LookupEntityForm));
             _intent.PutExtra("ParentPosition", e.Position);
-            _intent.PutExtra("TopLable", testItem.Title);
+            _intent.PutExtra("TopLable", selectedItem.Title);
 
             //Get select text
             var convertView = costCenterLV.GetChildAt(e.Position);

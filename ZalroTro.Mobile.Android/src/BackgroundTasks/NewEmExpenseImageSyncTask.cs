@@ -60,17 +60,17 @@ namespace ZalroTro.Mobile.Android.BackgroundTasks
             // Only expenses that have an attachment id but no stored image are downloaded.
             var needsDownload = expenseList.Where(x => x.AttachmentID.HasValue && x.Attachment == null).ToList();
 
-            var remn = needsDownload.ToList();
+            var remaining = needsDownload.ToList();
 
             try
             {
                 // Works in batches of 10 concurrent downloads. For example, 23 images run as 10,
                 // 10 and 3.
-                while (remn.Any())
+                while (remaining.Any())
                 {
                     var chunk =
-                    remn.Take(10).ToList();
-                    remn = remn.Skip(10).ToList();
+                    remaining.Take(10).ToList();
+                    remaining = remaining.Skip(10).ToList();
                     System.Collections.Generic.IEnumerable<System.Threading.Tasks.Task> tasks =
                         chunk.Select(StartGetImageById);
                     await Task.WhenAll(tasks).ConfigureAwait(false);
