@@ -205,9 +205,9 @@ namespace ZalroTro.Mobile.Android
         private void FontSetup()
         {
             // These three views are looked up here on each call and are not kept in fields.
-            var workPhoneTextView = this.FindViewById<TextView>(2131298219);
-            var mobilePhoneTextView = this.FindViewById<TextView>(2131298229);
-            var extTextView = this.FindViewById<TextView>(2131298223);
+            var workPhoneTextView = this.FindViewById<TextView>(Resource.Id.WorkPhoneTextView);
+            var mobilePhoneTextView = this.FindViewById<TextView>(Resource.Id.MobilePhoneTextView);
+            var extTextView = this.FindViewById<TextView>(Resource.Id.ExtTextView);
             backButton.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
             emergencyContactDetailHeaderText.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
             employeeName.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Normal);
@@ -297,7 +297,7 @@ namespace ZalroTro.Mobile.Android
             this.employeeName = this.FindViewById<TextView>(Resource.Id.EmployeeNameTextView);
             this.relationshipTextView = this.FindViewById<TextView>(Resource.Id.RelationshipTextView);
             this.mobilePhoneNumberEditText = this.FindViewById<TextView>(Resource.Id.MobilePhoneNumberEditText);
-            this.workPhoneNumberTextView = this.FindViewById<TextView>(2131298227);
+            this.workPhoneNumberTextView = this.FindViewById<TextView>(Resource.Id.WorkPhoneNumberTextView);
             this.emailEditText = this.FindViewById<TextView>(Resource.Id.EmailEditText);
             this.addressLine1EditText = this.FindViewById<TextView>(Resource.Id.AddressLine1EditText);
             this.addressLine2EditText = this.FindViewById<TextView>(Resource.Id.AddressLine2EditText);

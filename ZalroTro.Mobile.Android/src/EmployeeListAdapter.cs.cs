@@ -199,7 +199,7 @@ namespace ZalroTro.Mobile.Android
                         holder.Hours = view.FindViewById<TextView>(Resource.Id.txtHours);
                         holder.ApprovedButton = view.FindViewById<ImageView>(Resource.Id.approveMark);
                         holder.ExceptionCount = view.FindViewById<TextView>(Resource.Id.exceptionCount);
-                        holder.ExceptionsIcon = view.FindViewById<ImageView>(2131298338);
+                        holder.ExceptionsIcon = view.FindViewById<ImageView>(Resource.Id.exceptionsIcon);
                         holder.ExceptionWarninsgRL = view.FindViewById<RelativeLayout>(Resource.Id.exceptionWarningRl);
                         
                         holder.ExceptionCount.SetTypeface(ZalroTroFonts.CeraBold(), TypefaceStyle.Normal);
@@ -295,7 +295,7 @@ namespace ZalroTro.Mobile.Android
                         // The employee ID goes under a keyed tag because the plain Tag holds the
                         // holder. Checkbox_Event reads both. Removing the handler before adding it
                         // keeps a single subscription.
-                        holder.ck1.SetTag(2131624009, item.EmployeeID);
+                        holder.ck1.SetTag(Resource.String.employee_list_check_tag, item.EmployeeID);
                         holder.ck1.Tag = holder;
 
                         holder.ck1.Click -= Checkbox_Event;
@@ -322,7 +322,7 @@ namespace ZalroTro.Mobile.Android
             Helper.Debounce(() =>
             {
                 var holder = (ViewHolder)((CheckBox)sender).Tag;
-                var empID = (int)holder.ck1.GetTag(2131624009);
+                var empID = (int)holder.ck1.GetTag(Resource.String.employee_list_check_tag);
                 // In schedule edit only one employee stays selected. The previously checked box is
                 // cleared, greyed and set false in _selected before the new one is recorded.
                 if (isScheduleEdit)

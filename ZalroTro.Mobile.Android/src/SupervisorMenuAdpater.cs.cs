@@ -54,7 +54,7 @@ namespace ZalroTro.Mobile.Android
             {
                 view = context.LayoutInflater.Inflate(Resource.Layout.LvSupervisorMenuRow, null);
                 
-                view.FindViewById<TextView>(2131297330).Text = employee.Title;
+                view.FindViewById<TextView>(Resource.Id.supervisor_menu_title).Text = employee.Title;
             }
             else
             {
@@ -66,11 +66,11 @@ namespace ZalroTro.Mobile.Android
                 // the icon is hidden with Gone so it takes no space.
                 if (employee.ImagePath != null)
                 {
-                    view.FindViewById<ImageView>(2131298030).SetImageResource(employee.ImagePath.Value);
+                    view.FindViewById<ImageView>(Resource.Id.action_menu_icon).SetImageResource(employee.ImagePath.Value);
                 }
                 else
                 {
-                    view.FindViewById<ImageView>(2131298030).Visibility = ViewStates.Gone;
+                    view.FindViewById<ImageView>(Resource.Id.action_menu_icon).Visibility = ViewStates.Gone;
                 }
             }
 
