@@ -523,16 +523,14 @@ namespace ZalroTro.Mobile.Android
         {
             // Truncates toward zero. For example, 40 dp at density 2.75 gives 110 px, and 41 dp
             // gives 112 px, not 112.75.
-            var Px = (int)(dpValue * c.Resources.DisplayMetrics.Density);
-            return Px;
+            return (int)(dpValue * c.Resources.DisplayMetrics.Density);
         }
 
         //Converts pixels to dp for proper height placement
         public static int ConvertPixelsToDp(Context c, float pixelValue)
         {
             // Truncates toward zero. For example, 1920 px at density 2.75 gives 698 dp.
-            var Dp = (int)(pixelValue / c.Resources.DisplayMetrics.Density);
-            return Dp;
+            return (int)(pixelValue / c.Resources.DisplayMetrics.Density);
         }
 
         /// <summary>

@@ -214,8 +214,7 @@ namespace ZalroTro.Mobile.Android
         public static byte[] Base64ToByteArray(string base64Image)
         {
             // Throws FormatException for text that is not valid base64.
-            var result = System.Convert.FromBase64String(base64Image);
-            return result;
+            return System.Convert.FromBase64String(base64Image);
         }
 
         private static async Task<BitmapFactory.Options> GetBitmapOptionsOfImage(byte[] imageBytes)

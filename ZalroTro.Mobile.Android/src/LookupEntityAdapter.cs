@@ -185,7 +185,7 @@ namespace ZalroTro.Mobile.Android
                 if (position == 1 && isJob && !GlobalContext.IsSupervisor)
                 {
                     var jobAndCoord = LocationTools.jobAndCoordsList?.Where(x => x.JobCode == item.Code).FirstOrDefault();
-                    if (jobAndCoord != null && jobAndCoord.Latitude != Convert.ToDouble(0) && jobAndCoord.Longitude != Convert.ToDouble(0))
+                    if (jobAndCoord != null && jobAndCoord.Latitude != 0 && jobAndCoord.Longitude != 0)
                     {
                         holder.ClosestJobTV.Visibility = ViewStates.Visible;
                     }

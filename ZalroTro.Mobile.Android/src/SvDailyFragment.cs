@@ -339,8 +339,7 @@ namespace ZalroTro.Mobile.Android
         {
             using (var db = new DataContext().GetDataContextConnection())
             {
-                var InternalEmployeeList = db.Table<InternalEmployee>().ToList();
-                return InternalEmployeeList;
+                return db.Table<InternalEmployee>().ToList();
             }
         }
 
@@ -431,8 +430,7 @@ namespace ZalroTro.Mobile.Android
                 list = DataContext.GetLookupByType(LookupType.Expenses);
             }
 
-            var returnList = list.Where(x => x.InActive == false).ToList();
-            return returnList;
+            return list.Where(x => x.InActive == false).ToList();
         }
 
         /// <summary>
