@@ -116,18 +116,18 @@ namespace ZalroTro.Mobile.Android
                     holder.ExpenseImage.SetBackgroundResource(Resource.Drawable.receipt);
                     var imageWidths = Helper.ConvertDpToPixel(activity, 35);
                     var imageHeights = Helper.ConvertDpToPixel(activity, 35);
-                    var paramsIV1 = holder.ExpenseImage.LayoutParameters;
-                    paramsIV1.Width = imageWidths;
-                    paramsIV1.Height = imageHeights;
-                    holder.ExpenseImage.LayoutParameters = paramsIV1;
+                    var imageParams = holder.ExpenseImage.LayoutParameters;
+                    imageParams.Width = imageWidths;
+                    imageParams.Height = imageHeights;
+                    holder.ExpenseImage.LayoutParameters = imageParams;
                 } else{
                     holder.ExpenseImage.SetBackgroundResource(0);
                     var imageWidths = Helper.ConvertDpToPixel(activity, 25);
                     var imageHeights = Helper.ConvertDpToPixel(activity, 25);
-                    var paramsIV1 = holder.ExpenseImage.LayoutParameters;
-                    paramsIV1.Width = imageWidths;
-                    paramsIV1.Height = imageHeights;
-                    holder.ExpenseImage.LayoutParameters = paramsIV1;
+                    var imageParams = holder.ExpenseImage.LayoutParameters;
+                    imageParams.Width = imageWidths;
+                    imageParams.Height = imageHeights;
+                    holder.ExpenseImage.LayoutParameters = imageParams;
                 }
                 
 

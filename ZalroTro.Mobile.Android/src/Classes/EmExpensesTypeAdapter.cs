@@ -120,21 +120,21 @@ namespace ZalroTro.Mobile.Android.Classes
 
                     int width = Helper.ConvertDpToPixel(activity, 35);
                     int height = Helper.ConvertDpToPixel(activity, 35);
-                    var dotDetailssWdith = viewHolder.ExpenseImage.LayoutParameters;
-                    dotDetailssWdith.Width = width;
-                    dotDetailssWdith.Height = height;
+                    var imageParams = viewHolder.ExpenseImage.LayoutParameters;
+                    imageParams.Width = width;
+                    imageParams.Height = height;
 
-                    viewHolder.ExpenseImage.LayoutParameters = dotDetailssWdith;
+                    viewHolder.ExpenseImage.LayoutParameters = imageParams;
                 }
                 else
                 {
                     int width = Helper.ConvertDpToPixel(activity, 25);
                     int height = Helper.ConvertDpToPixel(activity, 25);
-                    var dotDetailssWdith = viewHolder.ExpenseImage.LayoutParameters;
-                    dotDetailssWdith.Width = width;
-                    dotDetailssWdith.Height = height;
+                    var imageParams = viewHolder.ExpenseImage.LayoutParameters;
+                    imageParams.Width = width;
+                    imageParams.Height = height;
 
-                    viewHolder.ExpenseImage.LayoutParameters = dotDetailssWdith;
+                    viewHolder.ExpenseImage.LayoutParameters = imageParams;
                 }
 
                 // Weekday name, short month, two-digit day, then the year. "yyy" still prints
