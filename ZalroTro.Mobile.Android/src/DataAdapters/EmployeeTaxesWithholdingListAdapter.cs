@@ -141,7 +141,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
 
                     // No-withholding and dollar modes add 15 dp of right padding, but only when
                     // there is none yet.
-                    if (TaxItem_AdditionalWithholdingAmount.PaddingRight == 0) TaxItem_AdditionalWithholdingAmount.SetPadding(0, 0, PixelsToDp(15), 0);
+                    if (TaxItem_AdditionalWithholdingAmount.PaddingRight == 0) TaxItem_AdditionalWithholdingAmount.SetPadding(0, 0, DpToPixels(15), 0);
 
                     break;
                 case AdditionalTaxType.FlatAmount:
@@ -154,7 +154,7 @@ namespace ZalroTro.Mobile.Android.DataAdapters
                     var lp1 = (LinearLayout.LayoutParams)TaxItem_AdditionalWithholdingAmount.LayoutParameters;
                     TaxItem_AdditionalWithholdingAmount.LayoutParameters = lp1;
 
-                    if (TaxItem_AdditionalWithholdingAmount.PaddingRight == 0) TaxItem_AdditionalWithholdingAmount.SetPadding(0, 0, PixelsToDp(15), 0);
+                    if (TaxItem_AdditionalWithholdingAmount.PaddingRight == 0) TaxItem_AdditionalWithholdingAmount.SetPadding(0, 0, DpToPixels(15), 0);
 
                     // Caps input at 6 characters, e.g. "1234.5" or "999999".
                     TaxItem_AdditionalWithholdingAmount.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(6)});
@@ -464,13 +464,13 @@ namespace ZalroTro.Mobile.Android.DataAdapters
                 if (displaySpecialExemptions)
                 {
                     LinearLayout.LayoutParams lpSpecialExemptions = (LinearLayout.LayoutParams)TaxItem_SpecialExemptionsRelativeLayout.LayoutParameters;
-                    lpSpecialExemptions.BottomMargin = PixelsToDp(10);
+                    lpSpecialExemptions.BottomMargin = DpToPixels(10);
                     TaxItem_SpecialExemptionsRelativeLayout.LayoutParameters = lpSpecialExemptions;
                 }
                 else
                 {
                     LinearLayout.LayoutParams lpExemptions = (LinearLayout.LayoutParams)TaxItem_ExemptionsRelativeLayout.LayoutParameters;
-                    lpExemptions.BottomMargin = PixelsToDp(10);
+                    lpExemptions.BottomMargin = DpToPixels(10);
                     TaxItem_ExemptionsRelativeLayout.LayoutParameters = lpExemptions;
 
                 }
@@ -607,11 +607,11 @@ namespace ZalroTro.Mobile.Android.DataAdapters
         }
 
         /// <summary>
-        /// Despite the name, this converts dp to pixels: dp times the system display density,
+        /// Converts dp to pixels: dp times the system display density,
         /// rounded to the nearest pixel. At density 2.75, 15 dp gives (int)(41.25 + 0.5) = 41 px,
         /// and 10 dp gives (int)(27.5 + 0.5) = 28 px.
         /// </summary>
-        private int PixelsToDp(int sizeInDp)
+        private int DpToPixels(int sizeInDp)
         {
             float density = global::Android.Content.Res.Resources.System.DisplayMetrics.Density;
             int pixels = (int)(sizeInDp * density + 0.5f);
