@@ -131,7 +131,7 @@ namespace ZalroTro.Mobile.Android
                 holder.Hours.Visibility = ViewStates.Visible;
                 // Format 0 shows hours and minutes; any other value shows decimal hours rounded to
                 // two places, e.g. 7.456 becomes "7.46 Hours".
-                if (TimeTools.GetHourFormat() == 0)
+                if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes)
                 {
                     holder.Hours.Text = TimeTools.GetHoursAndMinutesFromDecimalHours(item.Hours) + " Hours";
                 }
@@ -197,7 +197,7 @@ namespace ZalroTro.Mobile.Android
             {
                 TextView Hours = view.FindViewById<TextView>(Resource.Id.txtHours);
 
-                if (TimeTools.GetHourFormat() == 0)
+                if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes)
                 {
                     Hours.Text = TimeTools.GetHoursAndMinutesFromDecimalHours(absence.Hours) + " Hours";
                 }

@@ -889,7 +889,7 @@ namespace ZalroTro.Mobile.Android
                 {
                     // A hour format of 0 selects hours and minutes. Any other value shows decimal
                     // hours rounded to 2 places.
-                    if (TimeTools.GetHourFormat() == 0)
+                    if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes)
                     {
                         _workedHoursTv.Text = TimeTools.GetHoursAndMinutesFromDecimalHours(total);
                     }
@@ -1004,7 +1004,7 @@ namespace ZalroTro.Mobile.Android
                 });
 
                 string titleText = "";
-                if (TimeTools.GetHourFormat() == 0)
+                if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes)
                 {
                     titleText = TimeTools.GetHoursAndMinutesFromDecimalHours(hourEntry.Hours);
                 }
@@ -1409,7 +1409,7 @@ namespace ZalroTro.Mobile.Android
             string amountText = amount.ToString("C");
             if (title == "Hours")
             {
-                if (TimeTools.GetHourFormat() == 0)
+                if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes)
                 {
                     amountText = TimeTools.GetHoursAndMinutesFromDecimalHours(amount);
                 }

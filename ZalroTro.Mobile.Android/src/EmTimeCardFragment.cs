@@ -35,7 +35,7 @@ namespace ZalroTro.Mobile.Android
                 ListItem item = new ListItem
                 (
                 Enum.GetName(typeof(HourType), h.HourType),
-                TimeTools.GetHourFormat() == 0 ? TimeTools.GetHoursAndMinutesFromDecimalHours(h.Hours) : Math.Round(h.Hours, 2).ToString()
+                TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes ? TimeTools.GetHoursAndMinutesFromDecimalHours(h.Hours) : Math.Round(h.Hours, 2).ToString()
                 );
                 items.Add(item);
             }

@@ -260,7 +260,7 @@ namespace ZalroTro.Mobile.Android
                             // Format 0 shows hours and minutes. Any other value shows decimal
                             // hours rounded to two places, e.g. 7.456 gives "Hours 7.46" in the
                             // current culture.
-                            if (TimeTools.GetHourFormat() == 0)
+                            if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes)
                             {
                                 holder.Hours.Text = "Hours: " + TimeTools.GetHoursAndMinutesFromDecimalHours((decimal)timeCardItem.Hours);
                             }

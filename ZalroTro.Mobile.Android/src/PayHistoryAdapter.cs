@@ -46,7 +46,7 @@ namespace ZalroTro.Mobile.Android
             string val = "";
             // Format 0 shows hours and minutes. Any other value shows decimal hours rounded to two
             // places, so 7.456 gives "7.46 Hrs".
-            if (TimeTools.GetHourFormat() == 0)
+            if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes)
             {
                 val = TimeTools.GetHoursAndMinutesFromDecimalHours(hours);
             }

@@ -193,7 +193,7 @@ namespace ZalroTro.Mobile.Android
                                     // replaced by the hours-and-minutes text, so the next step
                                     // gets the same text that is shown.
                                     balance = results.Balance?.ToString("N2");
-                                    if (TimeTools.GetHourFormat() == 0)
+                                    if (TimeTools.GetHourFormat() == (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes)
                                     {
                                         var balString = TimeTools.GetHoursAndMinutesFromDecimalHours(results.Balance.Value);
                                         absenceSelectedValueTV.Text = balString + " Hours";

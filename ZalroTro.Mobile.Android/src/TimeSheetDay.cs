@@ -277,7 +277,7 @@ namespace ZalroTro.Mobile.Android
             {
                 // Hour format 0 shows hours and minutes; any other value shows decimal hours
                 // rounded to two places, e.g. 7.456 becomes "7.46".
-                var item = new ListItem(Enum.GetName(typeof(HourType), sumHour.HourType), TimeTools.GetHourFormat() == 0 ? TimeTools.GetHoursAndMinutesFromDecimalHours(sumHour.Hours) : (Math.Round(sumHour.Hours, 2)).ToString(), day.Exceptions);
+                var item = new ListItem(Enum.GetName(typeof(HourType), sumHour.HourType), TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes ? TimeTools.GetHoursAndMinutesFromDecimalHours(sumHour.Hours) : (Math.Round(sumHour.Hours, 2)).ToString(), day.Exceptions);
                 items.Add(item);
             }
 

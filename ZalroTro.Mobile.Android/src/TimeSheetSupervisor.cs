@@ -348,7 +348,7 @@ namespace ZalroTro.Mobile.Android
 		{
 			{
 				var hoursDisplay = "";
-                if (TimeTools.GetHourFormat() == 0)
+                if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes)
                 {
                     hoursDisplay = TimeTools.GetHoursAndMinutesFromDecimalHours(hours);
                 }

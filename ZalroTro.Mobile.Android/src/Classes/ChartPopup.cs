@@ -95,7 +95,7 @@ namespace ZalroTro.Mobile.Android.Classes
                 decimal totalHours = (dashboard?.Hours?.Any() == true) ? dashboard.Hours.Sum(x => x.Hours) : 0;
                 // Format 0 shows hours and minutes. Any other format shows two decimals with group
                 // separators, for example 1234.5 becomes "1,234.50".
-                if (TimeTools.GetHourFormat() == 0)
+                if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes)
                 {
                     centerChartTextView.Text = TimeTools.GetHoursAndMinutesFromDecimalHours(totalHours);
                 }
@@ -364,7 +364,7 @@ namespace ZalroTro.Mobile.Android.Classes
                 textViewValue.SetTypeface(ZalroTroFonts.Cera(), TypefaceStyle.Bold);
                 textViewValue.SetTextColor(Color.ParseColor("#373737"));
                 textViewValue.SetPadding(10, 0, 0, 0);
-                if (TimeTools.GetHourFormat() == 0)
+                if (TimeTools.GetHourFormat() == (int)Enums.HourFormat.Minutes)
                 {
                     textViewValue.Text = TimeTools.GetHoursAndMinutesFromDecimalHours(hourData.Hours);
                 }

@@ -72,7 +72,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             firstLoad = true;
             views = new Dictionary<int, TimeOffHoursAdapterViewHolder>();
             viewsCopy = new Dictionary<int, TimeOffHoursAdapterViewHolder>();
-            TimeOffStep2and3Activity._totalHoursTV.Text = TimeTools.GetHourFormat() == 0 ? TimeTools.GetHoursAndMinutesFromDecimalHours(totalHours) + " Hours" : Math.Round(totalHours, 2).ToString("N2") + " Hours";
+            TimeOffStep2and3Activity._totalHoursTV.Text = TimeTools.GetHourFormat() == (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes ? TimeTools.GetHoursAndMinutesFromDecimalHours(totalHours) + " Hours" : Math.Round(totalHours, 2).ToString("N2") + " Hours";
         }
 
         public override Java.Lang.Object GetItem(int position)
@@ -104,7 +104,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 // binds keep whatever the user entered.
                 if (!views.ContainsKey(position))
                 {
-                    holder.HoursValueTV.Text = TimeTools.GetHourFormat() == 0 ? "8:00" : "8.00";
+                    holder.HoursValueTV.Text = TimeTools.GetHourFormat() == (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes ? "8:00" : "8.00";
 
                     int sdkVersion = (int)Build.VERSION.SdkInt;
 
@@ -198,7 +198,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
         {
             // With format 0 only digits can be typed. The ":" is added by UpdateHours after two
             // digits, or by Hours_FocusChange.
-            if (TimeTools.GetHourFormat() == 0)
+            if (TimeTools.GetHourFormat() == (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes)
             {
                 holder.HoursValueTV.InputType = InputTypes.ClassNumber;
                 holder.HoursValueTV.KeyListener = DigitsKeyListener.GetInstance("0123456789");
@@ -281,7 +281,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             EditText et = (EditText)sender;
 
             // Runs on both gaining and losing focus.
-            if (TimeTools.GetHourFormat() == 0 && et.Text.Contains(":"))
+            if (TimeTools.GetHourFormat() == (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes && et.Text.Contains(":"))
             {
                 string[] split = et.Text.Split(":");
 
@@ -294,7 +294,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             }
 
             //Making sure that for example if time entered 88 and focus leaves then it will be shown as 88:00
-            if (TimeTools.GetHourFormat() == 0 && !e.HasFocus && !et.Text.Contains(":"))
+            if (TimeTools.GetHourFormat() == (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes && !e.HasFocus && !et.Text.Contains(":"))
             {
                 et.Text = et.Text + ":00";
             }
@@ -357,7 +357,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                                 // example, 9:00 to 17:30 adds 510 or 8.5.
                                 var difference = Convert.ToDateTime(endTime).Subtract(Convert.ToDateTime(startTime));
                                 var differenceInMinutes = (int)(difference.TotalMinutes);
-                                totalHours = totalHours + (TimeTools.GetHourFormat() == 0 ? differenceInMinutes : Math.Round(differenceInMinutes / 60m, 2));
+                                totalHours = totalHours + (TimeTools.GetHourFormat() == (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes ? differenceInMinutes : Math.Round(differenceInMinutes / 60m, 2));
                             }
                         }
                     }
@@ -366,7 +366,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                         if (!String.IsNullOrEmpty(hoursTimeText.Text))
                         {
                             // Added to fix: typing in just hour part and not the minutes, then the negative sign ("-") in hours clears the text
-                            if (TimeTools.GetHourFormat() == 0)
+                            if (TimeTools.GetHourFormat() == (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes)
                             {
                                 EditText step5ET = views.Values.ElementAt(i).HoursValueTV;
 
@@ -444,7 +444,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             triggerEvent = true;
             // Format 0 totals are minutes and are converted back to an hours display. The decimal
             // total is shown as is.
-            TimeOffStep2and3Activity._totalHoursTV.Text = TimeTools.GetHourFormat() == 0 ? TimeTools.GetHoursFromMinutes(Convert.ToInt32(totalHours)) + " Hours" : totalHours.ToString() + " Hours";
+            TimeOffStep2and3Activity._totalHoursTV.Text = TimeTools.GetHourFormat() == (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes ? TimeTools.GetHoursFromMinutes(Convert.ToInt32(totalHours)) + " Hours" : totalHours.ToString() + " Hours";
             return;
         }
 

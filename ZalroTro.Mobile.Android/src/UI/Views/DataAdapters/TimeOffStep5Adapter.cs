@@ -132,7 +132,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
             if (hoursSwitch.Checked)
             {
-                if (TimeTools.GetHourFormat() == 0)
+                if (TimeTools.GetHourFormat() == (int)ZalroTro.Presentation.Mobile.Enums.HourFormat.Minutes)
                 {
                     // Text without a colon is read as whole hours with empty minutes.
                     string[] split = hoursTimeTextView.Text.Split(":");
