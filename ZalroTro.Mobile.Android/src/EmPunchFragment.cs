@@ -395,7 +395,7 @@ namespace ZalroTro.Mobile.Android
                     MediaStore.Images.ImageColumns.DateTaken,
                     MediaStore.Images.ImageColumns.MimeType
                 };
-                var imageCursor =((Context)(mActivity)).ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri,
+                var imageCursor = mActivity.ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri,
                     imageProjection, null, null, $"{MediaStore.Images.ImageColumns.DateTaken} DESC");
                 if (imageCursor.MoveToFirst())
                 {
@@ -412,7 +412,7 @@ namespace ZalroTro.Mobile.Android
                             // "_id" is the same column as ImageColumns.Id in the projection.
                             var image_id = imageCursor.GetLong(imageCursor.GetColumnIndexOrThrow("_id"));
                             global::Android.Net.Uri uri = ContentUris.WithAppendedId(MediaStore.Images.Media.ExternalContentUri, image_id);
-                            ((Context)(mActivity)).ContentResolver.Delete(uri,null,null);
+                            mActivity.ContentResolver.Delete(uri,null,null);
                         }
                         catch (Exception ex)
                         {

@@ -802,7 +802,7 @@ namespace ZalroTro.Mobile.Android
 
             Dialog imageDialog = new Dialog(_mActivity, Resource.Style.EmployeeImageDialog);
 
-            View view = ((Activity)_mActivity).LayoutInflater.Inflate(Resource.Layout.EmployeeDetailImageViewDialog, null);
+            View view = _mActivity.LayoutInflater.Inflate(Resource.Layout.EmployeeDetailImageViewDialog, null);
             ImageView image = view.FindViewById<ImageView>(Resource.Id.EmployeeImageView);
 
             // Without image bytes, the viewer shows the layout's default image.

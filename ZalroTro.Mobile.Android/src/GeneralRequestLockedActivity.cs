@@ -276,7 +276,7 @@ namespace ZalroTro.Mobile.Android
   {
    set
    {
-    ((TextView)txtStatus).Text = Enum.GetName(typeof(EmployeeRequestStatus), value);
+    txtStatus.Text = Enum.GetName(typeof(EmployeeRequestStatus), value);
     // A status name with no case leaves the current icon unchanged.
     switch (txtStatus.Text)
     {

@@ -149,10 +149,10 @@ namespace ZalroTro.Mobile.Android
             userImage = null;
             if (!supervisor && this.employee != null)
             {
-                userImage = ((TimeCardService)_timeCardService).GetEmployeeDirecotryImage(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, employee.EmployeeID);
+                userImage = _timeCardService.GetEmployeeDirecotryImage(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, employee.EmployeeID);
             }
             else
-                userImage = ((TimeCardService)_timeCardService).GetUserImage(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType);
+                userImage = _timeCardService.GetUserImage(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType);
 
             ImageLoad(userImageView, userImage);
         }
@@ -354,7 +354,7 @@ namespace ZalroTro.Mobile.Android
                 // hidden when the job title is empty.
                 if (!isSupervisor)
                 {
-                    string emp = ((TimeCardService)_timeCardService).GetEmployeeInfo(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType);
+                    string emp = _timeCardService.GetEmployeeInfo(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType);
                     employee = EmployeeDirectory.GetInstance(emp);
                     itemTitle = menuItems[position].getTitle();
                     txtTitle.Text = employee.Name;
@@ -680,7 +680,7 @@ namespace ZalroTro.Mobile.Android
                 // With no photo, this goes straight to the add-photo choices.
                 if (isImageSet)
                 {
-                    userImage = ((TimeCardService)_timeCardService).GetUserImage(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType);
+                    userImage = _timeCardService.GetUserImage(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType);
                     LoadPhoto();
                 }
                 else
@@ -849,23 +849,23 @@ namespace ZalroTro.Mobile.Android
             userImageView = convertView.FindViewById<ImageView>(Resource.Id.userImageView);
 
             jobTextView = (TextView)convertView.FindViewById(Resource.Id.txtjobtitle);
-            profileButton = (Button)convertView.FindViewById<Button>(Resource.Id.profileButton);
-            preferencesButton = (Button)convertView.FindViewById<Button>(Resource.Id.preferencesButton);
-            logoutButton = (Button)convertView.FindViewById<Button>(Resource.Id.logoutButton);
-            relativeLayout = (RelativeLayout)convertView.FindViewById<RelativeLayout>(Resource.Id.relativeLayout);
+            profileButton = convertView.FindViewById<Button>(Resource.Id.profileButton);
+            preferencesButton = convertView.FindViewById<Button>(Resource.Id.preferencesButton);
+            logoutButton = convertView.FindViewById<Button>(Resource.Id.logoutButton);
+            relativeLayout = convertView.FindViewById<RelativeLayout>(Resource.Id.relativeLayout);
             relativeLayoutRoundBackground = convertView.FindViewById<RelativeLayout>(Resource.Id.relativeLayoutRoundBackground);
             profilePictureChangeRL = convertView.FindViewById<RelativeLayout>(Resource.Id.relativeLayout5);
             profilePicChangeButton = convertView.FindViewById<Button>(Resource.Id.profilePictureChangeButton);
-            profileLinearLayout = (RelativeLayout)convertView.FindViewById<RelativeLayout>(Resource.Id.profileLinearLayout);
+            profileLinearLayout = convertView.FindViewById<RelativeLayout>(Resource.Id.profileLinearLayout);
             profileImageView = convertView.FindViewById<ImageView>(Resource.Id.profileImageView);
             profileArrow = convertView.FindViewById<ImageView>(Resource.Id.profileArrow);
             preferencesArrow = convertView.FindViewById<ImageView>(Resource.Id.preferencesArrow);
-            preferencesLinearLayout = (RelativeLayout)convertView.FindViewById<RelativeLayout>(Resource.Id.preferencesLinearLayout);
+            preferencesLinearLayout = convertView.FindViewById<RelativeLayout>(Resource.Id.preferencesLinearLayout);
             preferencesImageView = convertView.FindViewById<ImageView>(Resource.Id.preferencesImageView);
 
-            switchUserAccountLayout = (RelativeLayout)convertView.FindViewById<RelativeLayout>(Resource.Id.switchUserAccountLayout);
-            switchUserButton = (Button)convertView.FindViewById<Button>(Resource.Id.switchUserButton);
-            logoutLinearLayout = (LinearLayout)convertView.FindViewById<LinearLayout>(Resource.Id.logoutLinearLayout);
+            switchUserAccountLayout = convertView.FindViewById<RelativeLayout>(Resource.Id.switchUserAccountLayout);
+            switchUserButton = convertView.FindViewById<Button>(Resource.Id.switchUserButton);
+            logoutLinearLayout = convertView.FindViewById<LinearLayout>(Resource.Id.logoutLinearLayout);
 
             arrowImageView = convertView.FindViewById<ImageView>(Resource.Id.arrowImageView);
             profileDropdownArrow = convertView.FindViewById<ImageView>(Resource.Id.profileDropdownArrow);
@@ -952,7 +952,7 @@ namespace ZalroTro.Mobile.Android
         /// </summary>
         void RemoveImageFromServer()
         {
-            ((TimeCardService)_timeCardService).DeleteUserImage(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType);
+            _timeCardService.DeleteUserImage(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType);
         }
     }
 }

@@ -565,9 +565,9 @@ namespace ZalroTro.Mobile.Android
         void SetupLayout()
         {
             var topNav = this.FindViewById<RelativeLayout> (Resource.Id.topNav);
-            btnBack = (Button)this.FindViewById<Button> (Resource.Id.btnBack);
-            btnSubmit = (ImageButton)this.FindViewById<ImageButton> (Resource.Id.btnSubmit);
-            txtTopLable = (TextView)this.FindViewById<TextView> (Resource.Id.txtTopLable);
+            btnBack = this.FindViewById<Button> (Resource.Id.btnBack);
+            btnSubmit = this.FindViewById<ImageButton> (Resource.Id.btnSubmit);
+            txtTopLable = this.FindViewById<TextView> (Resource.Id.txtTopLable);
             chkSelected = this.FindViewById<Button>(Resource.Id.chkSelected);
             txtSearch = FindViewById<EditText>(Resource.Id.txtSearch);
             btnSearch = FindViewById<ImageButton>(Resource.Id.btnSearch);

@@ -102,7 +102,7 @@ namespace ZalroTro.Mobile.Android
                 holder.ck1.Click += delegate (object sender, EventArgs e)
                 {
                     Helper.Debounce(() => {
-                        CheckBox ck = holder.ck1 as CheckBox;
+                        CheckBox ck = holder.ck1;
                         // The tag is reset on every bind, so it always holds the id of the item
                         // currently shown in this row.
                         int id = (int)ck.GetTag(Resource.Id.idRow);

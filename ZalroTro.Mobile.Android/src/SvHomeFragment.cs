@@ -336,7 +336,7 @@ namespace ZalroTro.Mobile.Android
             {
                 if (map != null && loc != null)
                 {
-                    Location currentLocation = (Location)loc;
+                    Location currentLocation = loc;
                     LatLng latLng = new LatLng(currentLocation.Latitude, currentLocation.Longitude);
                     var builder = CameraPosition.InvokeBuilder();
                     builder.Target(latLng);
@@ -356,7 +356,7 @@ namespace ZalroTro.Mobile.Android
                 }
                 if (map != null && loc != null)
                 {
-                    Location currentLocation = (Location)loc;
+                    Location currentLocation = loc;
                     locationEntity.Latitude = currentLocation.Latitude.ToString();
                     locationEntity.Longitude = currentLocation.Longitude.ToString();
                 }
@@ -879,7 +879,7 @@ namespace ZalroTro.Mobile.Android
                 var tx = FragmentManager.BeginTransaction();
                 tx.Add(Resource.Id.map_container, mapFrag);
                 tx.Commit();
-                MapsInitializer.Initialize((Context)mActivity);
+                MapsInitializer.Initialize(mActivity);
                 mapFrag.GetMapAsync(this);
             });
         }

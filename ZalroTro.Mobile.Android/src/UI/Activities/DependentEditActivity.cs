@@ -771,7 +771,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             // SetCompoundDrawables draws using the drawable's own bounds, so they must be set
             // first. Here the bounds are the intrinsic size minus 40 by 25 pixels. One drawable
             // instance is shared by all three picker fields.
-            dropdownImage.SetBounds(0, 0, dropdownImage.IntrinsicWidth - (int)40, dropdownImage.IntrinsicHeight - (int)25);
+            dropdownImage.SetBounds(0, 0, dropdownImage.IntrinsicWidth - 40, dropdownImage.IntrinsicHeight - 25);
             relationshipEditText.SetCompoundDrawables(null, null, dropdownImage, null);
 
             DOBEditText.SetCompoundDrawables(null, null, dropdownImage, null);

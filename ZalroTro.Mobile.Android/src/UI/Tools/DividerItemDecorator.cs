@@ -25,7 +25,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools
 
             // Only attached children are visited. Off-screen rows get no line until they are laid
             // out.
-            int childCount = (int)parent.ChildCount;
+            int childCount = parent.ChildCount;
             for (int i = 0; i < childCount; i++)
             {
                 View child = parent.GetChildAt(i);

@@ -222,7 +222,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
 
                         // If two entries shared an EmployeeID the later view would overwrite the
                         // earlier, but the duplicate check above already prevents that.
-                        viewHolders[emp.Value.EmployeeID] = (View)empView;
+                        viewHolders[emp.Value.EmployeeID] = empView;
                         // Rows are appended to EmployeesLL, which is cleared above before
                         // each bind.
                         schedAdapterHolder.EmployeesLL.AddView(empView);

@@ -428,7 +428,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
             else
             {
                 var VWswipe = context.LayoutInflater.Inflate(Resource.Layout.vwspeclisting_swipe, null);
-                var editButtons = (ImageView)VWswipe.FindViewById<ImageView>(Resource.Id.rightImageView);
+                var editButtons = VWswipe.FindViewById<ImageView>(Resource.Id.rightImageView);
                 // Open tasks reuse the first swipe button as an edit button with a different icon.
                 editButtons.SetImageResource(Resource.Drawable.BRecord);
                 editButtons.Click += (a, b) =>
