@@ -293,13 +293,13 @@ namespace ZalroTro.Mobile.Android
             {
                 return;
             }
-            var activity1 = new Intent();
-            activity1.SetClass(this._mActivity, typeof(RunPayroll_Step1));
+            var intent = new Intent();
+            intent.SetClass(this._mActivity, typeof(RunPayroll_Step1));
             // "ResumePayroll" carries the raw PayrollStatus value, not a flag.
-            activity1.PutExtra("Id", _mostRecentPayroll.PayrollID);
-            activity1.PutExtra("ResumePayroll", _mostRecentPayroll.PayrollStatus);
+            intent.PutExtra("Id", _mostRecentPayroll.PayrollID);
+            intent.PutExtra("ResumePayroll", _mostRecentPayroll.PayrollStatus);
             // Request code 0. The refresh on return comes from OnResume.
-            StartActivityForResult(activity1, 0);
+            StartActivityForResult(intent, 0);
         }
 
         void saccruallistView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
@@ -307,11 +307,11 @@ namespace ZalroTro.Mobile.Android
             var listView = _mView.FindViewById<ListView>(Resource.Id.saccruallistView);
             // The tapped position is looked up in the adapter that LoadView set most recently.
             PayCalendar item = ((PayrollListAdapter)listView.Adapter).GetItemAtPosition(e.Position);
-            var activity1 = new Intent();
-            activity1.SetClass(this._mActivity, typeof(RunPayroll_Step1));
-            activity1.PutExtra("Id", item.PayrollID);
-            activity1.PutExtra("ResumePayroll", item.PayrollStatus);
-            StartActivityForResult(activity1, 0);
+            var intent = new Intent();
+            intent.SetClass(this._mActivity, typeof(RunPayroll_Step1));
+            intent.PutExtra("Id", item.PayrollID);
+            intent.PutExtra("ResumePayroll", item.PayrollStatus);
+            StartActivityForResult(intent, 0);
         }
 
         /// <summary>
