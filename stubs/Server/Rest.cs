@@ -236,10 +236,10 @@ namespace ZalroTro.Server
                 return new { firstName = e.FirstName, lastName = e.LastName, liveStatus = _s.LiveStatus(c.Co, e.Id), lastPunched = last?.Time, latitude = ll?.Item1, longitude = ll?.Item2 };
             }).Where(x => x.latitude != null).ToList());
             On("GET", "GetLiveStatusForEmloyeeDirectory", c => _s.LiveStatus(c.Co, c.Emp(c.QI("employeeID"))));
-            On("GET", "JobCoordinates", c => c.Co.Of(5).Select(j => { var ll = ParseCoordinates(j.Other); return new { divisionJobID = j.Id, jobCode = j.Code, latitude = ll?.Item1, longitude = ll?.Item2 }; }).ToList());
+            On("GET", "JobCoordinates", c => c.Co.Of(Enums.LookupType.Job).Select(j => { var ll = ParseCoordinates(j.Other); return new { divisionJobID = j.Id, jobCode = j.Code, latitude = ll?.Item1, longitude = ll?.Item2 }; }).ToList());
             On("GET", "JobLocationTracking", c =>
             {
-                var job = c.Co.Of(5).FirstOrDefault(j => j.Code == c.Q("jobCode"));
+                var job = c.Co.Of(Enums.LookupType.Job).FirstOrDefault(j => j.Code == c.Q("jobCode"));
                 var parts = job?.Other?.Split(',');
                 return new { checkFrequency = 300, jobCoordinates = parts == null ? null : parts[0] + "," + parts[1], perimeter = parts == null ? 0 : int.Parse(parts[2]) };
             });
@@ -353,7 +353,7 @@ namespace ZalroTro.Server
         {
             On("GET", "EmployeeEmergencyContact", c => { var emp = c.Emp(c.QI("employeeID")); return new { emergencyContacts = c.Co.Contacts.Where(x => x.EmployeeID == emp).ToList(), relationships = Relationships(c) }; });
             On("GET", "GetEmergencyContactRelationships", c => Relationships(c));
-            On("PUT", "EmployeeEmergencyContact", c => Put(c, c.Co.Contacts, Read<EmployeeContact>(c.Body), x => x.EmployeeID, (x, v) => x.EmployeeID = v, x => x.EmployeeContactID, (x, v) => x.EmployeeContactID = v, x => { x.ModifiedOn = DateTime.Now; x.AvalibleRelationShips = string.Join(",", c.Co.Of(15).Select(l => l.Id + "|" + l.Description)); }));
+            On("PUT", "EmployeeEmergencyContact", c => Put(c, c.Co.Contacts, Read<EmployeeContact>(c.Body), x => x.EmployeeID, (x, v) => x.EmployeeID = v, x => x.EmployeeContactID, (x, v) => x.EmployeeContactID = v, x => { x.ModifiedOn = DateTime.Now; x.AvalibleRelationShips = string.Join(",", c.Co.Of(Enums.LookupType.ContactRelationShips).Select(l => l.Id + "|" + l.Description)); }));
             On("DELETE", "EmployeeEmergencyContact", c => Delete(c, c.Co.Contacts, "contact", c.QI("emergencyContactID"), x => x.EmployeeContactID, x => x.EmployeeID));
             On("GET", "EmployeeDependent", c => { var emp = c.Emp(c.QI("employeeID")); return new { dependents = c.Co.Dependents.Where(x => x.EmployeeID == emp).ToList(), deletedDependentIDs = c.Co.DeletedSince("dependent", c.QD("lastUpdated")) }; });
             On("GET", "GetEmployeeDependentsList", c => c.Co.Dependents.Where(x => x.EmployeeID == c.C.Employee?.Id).ToList());
@@ -390,7 +390,7 @@ namespace ZalroTro.Server
         static List<JObject> Plans(Call c, int? emp) => c.Co.BenefitPlans.Where(p => (int)p["employeeID"] == emp && (c.Q("viewType") == "History" ? (DateTime)p["endDate"] < DateTime.Today
             : c.Q("viewType") == "Upcoming" ? (DateTime)p["startDate"] > DateTime.Today : (DateTime)p["startDate"] <= DateTime.Today && (DateTime)p["endDate"] >= DateTime.Today)).ToList();
 
-        static List<object> Relationships(Call c) => c.Co.Of(15).Select(l => (object)new { id = l.Id, code = l.Code, description = l.Description, inActive = false, lookupType = l.Type }).ToList();
+        static List<object> Relationships(Call c) => c.Co.Of(Enums.LookupType.ContactRelationShips).Select(l => (object)new { id = l.Id, code = l.Code, description = l.Description, inActive = false, lookupType = l.Type }).ToList();
 
         static T Put<T>(Call c, List<T> items, T item, Func<T, int> emp, Action<T, int> setEmp, Func<T, int> id, Action<T, int> setId, Action<T> touch)
         {

@@ -116,7 +116,7 @@ namespace ZalroTro.Server
                 nullAsAvailable = true, allowAllCC1 = true, allowAllCC2 = true, allowAllCC3 = true, allowAllCC4 = true, allowAllCC5 = true, allowAllJobs = true, allowAllTasks = true, allowAvailabilityPositions = false,
                 hideProfilePhoto = false, showShiftTaskProgress = false, allowEmployeeShiftNotes = true, requireEmployeeShiftAcknowledge = false
             });
-            On("GET", "GetAll", c => c.Co.Of(10).Select(l => new { id = l.Id, code = l.Code, description = l.Description, inActive = false, lookupType = l.Type, otherValue = l.Other }).ToList());
+            On("GET", "GetAll", c => c.Co.Of(Enums.LookupType.SchedulePolicies).Select(l => new { id = l.Id, code = l.Code, description = l.Description, inActive = false, lookupType = l.Type, otherValue = l.Other }).ToList());
             On("GET", "GetStartTimeEndTimeFromScheudlePolicy", c =>
             {
                 var policy = c.Co.Lookups.FirstOrDefault(l => l.Id == c.QI("schedulePolicyID") && l.Type == (int)Enums.LookupType.SchedulePolicies);

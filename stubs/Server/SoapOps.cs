@@ -52,7 +52,7 @@ namespace ZalroTro.Server
         public static PresentationManager BuildPresentationManager(State s, Caller c)
         {
             var co = c.Company;
-            List<LookupEntity> L(int type) => co.Of(type).Select(l => new LookupEntity(l.Id, l.Code, l.Description, l.Type, l.Other, false) { GroupID = l.Group }).ToList();
+            List<LookupEntity> L(int type) => co.Of((Enums.LookupType)type).Select(l => new LookupEntity(l.Id, l.Code, l.Description, l.Type, l.Other, false) { GroupID = l.Group }).ToList();
             var pm = new PresentationManager
             {
                 AllowMobilePunch = c.Employee != null, CurrentPayrollID = s.PayrollFor(co, DateTime.Today).PayrollID,
@@ -126,9 +126,9 @@ namespace ZalroTro.Server
 
             // contacts, dependents, direct deposits
             Str("GetEmployeeContactList", Since, a => X(a.Co.Contacts.Where(x => x.EmployeeID == a.C.Employee?.Id).ToList()));
-            Str("UpdateEmployeeContact", Cred + ",employeeContact", a => X(Upsert(a, a.Co.Contacts, a.Xml<EmployeeContact>(3), x => x.EmployeeID, (x, v) => x.EmployeeID = v, x => x.EmployeeContactID, (x, v) => x.EmployeeContactID = v, x => { x.ModifiedOn = DateTime.Now; x.AvalibleRelationShips = string.Join(",", a.Co.Of(15).Select(l => l.Id + "|" + l.Description)); })));
+            Str("UpdateEmployeeContact", Cred + ",employeeContact", a => X(Upsert(a, a.Co.Contacts, a.Xml<EmployeeContact>(3), x => x.EmployeeID, (x, v) => x.EmployeeID = v, x => x.EmployeeContactID, (x, v) => x.EmployeeContactID = v, x => { x.ModifiedOn = DateTime.Now; x.AvalibleRelationShips = string.Join(",", a.Co.Of(Enums.LookupType.ContactRelationShips).Select(l => l.Id + "|" + l.Description)); })));
             Str("DeleteEmployeeContact", Cred + ",employeeContactID", a => Delete(a, a.Co.Contacts, "contact", a.I(3), x => x.EmployeeContactID, x => x.EmployeeID));
-            Str("GetEmergencyContactRelationShips", Cred, a => { var _ = a.C; return X(a.Co.Of(15).Select(l => new LookupEntity(l.Id, l.Code, l.Description, l.Type)).ToList()); });
+            Str("GetEmergencyContactRelationShips", Cred, a => { var _ = a.C; return X(a.Co.Of(Enums.LookupType.ContactRelationShips).Select(l => new LookupEntity(l.Id, l.Code, l.Description, l.Type)).ToList()); });
             Str("GetEmployeeDependentsList", Since, a => X(a.Co.Dependents.Where(x => x.EmployeeID == a.C.Employee?.Id).ToList()));
             Str("UpdateEmployeeDependent", Cred + ",employeeDependent", a => X(Upsert(a, a.Co.Dependents, a.Xml<EmployeeDependent>(3), x => x.EmployeeID, (x, v) => x.EmployeeID = v, x => x.EmployeeDependedID, (x, v) => x.EmployeeDependedID = v, x => x.ModifiedOn = DateTime.Now)));
             Str("DeleteEmployeeDependent", Cred + ",employeeDependentID", a => Delete(a, a.Co.Dependents, "dependent", a.I(3), x => x.EmployeeDependedID, x => x.EmployeeID));

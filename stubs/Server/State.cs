@@ -96,7 +96,7 @@ namespace ZalroTro.Server
         public List<Newtonsoft.Json.Linq.JObject> RecordsOf(string kind) => Records.TryGetValue(kind, out var l) ? l : Records[kind] = new List<Newtonsoft.Json.Linq.JObject>();
 
         public SeedEmployee Emp(int id) => Employees.FirstOrDefault(e => e.Id == id);
-        public IEnumerable<SeedLookup> Of(int type) => Lookups.Where(l => l.Type == type);
+        public IEnumerable<SeedLookup> Of(Enums.LookupType type) => Lookups.Where(l => l.Type == (int)type);
         public string LookupName(int? id) => id == null ? null : Lookups.FirstOrDefault(l => l.Id == id)?.Description;
         public void MarkDeleted(string kind, int id) => Deleted.Add(Tuple.Create(kind, id, DateTime.Now));
         public int[] DeletedSince(string kind, DateTime? since) => Deleted.Where(d => d.Item1 == kind && (since == null || d.Item3 >= since)).Select(d => d.Item2).ToArray();
@@ -172,8 +172,8 @@ namespace ZalroTro.Server
                 var pc = new PayCalendar { PayrollID = id, PeriodBegin = begin, PeriodEnd = end, CheckDate = end.AddDays(c.PayCalendar.CheckDelayDays), RunNumber = 1, ModifiedOn = DateTime.Now, Details = new List<PayCalendarDetail>() };
                 pc.PayrollStatus = (int)(end < today.AddDays(-c.PayCalendar.PeriodDays) ? Enums.PayrollStatus.Completed : end < today ? Enums.PayrollStatus.DataEntry : Enums.PayrollStatus.Scheduled);
                 int seq = 1;
-                foreach (var l in c.Of(12).Concat(c.Of(13)))
-                    pc.Details.Add(new PayCalendarDetail { PayrollID = id, RecordID = id * 1000 + l.Id, CodeID = l.Id, PayCalendarDetailRecordType = l.Type == 12 ? 0 : 1, ISScheduled = true, DisplaySequence = seq++ });
+                foreach (var l in c.Of(Enums.LookupType.Earnings).Concat(c.Of(Enums.LookupType.Deductions)))
+                    pc.Details.Add(new PayCalendarDetail { PayrollID = id, RecordID = id * 1000 + l.Id, CodeID = l.Id, PayCalendarDetailRecordType = l.Type == (int)Enums.LookupType.Earnings ? 0 : 1, ISScheduled = true, DisplaySequence = seq++ });
                 c.Payrolls.Add(pc);
             }
         }
@@ -278,7 +278,7 @@ namespace ZalroTro.Server
         }
 
         /// <summary>A punch's pick: a lookup id, or (as the punch screens send it) a code of that lookup type.</summary>
-        public static int? Id(Company c, int type, string s) => int.TryParse(s, out var v) ? (v != 0 ? v : (int?)null) : c.Of(type).FirstOrDefault(l => l.Code == s)?.Id;
+        public static int? Id(Company c, int type, string s) => int.TryParse(s, out var v) ? (v != 0 ? v : (int?)null) : c.Of((Enums.LookupType)type).FirstOrDefault(l => l.Code == s)?.Id;
 
         /// <summary>
         /// Worked hours of a day from its in/out pairs: an In (or Transfer) opens a segment, the next punch closes it.
@@ -406,7 +406,7 @@ namespace ZalroTro.Server
                 foreach (var d in pe.PayEntryDetails) Add(0, c.LookupName(d.CodeID), d.Hours, d.Amount);
                 ck.TotalEarnings = ck.GrossPay = pe.PayEntryDetails.Sum(d => d.Amount);
                 ck.TotalHours = pe.PayEntryDetails.Sum(d => d.Hours ?? 0);
-                foreach (var ded in c.Of(13))
+                foreach (var ded in c.Of(Enums.LookupType.Deductions))
                 {
                     var v = decimal.Parse(ded.Other ?? "0", System.Globalization.CultureInfo.InvariantCulture);
                     var amount = Math.Min(Math.Round(v >= 0 ? ck.GrossPay * v / 100m : -v, 2), ck.GrossPay - ck.TotalDeductions);
