@@ -1335,7 +1335,7 @@ namespace ZalroTro.Mobile.Android
             int position = (int)btnFilterby.GetY();
             // Aligns the category block with the filter button's vertical position, 10 units
             // higher, scaled by display density.
-            glp.TopMargin = PixelsToDp(position - 10);
+            glp.TopMargin = DpToPixels(position - 10);
             categoryLayout.LayoutParameters = glp;
 
             menuEntityAdapter = new MenuEntityAdapter(mActivity, listMenuEntity, "SvDailyFragment", 0);
@@ -1851,7 +1851,7 @@ namespace ZalroTro.Mobile.Android
         /// Multiplies by density, so it converts dp to pixels; adding 0.5 rounds to nearest.
         /// Example: 100 at density 2.625 gives 262.5 + 0.5 = 263.
         /// </summary>
-        private int PixelsToDp(int sizeInDp)
+        private int DpToPixels(int sizeInDp)
         {
             float density = global::Android.Content.Res.Resources.System.DisplayMetrics.Density;
             return (int)(sizeInDp * density + 0.5f);
