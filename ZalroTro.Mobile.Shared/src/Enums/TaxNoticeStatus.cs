@@ -1,7 +1,7 @@
 namespace ZalroTro.Mobile.Shared.Enums
 {
     /// <summary>
-    /// Value 2 is not defined. Completed is 3.
+    /// Fail is 2. Completed is 3.
     /// </summary>
     public enum TaxNoticeStatus
     {
