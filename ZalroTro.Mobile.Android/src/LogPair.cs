@@ -3,9 +3,9 @@ namespace ZalroTro.Mobile.Android
     /// <summary>
     /// Two values logged together, as the screens pass them to CatchAndLog.
     /// </summary>
-    public class u<T1, T2>
+    public class LogPair<T1, T2>
     {
-        public u(T1 item1, T2 item2)
+        public LogPair(T1 item1, T2 item2)
         {
             Item1 = item1;
             Item2 = item2;

@@ -75,17 +75,17 @@ namespace ZalroTro.Mobile.Android.UI.Fragments
                 // Each setup step is wrapped separately under its own name and number, 1 to 5.
                 // They must run in this order: SetupActions, SetupFonts and Sync use fields that
                 // SetupLayout assigns.
-                logger.CatchAndLog("SvPayrollNoticesFragment.OnCreateView", new u<Dictionary<string, object>, int>(savedInstanceState?.Serializable(), 1), () =>
+                logger.CatchAndLog("SvPayrollNoticesFragment.OnCreateView", new LogPair<Dictionary<string, object>, int>(savedInstanceState?.Serializable(), 1), () =>
                 {
                     base.OnCreateView(inflater, container, savedInstanceState);
 
                     view = inflater.Inflate(Resource.Layout.empayrollnotices, container, false);
                 });
 
-                logger.CatchAndLog("SvPayrollNoticesFragment.SetupLayout", new u<Dictionary<string, object>, int>(savedInstanceState?.Serializable(), 2), SetupLayout);
-                logger.CatchAndLog("SvPayrollNoticesFragment.SetupActions", new u<Dictionary<string, object>, int>(savedInstanceState?.Serializable(), 3), SetupActions);
-                logger.CatchAndLog("SvPayrollNoticesFragment.SetupFonts", new u<Dictionary<string, object>, int>(savedInstanceState?.Serializable(), 4), SetupFonts);
-                logger.CatchAndLog("SvPayrollNoticesFragment.Sync", new u<Dictionary<string, object>, int>(savedInstanceState?.Serializable(), 5), Sync);
+                logger.CatchAndLog("SvPayrollNoticesFragment.SetupLayout", new LogPair<Dictionary<string, object>, int>(savedInstanceState?.Serializable(), 2), SetupLayout);
+                logger.CatchAndLog("SvPayrollNoticesFragment.SetupActions", new LogPair<Dictionary<string, object>, int>(savedInstanceState?.Serializable(), 3), SetupActions);
+                logger.CatchAndLog("SvPayrollNoticesFragment.SetupFonts", new LogPair<Dictionary<string, object>, int>(savedInstanceState?.Serializable(), 4), SetupFonts);
+                logger.CatchAndLog("SvPayrollNoticesFragment.Sync", new LogPair<Dictionary<string, object>, int>(savedInstanceState?.Serializable(), 5), Sync);
             });
 
             return view;
