@@ -103,13 +103,13 @@ namespace ZalroTro.Mobile.Android
             var fromClass = data?.GetStringExtra("FromClass");
             // A result from the next request step means the request flow is done, so this screen
             // also closes and passes Ok on to its own caller.
-            if ((int)resultCode == (int)Result.Ok && !string.IsNullOrEmpty(fromClass) && fromClass == "TimeOffStep2and3Activity")
+            if (resultCode == Result.Ok && !string.IsNullOrEmpty(fromClass) && fromClass == "TimeOffStep2and3Activity")
             {
                 LookupEntityForm.selectedAbsencePos = 0;
                 this.SetResult(Result.Ok);
                 this.Finish();
             }
-            else if ((int) resultCode == (int) Result.Ok)
+            else if (resultCode == Result.Ok)
             {
                 // The only other activity this class starts for a result is LookupEntityForm. A
                 // "ParentPosition" of -1, also the default when the extra is absent, means the

@@ -202,7 +202,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
         }
         private void DisableSoftInput(EditText editText)
         {
-            if (((int)Build.VERSION.SdkInt) < (int)BuildVersionCodes.Honeycomb)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Honeycomb)
             { // API 11 is HONEYCOMB
                 editText.SetRawInputType(InputTypes.Null);
                 editText.FocusableInTouchMode = true;

@@ -78,7 +78,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             // The value -1 is Android's Result.Ok. When the later steps finish with Ok, this
             // screen passes Ok back with a FromClass marker and closes itself, so the whole chain
             // unwinds. Any other result leaves the employee on step 3.
-            if ((int) resultCode == (int)Result.Ok)
+            if (resultCode == Result.Ok)
             {
                 Intent i = new Intent();
                 i.PutExtra("FromClass", "TimeOffStep2and3Activity");

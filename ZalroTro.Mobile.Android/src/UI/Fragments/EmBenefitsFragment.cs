@@ -152,7 +152,7 @@ namespace ZalroTro.Mobile.Android.UI.Fragments
 
         public override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
-            if ((int)resultCode == (int)Result.Ok)
+            if (resultCode == Result.Ok)
             {
                 // 100 is the request code used when the add button opens LifeEventActivity. An Ok
                 // result means a new event was filed, so the cached list is refetched.

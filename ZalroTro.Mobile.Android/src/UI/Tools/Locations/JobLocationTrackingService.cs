@@ -442,7 +442,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
             {
                 Notification notification;
                 // API 26 and above require a notification channel.
-                if ((int)global::Android.OS.Build.VERSION.SdkInt >= (int)BuildVersionCodes.O)
+                if (global::Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     string str_NAME = "Job Fencing";
                     // Notifications on a channel with importance None are not shown to the user.

@@ -200,7 +200,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
         {
             // Below API 19 there is no location mode setting, so any allowed provider counts as
             // enabled.
-            if ((int)global::Android.OS.Build.VERSION.SdkInt < (int)global::Android.OS.BuildVersionCodes.Kitkat)
+            if (global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.Kitkat)
             {
                 var state = global::Android.Provider.Settings.Secure.GetString(context.ContentResolver, global::Android.Provider.Settings.Secure.LocationProvidersAllowed);
                 return !global::Android.Text.TextUtils.IsEmpty(state);

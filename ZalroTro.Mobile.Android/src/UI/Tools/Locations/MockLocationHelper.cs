@@ -30,7 +30,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
 
             if (location != null)
             {
-                if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.JellyBeanMr2)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.JellyBeanMr2)
                 {
                     isMockLocation = !IsLocationPlausible(location, isMockLocation);
                 }
@@ -46,7 +46,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
         private bool IsLocationPlausible(global::Android.Locations.Location location, bool isMockLoc)
         {
             // Capped at 1,000,000 so a long run of good readings cannot overflow.
-            var isMocked = (int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.JellyBeanMr2 && isMockLoc;
+            var isMocked = Build.VERSION.SdkInt >= BuildVersionCodes.JellyBeanMr2 && isMockLoc;
 
             if (isMocked)
             {

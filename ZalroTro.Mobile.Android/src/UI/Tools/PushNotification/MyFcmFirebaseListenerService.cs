@@ -142,7 +142,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.PushNotification
             // up from the largest stored alert id, or from 100 when there is none. The counter
             // lives only in this static, so it reseeds from the database after the process
             // restarts.
-            if (((int)Build.VERSION.SdkInt <= (int)BuildVersionCodes.LollipopMr1))
+            if ((Build.VERSION.SdkInt <= BuildVersionCodes.LollipopMr1))
             { //Below OS version Android Marshmallow - This is a temp fix for now
                 if (NotificationIDForOlderDevices == -1)
                 {
@@ -178,7 +178,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools.PushNotification
 
             // BigContentView is set only on API 16 and above, the same custom layout used as the
             // expanded view.
-            if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.JellyBean)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.JellyBean)
             {
                 notification.BigContentView = contentView;
             }
