@@ -17,7 +17,7 @@ namespace ZalroTro.Tests
 {
     /// <summary>
     /// Starts the SMTP stand-in (stubs/Smtp) on a free port of 127.0.0.1 with a fresh mailbox folder, points
-    /// BRITELIO_SMTP at it and trusts its certificate (only that one) the way a .NET caller does.
+    /// BRITELIO_SMTP at it, sets the SMTP login settings and trusts its certificate (only that one) the way a .NET caller does.
     /// </summary>
     public sealed class SmtpFixture : IDisposable
     {
@@ -48,6 +48,8 @@ namespace ZalroTro.Tests
             _smtp.BeginErrorReadLine();
             Assert.True(listening.Wait(TimeSpan.FromMinutes(2)), "the SMTP stand-in did not start listening");
             Environment.SetEnvironmentVariable("BRITELIO_SMTP", $"127.0.0.1:{port}");
+            Environment.SetEnvironmentVariable("BRITELIO_SMTP_USER", "noreply@workforce.example");
+            Environment.SetEnvironmentVariable("BRITELIO_SMTP_PASSWORD", "mailer-password");
             var cer = new X509Certificate(Path.Combine(Mailbox, "smtp.cer"));
             ServicePointManager.ServerCertificateValidationCallback = (s, c, ch, e) => c != null && c.GetCertHashString() == cer.GetCertHashString();
         }
@@ -56,6 +58,8 @@ namespace ZalroTro.Tests
         {
             ServicePointManager.ServerCertificateValidationCallback = _previous;
             Environment.SetEnvironmentVariable("BRITELIO_SMTP", null);
+            Environment.SetEnvironmentVariable("BRITELIO_SMTP_USER", null);
+            Environment.SetEnvironmentVariable("BRITELIO_SMTP_PASSWORD", null);
             if (!_smtp.HasExited) _smtp.Kill();
             _smtp.Dispose();
             Directory.Delete(Mailbox, true);

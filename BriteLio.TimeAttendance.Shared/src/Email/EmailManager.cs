@@ -11,11 +11,12 @@ namespace BriteLio.TimeAttendance.Shared.Email
     public static class EmailHelper
     {
         /// <summary>
-        /// These connection settings are shared by all three send methods.
+        /// These connection settings are shared by all three send methods. The login is the settings
+        /// BRITELIO_SMTP_USER and BRITELIO_SMTP_PASSWORD (environment variables).
         /// </summary>
         private const string smtpHost = "smtp.office365.com";
-        private const string smtpUseName = "noreply@workforce.example";
-        private const string smtpPassword = "SMTP_PASSWORD_PLACEHOLDER";
+        private static string smtpUseName => Environment.GetEnvironmentVariable("BRITELIO_SMTP_USER");
+        private static string smtpPassword => Environment.GetEnvironmentVariable("BRITELIO_SMTP_PASSWORD");
 
         /// <summary>
         /// The SMTP server setting: the environment variable BRITELIO_SMTP, "host:port". Unset or blank
