@@ -300,7 +300,6 @@ namespace ZalroTro.Mobile.Android.UI.Fragments
                             _typeListView = _popup.ContentView.FindViewById<ListView>(Resource.Id.ZalroTro_Dialog_SearchBy_TypeSearchBy);
                             _typeListView.Adapter = new BenefitTypeListAdapter((Activity)_context);
                             _typeListView.ItemsCanFocus = false;
-                        }
 
                         _typeListView.ItemClick += (sender, e) =>
                         {
@@ -333,6 +332,7 @@ namespace ZalroTro.Mobile.Android.UI.Fragments
                                 _popup.Dismiss();
                             });
                         };
+                        }
                         // ShowAsDropDown places the popup under the anchor. A y offset of minus
                         // (height + 15) lifts it over the anchor instead. For a 60 px high row the
                         // offset is -75, which puts the popup's top 15 px above the row's top.
