@@ -419,6 +419,7 @@ namespace ZalroTro.Mobile.Android
             _weekGallery.SetSpacing(100);
             _weekAdapter = new GalleryWeekAdapter(_mActivity, _tvSelectedDay, SelectedDate, _weekGallery, () =>
             {
+                _timeClockSchedules = null;
                 SearchSchedule(_weekAdapter.SelectedDate, _weekAdapter.SelectedDate.AddDays(6));
             }, schedule);
             _weekGallery.Adapter = _weekAdapter;
