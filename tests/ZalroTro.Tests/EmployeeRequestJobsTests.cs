@@ -153,7 +153,10 @@ namespace ZalroTro.Tests
                     ShowDay(host);
                     Run(host, "tap tradeShiftTV", "wait", "type employeeSearchET John", "wait");
                     Assert.Contains("TradeEmployeeSelectionLV ListView  1 rows", ScreenHolding(host, "TradeEmployeeSelectionLV ListView  1 rows"));
-                    Run(host, "item TradeEmployeeSelectionLV John", "wait", "tap nextButton", "wait", "tap nextButton", "wait");
+                    // The row's quick view opens on John's shift.
+                    Run(host, "tap quickViewImageView", "wait");
+                    Assert.Contains("quickViewEmployeeNameTextView TextView \"John Smith\"", host.Ask("screen"));
+                    Run(host, "tap quickViewModalCloseBtn", "wait", "item TradeEmployeeSelectionLV John", "wait", "tap nextButton", "wait", "tap nextButton", "wait");
                     Assert.Contains("custMsgBox_Message TextView \"Successfully requested trade\"", host.Ask("screen"));
                 }
                 using (var host = new AppHost(_server))

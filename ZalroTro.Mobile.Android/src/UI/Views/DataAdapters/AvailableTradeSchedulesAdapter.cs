@@ -150,7 +150,7 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 // one handler.
                 _holder.QuickViewIV.Click += (sender, args) => Helper.Debounce(() =>
                 {
-                    SetupQuickView(holder, null, null);
+                    SetupQuickView(holder, new EmployeeDirectory { FirstName = employee.FirstName, LastName = employee.LastName, Image = employee.Avatar }, null);
                 });
 
                 view.Tag = _holder;
