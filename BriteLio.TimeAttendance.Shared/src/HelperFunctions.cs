@@ -312,8 +312,10 @@ namespace BriteLio.TimeAttendance.Shared
             int week1 = dfi.Calendar.GetWeekOfYear(date1, CalendarWeekRule.FirstFullWeek, DayOfWeek.Sunday);
             int week2 = dfi.Calendar.GetWeekOfYear(date2, CalendarWeekRule.FirstFullWeek, DayOfWeek.Sunday);
 
-            if (date1.Year != date2.Year)
+            if (date1.Year < date2.Year)
                 week2 = week2 + 52;
+            if (date1.Year > date2.Year)
+                week1 = week1 + 52;
 
             return (week1 - week2);
         }

@@ -33,6 +33,13 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void WeekDifferenceSpansTheNewYear()
+        {
+            // Friday, January 8, 2027 (week 1) is one week after Thursday, December 31, 2026 (week 52).
+            Assert.Equal(1, HelperFunctions.GetWeekDiffrence(new DateTime(2027, 1, 8), new DateTime(2026, 12, 31)));
+        }
+
+        [Fact]
         public void TimeZonesConvertWallClockTimes()
         {
             var utcNoon = new DateTime(2024, 1, 15, 12, 0, 0, DateTimeKind.Utc);
