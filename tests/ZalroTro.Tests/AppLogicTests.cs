@@ -14,7 +14,7 @@ using Constants = ZalroTro.Mobile.Shared.Constants;
 
 namespace ZalroTro.Tests
 {
-    // The app's own logic that runs without the UI: hour and time text, role rights and the tap
+    // The app's own logic that runs without the UI: hour and time text, role rights, weather icons and the tap
     // debounce.
     public class AppLogicTests
     {
@@ -52,6 +52,13 @@ namespace ZalroTro.Tests
             Assert.True(AppHelper.IsAuthorizedWithActionAndControl("Requests", "View", "btnSave", rights));
             Assert.False(AppHelper.IsAuthorizedWithControl("btnDelete", rights));
             Assert.True(AppHelper.IsAuthorizedWithControl("btnOther", rights));
+        }
+
+        [Fact]
+        public void NightStormPhrasesShowTheNightStormIcon()
+        {
+            Assert.Equal(Resource.Drawable.tormenta_noche_derecha, ZalroTro.Mobile.Android.UI.Tools.WeatherIconHelper.NightIcon("Showers And Thunderstorms"));
+            Assert.Equal(Resource.Drawable.tormenta_noche_derecha, ZalroTro.Mobile.Android.UI.Tools.WeatherIconHelper.NightColorIcon("Showers And Thunderstorms"));
         }
 
         [Fact]

@@ -262,6 +262,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools
                 case "Thunderstorms":
                 case "Severe Tstms":
                 case "Isolated Thunderstorms":
+                case "Showers And Thunderstorms":
                     return Resource.Drawable.tormenta_noche_derecha;
 
 
@@ -562,6 +563,7 @@ namespace ZalroTro.Mobile.Android.UI.Tools
                 case "Thunderstorms":
                 case "Severe Tstms":
                 case "Isolated Thunderstorms":
+                case "Showers And Thunderstorms":
                     return Resource.Drawable.tormenta_noche_derecha;
 
                 case "Slight Chance Snow":
