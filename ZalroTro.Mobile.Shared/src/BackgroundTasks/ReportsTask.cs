@@ -120,18 +120,19 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
 
                 var results = await ReportsTask.GetReportList(lastUpdate).ConfigureAwait(false);
 
-                if (results != null)
-                {
-                    DataContext.RefreshReportsTable(results, serverTime);
-                }
                 // Deletions use the same cutoff as the list fetch, so adds and removals cover the
                 // same window.
                 var deleteResults = await ReportsTask.GetDeleteReportsByDate(lastUpdate).ConfigureAwait(false);
 
                 // If the deleted-list fetch failed it returns null, and ToArray throws here; the
-                // catch then turns the whole sync into false even though the refresh above may
-                // already have been applied.
+                // catch then turns the whole sync into false before the refresh below stores the
+                // new sync time, so the next sync asks for the same window again.
                 DataContext.DeleteReportsRecords(ids: deleteResults.ToArray());
+
+                if (results != null)
+                {
+                    DataContext.RefreshReportsTable(results, serverTime);
+                }
 
                 didSucceed?.Invoke();
 
