@@ -51,10 +51,10 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 holder = new LegalAdapterViewHolder();
                 view = context.LayoutInflater.Inflate(Resource.Layout.legal_list_item, parent, false);
                 holder.Title = view.FindViewById<TextView>(Resource.Id.legalTxt);                      
-                holder.Title.Text = item;
                 holder.Title.SetTypeface(ZalroTroFonts.CeraMedium(), TypefaceStyle.Normal);
                 view.Tag = holder;
             }
+            holder.Title.Text = item;
 
             return view;
         }
