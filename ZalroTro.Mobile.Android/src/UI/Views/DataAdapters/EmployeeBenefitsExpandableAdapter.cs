@@ -115,7 +115,8 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                 }
 
                 // When no logo has a matching Id, or the match has no Image bytes, the image view
-                // is left as it was.
+                // is left cleared.
+                holder.PlanLogoIV.SetImageBitmap(null);
                 if (_planLogos != null)
                 {
                     var logo = _planLogos.Where((x => x.Id == plan.LogoFile)).FirstOrDefault();
