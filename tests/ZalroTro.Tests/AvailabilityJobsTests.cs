@@ -73,6 +73,23 @@ namespace ZalroTro.Tests
             Assert.Equal(0m, tuesday.TravelRadius);
         }
 
+        [Fact]
+        public void DayAddedAfterAnEditIsCancelledIsANewDay()
+        {
+            using (var host = new AppHost(_server))
+            {
+                HostLoginTests.Login(host, "john", "John#2026", "login_button");
+                Run(host, "tap btnToggle", "wait", "item left_drawer SCHEDULE", "wait", "tap EmSchedule_ivAvailability", "wait",
+                    "tap setavailability_button", "wait", "tap add_ib", "wait", "tap mondayAddBT", "wait", "tap saveIB", "wait",
+                    "tap editButton", "wait", "tap cancelButton", "wait",
+                    "tap tuesAddBT", "wait", "tap unavailableButton", "wait", "tap saveIB", "wait", "tap saveIB", "wait", "dialog OK", "wait");
+            }
+            ApiLoginTask.DoApiLogin("john@demo", "John#2026", "Employee").GetAwaiter().GetResult();
+            var days = new ApiProxy().ScheduleAvailability_GetAsync(1004).GetAwaiter().GetResult()
+                .Where(a => a.StartDate.Date == DateTime.Today).SelectMany(a => a.EmployeeScheduleAvailabilityDetails).ToList();
+            Assert.Equal(new[] { 1, 2 }, days.Select(d => d.WeekDay).OrderBy(d => d));
+        }
+
         /// <summary>An address of the stand-in's list (stubs/Server/places.json), at 40.7577,-73.8297.</summary>
         private const string Address = "41-17 Main St, Flushing, NY 11355, USA";
     }

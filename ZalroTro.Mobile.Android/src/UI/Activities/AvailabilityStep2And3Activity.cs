@@ -465,6 +465,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                         _daysScrollView.Visibility = ViewStates.Visible;
 
                         ClearAvailabilityDetailsFields();
+                        _isEditAvailabilityDetail = false;
                     }
                     else
                     {
