@@ -90,6 +90,20 @@ namespace ZalroTro.Tests
             Assert.Equal(new[] { 1, 2 }, days.Select(d => d.WeekDay).OrderBy(d => d));
         }
 
+        [Fact]
+        public void EditOfTheSecondNewDayEditsThatDay()
+        {
+            using (var host = new AppHost(_server))
+            {
+                HostLoginTests.Login(host, "lisa", "Lisa#2026", "login_button");
+                Run(host, "tap btnToggle", "wait", "item left_drawer SCHEDULE", "wait", "tap EmSchedule_ivAvailability", "wait",
+                    "tap setavailability_button", "wait", "tap add_ib", "wait", "tap tuesAddBT", "wait", "tap saveIB", "wait",
+                    "tap mondayAddBT", "wait", "tap saveIB", "wait", "tap editButton", "wait",
+                    "tap endTimeValueTextView", "wait", "type timePicker 18:00", "tap currentSubmitButton", "wait", "tap saveIB", "wait");
+                Assert.Contains("mondayLL LinearLayout\n  availabilityTextView TextView \"9:00 AM - 6:00 PM\"", host.Ask("screen"));
+            }
+        }
+
         /// <summary>An address of the stand-in's list (stubs/Server/places.json), at 40.7577,-73.8297.</summary>
         private const string Address = "41-17 Main St, Flushing, NY 11355, USA";
     }

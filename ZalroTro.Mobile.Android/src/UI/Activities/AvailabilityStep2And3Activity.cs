@@ -64,7 +64,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
         /// <summary>
         /// Valid only while _isEditAvailabilityDetail is true.
         /// </summary>
-        private int _availabilityDetailInEditID;
+        private Mobile.Shared.SwagProxy.EmployeeScheduleAvailabilityDetail _availabilityDetailInEdit;
         private Dictionary<DayOfWeek, LinearLayout> _linearLayoutDictionary;
         private GoogleAddressAdapter<string> _adapter;
         private string _autoCompleteOptions;
@@ -585,8 +585,8 @@ namespace ZalroTro.Mobile.Android.UI.Activities
         //
         private void UpdateEditScreenUI(View view)
         {
-            // The detail is found by the ID stored when its edit button was pressed.
-            var availabilityDetailToEdit = _listAvailability.Where(x => x.EmployeeScheduleAvailabilityDetailID == _availabilityDetailInEditID).First();
+            // The detail is the one whose edit button was pressed.
+            var availabilityDetailToEdit = _availabilityDetailInEdit;
             UpdateWorkStatusView(availabilityDetailToEdit, view);
 
             _daysScrollView.Visibility = ViewStates.Visible;
@@ -654,12 +654,12 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             ThreadPool.QueueUserWorkItem(async _ => { await Mobile.Shared.BackgroundTasks.ScheduleAvailabilityTask.AddScheduleAvailability(empAvailabilitySched, AddSuccess, AddFail); });
         }
 
-        private void DeleteAvailabilityDetail(int employeeID, int availabilityDetailID)
+        private void DeleteAvailabilityDetail(int employeeID, Mobile.Shared.SwagProxy.EmployeeScheduleAvailabilityDetail availabilityDetail)
         {
             void DeleteSuccess()
             {
                 // _forceLoad is set so AvailabilityActivity reloads when it is shown again.
-                Helper.Success(this, "Your availability details has been successfully deleted", _progressDialog, () => { AvailabilityActivity._forceLoad = true; RemoveFromView(availabilityDetailID); });
+                Helper.Success(this, "Your availability details has been successfully deleted", _progressDialog, () => { AvailabilityActivity._forceLoad = true; RemoveFromView(availabilityDetail); });
             }
 
             void DeleteFail()
@@ -668,7 +668,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 {
                     // A retry repeats the same delete with the same IDs and opens a new progress
                     // dialog.
-                    DeleteAvailabilityDetail(employeeID, availabilityDetailID);
+                    DeleteAvailabilityDetail(employeeID, availabilityDetail);
                 });
             }
 
@@ -677,7 +677,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
 
             ThreadPool.QueueUserWorkItem(async o =>
             {
-                await Mobile.Shared.BackgroundTasks.ScheduleAvailabilityDetailsTask.DeleteScheduleAvailabilityDetails(employeeID, availabilityDetailID, DeleteSuccess, DeleteFail)
+                await Mobile.Shared.BackgroundTasks.ScheduleAvailabilityDetailsTask.DeleteScheduleAvailabilityDetails(employeeID, availabilityDetail.EmployeeScheduleAvailabilityDetailID, DeleteSuccess, DeleteFail)
                     .ConfigureAwait(false);
             });
         }
@@ -686,9 +686,8 @@ namespace ZalroTro.Mobile.Android.UI.Activities
         /// Runs only after the server confirms the delete. The local list and the day's layout stay
         /// untouched on failure.
         /// </summary>
-        private void RemoveFromView(int availabilityDetailID)
+        private void RemoveFromView(Mobile.Shared.SwagProxy.EmployeeScheduleAvailabilityDetail availabilityDetailToRemove)
         {
-            var availabilityDetailToRemove = _listAvailability.Where(x => x.EmployeeScheduleAvailabilityDetailID == availabilityDetailID).First();
             _listAvailability.Remove(availabilityDetailToRemove);
             // The views map is keyed by weekday, so removing a detail clears that whole day's
             // cell.
@@ -717,7 +716,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     }
                     else
                     {
-                        availabilityDetailToEdit = _listAvailability.Where(x => x.EmployeeScheduleAvailabilityDetailID == _availabilityDetailInEditID).First();
+                        availabilityDetailToEdit = _availabilityDetailInEdit;
                     }
 
                     SetupAvailabilityDetails(availabilityDetailToEdit);
@@ -772,8 +771,8 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 milesAddressTV.Text = item.Location;
             }
 
-            // The IDs ride on the buttons as tags, so the click handlers read them at click time
-            // rather than capturing this item.
+            // The IDs ride on the buttons as tags. The click handlers act on this item itself,
+            // since every new detail carries ID 0.
             deleteButton.SetTag(Resource.Id.availDetailID, item.EmployeeScheduleAvailabilityDetailID);
             deleteButton.SetTag(Resource.Id.employeeID, Mobile.Shared.GlobalContext.PresentationManager.SelectedEmployeeID);
             editButton.SetTag(Resource.Id.availDetailID, item.EmployeeScheduleAvailabilityDetailID);
@@ -806,10 +805,9 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                         {
                             messageBox.Close();
                             var selectedButton = (ImageButton)v;
-                            int selectedAvailabilityDetailID = (int)selectedButton.GetTag(Resource.Id.availDetailID);
                             int employeeID = (int)selectedButton.GetTag(Resource.Id.employeeID);
 
-                            DeleteAvailabilityDetail(employeeID, selectedAvailabilityDetailID);
+                            DeleteAvailabilityDetail(employeeID, item);
 
                         }, null, false);
                     messageBox.Show();
@@ -821,12 +819,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 Helper.Debounce(() =>
                 {
                     _isEditAvailabilityDetail = true;
-                    var selectedButton = (ImageButton)v;
-                    _availabilityDetailInEditID = (int)selectedButton.GetTag(Resource.Id.availDetailID);
+                    _availabilityDetailInEdit = item;
 
                     // _day is set from the stored weekday, so the save that follows parses it back
                     // to the same day.
-                    var availabilityDetailToEdit = _listAvailability.Where(x => x.EmployeeScheduleAvailabilityDetailID == _availabilityDetailInEditID).First();
+                    var availabilityDetailToEdit = item;
                     _day = ((DayOfWeek)availabilityDetailToEdit.WeekDay).ToString();
                     SetupAvailabilityDetailsToEdit(availabilityDetailToEdit);
 
@@ -839,9 +836,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             {
                 Helper.Debounce(() =>
                 {
-                    ImageButton selectedButton = (ImageButton)v;
-                    var availDetailID = (int)selectedButton.GetTag(Resource.Id.availDetailID);
-                    var availabilityDetailtoCopy = _listAvailability.Where(x => x.EmployeeScheduleAvailabilityDetailID == availDetailID).First();
+                    var availabilityDetailtoCopy = item;
 
                     // The copy box receives this method as its callback, so each copied detail is
                     // drawn the same way as one entered by hand.
@@ -1018,7 +1013,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             }
             else
             {
-                var availabilityDetail = _listAvailability.Where(x => x.EmployeeScheduleAvailabilityDetailID == _availabilityDetailInEditID).First();
+                var availabilityDetail = _availabilityDetailInEdit;
                 // Removing the detail and adding it back moves it to the end of the list. The
                 // fields below are written onto that same object, so the cell that shows it sees
                 // the new values.
