@@ -514,17 +514,17 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 }
                 else
                 {
-                    _tempFileName = "";
                     File photoFile = File.CreateTempFile("zalrotrophoto", ".png", ExternalCacheDir);
                     photoFile.SetWritable(true, false);
-                    _tempFileNamePath = photoFile.Name;
+                    _tempFileNamePath = photoFile.AbsolutePath;
+                    _tempFileName = photoFile.Name;
                     var intent = new Intent("android.media.action.IMAGE_CAPTURE");
                     intent.PutExtra("android.intent.extras.CAMERA_FACING", 1);
                     if (!DeviceHelper.IsGalaxyS4AndRunningLollipop())
                     {
                         intent.PutExtra("output", Uri.FromFile(photoFile));
                     }
-                    StartActivityForResult(intent, 100);
+                    StartActivityForResult(intent, 2);
                 }
             }
             catch (Exception ex)
