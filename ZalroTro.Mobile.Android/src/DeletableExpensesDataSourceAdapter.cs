@@ -207,9 +207,11 @@ namespace ZalroTro.Mobile.Android
 
         public void Refresh(Dictionary<string, List<EmployeeExpense>> deletableDataset)
         {
-            // Only expenseList is replaced; the copy handed to the base constructor is left as it
-            // was. As in the constructor, the first dictionary value is used.
+            // expenseList is replaced and the base's rows are refilled from it, so the row count
+            // follows the new list. As in the constructor, the first dictionary value is used.
             expenseList = deletableDataset.Values.ElementAt(0);
+            Items.Clear();
+            foreach (var expense in expenseList) Items.Add(expense);
             NotifyDataSetChanged();
         }
 

@@ -77,6 +77,17 @@ namespace ZalroTro.Tests
             AppHelper.Debounce(() => runs++, 200);
             Assert.Equal(2, runs);
         }
+
+        [Fact]
+        public void PendingExpenseListRefreshedWithFewerExpensesHasFewerRows()
+        {
+            var expenses = new List<EmployeeExpense> { null, new EmployeeExpense { EmployeeExpenseId = 1 }, new EmployeeExpense { EmployeeExpenseId = 2 } };
+            var adapter = new DeletableExpensesDataSourceAdapter(null, new Dictionary<string, List<EmployeeExpense>> { ["Pending"] = expenses }, p => { });
+            Assert.Equal(3, adapter.ItemCount);
+
+            adapter.Refresh(new Dictionary<string, List<EmployeeExpense>> { ["Pending"] = new List<EmployeeExpense> { null, expenses[2] } });
+            Assert.Equal(2, adapter.ItemCount);
+        }
     }
 
     // The app's presenters (namespace ZalroTro.Mobile.Android.Presenters) over the local database: the
