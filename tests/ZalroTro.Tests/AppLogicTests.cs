@@ -218,5 +218,23 @@ namespace ZalroTro.Tests
             Assert.False(presenter.ValidateView(out error));
             Assert.Equal("\n Select a Request Type", error);
         }
+
+        [Fact]
+        public void DeclineIsSentAsDeclinedNotApproved()
+        {
+            var view = new RequestView();
+            var presenter = new EmployeeRequestPresenter(view);
+            presenter.OnInitilizePreseneter();
+            view.Status = Enums.EmployeeRequestStatus.Decline;
+            presenter.PostView();
+            Assert.Equal((int)Enums.EmployeeRequestStatus.Decline, EmployeeRequest.GetInstance(presenter.GetRequestForSaving()).Status);
+
+            var absenceView = new AbsenceView();
+            var absencePresenter = new AbsenceRequestPresenter(absenceView);
+            absencePresenter.OnInitilizePreseneter();
+            absenceView.Status = Enums.AbsenceRequestStatus.Decline;
+            absencePresenter.PostView();
+            Assert.Equal((int)ZalroTro.Mobile.Shared.Enums.AbsenceRequestStatusTS.Declined, absencePresenter.GetAbsence().Status);
+        }
     }
 }

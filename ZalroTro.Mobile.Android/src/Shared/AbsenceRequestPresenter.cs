@@ -56,7 +56,7 @@ namespace ZalroTro.Mobile.Android.Presenters
         }
 
         /// <summary>
-        /// Absence server codes: Pending 1, Expired 2, Decline and Approved 0, anything else 1.
+        /// Absence server codes: Pending 1, Expired 2, Decline 2, Approved 0, anything else 1.
         /// These differ from the general-request mapping.
         /// </summary>
         int GetServerStatus(Enums.AbsenceRequestStatus status)
@@ -65,7 +65,7 @@ namespace ZalroTro.Mobile.Android.Presenters
             {
                 case Enums.AbsenceRequestStatus.Pending: return 1;
                 case Enums.AbsenceRequestStatus.Expired: return 2;
-                case Enums.AbsenceRequestStatus.Decline:
+                case Enums.AbsenceRequestStatus.Decline: return 2;
                 case Enums.AbsenceRequestStatus.Approved: return 0;
                 default: return 1;
             }

@@ -54,7 +54,7 @@ namespace ZalroTro.Mobile.Android.Presenters
         }
 
         /// <summary>
-        /// Maps the view status to server codes: Pending 0, Expired 2, Decline and Approved 1,
+        /// Maps the view status to server codes: Pending 0, Expired 2, Approved 1, Decline 3,
         /// anything else 0. The absence mapping differs (Pending 1, Approved 0).
         /// </summary>
         int GetServerStatus(Enums.EmployeeRequestStatus status)
@@ -63,7 +63,7 @@ namespace ZalroTro.Mobile.Android.Presenters
             {
                 case Enums.EmployeeRequestStatus.Pending: return 0;
                 case Enums.EmployeeRequestStatus.Expired: return 2;
-                case Enums.EmployeeRequestStatus.Decline:
+                case Enums.EmployeeRequestStatus.Decline: return 3;
                 case Enums.EmployeeRequestStatus.Approved: return 1;
                 default: return 0;
             }
