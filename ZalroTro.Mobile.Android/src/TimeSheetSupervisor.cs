@@ -282,8 +282,9 @@ namespace ZalroTro.Mobile.Android
             if(result == null)
             {
                 messageBox = new CustomMessageBox(_context, "Error", "Server Communication Error!", CustomMessageBox.MessageType.Error, true, true, false, "Cancel", "Try Again",
-                                    false, cancelEvent: (() => { _context.Finish(); }), okEvent: (() => { UITools.SafelyDismissDialog(_context, _progressDialog); _timeCardService = new WebService.MyTimeCardService(); (new SupervisorApproveTask(_context, _timeCardService, _message, false)).Execute(paramters); }));
+                                    false, cancelEvent: (() => { _context.Finish(); }), okEvent: (() => { UITools.SafelyDismissDialog(_context, _progressDialog); _timeCardService = new WebService.MyTimeCardService(); (new SupervisorApproveTask(_context, _timeCardService, _message, _isSupervisorTimeReview)).Execute(paramters); }));
                 messageBox.Show();
+                return;
             }
             base.OnPostExecute(result);
             UITools.SafelyDismissDialog(_context, _progressDialog);

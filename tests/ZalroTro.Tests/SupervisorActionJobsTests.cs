@@ -75,6 +75,32 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void TimeCardApprovalTheServerNeverGotStaysUnapproved()
+        {
+            // A server of its own, stopped before the tap; the shared one's address is put back for the other tests.
+            var own = new ServerFixture();
+            var ownServer = Environment.GetEnvironmentVariable("ZALROTRO_SERVER");
+            Environment.SetEnvironmentVariable("ZALROTRO_SERVER", _server);
+            using (var host = new AppHost(ownServer))
+            {
+                try
+                {
+                    OpenSupervisorJob(host, "REVIEW TIMESHEETS");
+                    Do(host, "item employeelistView John Smith");
+                }
+                finally
+                {
+                    own.Dispose();
+                }
+                Do(host, "tap btnApproved");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("custMsgBox_Message TextView \"Server Communication Error!\"", screen);
+                Assert.Contains("approveTV TextView \"Approve Time Card\"", screen);
+            }
+        }
+
+        [Fact]
         public void AddingAPunchToADayChangesItsHours()
         {
             using (var host = new AppHost(_server))
