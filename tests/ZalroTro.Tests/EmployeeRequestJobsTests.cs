@@ -60,6 +60,22 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void TimeOffWithAnEmptyHoursFieldLeavesNoProgressDialogUp()
+        {
+            using (var host = new AppHost(_server))
+            {
+                OpenMenuItem(host, "lisa", "Lisa#2026", "TIME OFF");
+                Run(host, "tap btnAdd", "wait", "tap btnPolicyType", "wait", "item listdailyCCs Vacation", "wait", "tap continue_buttonTA", "wait",
+                    "item formCalendar " + DateTime.Today.AddDays(33).ToString("yyyy-MM-dd"), "tap continueButton", "wait", "type hoursValueET ",
+                    "tap continueButton", "wait", "tap timeOffStep4and5_continueButton", "wait", "tap timeOffStep4and5_continueButton", "wait");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("custMsgBox_Message TextView \"Something went wrong. Would you like to try again?\"", screen);
+                Assert.DoesNotContain("Adding requests in progress...", screen);
+            }
+        }
+
+        [Fact]
         public void GeneralRequestIsListedWithItsType()
         {
             using (var host = new AppHost(_server))

@@ -233,7 +233,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                     await AbsenceRequestsTasks.EmployeePTOAccrualPost(_absences, Success, Fail)
                         .ConfigureAwait(false);
                 });
-            });
+            }, () => UITools.SafelyDismissDialog(this, _progressDialog));
         }
 
         private void CheckAndSetValues()
