@@ -29,10 +29,8 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                HostLoginTests.Login(host, "emma", "Emma#2026", "login_button");
-                Run(host, "tap btnToggle", "wait", "item left_drawer SCHEDULE", "wait", "tap EmSchedule_ivAvailability", "wait",
-                    "tap setavailability_button", "wait", "tap add_ib", "wait",
-                    "tap mondayAddBT", "wait", "type autoCompleteTextView Zzz", "wait");
+                OpenNewAvailability(host, "emma", "Emma#2026");
+                Run(host, "tap mondayAddBT", "wait", "type autoCompleteTextView Zzz", "wait");
                 Assert.Contains("autoCompleteTextView AutoCompleteTextView \"Zzz\"  0 rows", host.Ask("screen"));
                 Run(host, "type autoCompleteTextView main st", "wait");
                 Assert.Contains("autoCompleteTextView AutoCompleteTextView \"main st\"  2 rows\n    [1] 1 Main St, Brooklyn, NY 11201, USA\n    [2] " + Address + "\n", host.Ask("screen"));
@@ -78,9 +76,8 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                HostLoginTests.Login(host, "john", "John#2026", "login_button");
-                Run(host, "tap btnToggle", "wait", "item left_drawer SCHEDULE", "wait", "tap EmSchedule_ivAvailability", "wait",
-                    "tap setavailability_button", "wait", "tap add_ib", "wait", "tap mondayAddBT", "wait", "tap saveIB", "wait",
+                OpenNewAvailability(host, "john", "John#2026");
+                Run(host, "tap mondayAddBT", "wait", "tap saveIB", "wait",
                     "tap editButton", "wait", "tap cancelButton", "wait",
                     "tap tuesAddBT", "wait", "tap unavailableButton", "wait", "tap saveIB", "wait", "tap saveIB", "wait", "dialog OK", "wait");
             }
@@ -95,13 +92,20 @@ namespace ZalroTro.Tests
         {
             using (var host = new AppHost(_server))
             {
-                HostLoginTests.Login(host, "lisa", "Lisa#2026", "login_button");
-                Run(host, "tap btnToggle", "wait", "item left_drawer SCHEDULE", "wait", "tap EmSchedule_ivAvailability", "wait",
-                    "tap setavailability_button", "wait", "tap add_ib", "wait", "tap tuesAddBT", "wait", "tap saveIB", "wait",
+                OpenNewAvailability(host, "lisa", "Lisa#2026");
+                Run(host, "tap tuesAddBT", "wait", "tap saveIB", "wait",
                     "tap mondayAddBT", "wait", "tap saveIB", "wait", "tap editButton", "wait",
                     "tap endTimeValueTextView", "wait", "type timePicker 18:00", "tap currentSubmitButton", "wait", "tap saveIB", "wait");
                 Assert.Contains("mondayLL LinearLayout\n  availabilityTextView TextView \"9:00 AM - 6:00 PM\"", host.Ask("screen"));
             }
+        }
+
+        /// <summary>Signs in and opens a new availability from SCHEDULE, at its week of days.</summary>
+        private static void OpenNewAvailability(AppHost host, string user, string password)
+        {
+            HostLoginTests.Login(host, user, password, "login_button");
+            Run(host, "tap btnToggle", "wait", "item left_drawer SCHEDULE", "wait", "tap EmSchedule_ivAvailability", "wait",
+                "tap setavailability_button", "wait", "tap add_ib", "wait");
         }
 
         /// <summary>An address of the stand-in's list (stubs/Server/places.json), at 40.7577,-73.8297.</summary>

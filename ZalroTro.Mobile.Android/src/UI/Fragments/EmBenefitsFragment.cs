@@ -301,37 +301,37 @@ namespace ZalroTro.Mobile.Android.UI.Fragments
                             _typeListView.Adapter = new BenefitTypeListAdapter((Activity)_context);
                             _typeListView.ItemsCanFocus = false;
 
-                        _typeListView.ItemClick += (sender, e) =>
-                        {
-                            Helper.Debounce(() =>
+                            _typeListView.ItemClick += (sender, e) =>
                             {
-                                var viewList = _popup.ContentView.FindViewById<ListView>(Resource.Id.ZalroTro_Dialog_SearchBy_TypeSearchBy);
-                                var result = ((BenefitTypeListAdapter)viewList.Adapter).GetItemAtPosition(e.Position);
-
-                                // The static dictionary maps row positions to row views. Every row
-                                // is reset to white, then the tapped one is set to gray.
-                                if (SearchByListAdapter.searchByDictionary != null && SearchByListAdapter.searchByDictionary.Any())
+                                Helper.Debounce(() =>
                                 {
-                                    foreach(var text in SearchByListAdapter.searchByDictionary)
+                                    var viewList = _popup.ContentView.FindViewById<ListView>(Resource.Id.ZalroTro_Dialog_SearchBy_TypeSearchBy);
+                                    var result = ((BenefitTypeListAdapter)viewList.Adapter).GetItemAtPosition(e.Position);
+
+                                    // The static dictionary maps row positions to row views. Every row
+                                    // is reset to white, then the tapped one is set to gray.
+                                    if (SearchByListAdapter.searchByDictionary != null && SearchByListAdapter.searchByDictionary.Any())
                                     {
-                                        text.Value.FindViewById<TextView>(Resource.Id.ZalroTro_SearchByItem_T).SetTextColor(Color.ParseColor(Resources.GetString(Resource.Color.ZalroTro_Mobile_White)));
+                                        foreach(var text in SearchByListAdapter.searchByDictionary)
+                                        {
+                                            text.Value.FindViewById<TextView>(Resource.Id.ZalroTro_SearchByItem_T).SetTextColor(Color.ParseColor(Resources.GetString(Resource.Color.ZalroTro_Mobile_White)));
+                                        }
+
+                                        var temp = SearchByListAdapter.searchByDictionary[e.Position].FindViewById<TextView>(Resource.Id.ZalroTro_SearchByItem_T);
+                                        temp.SetTextColor(Color.ParseColor(Resources.GetString(Resource.Color.ZalroTro_Mobile_Gray01)));
                                     }
 
-                                    var temp = SearchByListAdapter.searchByDictionary[e.Position].FindViewById<TextView>(Resource.Id.ZalroTro_SearchByItem_T);
-                                    temp.SetTextColor(Color.ParseColor(Resources.GetString(Resource.Color.ZalroTro_Mobile_Gray01)));
-                                }
+                                    _emBenefitsTypeTV.Text = result;
 
-                                _emBenefitsTypeTV.Text = result;
+                                    // The popup row position is cast straight to BenefitPlansViewType,
+                                    // so the rows of BenefitTypeListAdapter must stay in the same
+                                    // order as that enum's values. A new controller replaces the old
+                                    // one for the chosen filter.
+                                    _benefits = new EmBenefitsController(this, GlobalContext.IsSupervisor, _activity.Intent.GetIntExtra("EmployeeID", -1), (BenefitPlansViewType)e.Position);
 
-                                // The popup row position is cast straight to BenefitPlansViewType,
-                                // so the rows of BenefitTypeListAdapter must stay in the same
-                                // order as that enum's values. A new controller replaces the old
-                                // one for the chosen filter.
-                                _benefits = new EmBenefitsController(this, GlobalContext.IsSupervisor, _activity.Intent.GetIntExtra("EmployeeID", -1), (BenefitPlansViewType)e.Position);
-
-                                _popup.Dismiss();
-                            });
-                        };
+                                    _popup.Dismiss();
+                                });
+                            };
                         }
                         // ShowAsDropDown places the popup under the anchor. A y offset of minus
                         // (height + 15) lifts it over the anchor instead. For a 60 px high row the
