@@ -306,6 +306,9 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                         {
                             matrix.PostRotate(270f);
                         }
+                        // The bitmap was recycled once encoded, so the rotation is applied to the encoded image.
+                        bitmap = BitmapFactory.DecodeByteArray(_bitmapData, 0, _bitmapData.Length);
+                        _bitmapData = ImageHelper.SetImageBitmap(this, Bitmap.CreateBitmap(bitmap, 0, 0, bitmap.Width, bitmap.Height, matrix, true), selectedFileIV, null);
                     }
 
                     // The temporary full-size photo is deleted after its bitmap has been decoded.
