@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
+using ZalroTro.Mobile.Shared.SwagProxy;
 using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
 using static ZalroTro.Tests.HostLoginTests;
 
@@ -97,6 +99,48 @@ namespace ZalroTro.Tests
                     "tap mondayAddBT", "wait", "tap saveIB", "wait", "tap editButton", "wait",
                     "tap endTimeValueTextView", "wait", "type timePicker 18:00", "tap currentSubmitButton", "wait", "tap saveIB", "wait");
                 Assert.Contains("mondayLL LinearLayout\n  availabilityTextView TextView \"9:00 AM - 6:00 PM\"", host.Ask("screen"));
+            }
+        }
+
+        [Fact]
+        public void StoredDayWithNoMilesIsEditedAndSaved()
+        {
+            var day = DateTime.Today.AddDays(20);
+            ApiLoginTask.DoApiLogin("john@demo", "John#2026", "Employee").GetAwaiter().GetResult();
+            new ApiProxy().ScheduleAvailability_PutAsync(new EmployeeScheduleAvailability
+            {
+                EmployeeID = 1004,
+                StartDate = day,
+                EmployeeScheduleAvailabilityDetails = new List<EmployeeScheduleAvailabilityDetail>
+                {
+                    new EmployeeScheduleAvailabilityDetail { WeekDay = 3, WorkStatus = 1, StartTime = new TimeSpan(9, 0, 0), EndTime = new TimeSpan(17, 0, 0) }
+                }
+            }).GetAwaiter().GetResult();
+            try
+            {
+                // John has an availability now, so the screen opens at the list.
+                using (var host = new AppHost(_server))
+                {
+                    HostLoginTests.Login(host, "john", "John#2026", "login_button");
+                    Run(host, "tap btnToggle", "wait", "item left_drawer SCHEDULE", "wait", "tap EmSchedule_ivAvailability", "wait",
+                        "item availabilities_rlv Availability as of " + day.ToString("M/d/yyyy"), "wait",
+                        "tap editImageButton", "wait", "tap editButton", "wait", "tap endTimeValueTextView", "wait", "type timePicker 18:00", "tap currentSubmitButton", "wait",
+                        "tap saveIB", "wait", "tap saveIB", "wait");
+                    Assert.Contains("custMsgBox_Message TextView \"Your availability has been successfully added\"", host.Ask("screen"));
+                    Run(host, "dialog OK", "wait");
+                }
+                ApiLoginTask.DoApiLogin("john@demo", "John#2026", "Employee").GetAwaiter().GetResult();
+                var wednesday = new ApiProxy().ScheduleAvailability_GetAsync(1004).GetAwaiter().GetResult()
+                    .Where(a => a.StartDate.Date == day).SelectMany(a => a.EmployeeScheduleAvailabilityDetails).Single();
+                Assert.Equal(new TimeSpan(18, 0, 0), wednesday.EndTime);
+                Assert.Equal(0m, wednesday.TravelRadius);
+            }
+            finally
+            {
+                // The other tests open john's availability screen with none saved.
+                ApiLoginTask.DoApiLogin("john@demo", "John#2026", "Employee").GetAwaiter().GetResult();
+                foreach (var a in new ApiProxy().ScheduleAvailability_GetAsync(1004).GetAwaiter().GetResult().Where(a => a.StartDate.Date == day))
+                    new ApiProxy().ScheduleAvailability_DeleteAsync(1004, a.EmployeeScheduleAvailabilityID).GetAwaiter().GetResult();
             }
         }
 

@@ -972,10 +972,10 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             _latitude = coordinates.First().Trim();
             _longitude = coordinates.Last().Trim();
 
-            // On a null radius ToString gives an empty string, and so does a 0 radius once
-            // formatted. Text that matches none of the five numeric buttons falls through to the
-            // Any highlight.
-            UpdateMilesButtonUI(availabilityDetailToEdit.TravelRadius.ToString());
+            // A null radius is taken as 0, the radius a day saved with no miles gets, so the save
+            // can parse it. Text that matches none of the five numeric buttons, 0 included, falls
+            // through to the Any highlight.
+            UpdateMilesButtonUI((availabilityDetailToEdit.TravelRadius ?? 0).ToString());
         }
 
         private void SetupAvailabilityValues()
