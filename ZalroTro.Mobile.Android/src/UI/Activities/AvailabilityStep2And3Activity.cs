@@ -207,10 +207,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
             _autoCompleteTV.SetCompoundDrawables(null, null, icon, null);
 
             // A new availability defaults to today. Edit and view mode show the stored start date,
-            // so AvailabilityToEdit must be present in those modes.
+            // so AvailabilityToEdit must be present in those modes. The date is written in the
+            // device's short date form, the form the date picker writes and the saves parse back.
             _dateTV.Text = !_isEditAvailability && !_isAvailabilityView
-                ? DateTime.Now.ToString("MM/dd/yyyy")
-                : _availabilityToEdit.StartDate.ToString("MM/dd/yyyy");
+                ? DateTime.Now.ToString("d")
+                : _availabilityToEdit.StartDate.ToString("d");
 
             _allDaySwitch.ThumbDrawable = global::Android.Support.V4.Content.ContextCompat.GetDrawable(this,Resource.Drawable.thumb);
             _allDaySwitch.TrackDrawable = global::Android.Support.V4.Content.ContextCompat.GetDrawable(this,Resource.Drawable.track);
