@@ -391,9 +391,11 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                         {
                             var eventAction = ea.Event.Action;
                             // Leaving the event unhandled lets the gallery still receive the touch
-                            // and scroll.
+                            // and scroll. Only the press selects the day; the moves and release
+                            // of the same touch do not select it again.
                             ea.Handled = false;
-                            SeletedDayClick(WeekLayout, DayView, sf);
+                            if (eventAction == MotionEventActions.Down)
+                                SeletedDayClick(WeekLayout, DayView, sf);
                         };
                         // Keeps each day view in the list once. A view that is already present is
                         // kept in its existing slot.
