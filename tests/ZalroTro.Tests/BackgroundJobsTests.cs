@@ -13,6 +13,7 @@ using ZalroTro.Mobile.Android.UI.Tools.PushNotification;
 using ZalroTro.Mobile.Shared;
 using ZalroTro.Mobile.Shared.BackgroundTasks;
 using ZalroTro.Mobile.Shared.DataAccess;
+using ZalroTro.Mobile.Shared.Enums;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Presentation.Mobile;
@@ -85,6 +86,8 @@ namespace ZalroTro.Tests
         public void JobSiteTrackingStartsAtThePunchAndReportsLeavingTheSite()
         {
             ApiLoginTask.DoApiLogin("emma@demo", "Emma#2026", Constants.Employee).GetAwaiter().GetResult();
+            // The punch in has just recorded her as clocked in, as the punch screen does before this check.
+            DataContext.InsertPunchStatusRecord(new PunchStatusRecord { PunchStatusEnum = (int)PunchStatusEnum.ClockedIn, Source = "PostPunch", TimeEntered = DateTime.UtcNow });
 
             LocationTools.CheckIfNeedsToTrackJobLocationAsync((ContextWrapper)Application.Context, "J100", "40.7129,-74.0061").GetAwaiter().GetResult();
 
@@ -94,6 +97,22 @@ namespace ZalroTro.Tests
             var away = new BestLocation.Location { Latitude = 34.05, Longitude = -118.24, Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
             Assert.True(Until(() => { service.OnAddressChanged("Los Angeles", false, away); return TrackingService() == null; }), "the service kept tracking");
             Assert.Null(DataContext.GetJobLocationTrackingModel());
+        }
+
+        // S1 for a worker who has punched out: when the tracking service starts again (as Android restarts a sticky
+        // service) it finds her clocked out, drops the job's record and stops instead of watching her leave the site.
+        [Fact]
+        public void TrackingServiceStartedForAClockedOutWorkerStops()
+        {
+            ApiLoginTask.DoApiLogin("emma@demo", "Emma#2026", Constants.Employee).GetAwaiter().GetResult();
+            LocationTools.CheckIfNeedsToTrackJobLocationAsync((ContextWrapper)Application.Context, "J100", "40.7129,-74.0061").GetAwaiter().GetResult();
+            Assert.NotNull(DataContext.GetJobLocationTrackingModel());
+            // Her punch out is recorded as the punch screen records it.
+            DataContext.InsertPunchStatusRecord(new PunchStatusRecord { PunchStatusEnum = (int)PunchStatusEnum.ClockedOut, Source = "PostPunch", TimeEntered = DateTime.UtcNow });
+
+            Application.Context.StartService(new Intent(Application.Context, typeof(JobLocationTrackingService)));
+
+            Assert.True(Until(() => DataContext.GetJobLocationTrackingModel() == null && TrackingService() == null), "the service kept tracking a clocked-out worker");
         }
 
         // S2: a push delivered the way Firebase hands it over shows a banner; one for the signed-in user lands in her notifications, one for another user does not.

@@ -205,16 +205,15 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
 
                 bool shouldTrack = jobLocationTrackingModel != null;
                 // Example: if the server still reports punched_in 26 hours after tracking started,
-                // the record is not tracked. Any status other than the two checked also stops
-                // tracking.
+                // the record is not tracked. Any status other than punched_in (punched out, or the
+                // default after a failed status call) also stops tracking.
                 if (shouldTrack)
                 {
                     var status = await GetEmployeeClockStatusAsync(jobLocationTrackingModel).ConfigureAwait(false);
                     
                     // Even if STILL punched in, don't do it if they punched in a day ago, because keep alive punch status is valid for up to 23 hours, 
                     // which meant this alarm was going off one day longer than the employee's shift :)
-                    shouldTrack = status == PunchStatusEnum.punched_out ||
-                        (status == PunchStatusEnum.punched_in && jobLocationTrackingModel.TimeOfTrackingStart.AddDays(1) > DateTimeOffset.Now);
+                    shouldTrack = status == PunchStatusEnum.punched_in && jobLocationTrackingModel.TimeOfTrackingStart.AddDays(1) > DateTimeOffset.Now;
                 }
 
                 return shouldTrack ? jobLocationTrackingModel : null;
@@ -407,7 +406,11 @@ namespace ZalroTro.Mobile.Android.UI.Tools.Locations
                     if (milesAwayFromLoc != null && milesAwayFromLoc > radius)
                     {
                         var status = await GetEmployeeClockStatusAsync(jobLocationTrackingModel).ConfigureAwait(false);
-                        await LeftPerimeterFirstTimeAsync(jobLocationTrackingModel, newAddress, loc).ConfigureAwait(false);
+                        // Only a worker still punched in is reported for leaving.
+                        if (status == PunchStatusEnum.punched_in)
+                        {
+                            await LeftPerimeterFirstTimeAsync(jobLocationTrackingModel, newAddress, loc).ConfigureAwait(false);
+                        }
                     }
                 }
             }));
