@@ -227,6 +227,13 @@ namespace ZalroTro.Mobile.Android
             return mView;
         }
 
+        public override void OnDestroyView()
+        {
+            base.OnDestroyView();
+            // OnCreateView starts a new timer when the view is made again.
+            myTimer?.Dispose();
+        }
+
         public override void OnPause()
         {
             base.OnPause();

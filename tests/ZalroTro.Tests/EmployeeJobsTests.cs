@@ -45,6 +45,37 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void PunchClockStopsOnceThePunchScreenIsLeft()
+        {
+            // A server of its own, stopped once PUNCH is left for TIME OFF; the shared one's address is put back for the other tests.
+            var own = new ServerFixture();
+            var ownServer = Environment.GetEnvironmentVariable("ZALROTRO_SERVER");
+            Environment.SetEnvironmentVariable("ZALROTRO_SERVER", _server);
+            using (var host = new AppHost(ownServer))
+            {
+                try
+                {
+                    Assert.Contains("fragment EmPunchFragment", OpenMenuItem(host, "emma", "Emma#2026", "PUNCH"));
+                    Run(host, "tap menuButton", "wait", "item left_drawer TIME OFF", "wait");
+                }
+                finally
+                {
+                    own.Dispose();
+                }
+                // The punch screen's clock asks the server for the time every 2 s; one still running finds it gone.
+                for (var i = 0; i < 3; i++)
+                {
+                    System.Threading.Thread.Sleep(2500);
+                    Run(host, "wait");
+                }
+
+                var screen = host.Ask("screen");
+                Assert.Contains("fragment TimeOffFragment", screen);
+                Assert.DoesNotContain("Connection Problem", screen);
+            }
+        }
+
+        [Fact]
         public void TimeCardShowsThePeriodHours()
         {
             using (var host = new AppHost(_server))
