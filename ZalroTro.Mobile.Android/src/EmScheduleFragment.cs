@@ -348,7 +348,22 @@ namespace ZalroTro.Mobile.Android
             {
                 ThreadPool.QueueUserWorkItem( async v =>
                 {
-                    _scheduleFull = ScheduleFull.GetInstance(_timeCardService.GetScheduleDetailsFull(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, start, estEndDate, GlobalContext.PresentationManager.SelectedEmployeeID));
+                    try
+                    {
+                        _scheduleFull = ScheduleFull.GetInstance(_timeCardService.GetScheduleDetailsFull(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, start, estEndDate, GlobalContext.PresentationManager.SelectedEmployeeID));
+                    }
+                    catch (Exception ex)
+                    {
+                        // A failed fetch closes the "Loading..." dialog and says so instead of
+                        // ending the app from this pool thread.
+                        DataContext.SaveException($"{nameof(EmScheduleFragment)}.{nameof(LoadSchedules)}", ex);
+                        _mActivity.RunOnUiThread(() =>
+                        {
+                            UITools.SafelyDismissDialog(_mActivity, _progressDialog);
+                            Helper.ShowErrorMessage(_mActivity, Constants.BadConnectionTitle, Constants.BadConnectionMessage);
+                        });
+                        return;
+                    }
 
                     var fieldType = ScheduleSearchFieldType.EmployeeID;
                     var timeClockSchedules = (await ScheduleSyncTask.GetSchedule(start, estEndDate, fieldType).ConfigureAwait(false))?.Item1;
@@ -547,9 +562,9 @@ namespace ZalroTro.Mobile.Android
                         _menuIB.SetImageResource(Resource.Drawable.hamburger);
                         _availabilityIV.Visibility = ViewStates.Visible;
 
-                        // With taking, covering and trading all disallowed, the panel is hidden
-                        // but keeps its space.
-                        if (_settings.AllowUserToTakeOpenShifts == false && _settings.AllowUserToCoverShifts == false && _settings.AllowUserToTradeShifts == false)
+                        // With taking, covering and trading all disallowed, or the settings not
+                        // loaded (yet), the panel is hidden but keeps its space.
+                        if (_settings == null || _settings.AllowUserToTakeOpenShifts == false && _settings.AllowUserToCoverShifts == false && _settings.AllowUserToTradeShifts == false)
                         {
                             _publishRL.Visibility = ViewStates.Invisible;
                         }
@@ -650,8 +665,15 @@ namespace ZalroTro.Mobile.Android
                     }))?.Item1;
 
                     // Also refreshes the shared job coordinates list used for location tracking.
-                    LocationTools.jobAndCoordsList =
-                        (await new ApiProxy().JobCoordinates_GetAsync()).ToList();
+                    try
+                    {
+                        LocationTools.jobAndCoordsList =
+                            (await new ApiProxy().JobCoordinates_GetAsync()).ToList();
+                    }
+                    catch (Exception ex)
+                    {
+                        DataContext.SaveException($"{nameof(EmScheduleFragment)}.{nameof(LoadOpenShifts)}", ex);
+                    }
                     _mActivity.RunOnUiThread(() =>
                     {
                         // Shows the empty state for a null or empty result.

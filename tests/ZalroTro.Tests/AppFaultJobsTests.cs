@@ -103,6 +103,31 @@ namespace ZalroTro.Tests
         }
 
         [Fact]
+        public void ScheduleWeekTheServerCannotGiveClosesLoadingAndSaysSo()
+        {
+            // A server of its own, stopped once the schedule is shown; the shared one's address is put back for the other tests.
+            var own = new ServerFixture();
+            var ownServer = Environment.GetEnvironmentVariable("ZALROTRO_SERVER");
+            Environment.SetEnvironmentVariable("ZALROTRO_SERVER", _server);
+            using (var host = new AppHost(ownServer))
+            {
+                try
+                {
+                    Assert.Contains("fragment EmScheduleFragment", OpenMenuItem(host, "john", "John#2026", "SCHEDULE"));
+                }
+                finally
+                {
+                    own.Dispose();
+                }
+                Run(host, "tap EmSchedule_btnToday", "wait");
+
+                var screen = host.Ask("screen");
+                Assert.Contains("Connection Problem", screen);
+                Assert.DoesNotContain("Loading...", screen);
+            }
+        }
+
+        [Fact]
         public void ScheduleShowsAShiftTwoWeeksAhead()
         {
             // The supervisor puts John on a morning shift two weeks from today; it goes again afterwards.
