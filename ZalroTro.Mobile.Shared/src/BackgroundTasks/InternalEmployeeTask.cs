@@ -70,9 +70,9 @@ namespace ZalroTro.Mobile.Shared.BackgroundTasks
         private static async Task CatchAndRefresh()
         {
             var iteration = 0;
-            DataContext.ClearInternalEmployeeRecords();
             try
             {
+                DataContext.ClearInternalEmployeeRecords();
                 do
                 {
                     iteration++;
