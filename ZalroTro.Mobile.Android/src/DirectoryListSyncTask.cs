@@ -48,7 +48,7 @@ namespace ZalroTro.Mobile.Android
 
         /// <summary>
         /// Callable without a task, but then failures surface as exceptions, except a "Not" reply.
-        /// Here the refresh is stored before deletions are applied.
+        /// Deletions are applied before the refresh stores the new sync time.
         /// </summary>
         public static Java.Lang.Object Sync(Java.Lang.Object[] @params, WebService.ZalroTroMobileTimeCardService.TimeCardService _timeCardService)
         {
@@ -79,12 +79,13 @@ namespace ZalroTro.Mobile.Android
             else
             {
                 var empCollection = ZalroTro.Presentation.Mobile.EmployeeDirectoryCollection.GetInstance(serverResult);
-                DataContext.RefreshEmployeeDirecotryTable(empCollection.Employees, serverTime);
 
-                // Deletions are queried with the previous stamp, the same as the download.
+                // Deletions are queried with the previous stamp, the same as the download, and
+                // applied before the refresh stores the new one, so a failed query is asked again.
                 var employeeIDs = _timeCardService.GetDeleteEmployeesByDate(GlobalContext.UserName, GlobalContext.Password, GlobalContext.UserType, yearMonth);
 
                 DataContext.DeleteEmployeeDirectoryRecords(employeeIDs); //Removes any records that have been deleted on the server
+                DataContext.RefreshEmployeeDirecotryTable(empCollection.Employees, serverTime);
 
 
                 return "";

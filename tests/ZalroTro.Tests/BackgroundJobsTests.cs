@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Android.App;
 using Android.Content;
 using Android.Runtime;
@@ -17,6 +19,7 @@ using ZalroTro.Mobile.Shared.Enums;
 using ZalroTro.Mobile.Shared.InternalApiProxy;
 using ZalroTro.Mobile.Shared.Models;
 using ZalroTro.Presentation.Mobile;
+using WebService.ZalroTroMobileTimeCardService;
 using Xunit;
 using AppHost = ZalroTro.Tests.HostLoginTests.AppHost;
 using Constants = ZalroTro.Mobile.Shared.Constants;
@@ -198,6 +201,58 @@ namespace ZalroTro.Tests
                 HostLoginTests.Ok(host.Ask("back"));
                 HostLoginTests.Ok(host.Ask("wait"));
                 Assert.Contains("activity: none (the app has ended)", host.Ask("screen"));
+            }
+        }
+
+        // S8: a directory sync whose deleted-employee query fails keeps the last sync time, so the next sync asks
+        // for those deletions again. The server is reached through a relay that fails only that query.
+        [Fact]
+        public void DirectorySyncWhoseDeletionQueryFailsKeepsTheLastSyncTime()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var relay = new HttpListener();
+            relay.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            relay.Start();
+            new System.Threading.Thread(() =>
+            {
+                while (true)
+                {
+                    HttpListenerContext call;
+                    try { call = relay.GetContext(); } catch (Exception) { return; }
+                    var action = call.Request.Headers["SOAPAction"] ?? "";
+                    var body = new MemoryStream();
+                    call.Request.InputStream.CopyTo(body);
+                    if (action.Contains("GetDeleteEmployeesByDate"))
+                        call.Response.StatusCode = 500;
+                    else
+                        using (var client = new WebClient())
+                        {
+                            client.Headers["Content-Type"] = call.Request.ContentType;
+                            client.Headers["SOAPAction"] = action;
+                            var answer = client.UploadData(server + "TimeCardService.asmx", body.ToArray());
+                            call.Response.ContentType = client.ResponseHeaders["Content-Type"];
+                            call.Response.OutputStream.Write(answer, 0, answer.Length);
+                        }
+                    call.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                var service = new TimeCardService { Url = "http://127.0.0.1:" + port + "/TimeCardService.asmx" };
+                var credentials = new Java.Lang.Object[] { new Java.Lang.String(GlobalContext.UserName), new Java.Lang.String(GlobalContext.Password), new Java.Lang.String(GlobalContext.UserType) };
+                DataContext.GetSystemModule(SystemModuleType.EmployeeDirecotry); // the first read makes the module's row
+                var lastSync = DataContext.GetSystemModule(SystemModuleType.EmployeeDirecotry).LastUpdate;
+
+                Assert.ThrowsAny<Exception>(() => DirectoryListSyncTask.Sync(credentials, service));
+
+                Assert.Equal(lastSync, DataContext.GetSystemModule(SystemModuleType.EmployeeDirecotry).LastUpdate);
+            }
+            finally
+            {
+                relay.Close();
             }
         }
     }
