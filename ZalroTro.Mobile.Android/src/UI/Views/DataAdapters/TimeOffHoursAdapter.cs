@@ -122,9 +122,18 @@ namespace ZalroTro.Mobile.Android.UI.Views.DataAdapters
                     }
 
 
+                    // A recycled holder leaves the position it showed before, so each holder is
+                    // stored and counted once, and its events are wired only the first time.
+                    bool wired = views.ContainsValue(holder);
+                    foreach (var stale in views.Where(v => v.Value == holder).Select(v => v.Key).ToList())
+                    {
+                        views.Remove(stale);
+                        viewsCopy.Remove(stale);
+                    }
                     views[position] = holder;
                     viewsCopy[position] = holder;
-                    SetupActions(holder);
+                    if (!wired)
+                        SetupActions(holder);
                     SetupFonts(holder);
                 }
 
