@@ -361,8 +361,8 @@ namespace ZalroTro.Mobile.Android
             list.Adapter = this.adapter;
         }
         /// <summary>
-        /// Checkbox mode toggles the row and mirrors the state into SvDailyFragment by position.
-        /// This relies on the row order matching the order of SelectedCC.Values.
+        /// Checkbox mode toggles the row and mirrors the state into SvDailyFragment under the
+        /// displayed row's lookup Id, the key SelectedCC is filled by.
         /// </summary>
         void ListView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
@@ -385,7 +385,7 @@ namespace ZalroTro.Mobile.Android
                     }
 
                     //update dictionary for multi select
-                    SvDailyFragment.FullsetOfCCs[SvDailyFragment.parentCostCenterItemInfo.Title].SelectedCC.Values.ElementAt(e.Position).CCSelected = chkBox.Checked;
+                    SvDailyFragment.FullsetOfCCs[SvDailyFragment.parentCostCenterItemInfo.Title].SelectedCC[adapter.GetItemAtPosition(e.Position).Id].CCSelected = chkBox.Checked;
                 }
                 else
                 {
