@@ -771,9 +771,9 @@ namespace ZalroTro.Mobile.Android
                 else
                 {
                     // The camera and gallery results come here. The handler reads _tempFileName
-                    // and, through the callback, marks the image as set so the next tap opens the
-                    // viewer.
-                    new HomeFragmentResultHandler(_mActivity, _mView, () => _isImageSet = true, null, Resource.Id.ibProfileImage).HandleActivityResult(requestCode, data, _tempFileName);
+                    // and, through the callbacks, marks the image as set so the next tap opens the
+                    // viewer, and keeps the stored image's bytes for it to show.
+                    new HomeFragmentResultHandler(_mActivity, _mView, () => _isImageSet = true, imageData => _imageData = imageData, Resource.Id.ibProfileImage).HandleActivityResult(requestCode, data, _tempFileName);
 
                     if (_customDialog != null)
                     {
