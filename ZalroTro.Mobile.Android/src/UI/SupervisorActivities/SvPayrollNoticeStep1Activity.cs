@@ -130,10 +130,10 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 							// delete the image that was auto-saved to the phones memory
 							string[] projection =
 							{MediaStore.Images.Media.InterfaceConsts.Id, MediaStore.Images.Media.InterfaceConsts.Data, MediaStore.Images.Media.InterfaceConsts.BucketDisplayName, MediaStore.Images.Media.InterfaceConsts.DateTaken, MediaStore.Images.Media.InterfaceConsts.MimeType};
-							// The newest row by DateTaken is taken to be the photo the camera just
-							// saved. Column 1 is the file path because of the projection order
-							// above.
-							ICursor cursor = ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, projection, null, null, MediaStore.Images.Media.InterfaceConsts.DateTaken + " DESC");
+							// The newest row taken since OpenCamera is taken to be the photo the
+							// camera just saved; older photos are never touched. Column 1 is the
+							// file path because of the projection order above.
+							ICursor cursor = ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, projection, MediaStore.Images.Media.InterfaceConsts.DateTaken + " >= ?", new[] { cameraOpenedMillis.ToString() }, MediaStore.Images.Media.InterfaceConsts.DateTaken + " DESC");
 							if (cursor.MoveToFirst())
 							{
 								string fullPath = cursor.GetString(1);
@@ -630,6 +630,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 		{
 			try
 			{
+				cameraOpenedMillis = Java.Lang.JavaSystem.CurrentTimeMillis();
 				if (DeviceHelper.API24andHigher())
 				{
 					global::Android.Net.Uri output_file_uri = GetOutputMediaFileUri();
@@ -740,6 +741,11 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 		/// An empty value means no capture file was prepared for the current camera request.
 		/// </summary>
 		private string tempFileName = "";
+		/// <summary>
+		/// When the camera was last opened, in milliseconds since the epoch, as MediaStore's DateTaken;
+		/// until it opens in this instance, no photo is that new.
+		/// </summary>
+		private long cameraOpenedMillis = long.MaxValue;
 
 		#region Web Logging
 
