@@ -197,8 +197,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
 
                 SetContentView(Resource.Layout.addSchedule);
 
-                // The intent flags choose the mode. Edit loads one schedule from JSON, while add
-                // and other non-copy starts build a new schedule for the employees passed in
+                // The intent flags choose the mode. Edit loads one schedule from JSON, while add,
+                // copy and other starts build a new schedule for the employees passed in
                 // SelectedEmps.
                 _isEdit = Intent.GetBooleanExtra("isEdit", false);
                 _isCopy = Intent.GetBooleanExtra("isCopy", false);
@@ -215,7 +215,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                     // key form that SaveAndClose parses back with Convert.ToInt32.
                     _selectedEmps[_schedule.EmployeeID.ToString()] = _schedule;
                 }
-                else if (!_isCopy)
+                else
                 {
                     _schedule = new TimeClockSchedule();
                     _selectedEmps = IntentHelper.Serializable(Intent.GetBundleExtra("SelectedEmps"));
