@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -236,8 +237,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
         /// </summary>
         private void CheckValues()
         {
-            _schedule.StartTime = DateTimeOffset.Parse(_startDateValueET.Text).DateTime;
-            _schedule.EndTime = DateTimeOffset.Parse(_endDateET.Text).DateTime;
+            _schedule.StartTime = DateTimeOffset.Parse(_startDateValueET.Text, CultureInfo.InvariantCulture).DateTime;
+            _schedule.EndTime = DateTimeOffset.Parse(_endDateET.Text, CultureInfo.InvariantCulture).DateTime;
             // "Select" is the untouched placeholder and leaves the profile as it was. Otherwise
             // the profile is found by its displayed "Code - Description" text: duplicate texts
             // resolve to the first match, and text that matches no profile throws in First.
@@ -313,8 +314,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                 // profile and switch states into _schedule, which every per-employee copy reads.
                 // Published is set just above, and CheckValues leaves it alone.
                 CheckValues();
-                var stringToDate = Convert.ToDateTime(_startDateValueET.Text);
-                var endToDate = Convert.ToDateTime(_endDateET.Text);
+                var stringToDate = Convert.ToDateTime(_startDateValueET.Text, CultureInfo.InvariantCulture);
+                var endToDate = Convert.ToDateTime(_endDateET.Text, CultureInfo.InvariantCulture);
                 // CheckValues has already parsed both fields into _schedule, and this compares the
                 // same texts. An end equal to the start fails too, so a shift from 9:00 AM to 9:00
                 // AM on one day is rejected.
@@ -974,8 +975,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
             // edit loads them from the schedule, in a format that CheckValues parses back.
             if (!_employeeWasChanged)
             {
-                _startDateValueET.Text = _schedule.StartTime.ToString("MM/dd/yyyy h:mm tt");
-                _endDateET.Text = _schedule.EndTime.ToString("MM/dd/yyyy h:mm tt");
+                _startDateValueET.Text = _schedule.StartTime.ToString("MM/dd/yyyy h:mm tt", CultureInfo.InvariantCulture);
+                _endDateET.Text = _schedule.EndTime.ToString("MM/dd/yyyy h:mm tt", CultureInfo.InvariantCulture);
             }
             _notesValueET.Text = _schedule.Notes;
             _strictInScheduleSwitch.Checked = _schedule.IsStrictScheduleEarly;
@@ -1160,8 +1161,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                         {
                             // StartHour and EndHour must be text that Convert.ToDateTime accepts,
                             // and only their time of day is used.
-                            _startDateValueET.Text = _scheduleSettings != null ? _weekAdapterSelectedDate.ToString("MM/dd/yyyy ") + Convert.ToDateTime(_scheduleSettings.StartHour).ToString("h:mm tt") : _weekAdapterSelectedDate.ToString("MM/dd/yyyy 9:00") + "AM";
-                            _endDateET.Text = _scheduleSettings != null ? _weekAdapterSelectedDate.ToString("MM/dd/yyyy ") + Convert.ToDateTime(_scheduleSettings.EndHour).ToString("h:mm tt") : _weekAdapterSelectedDate.ToString("MM/dd/yyyy 6:00") + "PM";
+                            _startDateValueET.Text = _scheduleSettings != null ? _weekAdapterSelectedDate.ToString("MM/dd/yyyy ", CultureInfo.InvariantCulture) + Convert.ToDateTime(_scheduleSettings.StartHour).ToString("h:mm tt", CultureInfo.InvariantCulture) : _weekAdapterSelectedDate.ToString("MM/dd/yyyy 9:00", CultureInfo.InvariantCulture) + "AM";
+                            _endDateET.Text = _scheduleSettings != null ? _weekAdapterSelectedDate.ToString("MM/dd/yyyy ", CultureInfo.InvariantCulture) + Convert.ToDateTime(_scheduleSettings.EndHour).ToString("h:mm tt", CultureInfo.InvariantCulture) : _weekAdapterSelectedDate.ToString("MM/dd/yyyy 6:00", CultureInfo.InvariantCulture) + "PM";
                         });
                     }));
                 }
@@ -1169,8 +1170,8 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                 {
                     // These give "<selected date> 9:00AM" and "<selected date> 6:00PM", which
                     // Convert.ToDateTime and DateTimeOffset.Parse read back.
-                    _startDateValueET.Text = _weekAdapterSelectedDate.ToString("MM/dd/yyyy 9:00") + "AM";
-                    _endDateET.Text = _weekAdapterSelectedDate.ToString("MM/dd/yyyy 6:00") + "PM";
+                    _startDateValueET.Text = _weekAdapterSelectedDate.ToString("MM/dd/yyyy 9:00", CultureInfo.InvariantCulture) + "AM";
+                    _endDateET.Text = _weekAdapterSelectedDate.ToString("MM/dd/yyyy 6:00", CultureInfo.InvariantCulture) + "PM";
                 }
                 _adapter = new CostCenterAdapter(this, costList, _layoutManager, false, false);
                 // One employee uses the single-image header; none or several use the bubble row.
@@ -1208,7 +1209,7 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
         /// </summary>
         private void ShowDateTime(EditText timeET, string time)
         {
-            var t = Convert.ToDateTime(timeET.Text);
+            var t = Convert.ToDateTime(timeET.Text, CultureInfo.InvariantCulture);
             Dialog dialog = new Dialog(this);
             View viewContent = LayoutInflater.Inflate(Resource.Layout.timePickerDialog, null);
             ViewSwitcher viewSwitcher = viewContent.FindViewById(Resource.Id.viewSwitcher) as ViewSwitcher;
@@ -1235,13 +1236,13 @@ namespace ZalroTro.Mobile.Android.UI.SupervisorActivities
                 {
                     var toDate = new DateTime(datePicker.Year, datePicker.Month + 1, datePicker.DayOfMonth, (int)timePicker.CurrentHour, (int)timePicker.CurrentMinute, 0);
                     string timeText = TimeTools.GetTimeFormat(toDate, Helper.RetrieveSettings(this, Constants.SettingHourFormat));
-                    string date = toDate.ToString("MM/dd/yyyy");
+                    string date = toDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                     // Two spaces separate date and time. The time part follows the hour-format
                     // setting, so every parse of these fields must accept both 12- and 24-hour
                     // text.
                     timeET.Text = date + "  " + timeText;
-                    var endTD = Convert.ToDateTime(_endDateET.Text);
-                    var startTD = Convert.ToDateTime(_startDateValueET.Text);
+                    var endTD = Convert.ToDateTime(_endDateET.Text, CultureInfo.InvariantCulture);
+                    var startTD = Convert.ToDateTime(_startDateValueET.Text, CultureInfo.InvariantCulture);
                     // The range is kept in order by day only. Moving the start past the end's day
                     // copies the start text into the end, and moving the end before the start's
                     // day does the reverse. For example, if the start moves to day 10 while the
