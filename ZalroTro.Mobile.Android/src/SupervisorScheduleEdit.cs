@@ -891,6 +891,8 @@ namespace ZalroTro.Mobile.Android
 				if (sDetail.Date == weekAdapter.SelectedDate)
 				{
 					IsScheduleExist = true;
+					// A copy, as the week's item itself takes the edits IsScheduleChanged compares with it.
+					_origSDetail = new List<ScheduleDetail> { ScheduleDetail.GetInstance(sDetail.Serialize()) };
 
 					int scheduleType = sDetail.ScheudleType;
 
