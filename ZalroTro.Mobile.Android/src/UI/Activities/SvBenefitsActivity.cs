@@ -307,7 +307,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
                 }
                 else
                 {
-                    _emBenefitsLL.Visibility = ViewStates.Gone;
+                    _emBenefitsLL.Visibility = ViewStates.Visible;
                 }
                 
                 // A new adapter, with its grouping, sorting and collapse behaviour, is set up only
