@@ -865,6 +865,7 @@ namespace ZalroTro.Mobile.Android
 
                     menu.Add(new ActionTitle { Title = "Camera", Action = () => {
 
+                        HomeFragmentResultHandler.CameraOpenedMillis = Java.Lang.JavaSystem.CurrentTimeMillis();
                         if (DeviceHelper.API24andHigher())
                         {
                             // _tempFileName is reset here and set again inside

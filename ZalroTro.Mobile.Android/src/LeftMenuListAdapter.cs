@@ -477,6 +477,7 @@ namespace ZalroTro.Mobile.Android
                 var actionTitles = new List<ActionTitle>();
                 actionTitles.Add(new ActionTitle { Title = "Camera", Action = new Action(() =>
                     {
+                        HomeFragmentResultHandler.CameraOpenedMillis = Java.Lang.JavaSystem.CurrentTimeMillis();
                         // From API 24 on, the camera is handed a FileProvider content URI. Below
                         // that it gets a file URI to a temp file in the external cache.
                         if (DeviceHelper.API24andHigher())

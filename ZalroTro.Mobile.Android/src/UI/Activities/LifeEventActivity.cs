@@ -62,6 +62,9 @@ namespace ZalroTro.Mobile.Android.UI.Activities
         private BenefitQualifiedLifeEventRequest _benefitRequest;
         private string _headerTitleStr;
         private string _tempFileNamePath;
+        // When the camera was last opened, in milliseconds since the epoch as the media store's
+        // datetaken; until it opens in this instance, no photo is that new.
+        private long _cameraOpenedMillis = long.MaxValue;
         private string _tempFileName;
         private byte[] _bitmapData;
         private string _submitErrorMessage;
@@ -197,10 +200,11 @@ namespace ZalroTro.Mobile.Android.UI.Activities
 
                             // remove the copy the camera saved to the gallery
                             string[] projection = { "_id", "_data", "bucket_display_name", "datetaken", "mime_type" };
-                            // Rows are sorted newest first, so the first row is taken to be the
-                            // picture the camera just stored. Column 1 is "_data" in the
-                            // projection above, which is the file path.
-                            ICursor cursor = ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, projection, null, null, "datetaken DESC");
+                            // Rows taken since OpenCamera are sorted newest first, so the first row
+                            // is taken to be the picture the camera just stored; older photos are
+                            // never touched. Column 1 is "_data" in the projection above, which is
+                            // the file path.
+                            ICursor cursor = ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, projection, "datetaken >= ?", new[] { _cameraOpenedMillis.ToString() }, "datetaken DESC");
                             if (cursor.MoveToFirst())
                             {
                                 string imagePath = cursor.GetString(1);
@@ -500,6 +504,7 @@ namespace ZalroTro.Mobile.Android.UI.Activities
         {
             try
             {
+                _cameraOpenedMillis = Java.Lang.JavaSystem.CurrentTimeMillis();
                 if (DeviceHelper.API24andHigher())
                 {
                     Uri photoUri = GetOutputMediaFileUri();

@@ -127,13 +127,19 @@ namespace ZalroTro.Mobile.Android.UI.Tools
         }
 
         /// <summary>
-        /// Removes the file and MediaStore row of whichever external image has the newest
-        /// datetaken.
+        /// When a screen last opened the camera for RequestImageCapture, in milliseconds since the
+        /// epoch as the media store's datetaken; until one does, no photo is that new.
+        /// </summary>
+        public static long CameraOpenedMillis = long.MaxValue;
+
+        /// <summary>
+        /// Removes the file and MediaStore row of whichever external image taken since the camera
+        /// was opened has the newest datetaken; older photos are never touched.
         /// </summary>
         private static void DeleteImageFromExternalContents(Activity mActivity)
         {
             var projection = new[] {"_id", "_data", "bucket_display_name", "datetaken", "mime_type"};
-            var cursor = mActivity.ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, projection, null, null, $"datetaken DESC");
+            var cursor = mActivity.ContentResolver.Query(MediaStore.Images.Media.ExternalContentUri, projection, "datetaken >= ?", new[] { CameraOpenedMillis.ToString() }, $"datetaken DESC");
 
             if (cursor.MoveToFirst())
             {
